@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public enum PuzzleGameState
+{
+    Open,     //遮档幕正在打开
+    Playing,  //游戏正在进行
+    Win       //达成胜利
+}
+
+public class MyPuzzle
+{
+    //当前游戏状态
+    public static PuzzleGameState currentGameState;
+
+    //拼图边长
+    public static int chessboardSize = 4;
+
+    //封面模板
+    public static int spriteIndex = 10;
+    //封面名
+    public static string spriteName = "";
+
+    //移动时间
+    public static float movePeriod = 0.5f;
+
+    //随机摆放折磨度
+    public static int randomStepNum = 50;
+
+    //书籍完成度
+    public static float bookSchedule = 0f;
+}
