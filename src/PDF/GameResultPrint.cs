@@ -311,7 +311,7 @@ public class GameResultPrint
 
         Font AVG = new Font(_font_B);
         AVG.Size = 72;
-        AVG.Color = iTextSharp.text.Color.BLUE;
+        AVG.Color = iTextSharp.text.BaseColor.Blue;
         Pad3.AddCell(GetNullCell(((int)score).ToString(), AVG, 2, 240, false, true, false, false, Element.ALIGN_CENTER, Element.ALIGN_MIDDLE));
         Pad3.AddCell(GetNullCell("ABILITY", _font_B, 2, 40, false, true, false, false));
         Pad3.AddCell(GetNullCell("Accuracy: "+acc, _font_B, 2, 120, false, false, false, false));

@@ -8,6 +8,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using FenraRa;
 using System;
+using new_Engine;
 
 public class GlobalDetection : MonoBehaviour
 {

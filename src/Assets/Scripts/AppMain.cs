@@ -39,7 +39,7 @@ namespace new_Engine
 
         void Start()
         {
-            if (LoginTools.isLogin && Director.inType == Director.InType.Exer) //登录成功后返回课程界面再打开的情况
+            if (LoginTools.isLogin && Director.inType == Director.InType.Book) //登录成功后返回课程界面再打开的情况
             {
                 mainGroup.SetActive(true);
 

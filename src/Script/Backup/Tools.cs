@@ -5,11 +5,10 @@ using System.Collections;
 using System.Runtime.InteropServices;
 using CP.ProChart;
 using System.Collections.Generic;
-using org.OpenEngine.Emoji;
 using System.Text.RegularExpressions;
 using System.IO;
 using LitJson;
-using CoreEngine;
+using static CoreEngine;
 using UnityEngine.Networking;
 using ICSharpCode.SharpZipLib.Zip;
 using UnityEngine.SceneManagement;
@@ -21,6 +20,7 @@ using FenraRa;
 using System.Security.Cryptography;
 using TalnoRex;
 using UnityEngine.EventSystems;
+using new_Engine;
 
 public class Tools
 {
@@ -1191,8 +1191,3 @@ public class Tools
 	}
 }
 
-public enum ADDRESSFAM
-{
-	IPv4,
-	IPv6
-}

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using TalnoRex;
 using UnityEngine;
+using new_Engine;
 
 public class Data
 {

@@ -11,7 +11,7 @@ using DG.Tweening;
 using FenraRa;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
-using WordBankData;
+using static WordBankData;
 
 public class CoreEngine : MonoBehaviour {
     public VoiceModule voiceModule;

@@ -3,15 +3,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using CielaSpike;
 using DG.Tweening;
 using TalnoRex;
-using DralavelUtils;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Data = ClassData.Data;
 
 #endregion
 

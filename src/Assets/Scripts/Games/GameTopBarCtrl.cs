@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Data = ClassData.Data;
 
     public class GameTopBarCtrl : MonoBehaviour {
 

@@ -136,7 +136,7 @@ public class GameResultCtrl : GameModule
                         sentenceCount++;
                     Transform obj = Instantiate(itemPrefab, itemPrefab.parent);
                     obj.gameObject.SetActive(true);
-                    obj.GetComponent<GameResult_ItemCtrl>().Init(kv.Key.GetSents(), index + 1, ElementType.Sentence, kv.Value, kv.Key);
+                    obj.GetComponent<GameResult_ItemCtrl>().Init(BookTool.GetSents(kv.Key), index + 1, ElementType.Sentence, kv.Value, kv.Key);
                     index++;
                     LayoutRebuilder.ForceRebuildLayoutImmediate(obj.GetComponent<RectTransform>());
                 }
@@ -473,7 +473,7 @@ public class GameResultCtrl : GameModule
                     obj.gameObject.SetActive(true);
                     try
                     {
-                        obj.GetComponent<GameResult_ItemCtrl>().Init(sentence.sentcence.GetHisSents(), index + 1, ElementType.Word, sentence.score);
+                        obj.GetComponent<GameResult_ItemCtrl>().Init(BookTool.GetHisSents(sentence.sentcence), index + 1, ElementType.Word, sentence.score);
                     }
                     catch (Exception)
                     {
@@ -498,7 +498,7 @@ public class GameResultCtrl : GameModule
             HisEssayData play = hdi.essay_score[0];
             Transform obj = Instantiate(itemPrefab, itemPrefab.parent);
             obj.gameObject.SetActive(true);
-            obj.GetComponent<GameResult_ItemCtrl>().Init(play.id.GetPpar(), index + 1, ElementType.Paragraph, play.score, play.id);
+            obj.GetComponent<GameResult_ItemCtrl>().Init(BookTool.GetPpar(play.id), index + 1, ElementType.Paragraph, play.score, play.id);
             LayoutRebuilder.ForceRebuildLayoutImmediate(obj.GetComponent<RectTransform>());
             essayCountText.text = "1/1";
             sumScore += play.score;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using SimpleJSON;
 using DG.Tweening;
 using UnityEngine.UI;
 using System;

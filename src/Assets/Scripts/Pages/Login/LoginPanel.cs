@@ -7,8 +7,8 @@ using TalnoRex;
 using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
-using SFB;
 using TMPro;
+using new_Engine;
 
 public class LoginPanel : MonoBehaviour
 {

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Application = UnityEngine.Application;
+using new_Engine;
 
 /// <summary>
 /// 加载界面

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using new_Engine;
 
 public class IPAPanel : MonoBehaviour
 {

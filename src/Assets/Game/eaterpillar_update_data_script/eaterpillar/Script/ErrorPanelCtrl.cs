@@ -2,7 +2,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using WindowsInput;
 
 public class ErrorPanelCtrl : MonoBehaviour
 {

@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+using new_Engine;
 
 public class ExerPanel : MonoBehaviour
 {

@@ -3,8 +3,8 @@ using System;
 using UnityEngine;
 using FenraRa;
 using UnityEngine.Networking;
-using WordBankData;
-using FenraRa.AiEngine;
+using static WordBankData;
+using static FenraRa.AiEngine;
 
 public class Chivox
 {

@@ -4,7 +4,7 @@ using CP.ProChart;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using AiEngine;
+using static FenraRa.AiEngine;
 using FenraRa;
 using LitJson;
 

@@ -1,0 +1,278 @@
+// 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
+// 走帧，从标准输入读命令：frames N、click PATH、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Host
+    {
+        private static readonly Assembly app = typeof(Constants).Assembly;
+        private const int ArrayLength = 6;
+
+        /// <summary>登记场景表，让 LoadScene 经它搭建场景。</summary>
+        public static void Install()
+        {
+            SceneManager.BuildScenes = Scenes.Build.ToList();
+            SceneManager.SceneBuilder = Build;
+        }
+
+        /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>
+        public static void Load(string scene)
+        {
+            Install();
+            SceneManager.LoadScene(scene);
+            FrameLoop.Step();
+        }
+
+        public static Type Resolve(string name) =>
+            app.GetType(name) ?? typeof(GameObject).Assembly.GetType(name)
+            ?? app.GetTypes().Concat(typeof(GameObject).Assembly.GetTypes()).FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+
+        private static void Build(string scene)
+        {
+            if (!Scenes.Table.TryGetValue(scene, out var def)) return;
+            var own = new List<Component>();
+            var canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            foreach (var entry in def.Canvas)
+            {
+                var parts = entry.Split(':');
+                var type = Resolve(parts[0]);
+                if (type == null) continue;
+                var go = new GameObject(type.Name);
+                go.transform.SetParent(canvas.transform, false);
+                own.Add(go.AddComponent(type));
+                if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
+            }
+            var controller = new GameObject(Constants.objGameController);
+            foreach (var name in def.Controller)
+            {
+                var type = Resolve(name);
+                if (type != null) own.Add(controller.AddComponent(type));
+            }
+            foreach (var entry in def.Children)
+            {
+                var inactive = entry.EndsWith("!");
+                var parts = entry.TrimEnd('!').Split('=');
+                var path = parts[0].Split('/');
+                var owner = path[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == path[0])?.gameObject;
+                if (owner == null) continue;
+                var t = owner.transform;
+                foreach (var name in path.Skip(1)) t = t.Find(name) ?? Child(t.GetComponent<Transform>(), name).transform;
+                if (parts.Length > 1)
+                    foreach (var type in parts[1].Split(',').Select(Resolve).Where(x => x != null))
+                    {
+                        var added = t.gameObject.AddComponent(type);
+                        if (type.Assembly == app) own.Add(added);
+                    }
+                if (inactive) t.gameObject.SetActive(false);
+            }
+            foreach (var c in own) Fill(c, own, def, 0);
+            foreach (var entry in def.Clicks)
+            {
+                var parts = entry.Split('=');
+                var path = parts[0].Split(new[] { '/' }, 2);
+                var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var target = parts[1].Split('.');
+                var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
+                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                if (t == null || method == null) continue;
+                var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
+                button.onClick.AddListener(() => method.Invoke(handler, null));
+            }
+        }
+
+        /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
+        private static void Fill(Component c, List<Component> own, SceneDef def, int depth)
+        {
+            for (var t = c.GetType(); t != null && t.Assembly == app; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
+                    var ft = f.FieldType;
+                    if (ft.IsArray && IsUnityObject(ft.GetElementType()))
+                    {
+                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
+                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        f.SetValue(c, arr);
+                    }
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
+                    {
+                        var list = (IList)Activator.CreateInstance(ft);
+                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        f.SetValue(c, list);
+                    }
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                }
+        }
+
+        private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
+        private static bool IsUnityObject(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t);
+
+        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def)
+        {
+            var cls = def.Alias.TryGetValue(field, out var a) ? a : field;
+            if (type == typeof(GameObject))
+                return own.FirstOrDefault(c => string.Equals(c.GetType().Name, cls, StringComparison.OrdinalIgnoreCase))?.gameObject;
+            return own.FirstOrDefault(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)));
+        }
+
+        private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)
+        {
+            if (type == typeof(GameObject)) return Child(owner, name);
+            if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name).transform;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                if (type.IsAbstract) return null;
+                var go = Child(owner, name);
+                var c = go.GetComponent(type) ?? go.AddComponent(type);
+                if (type.Assembly == app && depth < 3) Fill(c, own, def, depth + 1);
+                return c;
+            }
+            return Resources.Placeholder(name, type);
+        }
+
+        /// <summary>同名的子对象已在场景表里时用它，否则新建一个。</summary>
+        private static GameObject Child(Component owner, string name)
+        {
+            var found = owner.transform.Find(name);
+            if (found != null) return found.gameObject;
+            var go = new GameObject(name);
+            go.transform.SetParent(owner.transform, false);
+            return go;
+        }
+
+        // ---------- 画面 ----------
+        public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+
+        public static GameObject FindPath(string path)
+        {
+            foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.root.gameObject)).Distinct())
+            {
+                if (root.name == path) return root;
+                if (path.StartsWith(root.name + "/"))
+                {
+                    var t = root.transform.Find(path.Substring(root.name.Length + 1));
+                    if (t != null) return t.gameObject;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>画面上显示的内容：每个显示中的、有内容的对象一行。</summary>
+        public static List<string> Screen()
+        {
+            var lines = new List<string>();
+            var roots = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root).Distinct().ToList();
+            foreach (var root in roots)
+                foreach (var g in root.GetComponentsInChildren<Transform>().Select(t => t.gameObject))
+                {
+                    var parts = new List<string>();
+                    var mine = g.GetComponents<MonoBehaviour>().Where(m => m.GetType().Assembly == app).Select(m => m.GetType().Name).ToList();
+                    if (mine.Count > 0) parts.Add("(" + string.Join(", ", mine) + ")");
+                    var input = g.GetComponent<InputField>();
+                    if (input != null) parts.Add("input=\"" + input.text + "\"" + (input.interactable ? "" : " disabled"));
+                    var text = g.GetComponent<Text>();
+                    if (text != null && text.text.Length > 0 && input == null) parts.Add("text=\"" + text.text + "\"");
+                    var tmp = g.GetComponent<TMPro.TMP_Text>();
+                    if (tmp != null && !string.IsNullOrEmpty(tmp.text)) parts.Add("text=\"" + tmp.text + "\"");
+                    var button = g.GetComponent<Button>();
+                    if (button != null) parts.Add("[button" + (button.interactable ? "" : " disabled") + "]");
+                    var toggle = g.GetComponent<Toggle>();
+                    if (toggle != null) parts.Add("[toggle " + (toggle.isOn ? "on" : "off") + "]");
+                    var slider = g.GetComponent<Slider>();
+                    if (slider != null) parts.Add("slider=" + slider.value.ToString("0.##"));
+                    var dropdown = g.GetComponent<Dropdown>();
+                    if (dropdown != null && dropdown.options.Count > 0) parts.Add("dropdown=" + dropdown.options[dropdown.value].text);
+                    var image = g.GetComponent<Image>();
+                    if (image != null && image.sprite != null) parts.Add("image=" + image.sprite.name);
+                    var raw = g.GetComponent<RawImage>();
+                    if (raw != null && raw.texture != null) parts.Add("texture=" + raw.texture.name);
+                    if (parts.Count > 0) lines.Add(Path(g.transform) + " " + string.Join(" ", parts));
+                }
+            return lines;
+        }
+
+        // ---------- 命令 ----------
+        public static string Run(string line)
+        {
+            var words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) return null;
+            switch (words[0])
+            {
+                case "frames":
+                    FrameLoop.Step(words.Length > 1 ? int.Parse(words[1]) : 1);
+                    return null;
+                case "click":
+                    {
+                        var go = words.Length > 1 ? FindPath(line.Trim().Substring(6).Trim()) : null;
+                        if (go == null) return "no object " + (words.Length > 1 ? line.Trim().Substring(6).Trim() : "");
+                        if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "type":
+                    {
+                        if (words.Length < 2) return "usage: type PATH TEXT";
+                        var go = FindPath(words[1]);
+                        if (go == null) return "no object " + words[1];
+                        var value = words.Length > 2 ? words[2] : "";
+                        var input = go.GetComponent<InputField>();
+                        if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
+                        else return "no input field at " + words[1];
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "key":
+                    {
+                        if (words.Length < 2 || !Enum.TryParse<KeyCode>(words[1], true, out var key)) return "unknown key";
+                        Input.Press(key);
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "scene":
+                    return "scene " + SceneManager.GetActiveScene().name;
+                case "show":
+                    return string.Join("\n", Screen());
+                default:
+                    return "unknown command: " + words[0];
+            }
+        }
+
+        public static int Main(string[] args)
+        {
+            var scene = args.Length > 0 ? args[0] : Scenes.Build[0];
+            Load(scene);
+            FrameLoop.Step();
+            var before = Screen();
+            Console.WriteLine("scene " + SceneManager.GetActiveScene().name);
+            foreach (var l in before) Console.WriteLine(l);
+            string line;
+            while (!Application.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                var reply = Run(line);
+                Console.WriteLine("> " + line.Trim());
+                if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
+                var after = Screen();
+                foreach (var l in before.Except(after)) Console.WriteLine("- " + l);
+                foreach (var l in after.Except(before)) Console.WriteLine("+ " + l);
+                before = after;
+            }
+            if (Application.HasQuit) Console.WriteLine("quit");
+            return 0;
+        }
+    }
+}

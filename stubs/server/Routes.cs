@@ -1,0 +1,241 @@
+// 替身：应用服务器替身的路径表与应答（登录、短信、激活、文件；课程卡一律拒绝）。
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace StubServer
+{
+    public static class Routes
+    {
+        /// <summary>The special paths (more can be added by DATA/routes.json). Every other path is answered from files.</summary>
+        public static readonly IReadOnlyDictionary<string, string> Special = new Dictionary<string, string>
+        {
+            ["/tks/v1/login"] = "login",               // safekey, timestamp, account, password (md5 hex), deviceid
+            ["/tks/v1/speedy_login"] = "speedy_login", // safekey, timestamp, account, deviceid
+            ["/tks/v1/login_sms"] = "login_sms",       // safekey, timestamp, phone, code, deviceid
+            ["/tks/v1/send_sms"] = "send_sms",         // safekey, timestamp, phone
+            ["/tks/v1/check_sms"] = "check_sms",       // phone, code
+            ["/tks/v1/activate"] = "activate",         // always refused
+        };
+
+        const int SmsResendSeconds = 120;
+        static readonly object smsGate = new object();
+
+        internal static StubResponse Handle(StubRequest r, RunningServer server)
+        {
+            string data = server.DataDir;
+            switch (KindOf(r.Path, data))
+            {
+                case null: return ServeFile(r, data);
+                case "login": return Login(r, data, needPassword: true);
+                case "speedy_login": return Login(r, data, needPassword: false);
+                case "login_sms": return LoginSms(r, data);
+                case "send_sms": return SendSms(r, server);
+                case "check_sms": return CodeMatches(data, r.Field("phone"), r.Field("code")) ? Error(1, "success") : Error(31, "验证码错误");
+                case "activate": return Error(21, "序列号错误"); // licence rule: activation never succeeds
+                case string other: throw new InvalidDataException("routes.json: unknown kind '" + other + "'");
+                default: throw new InvalidOperationException();
+            }
+        }
+
+        static string KindOf(string path, string data)
+        {
+            string file = Path.Combine(data, "routes.json");
+            if (File.Exists(file))
+                foreach (var p in ((JObject)ReadJson(file)).Properties())
+                    if (string.Equals(p.Name.TrimEnd('/'), path, StringComparison.OrdinalIgnoreCase)) return (string)p.Value;
+            return Special.FirstOrDefault(kv => string.Equals(kv.Key, path, StringComparison.OrdinalIgnoreCase)).Value;
+        }
+
+        public static StubResponse Error(int id, string msg) =>
+            StubResponse.Json(new JObject { ["errorinfo"] = new JObject { ["errorid"] = id, ["error"] = msg } });
+
+        // ---- login ----
+
+        static StubResponse Login(StubRequest r, string data, bool needPassword)
+        {
+            if (r.Field("safekey") == null || r.Field("timestamp") == null) return Error(11, "safekey or timestamp missing");
+            var user = FindUser(data, "account", r.Field("account"));
+            if (user == null) return Error(21, "Invalid Username or password");
+            if (needPassword)
+            {
+                string given = r.Field("password"), stored = (string)user["password"] ?? "";
+                bool ok = given != null && (given == stored || string.Equals(given, Md5Hex(stored), StringComparison.OrdinalIgnoreCase));
+                if (!ok) return Error(21, "Invalid Username or password");
+            }
+            return LoginAnswer(user, data);
+        }
+
+        static StubResponse LoginAnswer(JObject user, string data)
+        {
+            string account = (string)user["account"];
+            string file = Path.Combine(data, "login", PostLog.SafeName(account) + ".json");
+            JObject d;
+            if (File.Exists(file)) d = (JObject)ReadJson(file);
+            else { d = (JObject)user.DeepClone(); d.Remove("password"); }
+            if (d["account"] == null) d["account"] = account;
+            LicenceRule.Apply(d);
+            return StubResponse.Json(new JObject { ["errorinfo"] = new JObject { ["errorid"] = 1, ["error"] = "success" }, ["data"] = d });
+        }
+
+        static JObject FindUser(string data, string key, string value)
+        {
+            string file = Path.Combine(data, "users.json");
+            if (value == null || !File.Exists(file)) return null;
+            return ((JArray)ReadJson(file)).OfType<JObject>()
+                         .FirstOrDefault(u => ((string)u[key] ?? "").Trim() == value);
+        }
+
+        static string Md5Hex(string s)
+        {
+            using (var md5 = MD5.Create())
+                return string.Concat(md5.ComputeHash(Encoding.UTF8.GetBytes(s)).Select(b => b.ToString("x2")));
+        }
+
+        // ---- SMS ----
+
+        static string SmsFile(string data, string phone) => Path.Combine(data, "sms", PostLog.SafeName(phone) + ".txt");
+
+        static StubResponse SendSms(StubRequest r, RunningServer server)
+        {
+            if (r.Field("safekey") == null || r.Field("timestamp") == null) return Error(11, "safekey or timestamp missing");
+            var user = FindUser(server.DataDir, "phone", r.Field("phone"));
+            if (user == null) return Error(2, "unknown phone");
+            string phone = ((string)user["phone"]).Trim(), file = SmsFile(server.DataDir, phone);
+            lock (smsGate)
+            {
+                if (File.Exists(file) && (DateTime.UtcNow - File.GetLastWriteTimeUtc(file)).TotalSeconds < SmsResendSeconds)
+                    return Error(21, "验证码发送过于频繁，请稍后再试");
+                var bytes = new byte[4];
+                using (var rng = RandomNumberGenerator.Create()) rng.GetBytes(bytes);
+                string code = (100000 + BitConverter.ToUInt32(bytes, 0) % 900000).ToString();
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, code);
+                server.Log("sms to " + phone + ": " + code + "  (kept in " + file + ")");
+            }
+            return Error(1, "success");
+        }
+
+        static bool CodeMatches(string data, string phone, string code)
+        {
+            if (phone == null || code == null) return false;
+            string file = SmsFile(data, phone);
+            lock (smsGate) return File.Exists(file) && File.ReadAllText(file).Trim() == code;
+        }
+
+        static StubResponse LoginSms(StubRequest r, string data)
+        {
+            if (r.Field("safekey") == null || r.Field("timestamp") == null) return Error(11, "safekey or timestamp missing");
+            var user = FindUser(data, "phone", r.Field("phone"));
+            if (user == null) return Error(21, "Invalid Username or password");
+            if (!CodeMatches(data, ((string)user["phone"]).Trim(), r.Field("code"))) return Error(31, "验证码错误");
+            return LoginAnswer(user, data);
+        }
+
+        // ---- files ----
+
+        static readonly string[] Hidden = { "users.json", "routes.json", "sms" };
+
+        static StubResponse ServeFile(StubRequest r, string data)
+        {
+            string[] seg = r.Path.Trim('/').Split('/');
+            bool bad = seg[0] == "" || seg.Any(s => s == "." || s == ".." || s.IndexOfAny(new[] { '\\', ':', '\0' }) >= 0)
+                       || Hidden.Contains(seg[0], StringComparer.OrdinalIgnoreCase);
+            if (bad) return NotFound();
+            string rel = Path.Combine(seg);
+            var candidates = new List<string>();
+            string who = r.Field("account") ?? r.Field("userName") ?? r.Field("phone");
+            if (who != null && PostLog.SafeName(who) == who && who.Trim('.') != "") candidates.Add(Path.Combine(rel, who + ".json"));
+            candidates.Add(rel + ".json");
+            candidates.Add(rel);
+            if (seg[0] == "posted") candidates.Add(rel + ".jsonl");
+
+            string found = candidates.Select(c => Path.Combine(data, c)).FirstOrDefault(File.Exists);
+            if (found == null) return NotFound();
+            string ext = Path.GetExtension(found).ToLowerInvariant();
+            if (ext == ".json")
+            {
+                // Answered as ONE line (the app parses the last line); the licence rule holds here too.
+                JToken j = null;
+                try { j = ReadJson(found); } catch (JsonException) { }
+                if (j != null) { LicenceRule.Apply(j); return StubResponse.Json(j); }
+            }
+            return new StubResponse { FilePath = found, ContentType = ContentTypeOf(ext) };
+        }
+
+        /// <summary>Reads a JSON file keeping date-like strings as they are written.</summary>
+        static JToken ReadJson(string file)
+        {
+            using (var reader = new JsonTextReader(new StreamReader(file, Encoding.UTF8)) { DateParseHandling = DateParseHandling.None })
+                return JToken.ReadFrom(reader);
+        }
+
+        static StubResponse NotFound() => StubResponse.Json(new JObject { ["code"] = 404, ["msg"] = "not found" }, 404);
+
+        static string ContentTypeOf(string ext)
+        {
+            switch (ext)
+            {
+                case ".json": return "application/json; charset=utf-8";
+                case ".jsonl": case ".txt": case ".log": return "text/plain; charset=utf-8";
+                case ".zip": return "application/zip";
+                case ".xml": return "application/xml";
+                case ".html": return "text/html; charset=utf-8";
+                case ".png": return "image/png";
+                case ".jpg": case ".jpeg": return "image/jpeg";
+                case ".mp3": return "audio/mpeg";
+                case ".wav": return "audio/wav";
+                case ".mp4": return "video/mp4";
+                default: return "application/octet-stream"; // .ab, .bin and the rest
+            }
+        }
+    }
+
+    /// <summary>
+    /// LICENCE RULE: every course card answered is refused, whatever the data folder holds:
+    /// timeleft "0", endtime in the past ("0" when it was a unix timestamp, else "2000-01-01 00:00:00").
+    /// </summary>
+    public static class LicenceRule
+    {
+        /// <summary>Refuses every card under a "card"/"cards" property anywhere in <paramref name="t"/>; true if any such property was found.</summary>
+        public static bool Apply(JToken t)
+        {
+            bool found = false;
+            if (t is JObject o)
+                foreach (var p in o.Properties().ToList())
+                {
+                    if (p.Name.Equals("card", StringComparison.OrdinalIgnoreCase) || p.Name.Equals("cards", StringComparison.OrdinalIgnoreCase))
+                    {
+                        found = true;
+                        RefuseAll(p.Value);
+                    }
+                    found |= Apply(p.Value);
+                }
+            else if (t is JArray a)
+                foreach (var e in a) found |= Apply(e);
+            return found;
+        }
+
+        static void RefuseAll(JToken cards)
+        {
+            if (cards is JArray a) foreach (var c in a) RefuseAll(c);
+            else if (cards is JObject o)
+            {
+                if (o["id"] != null || o["endtime"] != null || o["timeleft"] != null) Refuse(o);
+                else foreach (var p in o.Properties()) RefuseAll(p.Value); // a map of id -> card
+            }
+        }
+
+        static void Refuse(JObject card)
+        {
+            string end = card["endtime"] is JValue v ? Convert.ToString(v.Value, System.Globalization.CultureInfo.InvariantCulture)?.Trim() ?? "" : "";
+            card["timeleft"] = "0";
+            card["endtime"] = end == "" || end.All(char.IsDigit) ? "0" : "2000-01-01 00:00:00";
+        }
+    }
+}
