@@ -53,6 +53,14 @@ namespace Player
                 own.Add(go.AddComponent(type));
                 if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
             }
+            foreach (var name in def.Roots)
+            {
+                var type = Resolve(name);
+                if (type == null) continue;
+                var go = new GameObject(type.Name);
+                go.AddComponent<Canvas>();
+                own.Add(go.AddComponent(type));
+            }
             var controller = new GameObject(Constants.objGameController);
             foreach (var name in def.Controller)
             {
@@ -142,10 +150,10 @@ namespace Player
             return Resources.Placeholder(name, type);
         }
 
-        /// <summary>同名的子对象已在场景表里时用它，否则新建一个。</summary>
+        /// <summary>同名的子对象（任意层）已在场景表里时用它，否则新建一个。</summary>
         private static GameObject Child(Component owner, string name)
         {
-            var found = owner.transform.Find(name);
+            var found = owner.transform.Find(name) ?? owner.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name && t != owner.transform);
             if (found != null) return found.gameObject;
             var go = new GameObject(name);
             go.transform.SetParent(owner.transform, false);

@@ -19,10 +19,20 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_ROOT", Root);
             FrameLoop.Reset();
             PlayerPrefs.Reload();
+            DG.Tweening.DOTween.KillAll();
             LoginTools.isLogin = false;
+            GlobalDetection.isLogin = false;
+            LoadingPanel.isLoad = true;
+            Constants.IsYun = false;
         }
 
         protected static void Load(string scene) => Player.Host.Load(scene);
+
+        /// <summary>像用户在播放器里那样发一条命令。</summary>
+        protected static void Do(string command) => Assert.Null(Player.Host.Run(command));
+
+        protected static string TextAt(string path) =>
+            Player.Host.FindPath(path).GetComponent<UnityEngine.UI.Text>()?.text ?? Player.Host.FindPath(path).GetComponent<TMPro.TMP_Text>().text;
 
         public virtual void Dispose()
         {

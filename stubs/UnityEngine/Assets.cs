@@ -1,5 +1,5 @@
 // 替身：Unity 的资源与组件（Resources、TextAsset、Sprite、Texture2D、AudioClip、AudioSource、Camera、Canvas、AssetBundle）。
-// Resources 读 UNITY_ROOT/Resources 下的文件；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
+// Resources 读 UNITY_ROOT/Resources 下的文件，其次是程序目录下随构建带的 Resources/；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
 // 预制体不写出来，加载为同名的空白 GameObject。AssetBundle 把包文件当作 zip 读其中的命名资源。
 using System;
 using System.Collections.Generic;
@@ -195,6 +195,8 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
         private static readonly string[] textExts = { "", ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
         public static string Folder => Path.Combine(Application.Root, "Resources");
+        /// <summary>应用随构建带的 Resources（程序所在目录下的 Resources/），在根文件夹的 Resources/ 之后查找。</summary>
+        public static string BuiltFolder => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources");
 
         internal static string FindFile(string dir, string path) =>
             textExts.Select(e => Path.Combine(dir, path + e)).FirstOrDefault(File.Exists);
@@ -206,7 +208,7 @@ namespace UnityEngine
             var name = Path.GetFileName(path);
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
-                var f = FindFile(Folder, path);
+                var f = FindFile(Folder, path) ?? FindFile(BuiltFolder, path);
                 if (f != null) return new TextAsset(name, File.ReadAllBytes(f));
                 if (type == typeof(TextAsset)) return null;
             }

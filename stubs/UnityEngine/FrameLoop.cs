@@ -288,6 +288,7 @@ namespace UnityEngine
             pendingScene = null; pendingSceneOp = null; suspended = 0;
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0f; Time.frameCount = 0; Time.timeScale = 1f;
             SceneManager.ResetScenes();
+            Application.ResetQuit();
         }
 
         // ---------- 实例化 ----------

@@ -156,20 +156,23 @@ namespace UnityEngine
         public static void Quit() => Quit(0);
         public static void Quit(int code)
         {
+            if (quittingNow || HasQuit) return;
             if (wantsToQuit != null && wantsToQuit.GetInvocationList().Cast<Func<bool>>().Any(f => !f())) return;
             cancelled = false;
-            foreach (var m in FrameLoop.LiveComponents(true).OfType<MonoBehaviour>().ToList()) FrameLoop.CallMessage(m, "OnApplicationQuit", null);
+            quittingNow = true;
+            try { foreach (var m in FrameLoop.LiveComponents(true).OfType<MonoBehaviour>().ToList()) FrameLoop.CallMessage(m, "OnApplicationQuit", null); }
+            finally { quittingNow = false; }
             if (cancelled) return;
             quitting?.Invoke();
             HasQuit = true;
         }
-        private static bool cancelled;
+        private static bool cancelled, quittingNow;
         /// <summary>旧接口：在 OnApplicationQuit 里调用时取消这次退出。</summary>
         public static void CancelQuit() { cancelled = true; }
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.Complete(); return op; }
         public static bool HasUserAuthorization(UserAuthorization mode) => mode == UserAuthorization.WebCam ? WebCamTexture.devices.Length > 0 : true;
-        internal static void ResetQuit() { HasQuit = false; wantsToQuit = null; quitting = null; }
+        internal static void ResetQuit() { HasQuit = false; wantsToQuit = null; quitting = null; cancelled = quittingNow = false; }
     }
 
     public static class PlayerPrefs
