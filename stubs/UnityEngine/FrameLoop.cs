@@ -1,4 +1,4 @@
-// 替身：Unity 的帧循环。Unity 在此不运行；Engine 代替它发出生命周期消息（Awake、OnEnable、Start、
+// 替身：Unity 的帧循环。Unity 在此不运行；FrameLoop 代替它发出生命周期消息（Awake、OnEnable、Start、
 // Update、LateUpdate、OnDisable、OnDestroy）、推进协程、Invoke 与模拟时间。播放器和测试调用 FrameLoop.Step() 走一帧。
 using System;
 using System.Collections;
