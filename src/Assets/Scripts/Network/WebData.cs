@@ -189,6 +189,19 @@ public static class WebData
         }
     }
 
+    /// <summary>
+    /// 发送表单并记日志（label 如 "[学习记录] 上传"），把是否成功交给 onResult
+    /// </summary>
+    private static IEnumerator Send(string url, WWWForm form, string label, Action<bool> onResult = null)
+    {
+        WWW www = new WWW(url, form);
+        yield return www;
+        JsonData result;
+        bool ok = string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result);
+        Debug.Log(ok ? label + "成功" : label + "失败：" + www.error + " " + www.text);
+        onResult?.Invoke(ok);
+    }
+
     #endregion
 
     #region 登录、状态、退出
@@ -540,18 +553,8 @@ public static class WebData
         {
             Directory.CreateDirectory(saveLocalPath);
         }
-        FileInfo t = new FileInfo(saveLocalPath + "/" + AssetName);
         Debug.Log("下载完成");
-        // 存在就删除
-        if (t.Exists)
-        {
-            t.Delete();
-        }
-        FileStream fs = t.Create();
-        fs.Write(downloadOperation.bytes, 0, downloadOperation.bytes.Length);
-        fs.Flush();
-        fs.Close();
-        fs.Dispose();
+        File.WriteAllBytes(saveLocalPath + "/" + AssetName, downloadOperation.bytes);
         Debug.Log("成功保存到本地~");
         Data.isDownLoad = true;
         //下载完成调用方法。
@@ -670,17 +673,14 @@ public static class WebData
         WWWForm form = NewForm(Account());
         form.AddField("moduleType", ModuleType(type), Encoding.UTF8);
         form.AddField("data", json, Encoding.UTF8);
-        WWW www = new WWW(Constants.UpPracticeTimeURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
+        bool ok = false;
+        yield return Send(Constants.UpPracticeTimeURL, form, "[练习时间] 上传", b => ok = b);
+        if (ok)
         {
-            Debug.Log("[练习时间] 上传成功");
             onOk?.Invoke();
         }
         else
         {
-            Debug.Log("[练习时间] 上传失败：" + www.error + " " + www.text);
             OnFail(onOk, onFail);
         }
     }
@@ -699,17 +699,7 @@ public static class WebData
         WWWForm form = NewForm(Account());
         form.AddField("moduleType", ModuleType(type), Encoding.UTF8);
         form.AddField("data", json, Encoding.UTF8);
-        WWW www = new WWW(Constants.UpWordOrSentenceURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
-        {
-            Debug.Log("[学习记录] 上传成功");
-        }
-        else
-        {
-            Debug.Log("[学习记录] 上传失败：" + www.error + " " + www.text);
-        }
+        yield return Send(Constants.UpWordOrSentenceURL, form, "[学习记录] 上传");
     }
 
     /// <summary>
@@ -736,17 +726,7 @@ public static class WebData
         form.AddField("moduleType", ModuleType(Director.inType), Encoding.UTF8);
         form.AddField("bookID", Data.BookID ?? "", Encoding.UTF8);
         form.AddField("data", json, Encoding.UTF8);
-        WWW www = new WWW(Constants.SaveIpaScoresURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
-        {
-            Debug.Log("[音标记录] 保存成功");
-        }
-        else
-        {
-            Debug.Log("[音标记录] 保存失败：" + www.error + " " + www.text);
-        }
+        yield return Send(Constants.SaveIpaScoresURL, form, "[音标记录] 保存");
     }
 
     /// <summary>
@@ -764,21 +744,14 @@ public static class WebData
         Debug.Log("[更新音标分数]-->" + json);
         WWWForm form = NewForm(Account());
         form.AddField("data", json, Encoding.UTF8);
-        WWW www = new WWW(Constants.UpdateIpaScoresURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
+        bool ok = false;
+        yield return Send(Constants.UpdateIpaScoresURL, form, "[音标分数] 更新", b => ok = b);
+        if (!ok)
         {
-            Debug.Log("[音标分数] 更新成功");
-            onDone?.Invoke(true);
-        }
-        else
-        {
-            Debug.Log("[音标分数] 更新失败：" + www.error + " " + www.text);
             //调用方失败后会马上重试，稍等再回调
             yield return new WaitForSecondsRealtime(1f);
-            onDone?.Invoke(false);
         }
+        onDone?.Invoke(ok);
     }
 
     /// <summary>
@@ -902,17 +875,7 @@ public static class WebData
         Debug.Log("[保存贴纸]-->" + json);
         WWWForm form = NewForm(pasterData.account);
         form.AddField("data", json, Encoding.UTF8);
-        WWW www = new WWW(Constants.SavePasterDataURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
-        {
-            Debug.Log("[保存贴纸] 保存成功");
-        }
-        else
-        {
-            Debug.Log("[保存贴纸] 保存失败：" + www.error + " " + www.text);
-        }
+        yield return Send(Constants.SavePasterDataURL, form, "[保存贴纸] 保存");
         onDone?.Invoke();
     }
 
@@ -999,17 +962,7 @@ public static class WebData
         form.AddField("isEnd", isEnd ?? "", Encoding.UTF8);
         form.AddField("schedule", schedule ?? "", Encoding.UTF8);
         form.AddField("schedulePer", schedulePer ?? "", Encoding.UTF8);
-        WWW www = new WWW(Constants.UpdateInteractiveClassesURL, form);
-        yield return www;
-        JsonData result;
-        if (string.IsNullOrEmpty(www.error) && IsSuccess(www.text, out result))
-        {
-            Debug.Log("[课堂进度] 上传成功");
-        }
-        else
-        {
-            Debug.Log("[课堂进度] 上传失败：" + www.error + " " + www.text);
-        }
+        yield return Send(Constants.UpdateInteractiveClassesURL, form, "[课堂进度] 上传");
         onDone?.Invoke();
     }
 
