@@ -56,6 +56,22 @@ namespace Player
                     "UpdateVer/updateButtonObj=UpdateVer.UpdateButton", "UpdateVer/ignoreButtonObj=UpdateVer.IgnorButton", "GlobalDetection/OverBar/ConBtn=GlobalDetection.Continue",
                 },
             },
+
+            // ---- A: the school app's scenes (issue 6) ----
+
+            // ---- B: the study run's scenes (issue 7) ----
+
+            // ---- G1-G9 (issue 8) ----
+
+            // ---- G10-G17 (issue 8) ----
+
+            // ---- G18-G24 (issue 8) ----
+
+            // ---- C: class mode (issue 9) ----
+
+            // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+
+            // ---- E: the TK edition (issue 11) ----
         };
     }
 }
