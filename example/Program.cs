@@ -90,13 +90,17 @@ namespace Player
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
-                var target = parts[1].Split('.');
+                // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
+                var call = parts[1].TrimEnd(')').Split('(');
+                var target = call[0].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                var method = handler?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null || method == null) continue;
+                var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddListener(() => method.Invoke(handler, null));
+                button.onClick.AddPersistentListener(() => method.Invoke(handler, args));
             }
         }
 

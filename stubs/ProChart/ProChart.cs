@@ -86,6 +86,8 @@ namespace CP.ProChart
         private ChartData1D values;
         /// <summary>最后一次交给 SetValues 的数据（各扇区的值）。</summary>
         public ChartData1D Values => values;
+        /// <summary>扇区是否响应指针。</summary>
+        public bool Interactable { get; set; } = true;
         public void SetValues(ref ChartData1D data) { values = data; SetAllDirty(); }
     }
 }

@@ -12,7 +12,11 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() => 0;
+        /// <summary>场景里（检视面板上）连的调用：RemoveAllListeners 不去掉它们，先于代码加的调用执行，如 Unity。</summary>
+        protected readonly List<Action> persistent = new List<Action>();
+        public int GetPersistentEventCount() => persistent.Count;
+        /// <summary>宿主（播放器的场景表）连上一个检视面板里的调用。</summary>
+        public void AddPersistentListener(Action call) => persistent.Add(call);
         public abstract int ListenerCount { get; }
     }
 
@@ -23,7 +27,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (var c in calls.ToList()) c?.Invoke(); }
+        public void Invoke() { foreach (var p in persistent.ToList()) p(); foreach (var c in calls.ToList()) c?.Invoke(); }
         public override int ListenerCount => calls.Count;
     }
 

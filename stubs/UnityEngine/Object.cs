@@ -104,6 +104,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Scene scene => keep ? new Scene("DontDestroyOnLoad", -1) : SceneManagement.SceneManager.GetActiveScene();
         public bool activeSelf => activeSelfFlag;
+        /// <summary>Unity 旧版的 active：读为 activeSelf，写为 SetActive。</summary>
+        public bool active { get => activeSelfFlag; set => SetActive(value); }
         public bool activeInHierarchy
         {
             get

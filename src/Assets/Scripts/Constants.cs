@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -95,6 +96,27 @@ public static class Constants
     public const string pathIpaImage = "Images/IPA/";
     public const string pathLetterImage = "Images/Letters/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
+
+    //版本选择列表项的模板名（SuperScrollView 按名字找模板）
+    public const string prefabSimpleListItem = "SimpleListItem";
+
+    //课本名：Resources 下课本单元图片（Books/课本名/课本名-单元）与拼图图片（Jigsaw/课本名）的名字
+    public static readonly string[] booksName = { "TKA" };
+
+    //香闺贴纸：每个香闺（从 0 开始）可抽到的贴纸名，图片在 Resources/Pasters/香闺/贴纸名-out、-in
+    public static readonly Dictionary<int, List<string>> ScenePasters = new Dictionary<int, List<string>>
+    {
+        { 0, new List<string> { "bed", "chair", "table", "lamp", "clock", "sofa", "rug", "plant", "picture", "curtain" } },
+        { 1, new List<string> { "stove", "fridge", "kettle", "cup", "plate", "bowl", "spoon", "apple", "bread", "milk" } },
+        { 2, new List<string> { "tree", "flower", "bench", "swing", "slide", "kite", "ball", "bird", "cat", "dog" } },
+        { 3, new List<string> { "desk", "book", "pen", "ruler", "bag", "globe", "map", "board", "crayon", "eraser" } },
+        { 4, new List<string> { "bath", "towel", "soap", "brush", "mirror", "duck", "sponge", "comb", "shampoo", "basket" } },
+        { 5, new List<string> { "car", "train", "plane", "boat", "robot", "doll", "drum", "bear", "block", "puzzle" } },
+    };
+
+    //能力徽章：徽章序号 → 徽章键 → 徽章名（序号 33-40 的徽章未开放）
+    public static readonly string[] powerbadges = Enumerable.Range(1, 41).Select(i => "badge" + i.ToString("00")).ToArray();
+    public static readonly Dictionary<string, string> powerbadgesName = powerbadges.ToDictionary(k => k, k => "Power Badge " + k.Substring(5));
 
     //数据文件名
     public const string fileVersionData = "VersionData";

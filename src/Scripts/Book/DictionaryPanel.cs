@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System;
-using TKAssetbundle;
+using new_Engine;
 
 public class DictionaryPanel : MonoBehaviour
 {

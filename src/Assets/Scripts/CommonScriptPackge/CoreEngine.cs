@@ -335,7 +335,9 @@ public class CoreEngine : MonoBehaviour {
 
         GameObject noButton = confirmDialog.transform.Find("ConfirmDialog/NoButton").gameObject;
         noButton.SetActive(cancelEnabled);
+        noButton.GetComponent<Button>().onClick.RemoveAllListeners();
         noButton.GetComponent<Button>().onClick.AddListener(onConfirmNoClicked);
+        confirmDialog.transform.Find("ConfirmDialog/YesButton").GetComponent<Button>().onClick.RemoveAllListeners();
         confirmDialog.transform.Find("ConfirmDialog/YesButton").GetComponent<Button>().onClick.AddListener(onConfirmYesClicked);
     }
 

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Windows.Forms;
 using System;
 using UnityEngine.SceneManagement;
+using Application = UnityEngine.Application;
 
 public class SettingsPanel : MonoBehaviour
 {

@@ -1,12 +1,5 @@
 using UnityEngine;
 
-public enum PuzzleGameState
-{
-    Open,     //遮档幕正在打开
-    Playing,  //游戏正在进行
-    Win       //达成胜利
-}
-
 public class MyPuzzle
 {
     //当前游戏状态

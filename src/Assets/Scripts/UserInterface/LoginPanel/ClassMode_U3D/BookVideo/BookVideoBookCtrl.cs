@@ -1,4 +1,4 @@
-using InteractiveClassData;
+using static InteractiveClassData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-using InteractiveClassData;
+using static InteractiveClassData;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using new_Engine;
 
 /// <summary>
 /// 选择书的单元的界面

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
+using new_Engine;
 
 public class BookVideoSelectUnitPanel_UnitCtrl : MonoBehaviour
 {
