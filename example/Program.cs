@@ -84,6 +84,21 @@ namespace Player
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            kept.Clear();
+            foreach (var entry in def.Values)
+            {
+                // "控制器类名/子/路径=组件.字段=值"：检视面板里填的值；对象引用写 @路径（相对控制器对象），列表用逗号分开
+                var parts = entry.Split(new[] { '=' }, 3);
+                var path = parts[0].Split(new[] { '/' }, 2);
+                var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var t = owner == null ? null : path.Length > 1 ? owner.transform.Find(path[1]) : owner.transform;
+                var target = parts[1].Split('.');
+                var comp = t?.GetComponent(Resolve(target[0]));
+                var field = comp?.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var prop = field == null ? comp?.GetType().GetProperty(target[1]) : null;
+                if (field != null) { field.SetValue(comp, parts[2] == "null" ? null : Value(field.FieldType, parts[2], owner.transform)); kept.Add((comp, field)); }
+                else prop?.SetValue(comp, Value(prop.PropertyType, parts[2], owner.transform));
+            }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
@@ -100,8 +115,30 @@ namespace Player
                 if (t == null || method == null) continue;
                 var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddPersistentListener(() => method.Invoke(handler, args));
+                button.onClick.AddPersistentListener(handler, method, args);
             }
+        }
+
+        /// <summary>场景表里给了值的字段（含 null：场景里空着、由代码自己创建的），不再填空白对象。</summary>
+        private static readonly HashSet<(Component, FieldInfo)> kept = new HashSet<(Component, FieldInfo)>();
+
+        private static object Value(Type type, string text, Transform owner)
+        {
+            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
+            {
+                var et = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+                var items = text.Split(',').Select(x => Value(et, x.Trim(), owner)).ToList();
+                if (type.IsArray) { var a = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
+                var l = (IList)Activator.CreateInstance(type); foreach (var x in items) l.Add(x); return l;
+            }
+            if (text.StartsWith("@"))
+            {
+                var t = owner.Find(text.Substring(1));
+                if (t == null) return null;
+                return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
+            }
+            if (type.IsEnum) return Enum.Parse(type, text);
+            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
@@ -110,7 +147,7 @@ namespace Player
             for (var t = c.GetType(); t != null && t.Assembly == app; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
+                    if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c)) || kept.Contains((c, f))) continue;
                     var ft = f.FieldType;
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
@@ -215,6 +252,16 @@ namespace Player
             return lines;
         }
 
+        /// <summary>点击落到的对象：如 Unity 的射线检测，对象上面（其后画出的子对象里）盖着它中心的、自己接点击的对象先接到点击。</summary>
+        private static GameObject Covering(GameObject go)
+        {
+            var centre = go.transform.position;
+            var top = go.GetComponentsInChildren<Transform>().Where(t => t != go.transform && t is RectTransform rt
+                    && t.GetComponents<MonoBehaviour>().Any(m => m is IPointerClickHandler && m.isActiveAndEnabled)
+                    && RectTransformUtility.RectangleContainsScreenPoint(rt, centre)).LastOrDefault();
+            return top != null ? top.gameObject : go;
+        }
+
         // ---------- 命令 ----------
         public static string Run(string line)
         {
@@ -230,8 +277,9 @@ namespace Player
                         var go = words.Length > 1 ? FindPath(line.Trim().Substring(6).Trim()) : null;
                         if (go == null) return "no object " + (words.Length > 1 ? line.Trim().Substring(6).Trim() : "");
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
-                        var data = new PointerEventData(EventSystem.current) { pointerPress = go };
-                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+                        var hit = Covering(go);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = hit };
+                        ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerClickHandler);
                         FrameLoop.Step();
                         return null;
                     }

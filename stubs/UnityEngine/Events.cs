@@ -12,11 +12,21 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        /// <summary>场景里（检视面板上）连的调用：RemoveAllListeners 不去掉它们，先于代码加的调用执行，如 Unity。</summary>
-        protected readonly List<Action> persistent = new List<Action>();
+        /// <summary>场景里（检视面板上）连的调用：目标对象、方法、固定参数。RemoveAllListeners 不去掉它们，先于代码加的调用执行，
+        /// 实例化时目标随克隆换成克隆里的对应对象，如 Unity。</summary>
+        internal readonly List<(Object target, System.Reflection.MethodInfo method, object[] args)> persistent = new List<(Object, System.Reflection.MethodInfo, object[])>();
         public int GetPersistentEventCount() => persistent.Count;
         /// <summary>宿主（播放器的场景表）连上一个检视面板里的调用。</summary>
-        public void AddPersistentListener(Action call) => persistent.Add(call);
+        public void AddPersistentListener(Object target, System.Reflection.MethodInfo method, object[] args) => persistent.Add((target, method, args));
+        protected void InvokePersistent()
+        {
+            foreach (var p in persistent.ToList())
+            {
+                if (p.target == null) continue;
+                try { p.method.Invoke(p.target, p.args); }
+                catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
         public abstract int ListenerCount { get; }
     }
 
@@ -27,7 +37,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (var p in persistent.ToList()) p(); foreach (var c in calls.ToList()) c?.Invoke(); }
+        public void Invoke() { InvokePersistent(); foreach (var c in calls.ToList()) c?.Invoke(); }
         public override int ListenerCount => calls.Count;
     }
 

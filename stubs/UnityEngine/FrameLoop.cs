@@ -376,7 +376,12 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (map.TryGetValue(v, out var m)) return m;
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType(), true);
+            if (v is Events.UnityEventBase ev)
+            {
+                var ne = (Events.UnityEventBase)Activator.CreateInstance(v.GetType(), true);
+                foreach (var p in ev.persistent) ne.persistent.Add((map.TryGetValue(p.target, out var t) ? (Object)t : p.target, p.method, p.args));
+                return ne;
+            }
             if (v is Array arr && !(v is string))
             {
                 var na = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);

@@ -170,6 +170,15 @@ namespace new_Engine
         {
             switch (confirmMode)
             {
+                case 1: //退出账号：设置页的注销流程
+                    PageManager.Get.settingPanel.GetComponent<SettingsPanel>().OnDeleteSchoolAccountButtonClicked();
+                    break;
+                case 2: //删除本地学习数据
+                    Data.DeleteAllData();
+                    break;
+                case 3: //恢复教程：首次打开的提示重新显示
+                    PlayerPrefs.DeleteKey("FirstOpen");
+                    break;
             }
         }
 

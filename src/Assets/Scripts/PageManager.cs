@@ -19,6 +19,8 @@ public class PageManager : MonoBehaviour
 
     public GameObject versionPanel;
 
+    public GameObject coursePanel;
+
     public GameObject iPAPanel;
 
     public GameObject settingPanel;
@@ -176,6 +178,15 @@ public class PageManager : MonoBehaviour
                 break;
             case Constants.AppPage.Version:
                 versionPanel.SetActive(isActive);
+                break;
+            case Constants.AppPage.Course:
+                coursePanel.SetActive(isActive);
+                break;
+            case Constants.AppPage.Jigsaw:
+                jigsawPanel.SetActive(isActive);
+                break;
+            case Constants.AppPage.ShowJigsaw:
+                showJigsawPanel.SetActive(isActive);
                 break;
             case Constants.AppPage.IPA:
                 iPAPanel.SetActive(isActive);

@@ -67,6 +67,7 @@ public class DownLoadBar : MonoBehaviour
 
     private void OnEnable()
     {
+        JudeLock();
     }
     /// <summary>
     /// 初始化时的资源对比
@@ -214,6 +215,14 @@ public class DownLoadBar : MonoBehaviour
 
     public void JudeLock()
     {
-
+        if (Constants.IsYun || TKCardManager.Instance.HasCard("GALDARA English", name[0].ToString()))
+        {
+            Init();
+        }
+        else
+        {
+            type = ClassDownType.clock;
+            ChangeDownState();
+        }
     }
 }

@@ -28,7 +28,7 @@ public class BookVideoSelectUnitPanel_TypeCtrl : MonoBehaviour
     /// <param name="bookid"></param>
     public void Init(string bookid)
     {
-        unitTfList = new List<BookVideoSelectUnitPanel_UnitCtrl>(GetComponentsInChildren<BookVideoSelectUnitPanel_UnitCtrl>());
+        unitTfList = new List<BookVideoSelectUnitPanel_UnitCtrl>(GetComponentsInChildren<BookVideoSelectUnitPanel_UnitCtrl>(true));
        
         foreach (var item in unitTfList)
         {
