@@ -137,6 +137,7 @@ namespace Player
                 if (t == null) return null;
                 return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
             }
+            if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Resources.Placeholder(text, type);
             if (type.IsEnum) return Enum.Parse(type, text);
             return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }

@@ -112,7 +112,7 @@ namespace Player
                     "DictionaryPanel/A=ExerPanelBookCtrl.InType=Dictionary", "DictionaryPanel/B=ExerPanelBookCtrl.InType=Dictionary",
                     "UnitPanel/Badge1=BadgeCtrl.powerbadgesNum=1", "UnitPanel/Badge1=BadgeCtrl.score=90", "UnitPanel/Badge35=BadgeCtrl.powerbadgesNum=35",
                     "ShowJigsawPanel=ShowJigsawPanel.booksImages=@bookImage/Unit1,@bookImage/Unit2",
-                    "SettingsPanel=SettingsPanel.gameObjects=@Profile,@Times,@Display,@Sub4,@Update,@SavePane", "SettingsPanel=SettingsPanel.SavePane=@SavePane",
+                    "SettingsPanel=SettingsPanel.gameObjects=@Profile,@Times,@Update,@Display,@Sub4,@SavePane", "SettingsPanel=SettingsPanel.SavePane=@SavePane",
                 },
                 Clicks = new[]
                 {
@@ -152,6 +152,58 @@ namespace Player
             },
 
             // ---- A: the school app's scenes (issue 6) ----
+            // A12 词典关卡图：六个关卡球（每关 10 个词），返回键
+            ["DictionaryMap"] = new SceneDef
+            {
+                Canvas = new[] { "DicMapCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "DicMapCtrl/titleText=Text", "DicMapCtrl/BackButton=Image,Button",
+                    "DicMapCtrl/Level0=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level1=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level2=Image,Button,DicMapLevelItemCtrl",
+                    "DicMapCtrl/Level3=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level4=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level5=Image,Button,DicMapLevelItemCtrl" },
+                Values = new[] { "DicMapCtrl=DicMapCtrl.dicMapLevelItemCtrls=@Level0,@Level1,@Level2,@Level3,@Level4,@Level5" },
+                Clicks = new[] { "DicMapCtrl/BackButton=DicMapCtrl.OnClickBackButton" },
+            },
+            // A14 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺
+            ["MyHouse"] = new SceneDef
+            {
+                Canvas = new[] { "MyHouseCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "Canvas/Text=Text", "Canvas/House=Image", "MyHouseCtrl=Image",
+                    "MyHouseCtrl/Tray/PasterParent", "MyHouseCtrl/Templates/Paster=Image,PasterCtrl", "MyHouseCtrl/Templates/Paster/Text=Text",
+                    "MyHouseCtrl/ReferArea/Slot0", "MyHouseCtrl/ReferArea/Slot1", "MyHouseCtrl/ReferArea/Slot2", "MyHouseCtrl/ReferArea/Slot3", "MyHouseCtrl/ReferArea/Slot4",
+                    "MyHouseCtrl/ReferArea/Slot5", "MyHouseCtrl/ReferArea/Slot6", "MyHouseCtrl/ReferArea/Slot7", "MyHouseCtrl/ReferArea/Slot8", "MyHouseCtrl/ReferArea/Slot9",
+                    "MyHouseCtrl/Turntable=AudioSource!", "MyHouseCtrl/Turntable/Table/P0=Image", "MyHouseCtrl/Turntable/Table/P1=Image", "MyHouseCtrl/Turntable/Table/P2=Image",
+                    "MyHouseCtrl/Turntable/Table/P3=Image", "MyHouseCtrl/Turntable/Table/P4=Image", "MyHouseCtrl/Turntable/Table/P5=Image",
+                    "MyHouseCtrl/Turntable/Center", "MyHouseCtrl/Turntable/Prize=Text", "MyHouseCtrl/Turntable/TurnButton=Image,Button", "MyHouseCtrl/Turntable/CloseButton=Image,Button",
+                    "MyHouseCtrl/pointer=Image,Animator", "MyHouseCtrl/NewButton=Image,Button", "MyHouseCtrl/EraserButton=Image,Button", "MyHouseCtrl/BackButton=Image,Button",
+                    "MyHouseCtrl/TopBar=GameTopBarCtrl", "GameTopBarCtrl/goldText=Text",
+                    "MyHouseCtrl/SelectHouse=SelectHouseCtrl", "SelectHouseCtrl/LeftButton=Image,Button", "SelectHouseCtrl/RightButton=Image,Button",
+                    "SelectHouseCtrl/Group0/House0=Image,Button", "SelectHouseCtrl/Group0/House1=Image,Button", "SelectHouseCtrl/Group0/House2=Image,Button",
+                    "SelectHouseCtrl/Group1/House3=Image,Button", "SelectHouseCtrl/Group1/House4=Image,Button", "SelectHouseCtrl/Group1/House5=Image,Button" },
+                Values = new[] { "MyHouseCtrl=MyHouseCtrl.pasterParentPrefab=@Tray/PasterParent", "MyHouseCtrl=MyHouseCtrl.pasterPrefab=@Templates/Paster",
+                    "MyHouseCtrl=MyHouseCtrl.referPasterArea=@ReferArea", "MyHouseCtrl=MyHouseCtrl.turntablePanel=@Turntable", "MyHouseCtrl=MyHouseCtrl.turnTable=@Turntable/Table",
+                    "MyHouseCtrl=MyHouseCtrl.turntableCenter=@Turntable/Center", "MyHouseCtrl=MyHouseCtrl.turnPrize=@Turntable/Prize", "MyHouseCtrl=MyHouseCtrl.turntableButton=@Turntable/TurnButton",
+                    "MyHouseCtrl=MyHouseCtrl.eraserButton=@EraserButton", "MyHouseCtrl/Turntable=AudioSource.clip=turntable",
+                    "SelectHouseCtrl=SelectHouseCtrl.houseGroupsList=@Group0,@Group1", "SelectHouseCtrl=SelectHouseCtrl.leftButton=@LeftButton", "SelectHouseCtrl=SelectHouseCtrl.rightButton=@RightButton" },
+                Clicks = new[] { "MyHouseCtrl/NewButton=MyHouseCtrl.OnNewButtonClicked", "MyHouseCtrl/EraserButton=MyHouseCtrl.OnEaserButtonClicked",
+                    "MyHouseCtrl/BackButton=MyHouseCtrl.OnBackButtonClicked", "MyHouseCtrl/Turntable/TurnButton=MyHouseCtrl.OnTurntableButtonClicked",
+                    "MyHouseCtrl/Turntable/CloseButton=MyHouseCtrl.OnCloseTurntableClicked",
+                    "SelectHouseCtrl/LeftButton=SelectHouseCtrl.OnLeftNextButtonClicked(0)", "SelectHouseCtrl/RightButton=SelectHouseCtrl.OnLeftNextButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House0=MyHouseCtrl.OnSelectHouseButtonClicked(0)", "SelectHouseCtrl/Group0/House1=MyHouseCtrl.OnSelectHouseButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House2=MyHouseCtrl.OnSelectHouseButtonClicked(2)", "SelectHouseCtrl/Group1/House3=MyHouseCtrl.OnSelectHouseButtonClicked(3)",
+                    "SelectHouseCtrl/Group1/House4=MyHouseCtrl.OnSelectHouseButtonClicked(4)", "SelectHouseCtrl/Group1/House5=MyHouseCtrl.OnSelectHouseButtonClicked(5)" },
+            },
+            // A15 拼图：摄像机、拼图块模板（拼图块在 tilePool 下生成）、步数
+            ["JigsawPuzzle"] = new SceneDef
+            {
+                Canvas = new[] { "JigsawPuzzleCtrl" },
+                Roots = new[] { "UnityEngine.Camera" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "JigsawPuzzleCtrl/stepNumText=Text", "JigsawPuzzleCtrl/tilePool", "JigsawPuzzleCtrl/Templates!", "JigsawPuzzleCtrl/Templates/Tile=TileCtrl,MeshRenderer,BoxCollider",
+                    "JigsawPuzzleCtrl/BackButton=Image,Button" },
+                Values = new[] { "JigsawPuzzleCtrl=JigsawPuzzleCtrl.tilePrefab=@Templates/Tile" },
+                Clicks = new[] { "JigsawPuzzleCtrl/BackButton=JigsawPuzzleCtrl.OnBackButtonClicked" },
+            },
 
             // ---- B: the study run's scenes (issue 7) ----
 
