@@ -96,7 +96,7 @@ namespace Player
                 var comp = t?.GetComponent(Resolve(target[0]));
                 var field = comp?.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 var prop = field == null ? comp?.GetType().GetProperty(target[1]) : null;
-                if (field != null) { field.SetValue(comp, parts[2] == "null" ? null : Value(field.FieldType, parts[2], owner.transform)); kept.Add((comp, field)); }
+                if (field != null) { field.SetValue(comp, parts[2] == "null" ? Empty(field.FieldType) : Value(field.FieldType, parts[2], owner.transform)); kept.Add((comp, field)); }
                 else prop?.SetValue(comp, Value(prop.PropertyType, parts[2], owner.transform));
             }
             foreach (var c in own) Fill(c, own, def, 0);
@@ -121,6 +121,10 @@ namespace Player
 
         /// <summary>场景表里给了值的字段（含 null：场景里空着、由代码自己创建的），不再填空白对象。</summary>
         private static readonly HashSet<(Component, FieldInfo)> kept = new HashSet<(Component, FieldInfo)>();
+
+        /// <summary>"null"：对象引用为空，列表、数组为空表（代码自己往里加的）。</summary>
+        private static object Empty(Type type) =>
+            type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(type) : null;
 
         private static object Value(Type type, string text, Transform owner)
         {

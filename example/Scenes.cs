@@ -85,7 +85,9 @@ namespace Player
                     "DictionaryPanel/A=Image,Button,ExerPanelBookCtrl", "DictionaryPanel/B=Image,Button,ExerPanelBookCtrl",
                     // A13 音标
                     "IPAPanel/ipaTitle=Text", "IPAPanel/explainText=Text", "IPAPanel/titText=Text", "IPAPanel/playButton=Image,Button", "IPAPanel/loopButton=Image,Button",
-                    "IPAPanel/WebcamButton=Image,Button", "IPAPanel/QuitButton=Image,Button",
+                    "IPAPanel/WebcamButton=Image,Button", "IPAPanel/QuitButton=Image,Button", "IPAPanel/ipaVideo=RawImage,UnitVideo", "IPAPanel/ipaVideo/player=VideoPlayer",
+                    "IPAPanel/cameraRawParent=Image!", "IPAPanel/cameraRawParent/cameraRaw=RawImage,CameraCtrl", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage=Image!",
+                    "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text=Text", "IPAPanel/cameraRawParent/cameraRaw/dropdown=TMP_Dropdown",
                     // A14, A15 奖励：贴纸、拼图
                     "PrizePanelCtrl/StickersButton=Image,Button", "PrizePanelCtrl/PuzzlesButton=Image,Button", "PrizePanelCtrl/EggsButton=Image,Button",
                     "JigsawPanel/TKA1=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA1/Image=Image", "JigsawPanel/TKA2=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA2/Image=Image",
@@ -109,6 +111,7 @@ namespace Player
                     "BookVideoSelectUnitPanel=BookVideoSelectUnitPanel.deleteButton=@DeleteButton",
                     "BookVideoSelectUnitPanel/Types/A=BookVideoSelectUnitPanel_TypeCtrl.unitTfList=@Types/A/1,@Types/A/2", "BookVideoSelectUnitPanel/Types/B=BookVideoSelectUnitPanel_TypeCtrl.unitTfList=@Types/B/1",
                     "BookVideoPanel/A1/DownLoad/Clock/Text=Text.text=Locked", "BookVideoPanel/B1/DownLoad/Clock/Text=Text.text=Locked",
+                    "IPAPanel/cameraRawParent/cameraRaw=CameraCtrl.cameraRawParent=@cameraRawParent", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text=Text.text=No camera",
                     "DictionaryPanel/A=ExerPanelBookCtrl.InType=Dictionary", "DictionaryPanel/B=ExerPanelBookCtrl.InType=Dictionary",
                     "UnitPanel/Badge1=BadgeCtrl.powerbadgesNum=1", "UnitPanel/Badge1=BadgeCtrl.score=90", "UnitPanel/Badge35=BadgeCtrl.powerbadgesNum=35",
                     "ShowJigsawPanel=ShowJigsawPanel.booksImages=@bookImage/Unit1,@bookImage/Unit2",
@@ -160,7 +163,7 @@ namespace Player
                 Children = new[] { "DicMapCtrl/titleText=Text", "DicMapCtrl/BackButton=Image,Button",
                     "DicMapCtrl/Level0=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level1=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level2=Image,Button,DicMapLevelItemCtrl",
                     "DicMapCtrl/Level3=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level4=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level5=Image,Button,DicMapLevelItemCtrl" },
-                Values = new[] { "DicMapCtrl=DicMapCtrl.dicMapLevelItemCtrls=@Level0,@Level1,@Level2,@Level3,@Level4,@Level5" },
+                Values = new[] { "DicMapCtrl=DicMapCtrl.dicMapLevelItemCtrls=@Level0,@Level1,@Level2,@Level3,@Level4,@Level5", "DicMapCtrl=DicMapCtrl.showDicMapLevelItems=null" },
                 Clicks = new[] { "DicMapCtrl/BackButton=DicMapCtrl.OnClickBackButton" },
             },
             // A14 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺

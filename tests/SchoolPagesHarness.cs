@@ -13,15 +13,15 @@ namespace Tests
         protected SchoolPagesHarness()
         {
             Write("tks/v1/student_data/stu01.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"account\":\"stu01\",\"starCount\":100," +
-                "\"book\":[{\"courseid\":\"TKA1\",\"words\":[{\"id\":\"apple\",\"score\":90}],\"sentences\":[]}]," +
+                "\"book\":[{\"courseid\":\"SCHOOL\",\"chosenbook\":\"TKA1\",\"words\":[{\"id\":\"apple\",\"score\":90}],\"sentences\":[]}]," +
                 "\"dictionary\":[{\"letter\":\"A\",\"words\":[{\"id\":\"apple\",\"score\":80}]}]}}");
             Write("download/SSound_Version.json", "{\"version\":\"1\"}");
-            Zip("download/SSound.zip", ("eval/model.txt", "model"));
+            Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "model"));
             Zip("download/word.ab", ("words.txt", "apple"));
             Zip("download/book.ab",
                 ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]},{\"version\":\"TKP\",\"grades\":[1]}]}]," +
                                     "\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"},{\"version\":\"TKP\",\"name\":\"TK Phonics\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
-                ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"}]}"),
+                ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"}],\"ipalist\":[{\"ipacode\":\"ae\",\"description\":\"open front vowel, as in apple\"}]}"),
                 ("MasterSentenceList.json", "{}"), ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TKA1_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_TKA2_0.json", "{\"book\":{\"words\":[\"dog\"],\"sentences\":[],\"dialogueids\":[]}}"),
@@ -43,6 +43,7 @@ namespace Tests
             foreach (var p in new[] { "save_paster_data", "ipa_scores", "practice_time", "logout", "logout_code", "use_time" })
                 Write("tks/v1/" + p + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             TKCardManager.Instance.SetData(null);
+            Data.currentUnit = -1;
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 60));
@@ -64,6 +65,7 @@ namespace Tests
         public override void Dispose()
         {
             TKCardManager.Instance.SetData(null);
+            Data.currentUnit = -1;
             base.Dispose();
         }
     }
