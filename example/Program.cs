@@ -1,5 +1,5 @@
 // 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
-// 走帧，从标准输入读命令：frames N、click PATH、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+// 走帧，从标准输入读命令：frames N、click PATH、drag FROM TO、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -154,6 +154,7 @@ namespace Player
                 {
                     if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c)) || kept.Contains((c, f))) continue;
                     var ft = f.FieldType;
+                    if (ft.IsArray && ft.GetArrayRank() > 1) continue;   // Unity 不序列化多维数组
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
                         var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
@@ -267,6 +268,9 @@ namespace Player
             return top != null ? top.gameObject : go;
         }
 
+        /// <summary>指针当前所在对象及其上级上的组件（drag 时发进入、离开事件用）。</summary>
+        private static List<MonoBehaviour> entered = new List<MonoBehaviour>();
+
         // ---------- 命令 ----------
         public static string Run(string line)
         {
@@ -298,6 +302,31 @@ namespace Player
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "drag":
+                    {
+                        // drag FROM TO：按下 FROM，拖到 TO 上松开（指针离开原先进入的对象，进入 TO 及其上级）
+                        var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (w.Length < 3) return "usage: drag FROM TO";
+                        var from = FindPath(w[1]); var to = FindPath(w[2]);
+                        if (from == null || to == null) return "no object " + (from == null ? w[1] : w[2]);
+                        if (!from.activeInHierarchy) return "not shown: " + Path(from.transform);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = from, pointerDrag = from, position = from.transform.position, pressPosition = from.transform.position };
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.beginDragHandler);
+                        data.dragging = true;
+                        data.position = to.transform.position;
+                        var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
+                        foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
+                        foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
+                        entered = over;
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.dragHandler);
+                        data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
+                        ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
                     }
