@@ -28,7 +28,8 @@ namespace Tests
                 ("SCHOOL_TKA_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_A_0.json", "{\"book\":{\"words\":[\"apple\",\"ant\",\"arm\",\"art\",\"axe\",\"act\",\"add\",\"age\",\"aim\",\"air\",\"ask\",\"ate\"]}}"),
                 ("SCHOOL_B_0.json", "{\"book\":{\"words\":[\"bag\"]}}"),
-                ("MsarerExplainList.json", "{\"explainlist\":[{\"id\":\"A1P01\",\"explainobjlist\":[{\"page\":\"P1\",\"type\":\"TL\"}]}]}"));
+                ("MsarerExplainList.json", "{\"explainlist\":[{\"id\":\"A1P01\",\"explainobjlist\":[{\"page\":\"P1\",\"type\":\"TL\"},{\"page\":\"P3\",\"type\":\"TL\"}]}," +
+                                           "{\"id\":\"A1P02\",\"explainobjlist\":[{\"page\":\"P1\",\"type\":\"TL\"}]}]}"));
             var versions = "{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}";
             foreach (var b in Bundles)
             {
