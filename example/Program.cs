@@ -113,7 +113,7 @@ namespace Player
                     .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null || method == null) continue;
-                var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
+                var args = call.Length > 1 ? new[] { Value(method.GetParameters()[0].ParameterType, call[1], owner.transform) } : null;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
                 button.onClick.AddPersistentListener(handler, method, args);
             }

@@ -143,7 +143,7 @@ namespace Player
                     "PrizePanelCtrl/StickersButton=PrizePanelCtrl.OnStickersButtonClicked", "PrizePanelCtrl/PuzzlesButton=PrizePanelCtrl.OnPuzzlesButtonClicked",
                     "PrizePanelCtrl/EggsButton=PrizePanelCtrl.OnEggsButtonClicked",
                     "JigsawPanel/TKA1=JigsawPanel.onButtonClicked(TKA1)", "JigsawPanel/TKA2=JigsawPanel.onButtonClicked(TKA2)",
-                    "ShowJigsawPanel/BackButton=PageManager.onBackButtonClicked",
+                    "ShowJigsawPanel/BackButton=PageManager.onBackButtonClicked", "JigsawPanel/ProgressButton=PageManager.ChangePage(ShowJigsaw)",
                     "SettingsPanel/Tab0=SettingsPanel.onSetButtonClicked(0)", "SettingsPanel/Tab1=SettingsPanel.onSetButtonClicked(1)", "SettingsPanel/Tab5=SettingsPanel.onSetButtonClicked(5)",
                     "SettingsPanel/Display/FullBtn=MainSeting.SetFull(true)", "SettingsPanel/Display/WinBtn=MainSeting.SetFull(false)",
                     "SettingsPanel/SavePane/SaveButton=SettingsPanel.OnSaveButtonClick", "SettingsPanel/SavePane/EnsureButton=SettingsPanel.OnSaveEnsureClick",

@@ -121,8 +121,10 @@ namespace Tests
         [Fact]
         public void ProgressPageShowsWhichUnitsAreDoneAndGoesBackToTheBooks()
         {
-            PageManager.Get.ChangePage(Constants.AppPage.ShowJigsaw);
-            Assert.True(Shown("Canvas/ShowJigsawPanel"));
+            PageManager.Get.ChangePage(Constants.AppPage.Prize);
+            Do("click Canvas/PrizePanelCtrl/PuzzlesButton");
+            Do("click Canvas/JigsawPanel/ProgressButton");
+            Assert.True(Shown("Canvas/ShowJigsawPanel") && !Shown("Canvas/PrizePanelCtrl"));
             Assert.True(Shown("Canvas/ShowJigsawPanel/bookImage/Unit1"));   // 单元还没做完：盖着
             Do("click Canvas/ShowJigsawPanel/BackButton");
             Assert.Equal(Constants.AppPage.Jigsaw, PageManager.Get.CurrentPage);
