@@ -18,6 +18,7 @@ namespace UnityEngine.UI
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { var c = color; c.a = alpha; color = c; }
         public void CrossFadeColor(Color target, float duration, bool ignoreTimeScale, bool useAlpha) { color = target; }
         public virtual void SetNativeSize() { }
+        public Rect GetPixelAdjustedRect() => rectTransform.rect;
         public virtual void SetAllDirty() { }
         public virtual void SetVerticesDirty() { }
     }

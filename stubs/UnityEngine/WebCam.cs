@@ -21,6 +21,7 @@ namespace UnityEngine
         public WebCamTexture() { }
         public WebCamTexture(string deviceName) { this.deviceName = deviceName; }
         public WebCamTexture(string deviceName, int width, int height) { this.deviceName = deviceName; this.width = width; this.height = height; }
+        public WebCamTexture(string deviceName, int width, int height, int fps) : this(deviceName, width, height) { requestedFPS = fps; }
         /// <summary>只有列出的摄像头能打开。</summary>
         public void Play() { isPlaying = devices.Any(d => d.name == deviceName); }
         public void Stop() { isPlaying = false; }

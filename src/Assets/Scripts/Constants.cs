@@ -94,6 +94,7 @@ public static class Constants
     public const string pathIPAAudio = "Audio/IPA/";
     public const string pathIpaImage = "Images/IPA/";
     public const string pathLetterImage = "Images/Letters/";
+    public const string pathVWordImage = "Images/Words/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
 
     //数据文件名
