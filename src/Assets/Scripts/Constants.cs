@@ -95,6 +95,11 @@ public static class Constants
     public const string pathIpaImage = "Images/IPA/";
     public const string pathLetterImage = "Images/Letters/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
+    //课堂模式的资源（Resources 下 Explain/书/单元/）
+    public const string pathExplain = "Explain/";
+
+    //大写字母表：判断单词首尾是否为字母
+    public static readonly List<string> alphabet = new List<string>() { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
 
     //数据文件名
     public const string fileVersionData = "VersionData";

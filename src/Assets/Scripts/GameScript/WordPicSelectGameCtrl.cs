@@ -4,7 +4,6 @@ using UnityEngine;
 using FenraRa;
 using UnityEngine.UI;
 using System.Linq;
-using ProtoType.NetMsg;
 
 public class WordPicSelectGameCtrl : GameModule
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using TMPro.Examples;
 
 public class OBTENORCompleteGameCtrl : GameModule

@@ -1,4 +1,4 @@
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,13 +82,13 @@ public class TKAFindWrongWordGameCtrl : GameModule
     {
         base.StartGame();
 
-        TKASentenceGameManager.CountPerGroup = 8;
+        OBTENORSentenceGameManager.CountPerGroup = 8;
 
         LoadQuestion();
 
         BG.sprite = BGSprites[0];
 
-        TKASentenceGameManager.action = ReadyRecord;
+        OBTENORSentenceGameManager.action = ReadyRecord;
 
         tryAgainObj.SetActive(false);
     }
@@ -161,7 +161,7 @@ public class TKAFindWrongWordGameCtrl : GameModule
         if (elementIndex>= elementDatas.Count)
         {
             soundPlayer.PlaySound(goOutClip);
-            TKASentenceGameManager.MoveTF(contentPanel, outPanel,()=> {
+            OBTENORSentenceGameManager.MoveTF(contentPanel, outPanel,()=> {
 
                 soundPlayer.PlaySound(openDoorClip);
                 int index = new System.Random().Next(1, BGSprites.Count - 1);
@@ -175,7 +175,7 @@ public class TKAFindWrongWordGameCtrl : GameModule
         else
         {
             soundPlayer.PlaySound(goOutClip);
-            TKASentenceGameManager.MoveTF(contentPanel, outPanel, () => {
+            OBTENORSentenceGameManager.MoveTF(contentPanel, outPanel, () => {
 
                 NextElement(elementIndex);
             });
@@ -207,7 +207,7 @@ public class TKAFindWrongWordGameCtrl : GameModule
         SetContent();
 
         soundPlayer.PlaySound(goInCLip);
-        TKASentenceGameManager.MoveTF(contentPanel, inPanel, () => {
+        OBTENORSentenceGameManager.MoveTF(contentPanel, inPanel, () => {
                 isPlaySentence = true;        
         });
     }
@@ -311,7 +311,7 @@ public class TKAFindWrongWordGameCtrl : GameModule
             }
         }
 
-        TKASentenceGameManager.allCount = TKASentenceGameManager.residueCount = wrongWordsDic.Count;
+        OBTENORSentenceGameManager.allCount = OBTENORSentenceGameManager.residueCount = wrongWordsDic.Count;
 
         TKAFindWrongWord_TextSelector_TMP_TextSelector.Instance.Init(tempS);
     }
@@ -320,7 +320,7 @@ public class TKAFindWrongWordGameCtrl : GameModule
     {
         List<List<string>> rs = new List<List<string>>();
 
-        if (words.Length<= TKASentenceGameManager.CountPerGroup)
+        if (words.Length<= OBTENORSentenceGameManager.CountPerGroup)
         {
             rs.Add(GetWordGroup(words));
         }
@@ -330,11 +330,11 @@ public class TKAFindWrongWordGameCtrl : GameModule
            List<string> tempSL = new List<string>();
             int i = 0;
             int k = 0;
-            for (i = 0; i < words.Length / TKASentenceGameManager.CountPerGroup; i++)
+            for (i = 0; i < words.Length / OBTENORSentenceGameManager.CountPerGroup; i++)
             {
                 tempSL.Clear();
-                int si = TKASentenceGameManager.CountPerGroup * (i + 0);
-                for (k = si; k < si + TKASentenceGameManager.CountPerGroup; k++)
+                int si = OBTENORSentenceGameManager.CountPerGroup * (i + 0);
+                for (k = si; k < si + OBTENORSentenceGameManager.CountPerGroup; k++)
                 {
                     Debug.Log(words[k]);
                     tempSL.Add(words[k]);
