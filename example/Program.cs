@@ -22,6 +22,38 @@ namespace Player
         {
             SceneManager.BuildScenes = Scenes.Build.ToList();
             SceneManager.SceneBuilder = Build;
+            Resources.PrefabBuilder = BuildPrefab;
+        }
+
+        /// <summary>预制体：布局文件（Resources 下 路径.prefab，一行一个子对象，写法同场景表的 Children，路径从预制体根起）搭出子对象，再填上各组件的序列化字段；
+        /// "=组件" 一行是根上的组件，"字段=[]" 一行表示该列表字段在预制体里是空的。</summary>
+        private static void BuildPrefab(string path, GameObject root)
+        {
+            var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
+            var own = root.GetComponents<Component>().Where(c => c.GetType().Assembly == app).ToList();
+            var empty = new List<string>();
+            if (file != null)
+                foreach (var entry in System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0))
+                {
+                    if (entry.EndsWith("=[]")) { empty.Add(entry.Substring(0, entry.Length - 3)); continue; }
+                    var inactive = entry.EndsWith("!");
+                    var parts = entry.TrimEnd('!').Split('=');
+                    var t = root.transform;
+                    if (parts[0].Length > 0)
+                        foreach (var name in parts[0].Split('/')) t = t.Find(name) ?? Child(t, name).transform;
+                    if (parts.Length > 1)
+                        foreach (var type in parts[1].Split(',').Select(Resolve).Where(x => x != null))
+                        {
+                            var added = t.gameObject.GetComponent(type) ?? t.gameObject.AddComponent(type);
+                            if (type.Assembly == app) own.Add(added);
+                        }
+                    if (inactive) t.gameObject.SetActive(false);
+                }
+            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            // "字段=[]"：预制体里存着的空列表（运行时才加项），不填
+            foreach (var c in own)
+                foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
+                    ((IList)f.GetValue(c))?.Clear();
         }
 
         /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>

@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -22,6 +23,15 @@ namespace Player
 
     public static class Scenes
     {
+        // ---- G1-G9 (issue 8): 游戏场景共有的录音模块（CoreEngine.voiceModule）与星星组 ----
+        static readonly string[] Voice = { "Canvas/BG", "CoreEngine/voiceModule=VoiceModule,CP.ProChart.PieChart", "CoreEngine/voiceModule/recordButton=Image,Button", "CoreEngine/voiceModule/stopButton=Image,Button!",
+            "CoreEngine/voiceModule/scroll=ScrollRect", "CoreEngine/voiceModule/scroll/viewport/content=ContentSizeFitter", "CoreEngine/voiceModule/iPAPanel!",
+            "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
+            "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
+        static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        static IEnumerable<string> Stars(string game, string field) =>
+            new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
+
         /// <summary>构建设置里的场景，序号即下标；0 是 "App"。</summary>
         public static readonly List<string> Build = new List<string> { "App" };
 
@@ -62,6 +72,14 @@ namespace Player
             // ---- B: the study run's scenes (issue 7) ----
 
             // ---- G1-G9 (issue 8) ----
+            // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
+            ["WordPicSelect"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordPicSelectGameCtrl" },
+                Children = Voice.Concat(Stars("WordPicSelectGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordPicSelectGameCtrl/NextPanel/nextButton=Image,Button", "WordPicSelectGameCtrl/recordPanelCtrl=RecordPanelCtrl" }).ToArray(),
+                Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
 
             // ---- G10-G17 (issue 8) ----
 

@@ -229,6 +229,9 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>宿主（播放器）按预制体的布局文件（Resources 路径 + ".prefab"）搭出子对象并填上序列化字段，如同 Unity 里存好的预制体。</summary>
+        public static Action<string, GameObject> PrefabBuilder;
+
         /// <summary>预制体：同名的空白 GameObject（组件类型则挂上该组件），不在场景里。</summary>
         internal static Object Prefab(string path, Type type)
         {
@@ -240,6 +243,7 @@ namespace UnityEngine
                 var go = new GameObject(Path.GetFileName(path), true);
                 Object result = go;
                 if (typeof(Component).IsAssignableFrom(type)) result = go.AddComponent(type);
+                PrefabBuilder?.Invoke(path, go);
                 prefabs[key] = result;
                 return result;
             }
