@@ -22,6 +22,20 @@ namespace Player
         {
             SceneManager.BuildScenes = Scenes.Build.ToList();
             SceneManager.SceneBuilder = Build;
+            Resources.PrefabBuilder = BuildPrefab;
+        }
+
+        /// <summary>预制体：Resources 替身按布局文件（Resources 下 路径.prefab）搭好子对象后，填上各组件的序列化字段；
+        /// 布局文件里 "字段=[]" 一行表示该列表字段在预制体里是空的（运行时才加项），不填。</summary>
+        private static void BuildPrefab(string path, GameObject root)
+        {
+            var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
+            var own = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == app).ToList();
+            var empty = file == null ? new List<string>() : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
+            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            foreach (var c in own)
+                foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
+                    ((IList)f.GetValue(c))?.Clear();
         }
 
         /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>

@@ -241,6 +241,9 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>宿主（播放器）在布局搭好后填上预制体组件的序列化字段，如同 Unity 里存好的预制体。</summary>
+        public static Action<string, GameObject> PrefabBuilder;
+
         /// <summary>预制体：同名的空白 GameObject（组件类型则挂上该组件），不在场景里。</summary>
         internal static Object Prefab(string path, Type type)
         {
@@ -254,6 +257,7 @@ namespace UnityEngine
                 var layout = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".prefab")).FirstOrDefault(File.Exists);
                 if (layout != null) Layout(go, File.ReadAllLines(layout));
                 if (typeof(Component).IsAssignableFrom(type)) result = go.GetComponent(type) ?? go.AddComponent(type);
+                PrefabBuilder?.Invoke(path, go);
                 prefabs[key] = result;
                 return result;
             }
@@ -267,7 +271,7 @@ namespace UnityEngine
             foreach (var raw in lines)
             {
                 var line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
                 var inactive = line.EndsWith("!");
                 var parts = line.TrimEnd('!').Split('=');
                 var t = root.transform;
