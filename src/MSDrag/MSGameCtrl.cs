@@ -42,7 +42,7 @@ public class MSGameCtrl : GameModule
         nextButton.gameObject.SetActive(false);
         questionCtrl.Clear();
         answerCtrl.Clear();
-        questionCtrl.Init(GetStringArray(sentenceObj.sentence));
+        questionCtrl.Init(GetStringArray(sentenceObj.sentence), 0);
         answerCtrl.Init(GetStringArray(sentenceObj.sentence), 0);
     }
 

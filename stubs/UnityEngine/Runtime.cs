@@ -18,6 +18,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }

@@ -95,6 +95,7 @@ public static class Constants
     public const string pathIpaImage = "Images/IPA/";
     public const string pathLetterImage = "Images/Letters/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
+    public const string pathExplain = "Explain/";
 
     //数据文件名
     public const string fileVersionData = "VersionData";

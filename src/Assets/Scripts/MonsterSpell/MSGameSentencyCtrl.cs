@@ -1,4 +1,4 @@
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using System.Collections.Generic;
 using UnityEngine;
 

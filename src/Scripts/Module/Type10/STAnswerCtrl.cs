@@ -5,13 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 
-public enum Direction
-{
-    LEFT,
-    RIGHT,
-    FLY
-}
-
 public class STAnswerCtrl : MonoBehaviour
 {
     public Direction direction;

@@ -1,4 +1,4 @@
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using DG.Tweening;
 using System;
 using System.Collections;
