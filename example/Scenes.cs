@@ -64,6 +64,19 @@ namespace Player
             // ---- G1-G9 (issue 8) ----
 
             // ---- G10-G17 (issue 8) ----
+            ["Fishing"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
+                Children = new[] { "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
+                    "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog", "WordCard/cardImage=Image", "WordCard/Text=Text",
+                    "FishesCtrl/fishCtrls0=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls1=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls2=Image,Button,Floater,FishCtrl",
+                    "FishesCtrl/fishCtrls3=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls4=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls5=Image,Button,Floater,FishCtrl",
+                    "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!", "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", "FishingGameCtrl/nextButton=Image,Button!" },
+                Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
+            },
 
             // ---- G18-G24 (issue 8) ----
 

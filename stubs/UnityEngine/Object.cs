@@ -288,6 +288,8 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
+            // 如 Unity：不能把对象放到它自己或它的子孙下面，报错，父对象不变
+            if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot set the parent of " + name + " to itself or one of its children"); return; }
             var wp = position; var wr = rotation; var ws = lossyScale;
             bool wasRoot = _parent == null;
             _parent?.children.Remove(this);

@@ -1,0 +1,121 @@
+// 小游戏 G10-G17：从 Director 用一个单元的数据开始游戏（如 Prepare 那样），玩到结束，看星星、分数与下一个场景。
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using new_Engine;
+using Xunit;
+
+namespace Tests
+{
+    public class GamesG10toG17Tests : ServerHarness
+    {
+        private static readonly string[] Words = { "apple", "bag", "cat", "dog", "egg", "fish" };
+
+        public GamesG10toG17Tests()
+        {
+            Write("download/SSound_Version.json", "{\"version\":\"2\"}");
+            Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
+            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"}]}");
+            Zip("download/word.ab", Words.Select(w => (w + ".mp3", "audio")).ToArray());
+            Zip("download/school_tk1_0.ab", Words.Select(w => (w + ".png", "image")).Concat(new[] { ("S1.mp3", "audio"), ("S2.mp3", "audio") }).ToArray());
+            Zip("download/book.ab",
+                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TK1\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TK1\",\"name\":\"TK English 1\"}]}"),
+                ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select(w => "{\"word\":\"" + w + "\",\"IPA\":\"" + w + "\"}")) + "]}"),
+                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"I see a cat\"},{\"id\":\"S2\",\"sentence\":\"I have a bag\"}]}"),
+                ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
+                ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
+            Load("App");
+            LogIn();
+            Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
+        }
+
+        /// <summary>像 Prepare 那样：载入单元，建这次学习的数据，Director 载入游戏场景。</summary>
+        private void Play(string game)
+        {
+            File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(Constants.SavePath, "school_tk1_0.ab"), true);
+            Data.BookID = "TK1";
+            Data.StartStudyBook();
+            Director.inType = Director.InType.Book;
+            TKData_Sent.Get.BookData = new TKSendData(Director.inType);
+            AssetbundleManager.LoadWordBundle();
+            AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_TK1_0"));
+            Data.LoadBookData("SCHOOL_TK1_0");
+            Assert.True(Data.CreateRunData());
+            Director.runGames.Clear();
+            Director.runGames.Add(game);
+            Director.NextElement();
+            FrameLoop.Step();
+            Assert.Equal(game, SceneManager.GetActiveScene().name);
+        }
+
+        /// <summary>麦克风录到的声音：响的正弦波（评分高），或静音（0 分）。</summary>
+        private void Speak(bool loud)
+        {
+            if (!loud) { Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null); return; }
+            var path = Path.Combine(Root, "loud.wav");
+            if (!File.Exists(path))
+            {
+                const int rate = 16000, n = rate * 10;
+                using (var w = new BinaryWriter(File.Create(path)))
+                {
+                    w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
+                    w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+                    w.Write("data".ToCharArray()); w.Write(n * 2);
+                    for (int i = 0; i < n; i++) w.Write((short)(Math.Sin(i * 0.3) * 30000));
+                }
+            }
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", path);
+        }
+
+        public override void Dispose()
+        {
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
+            base.Dispose();
+        }
+
+        private static string PathOf(Component c) => Player.Host.Path(c.transform);
+
+        /// <summary>点录音按钮，等评分回来（游戏的 Callback 跑完）。</summary>
+        private void Record(bool loud, string button = "Canvas/VoiceModule/recordButton")
+        {
+            Speak(loud);
+            Do("click " + button);
+            Assert.True(FrameLoop.StepUntil(() => CoreEngine.Get.voiceModule.IsCalculating, 100));
+            Assert.True(FrameLoop.StepUntil(() => !CoreEngine.Get.voiceModule.IsCalculating, 200));
+        }
+
+        [Fact]
+        public void FishingPicksTheFishWithTheWordThenRecordsIt()
+        {
+            Play("Fishing");
+            var game = UnityEngine.Object.FindObjectOfType<FishingGameCtrl>();
+            for (int round = 0; round < 5; round++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => game.elementIndex == round + 1 && game.fishesCtrl.fishCtrls[0].gameObject.activeSelf, 200));
+                FrameLoop.Step(30);
+                var target = Chivox.SentText;
+                var fishes = game.fishesCtrl.fishCtrls.Where(f => f.gameObject.activeSelf).ToList();
+                Do("click " + PathOf(fishes.First(f => f.wordText.text != target)));
+                Assert.True(game.fishesCtrl.fishCtrls.All(f => f.transform.parent == game.fishesCtrl.transform));
+                Do("click " + PathOf(fishes.Single(f => f.wordText.text == target)));
+                FrameLoop.Step(30);
+                if (round == 0)
+                {
+                    Record(false);
+                    Assert.True(game.recordPanelCtrl.tryAgainObj.activeSelf);
+                    Assert.Equal(0, Data.runTaskData.runScore);
+                }
+                Record(true);
+                Assert.Equal(round + 1, Data.runData.wordList.Count);
+                Assert.Equal(target, Data.runData.wordList[round]);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 5 * 20);
+            Assert.True(Data.student._starCount > 0);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+    }
+}
