@@ -110,18 +110,28 @@ namespace Player
                     var ft = f.FieldType;
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var n = Length(c, f.Name);
+                        var arr = Array.CreateInstance(ft.GetElementType(), n);
+                        for (int i = 0; i < n; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
                 }
+        }
+
+        /// <summary>列表的长度：场景表里写了 字段名0、字段名1… 这些子对象时是它们的个数，否则 ArrayLength。</summary>
+        private static int Length(Component c, string field)
+        {
+            var names = new HashSet<string>(c.GetComponentsInChildren<Transform>(true).Select(t => t.name));
+            int n = 0;
+            while (names.Contains(field + n)) n++;
+            return n > 0 ? n : ArrayLength;
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);

@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -64,17 +65,18 @@ namespace Player
             // ---- G1-G9 (issue 8) ----
 
             // ---- G10-G17 (issue 8) ----
+            ["WhatsMissing3"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WhatsMissImageGroupCtrl3", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WhatsMissGameCtrl3" },
+                Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
+                Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
-                Children = new[] { "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
-                    "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
-                    "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog", "WordCard/cardImage=Image", "WordCard/Text=Text",
-                    "FishesCtrl/fishCtrls0=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls1=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls2=Image,Button,Floater,FishCtrl",
-                    "FishesCtrl/fishCtrls3=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls4=Image,Button,Floater,FishCtrl", "FishesCtrl/fishCtrls5=Image,Button,Floater,FishCtrl",
-                    "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!", "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
-                    "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", "FishingGameCtrl/nextButton=Image,Button!" },
+                Children = GameShell("FishingGameCtrl", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("FishesCtrl/fishCtrls", 6, "=Image,Button,Floater,FishCtrl")),
                 Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
             },
 
@@ -86,5 +88,19 @@ namespace Player
 
             // ---- E: the TK edition (issue 11) ----
         };
+
+        // ---- G10-G17 (issue 8): what every game scene of a study run holds ----
+        /// <summary>游戏场景共有的：录音模块（录音、停止按钮，音标条，评测等待框）、星星组、录音面板、BG、下一步按钮（在游戏控制器的对象下）。</summary>
+        private static string[] GameShell(string game, params object[] more) => new[] {
+                "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
+                "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog",
+                "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
+            .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
+            .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
+        private static string[] Items(string path, int n, params string[] lines) =>
+            Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
     }
 }

@@ -117,5 +117,30 @@ namespace Tests
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
+        [Fact]
+        public void WhatsMissing3HidesAPictureAndTheMissingWordIsSaid()
+        {
+            Play("WhatsMissing3");
+            var game = UnityEngine.Object.FindObjectOfType<WhatsMissGameCtrl3>();
+            for (int round = 0; round < 5; round++)
+            {
+                FrameLoop.Step(150);
+                var missing = Chivox.SentText;
+                Assert.Contains(game.imageGroupCtrl.imageList, t => t.name == missing && t.Find("MaskImage").gameObject.activeSelf);
+                if (round == 0)
+                {
+                    Record(false);
+                    Assert.True(game.recordPanelCtrl.tryAgainObj.activeSelf);
+                    Assert.Empty(Data.runData.wordList);
+                }
+                Record(true);
+                Assert.Equal(missing, Data.runData.wordList.Last());
+            }
+            Assert.Equal(5, Data.runData.wordList.Count);
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.student._starCount > 0);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
     }
 }
