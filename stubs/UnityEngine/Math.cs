@@ -212,6 +212,19 @@ namespace UnityEngine
             return new Quaternion(r.x / m, r.y / m, r.z / m, r.w / m);
         }
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => Lerp(a, b, t);
+        public static float Angle(Quaternion a, Quaternion b)
+        {
+            float d = Mathf.Min(Mathf.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w), 1f);
+            return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
+        }
+        /// <summary>从 from 转向 to，最多转 maxDegreesDelta 度。</summary>
+        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
+        {
+            float angle = Angle(from, to);
+            if (angle == 0f) return to;
+            if (from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w < 0f) to = new Quaternion(-to.x, -to.y, -to.z, -to.w);
+            return Lerp(from, to, Mathf.Min(1f, maxDegreesDelta / angle));
+        }
         public static bool operator ==(Quaternion a, Quaternion b) => Mathf.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
         public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
         public override bool Equals(object o) => o is Quaternion q && q == this;

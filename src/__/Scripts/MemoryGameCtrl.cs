@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using FenraRa;
 
 //记忆游戏
 public class MemoryGameCtrl : GameModule

@@ -7,6 +7,7 @@ using System.Text;
 using UnityEngine.UI;
 using TMPro;
 using CP.ProChart;
+using FenraRa;
 using RecordType = FenraRa.AiEngine.RecordType;
 
 public class BasicSent : GameModule
