@@ -66,6 +66,22 @@ namespace Player
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----
+            // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
+            ["BasicWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicWord" },
+                Children = new[] { "Canvas/BG", "BasicWord/wordCard=WordCard", "WordCard/Text=Text", "WordCard/ipaText=Text", "WordCard/cardImage=Image",
+                    "BasicWord/VoiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!",
+                    "VoiceModule/modelButton=Image,Button", "VoiceModule/replayButton=Image,Button",
+                    "VoiceModule/ipaScroll=ScrollRect", "VoiceModule/ipaScroll/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    "BasicWord/starGroupCtr=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicWord/startObj", "BasicWord/nextWordButton=Image,Button!", "BasicWord/nextButton=Image,Button!" },
+                Clicks = new[] { "BasicWord/wordCard=BasicWord.onClicked", "BasicWord/nextWordButton=BasicWord.onNextWordButtonClicked",
+                    "BasicWord/nextButton=BasicWord.onNextButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
+            },
 
             // ---- C: class mode (issue 9) ----
 
