@@ -83,6 +83,21 @@ namespace Player
                     "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
             },
 
+            // G20：读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
+            ["TKASent"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicSent" },
+                Children = new[] { "Canvas/BG", "BasicSent/sentText=TextMeshProUGUI", "BasicSent/wordBars!", "BasicSent/wordBars/Accuracy=ScoreItm", "BasicSent/wordBars/Fluency=ScoreItm",
+                    "BasicSent/recordButton=Image,Button", "BasicSent/stopButton=Image,Button!", "BasicSent/modelButton=Image,Button", "BasicSent/replayButton=Image,Button",
+                    "BasicSent/starGroupCtrl=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicSent/startObj", "BasicSent/greadImage!", "BasicSent/nextSentenceButton=Image,Button!", "BasicSent/nextButton=Image,Button!",
+                    "BasicSent/VoiceModule=VoiceModule", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
+                    "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
+                    "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
+
             // ---- C: class mode (issue 9) ----
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----

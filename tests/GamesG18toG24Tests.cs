@@ -100,3 +100,39 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class BasicSentTests : GameRunHarness
+    {
+        [Fact]
+        public void ReadASentenceAsksAgainAfterSilenceAndMovesOnAfterAGoodReading()
+        {
+            StartGames("TKASent");
+            var game = Game<BasicSent>();
+            Assert.True(FrameLoop.StepUntil(() => game.sentText.text == "I like apples." || game.sentText.text == "The cat is big.", 100));
+            var first = game.sentText.text;
+            Speak(false);
+            Do("click CoreEngine/recordButton");
+            Assert.True(FrameLoop.StepUntil(() => game.stopButton.activeSelf, 100));
+            Assert.True(FrameLoop.StepUntil(() => !game.stopButton.activeSelf, 200));
+            // 静音 0 分：不给星，再放一遍原音、重录
+            Assert.True(FrameLoop.StepUntil(() => game.stopButton.activeSelf, 200));
+            Assert.Empty(game.scoreList);
+            Speak(true);
+            Assert.True(FrameLoop.StepUntil(() => game.nextSentenceButton.gameObject.activeSelf, 300));
+            Assert.Equal(100, game.scoreList[0]);
+            Assert.Contains("<color=#33ff33>", game.sentText.text);
+            Do("click CoreEngine/nextSentenceButton");
+            Assert.NotEqual(first, game.sentText.text);
+            Do("click CoreEngine/recordButton");
+            Assert.True(FrameLoop.StepUntil(() => game.nextSentenceButton.gameObject.activeSelf, 300));
+            Do("click CoreEngine/nextSentenceButton");
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeSelf, 100));
+            Assert.Equal(2, Data.runData.sentenceDict.Count);
+            Assert.Equal(200, Data.runTaskData.runScore);
+            Do("click CoreEngine/nextButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+    }
+}

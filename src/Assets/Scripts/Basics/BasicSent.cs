@@ -65,7 +65,7 @@ public class BasicSent : GameModule
                 base.Start();
 
                 gameTopBar.SetTitle("");
-                barCharts = wordBars.GetComponentsInChildren<ScoreItm>();
+                barCharts = wordBars.GetComponentsInChildren<ScoreItm>(true);
                 audioController = gameObject.GetComponent<AudioController>();
                 StartGame();
             }));
