@@ -98,6 +98,37 @@ namespace Player
             },
 
             // ---- G18-G24 (issue 8) ----
+            // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
+            ["BasicWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicWord" },
+                Children = new[] { "Canvas/BG", "BasicWord/wordCard=WordCard", "WordCard/Text=Text", "WordCard/ipaText=Text", "WordCard/cardImage=Image",
+                    "BasicWord/VoiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!",
+                    "VoiceModule/modelButton=Image,Button", "VoiceModule/replayButton=Image,Button",
+                    "VoiceModule/ipaScroll=ScrollRect", "VoiceModule/ipaScroll/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    "BasicWord/starGroupCtr=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicWord/startObj", "BasicWord/nextWordButton=Image,Button!", "BasicWord/nextButton=Image,Button!" },
+                Clicks = new[] { "BasicWord/wordCard=BasicWord.onClicked", "BasicWord/nextWordButton=BasicWord.onNextWordButtonClicked",
+                    "BasicWord/nextButton=BasicWord.onNextButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
+            },
+
+            // G20：读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
+            ["TKASent"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicSent" },
+                Children = new[] { "Canvas/BG", "BasicSent/sentText=TextMeshProUGUI", "BasicSent/wordBars!", "BasicSent/wordBars/Accuracy=ScoreItm", "BasicSent/wordBars/Fluency=ScoreItm",
+                    "BasicSent/recordButton=Image,Button", "BasicSent/stopButton=Image,Button!", "BasicSent/modelButton=Image,Button", "BasicSent/replayButton=Image,Button",
+                    "BasicSent/starGroupCtrl=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicSent/startObj", "BasicSent/greadImage!", "BasicSent/nextSentenceButton=Image,Button!", "BasicSent/nextButton=Image,Button!",
+                    "BasicSent/VoiceModule=VoiceModule", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
+                    "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
+                    "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
 
             // ---- C: class mode (issue 9) ----
 

@@ -7,6 +7,7 @@ using System.Text;
 using UnityEngine.UI;
 using TMPro;
 using CP.ProChart;
+using FenraRa;
 using RecordType = FenraRa.AiEngine.RecordType;
 
 public class BasicSent : GameModule
@@ -64,7 +65,7 @@ public class BasicSent : GameModule
                 base.Start();
 
                 gameTopBar.SetTitle("");
-                barCharts = wordBars.GetComponentsInChildren<ScoreItm>();
+                barCharts = wordBars.GetComponentsInChildren<ScoreItm>(true);
                 audioController = gameObject.GetComponent<AudioController>();
                 StartGame();
             }));
