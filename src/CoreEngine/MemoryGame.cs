@@ -337,7 +337,7 @@ public class MemoryGame : GameModule
     {
         soundPlayer.PlaySound(buttonClip);
         aff = true;
-         if (Director.inType == Director.InType.Task || Director.inType == Director.InType.Dictionary)
+         if (Director.inType == Director.InType.Book || Director.inType == Director.InType.Dictionary)
          {
              if (Director.runGames.Count != 0)
              {

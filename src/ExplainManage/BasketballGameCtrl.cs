@@ -29,7 +29,7 @@ public class BasketballGameCtrl : GameModule
 
     public override void Update()
     {
-        base.Start();
+        base.Update();
 
     }
 

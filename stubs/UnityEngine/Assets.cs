@@ -128,6 +128,8 @@ namespace UnityEngine
         public void Pause() { startedAt = -1f; }
         public void UnPause() { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+        /// <summary>输出到的混音组；场景里设过的一组（这里是一个空白组）。</summary>
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; } = new Audio.AudioMixerGroup { name = "Master" };
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
 
@@ -168,7 +170,25 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
     public class CanvasRenderer : Component { }
-    public class SpriteRenderer : Behaviour { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; } }
+    public class SpriteRenderer : Behaviour
+    {
+        public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; }
+        /// <summary>世界空间的包围盒：以物体位置为中心，一个单位大小乘以缩放。</summary>
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
+    }
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public Vector2 offset { get; set; }
+        public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
+    }
+    /// <summary>盒形碰撞体：大小默认取 UI 物体的 sizeDelta，否则一个单位。</summary>
+    public class BoxCollider2D : Collider2D
+    {
+        private Vector2? sizeSet;
+        public Vector2 size { get => sizeSet ?? (transform is RectTransform r ? r.sizeDelta : Vector2.one); set => sizeSet = value; }
+        public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.Scale(new Vector3(size.x, size.y, 0), transform.lossyScale));
+    }
     public class Renderer : Component { public bool enabled { get; set; } = true; public Material material { get; set; } public int sortingOrder { get; set; } }
 
     public static class RectTransformUtility
@@ -329,5 +349,17 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+    }
+}
+
+// 替身：Unity 的混音器（AudioMixer 的暴露参数，AudioMixerGroup）。
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+    public class AudioMixer : Object
+    {
+        private readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

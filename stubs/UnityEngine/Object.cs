@@ -104,6 +104,8 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public Scene scene => keep ? new Scene("DontDestroyOnLoad", -1) : SceneManagement.SceneManager.GetActiveScene();
         public bool activeSelf => activeSelfFlag;
+        /// <summary>Unity 旧的写法：即 activeSelf / SetActive。</summary>
+        public bool active { get => activeSelf; set => SetActive(value); }
         public bool activeInHierarchy
         {
             get

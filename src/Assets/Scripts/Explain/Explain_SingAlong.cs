@@ -237,7 +237,7 @@ public class SingAlongPanel_Explain : MonoBehaviour
     private IEnumerator RecordStar() {
         RecordBar.transform.GetChild(4).gameObject.SetActive(true);
         yield return new WaitForSeconds(2);
-        StartCoroutine(explain.AddGold(1 , null));
+        StartCoroutine(explain.AddGold(1 , (System.Action)null));
         RecordBar.transform.GetChild(4).gameObject.SetActive(false);
         yield return new WaitForSeconds(3);
         if (_SenRes.Count - _Senindex > 1)

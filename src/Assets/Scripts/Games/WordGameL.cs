@@ -34,7 +34,7 @@ public class WordGameLCtrl : GameModule {
         }
 
         public override void Update(){
-            base.Start();
+            base.Update();
         }
 
         public override void StartGame(){

@@ -59,4 +59,37 @@ public class ExplainItem
     /// 下一页的页号
     /// </summary>
     public string P;
+    /// <summary>
+    /// 选择题（MC、MCG 页）
+    /// </summary>
+    public ExplainChoose choose;
+}
+
+/// <summary>
+/// 一道选择题：题目与四个选项
+/// </summary>
+[Serializable]
+public class ExplainChoose
+{
+    /// <summary>
+    /// 题目，以 | 分隔（文字或 *.png，*.mp3）
+    /// </summary>
+    public string content;
+    public List<ExplainOption> options;
+}
+
+/// <summary>
+/// 一个选项
+/// </summary>
+[Serializable]
+public class ExplainOption
+{
+    /// <summary>
+    /// 选项内容（文字或 *.png，可带 |音频）
+    /// </summary>
+    public string option;
+    /// <summary>
+    /// MC 页：选后去的页号；MCG 页："1" 为答对
+    /// </summary>
+    public string p;
 }

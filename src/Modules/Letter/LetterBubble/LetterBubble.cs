@@ -372,7 +372,7 @@ public class LetterBubble : GameModule
     {
         soundPlayer.PlaySound(buttonClip);
         aff = true;
-        if (Director.inType == Director.InType.Game || Director.inType == Director.InType.Dictionary)
+        if (Director.inType == Director.InType.Book || Director.inType == Director.InType.Dictionary)
         {
             /*下一个*/
             if (Director.runGames.Count != 0)

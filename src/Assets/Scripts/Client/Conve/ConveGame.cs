@@ -443,7 +443,7 @@ public class ConveGame : GameModule
         aff = true;
         switch (Director.inType)
         {
-            case Director.InType.Game:
+            case Director.InType.Book:
             case Director.InType.Dictionary:
                 if (Director.runGames.Count != 0)
                 {
