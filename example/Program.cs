@@ -84,20 +84,47 @@ namespace Player
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            foreach (var entry in def.Fields)
+            {
+                var parts = entry.Split(new[] { '=' }, 2);
+                var dot = parts[0].LastIndexOf('.');
+                var target = PathIn(parts[0].Substring(0, dot), canvas, own);
+                var field = parts[0].Substring(dot + 1);
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+                if (comp == null) continue;
+                var f = comp.GetType().GetField(field);
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
+                if (value == null) f.SetValue(comp, parts[1]);
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
+                else f.SetValue(comp, value.GetComponent(f.FieldType));
+            }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
-                var target = parts[1].Split('.');
+                var target = parts[1].Split(new[] { '.' }, 2);
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                // "类名.方法(参数)"：检视面板上连的带一个字符串参数的方法
+                var call = target[1].TrimEnd(')').Split('(');
+                var args = call.Length > 1 ? new object[] { call[1] } : null;
+                var method = handler?.GetType().GetMethod(call[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args == null ? Type.EmptyTypes : new[] { typeof(string) }, null);
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null || method == null) continue;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddListener(() => method.Invoke(handler, null));
+                button.onClick.AddListener(() => method.Invoke(handler, args));
             }
+        }
+
+        /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
+        private static Transform PathIn(string path, GameObject canvas, List<Component> own)
+        {
+            var parts = path.Split('/');
+            var owner = parts[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == parts[0])?.gameObject;
+            if (owner == null) return null;
+            return parts.Length == 1 ? owner.transform : owner.transform.Find(string.Join("/", parts.Skip(1)));
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>

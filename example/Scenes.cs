@@ -16,6 +16,8 @@ namespace Player
         public string[] Children = new string[0];
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）。</summary>
         public string[] Clicks = new string[0];
+        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）。</summary>
+        public string[] Fields = new string[0];
         /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
@@ -68,6 +70,49 @@ namespace Player
             // ---- G18-G24 (issue 8) ----
 
             // ---- C: class mode (issue 9) ----
+            // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
+            ["Explain"] = new SceneDef
+            {
+                Canvas = new[] { "VideoPanel_Explain:page", "TopicPanel_Explain:page", "SingAlongPanel_Explain:page", "SentenceSpeakPanel_Explain:page",
+                    "WordSpeakPanel_Explain:page", "TLPanel_Explain:page", "FindWordAlphabet_Explain:page", "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "Explain" },
+                Children = new[] { "Canvas/BG", "Canvas/Video=UnityEngine.Video.VideoPlayer,UnityEngine.AudioSource,VideoTimeTest", "Explain/nextButton=Image,Button",
+                    "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/iPAPanel/Label=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button",
+                    "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                    "TopicPanel_Explain/topicOne/Image=Image,Button", "TopicPanel_Explain/topicOne/Text=Text,TopicText",
+                    "TopicPanel_Explain/optionsTwo/OptionA/A=Text", "TopicPanel_Explain/optionsTwo/OptionB/B=Text", "TopicPanel_Explain/optionsTwo/OptionC/C=Text", "TopicPanel_Explain/optionsTwo/OptionD/D=Text",
+                    "TopicPanel_Explain/optionsThree/OptionA/aImage=Image", "TopicPanel_Explain/optionsThree/OptionB/bImage=Image", "TopicPanel_Explain/optionsThree/OptionC/cImage=Image", "TopicPanel_Explain/optionsThree/OptionD/dImage=Image",
+                    "WordSpeakPanel_Explain/RecordBox/recordArea", "WordSpeakPanel_Explain/nextbutton=Image,Button!", "WordSpeakPanel_Explain/contentText=Text",
+                    "WordSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
+                    "WordSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
+                    "SentenceSpeakPanel_Explain/RecordBox/recordArea", "SentenceSpeakPanel_Explain/nextbutton=Image,Button!", "SentenceSpeakPanel_Explain/contentText=Text",
+                    "SentenceSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
+                    "SentenceSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
+                    "TLPanel_Explain=UnityEngine.AudioSource", "TLPanel_Explain/image=Image", "TLPanel_Explain/NextButton=Image,Button",
+                    "FindWordAlphabet_Explain/text=TextMeshProUGUI", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
+                    "SingAlongPanel_Explain/MainBar/StartButton=Image,Button", "SingAlongPanel_Explain/TeachBar/Teach=SingVedioCtrl", "SingAlongPanel_Explain/TeachBar/Teach/_videoT=UnityEngine.Video.VideoPlayer",
+                    "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
+                    "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
+                    "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording/Fill=Image", "SingAlongPanel_Explain/RecordBar/RecordBtn/Hint=Text",
+                    "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
+                    "SingAlongPanel_Explain/FinishBar/Finish=SingVedioCtrl", "SingAlongPanel_Explain/FinishBar/Finish/_videoF=UnityEngine.Video.VideoPlayer",
+                    "SingAlongPanel_Explain/FinishBar/Finish/Pause=Image,Button!", "SingAlongPanel_Explain/FinishBar/Finish/Play=Image,Button", "SingAlongPanel_Explain/FinishBar/NextBtn=Image,Button!",
+                    "SingAlongPanel_Explain/RecordSource=UnityEngine.AudioSource" },
+                Clicks = new[]
+                {
+                    "TopicPanel_Explain/optionsTwo/OptionA=TopicPanel_Explain.onOptionClicked(A)", "TopicPanel_Explain/optionsTwo/OptionB=TopicPanel_Explain.onOptionClicked(B)",
+                    "TopicPanel_Explain/optionsTwo/OptionC=TopicPanel_Explain.onOptionClicked(C)", "TopicPanel_Explain/optionsTwo/OptionD=TopicPanel_Explain.onOptionClicked(D)",
+                    "TopicPanel_Explain/optionsThree/OptionA=TopicPanel_Explain.onOptionClicked(A)", "TopicPanel_Explain/optionsThree/OptionB=TopicPanel_Explain.onOptionClicked(B)",
+                    "TopicPanel_Explain/optionsThree/OptionC=TopicPanel_Explain.onOptionClicked(C)", "TopicPanel_Explain/optionsThree/OptionD=TopicPanel_Explain.onOptionClicked(D)",
+                    "WordSpeakPanel_Explain/nextbutton=WordSpeakPanel_Explain.onNextButtonClicked", "SentenceSpeakPanel_Explain/nextbutton=SentenceSpeakPanel_Explain.onNextButtonClicked",
+                    "TLPanel_Explain/NextButton=TLPanel_Explain.NextButtonClicked", "FindWordAlphabet_Explain/nextButton=FindWordAlphabet_Explain.onNextButtonClicked",
+                    "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=SingAlongPanel_Explain.StartRecord", "SingAlongPanel_Explain/RecordBar/NextButton=SingAlongPanel_Explain.RecordNextClick",
+                    "SingAlongPanel_Explain/FinishBar/NextBtn=SingAlongPanel_Explain.NextButtonClidked",
+                },
+                Fields = new[] { "SingAlongPanel_Explain/FinishBar/Finish.link=Finish", "SingAlongPanel_Explain/FinishBar/Finish.NextBtn=@SingAlongPanel_Explain/FinishBar/NextBtn",
+                    "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
+            },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 

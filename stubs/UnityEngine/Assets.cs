@@ -1,6 +1,6 @@
 // 替身：Unity 的资源与组件（Resources、TextAsset、Sprite、Texture2D、AudioClip、AudioSource、Camera、Canvas、AssetBundle）。
 // Resources 读 UNITY_ROOT/Resources 下的文件，其次是程序目录下随构建带的 Resources/；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
-// 预制体不写出来，加载为同名的空白 GameObject。AssetBundle 把包文件当作 zip 读其中的命名资源。
+// 预制体加载为同名的空白 GameObject；代码要往里找的预制体带一个布局文件（PATH.prefab，见 Resources 下的说明）。AssetBundle 把包文件当作 zip 读其中的命名资源。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -246,6 +246,7 @@ namespace UnityEngine
             if (type == typeof(Font)) return new Font(name);
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = name };
+            if (type == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
             return null;
         }
 
@@ -260,10 +261,83 @@ namespace UnityEngine
                 var go = new GameObject(Path.GetFileName(path), true);
                 Object result = go;
                 if (typeof(Component).IsAssignableFrom(type)) result = go.AddComponent(type);
+                var layout = FindLayout(Folder, path) ?? FindLayout(BuiltFolder, path);
+                if (layout != null) BuildLayout(go, File.ReadAllLines(layout));
+                foreach (var c in go.GetComponentsInChildren<Component>(true)) FillFields(c, 0);
                 prefabs[key] = result;
                 return result;
             }
             finally { FrameLoop.creatingAsset = false; }
+        }
+
+        // ---------- 预制体的布局文件 ----------
+        // Resources 路径下的 PATH.prefab：一行一个代码要找的子对象，"A/B=组件,组件"，末尾 "!" 起初不显示；"=组件" 挂在根上。
+        // 预制体里应用自己的组件，空着的序列化字段按 Unity 检视面板里连好的那样接上：同名的子对象（没有就新建一个）及其上该类型的组件；
+        // 美术资源（图片、声音，及其数组）是以字段名命名的空白占位。
+        private static string FindLayout(string dir, string path)
+        {
+            var f = Path.Combine(dir, path + ".prefab");
+            return File.Exists(f) ? f : null;
+        }
+
+        private static Type FindType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+
+        private static void BuildLayout(GameObject root, string[] lines)
+        {
+            foreach (var raw in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+            {
+                var inactive = raw.EndsWith("!");
+                var parts = raw.TrimEnd('!').Split('=');
+                var t = root.transform;
+                if (parts[0].Length > 0)
+                    foreach (var name in parts[0].Split('/'))
+                    {
+                        var next = t.Find(name);
+                        if (next == null) { var g = new GameObject(name); g.transform.SetParent(t, false); next = g.transform; }
+                        t = next;
+                    }
+                if (parts.Length > 1)
+                    foreach (var type in parts[1].Split(',').Select(n => FindType(n.Trim())).Where(x => x != null))
+                        if (t.GetComponent(type) == null) t.gameObject.AddComponent(type);
+                if (inactive) t.gameObject.SetActive(false);
+            }
+        }
+
+        private static void FillFields(Component c, int depth)
+        {
+            if (c == null || c.GetType().Assembly == typeof(Object).Assembly || depth > 3) return;
+            for (var t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (FrameLoop.IsSerialized(f) && f.FieldType.IsArray && f.GetValue(c) == null && Placeholder(f.Name, f.FieldType.GetElementType()) != null)
+                    {
+                        var arr = Array.CreateInstance(f.FieldType.GetElementType(), 6);
+                        for (int i = 0; i < arr.Length; i++) arr.SetValue(Placeholder(f.Name + i, f.FieldType.GetElementType()), i);
+                        f.SetValue(c, arr);
+                        continue;
+                    }
+                    if (!FrameLoop.IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                    var v = f.GetValue(c) as Object;
+                    if (v != null) continue;
+                    var ft = f.FieldType;
+                    var art = Placeholder(f.Name, ft);
+                    if (art != null) { f.SetValue(c, art); continue; }
+                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
+                    if (ft.IsAbstract && ft != typeof(Transform)) continue;
+                    var child = c.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == f.Name && x != c.transform);
+                    if (child == null) { var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false); child = g.transform; }
+                    if (ft == typeof(GameObject)) f.SetValue(c, child.gameObject);
+                    else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(c, child);
+                    else
+                    {
+                        var added = child.GetComponent(ft);
+                        if (added == null) { added = child.gameObject.AddComponent(ft); FillFields(added, depth + 1); }
+                        f.SetValue(c, added);
+                    }
+                }
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
@@ -329,7 +403,23 @@ namespace UnityEngine
             var shortName = Path.GetFileNameWithoutExtension(k);
             if (type == typeof(TextAsset) || type == typeof(Object)) return new TextAsset(shortName, entries[k]);
             if (type == typeof(Texture2D)) { var t = new Texture2D(1, 1) { name = shortName }; t.LoadImage(entries[k]); return t; }
+            if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = shortName, length = Mp4Length(entries[k]) ?? 1.0 };
             return Resources.Placeholder(shortName, type) ?? Resources.Prefab(name + "/" + k, type);
+        }
+        /// <summary>MP4 文件的时长：moov/mvhd 盒里的 duration / timescale（秒）；不是 MP4 则为 null。</summary>
+        private static double? Mp4Length(byte[] b)
+        {
+            for (int i = 4; i + 28 <= b.Length; i++)
+                if (b[i] == 'm' && b[i + 1] == 'v' && b[i + 2] == 'h' && b[i + 3] == 'd')
+                {
+                    Func<int, long> u32 = o => ((long)b[o] << 24) | ((long)b[o + 1] << 16) | ((long)b[o + 2] << 8) | b[o + 3];
+                    Func<int, long> u64 = o => (u32(o) << 32) | u32(o + 4);
+                    bool v1 = b[i + 4] == 1;
+                    long scale = v1 ? u32(i + 24) : u32(i + 16);
+                    long duration = v1 ? u64(i + 28) : u32(i + 20);
+                    return scale > 0 ? (double?)((double)duration / scale) : null;
+                }
+            return null;
         }
         public T[] LoadAllAssets<T>() where T : Object => entries.Keys.Select(k => LoadAsset(k, typeof(T))).OfType<T>().ToArray();
         public Object[] LoadAllAssets() => LoadAllAssets<Object>();

@@ -73,18 +73,18 @@ public class Explain : GameModule
                 break;
             case "SS":
                 explainPanel = sentenceSpeakPanel;
-                sentenceSpeakPanel.gameObject.SetActive(true);
                 sentenceSpeakPanel.Init(explainItem);
+                sentenceSpeakPanel.gameObject.SetActive(true);
                 break;
             case "WS":
                 explainPanel = wordSpeakPanel;
-                wordSpeakPanel.gameObject.SetActive(true);
                 wordSpeakPanel.Init(explainItem);
+                wordSpeakPanel.gameObject.SetActive(true);
                 break;
             case "WA":
                 explainPanel = findWordAlphabetPanel;
-                findWordAlphabetPanel.gameObject.SetActive(true);
                 findWordAlphabetPanel.Init(explainItem);
+                findWordAlphabetPanel.gameObject.SetActive(true);
                 break;
             case "TL":
                 explainPanel = tlPanel;
