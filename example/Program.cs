@@ -98,6 +98,21 @@ namespace Player
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            foreach (var entry in def.Fields)
+            {
+                var parts = entry.Split(new[] { '=' }, 2);
+                var dot = parts[0].LastIndexOf('.');
+                var target = PathIn(parts[0].Substring(0, dot), canvas, own);
+                var field = parts[0].Substring(dot + 1);
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+                if (comp == null) continue;
+                var f = comp.GetType().GetField(field);
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
+                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
+                else f.SetValue(comp, value.GetComponent(f.FieldType));
+            }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
@@ -116,6 +131,15 @@ namespace Player
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
                 button.onClick.AddPersistentListener(() => method.Invoke(handler, args));
             }
+        }
+
+        /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
+        private static Transform PathIn(string path, GameObject canvas, List<Component> own)
+        {
+            var parts = path.Split('/');
+            var owner = parts[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == parts[0])?.gameObject;
+            if (owner == null) return null;
+            return parts.Length == 1 ? owner.transform : owner.transform.Find(string.Join("/", parts.Skip(1)));
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
