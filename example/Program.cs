@@ -94,6 +94,12 @@ namespace Player
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
                 var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                var pick = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(int) }, null);
+                if (t != null && pick != null && t.GetComponent<Dropdown>() != null)
+                {
+                    t.GetComponent<Dropdown>().onValueChanged.AddListener(i => pick.Invoke(handler, new object[] { i }));
+                    continue;
+                }
                 if (t == null || method == null) continue;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
                 button.onClick.AddListener(() => method.Invoke(handler, null));
@@ -108,20 +114,30 @@ namespace Player
                 {
                     if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
                     var ft = f.FieldType;
+                    var length = Listed(c, f.Name);
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var arr = Array.CreateInstance(ft.GetElementType(), length);
+                        for (int i = 0; i < length; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0; i < length; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
                 }
+        }
+
+        /// <summary>列表字段的长度：场景表里写了子对象 字段名0、字段名1…… 时就是它们的个数（检视面板上定的长度），否则 ArrayLength。</summary>
+        private static int Listed(Component c, string field)
+        {
+            var names = new HashSet<string>(c.GetComponentsInChildren<Transform>(true).Select(t => t.name));
+            int n = 0;
+            while (names.Contains(field + n)) n++;
+            return n > 0 ? n : ArrayLength;
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
@@ -239,6 +255,12 @@ namespace Player
                         var value = words.Length > 2 ? words[2] : "";
                         var input = go.GetComponent<InputField>();
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Dropdown>() != null)
+                        {
+                            var index = go.GetComponent<Dropdown>().options.FindIndex(o => o.text == value);
+                            if (index < 0) return "no option " + value;
+                            go.GetComponent<Dropdown>().value = index;
+                        }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
                         FrameLoop.Step();
@@ -251,6 +273,8 @@ namespace Player
                         FrameLoop.Step();
                         return null;
                     }
+                case "teacher":
+                    return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
@@ -273,6 +297,8 @@ namespace Player
             {
                 var reply = Run(line);
                 Console.WriteLine("> " + line.Trim());
+                foreach (var heard in Teacher.Heard) Console.WriteLine("teacher got " + heard);
+                Teacher.Heard.Clear();
                 if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
                 var after = Screen();
                 foreach (var l in before.Except(after)) Console.WriteLine("- " + l);

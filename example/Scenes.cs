@@ -70,6 +70,32 @@ namespace Player
             // ---- C: class mode (issue 9) ----
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
+            ["OnLine_Android"] = new SceneDef
+            {
+                Canvas = new[] { "TalnoRex.OLGameManager" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "OLGameManager/RPC=PhotonView,RPCTool",
+                    "OLGameManager/MainBar/ClassList=OLRoomList", "OLGameManager/MainBar/ClassList/RoomList=Image,Dropdown",
+                    "OLGameManager/MainBar/GamesBtnList0=Image,Button", "OLGameManager/MainBar/GamesBtnList1=Image,Button", "OLGameManager/MainBar/QuitBtn=Image,Button",
+                    "OLGameManager/OperationBar!", "OLGameManager/GameBar!", "OLGameManager/GameBar/Games0=OLRecordGame!", "OLGameManager/GameBar/Games1=OLSelectGame!",
+                    "OLRecordGame/Icon=Image", "OLRecordGame/Word=Text", "OLRecordGame/RecordBtn=Image,Button", "OLRecordGame/RecordBtn/Record_Plan=Image",
+                    "OLRecordGame/ScoreBar!", "OLRecordGame/ScoreBar/Score=Text", "OLRecordGame/NoClick",
+                    "OLSelectGame/Selects0=OLSelectItem", "OLSelectGame/Selects0/Select=Image", "OLSelectGame/Selects0/Frame/Icon=Image", "OLSelectGame/Selects0/Number=Image",
+                    "OLSelectGame/Selects0/Number/Text=Text", "OLSelectGame/Selects0/Number/Right!", "OLSelectGame/Selects0/Number/Wrong!", "OLSelectGame/Selects0/Toggle=Image,Toggle",
+                    "OLSelectGame/Selects1=OLSelectItem", "OLSelectGame/Selects1/Select=Image", "OLSelectGame/Selects1/Frame/Icon=Image", "OLSelectGame/Selects1/Number=Image",
+                    "OLSelectGame/Selects1/Number/Text=Text", "OLSelectGame/Selects1/Number/Right!", "OLSelectGame/Selects1/Number/Wrong!", "OLSelectGame/Selects1/Toggle=Image,Toggle",
+                    "OLSelectGame/SubmitBtn=Image,Button", "OLSelectGame/NoClik",
+                    "OLGameManager/ResultBar!", "OLGameManager/ResultBar/Result_Score=Text", "OLGameManager/ResultBar/Result_Rank=Text", "OLGameManager/ResultBar/NoOne!",
+                    "OLGameManager/ResultBar/ReturnBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "OLRoomList/RoomList=OLRoomList.SelectRoom", "OLGameManager/MainBar/GamesBtnList0=OLGameManager.OpenGame", "OLGameManager/MainBar/GamesBtnList1=OLGameManager.OpenGame",
+                    "OLGameManager/MainBar/QuitBtn=OLGameManager.OnQuit", "OLGameManager/ResultBar/ReturnBtn=OLGameManager.Return",
+                    "OLRecordGame/RecordBtn=OLRecordGame.OnRecord", "OLSelectGame/SubmitBtn=OLSelectGame.OnSelect",
+                },
+            },
+
 
             // ---- E: the TK edition (issue 11) ----
         };

@@ -28,7 +28,7 @@ namespace UnityEngine
     {
         /// <summary>日志写到标准错误（播放器的标准输出只打印画面）；UNITY_LOG=0 时不写。</summary>
         public static bool enabled = Environment.GetEnvironmentVariable("UNITY_LOG") != "0";
-        public static event Action<string, string, LogType> logged;
+        public static event Application.LogCallback logged;
         private static void Write(LogType type, object msg)
         {
             var s = msg?.ToString() ?? "Null";
@@ -152,7 +152,10 @@ namespace UnityEngine
         public static bool HasQuit { get; internal set; }
         public static event Func<bool> wantsToQuit;
         public static event Action quitting;
-        public static event Action<string, string, LogType> logMessageReceived { add => Debug.logged += value; remove => Debug.logged -= value; }
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived { add => Debug.logged += value; remove => Debug.logged -= value; }
+        /// <summary>替身里只有一个线程：与 logMessageReceived 同时收到每条日志。</summary>
+        public static event LogCallback logMessageReceivedThreaded { add => Debug.logged += value; remove => Debug.logged -= value; }
         public static void Quit() => Quit(0);
         public static void Quit(int code)
         {

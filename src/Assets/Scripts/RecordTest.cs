@@ -1,4 +1,4 @@
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using TalnoRex;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.IO;
-using SimpleJson;
 using LitJson;
 using UnityEngine.Networking;
 using UnityEngine.UI;

@@ -25,9 +25,9 @@ public class PhotonDemo : BaseCallback
     private bool isJoinGameRoom = false;
     
     
-    void Start()
+    protected override void Start()
     {
-        
+        base.Start();
     }
 
     void Update()
@@ -165,7 +165,7 @@ public class PhotonDemo : BaseCallback
         MyMessageType type = Singleton<EnumManager>.Instance.GetMessageTypeByString(messageType);
         switch (type)
         {
-            case MyMessageType.游戏房间:
+            case MyMessageType.JoinGame:
                 infoText.text += "\n    加入游戏房间：(" + message1 + ")"
                                                       + "\n    组队：" + message2;
                 gameRoom = message1;
