@@ -85,6 +85,14 @@ namespace Player
                 if (inactive) t.gameObject.SetActive(false);
             }
             foreach (var c in own) Fill(c, own, def, 0);
+            foreach (var entry in def.Values)
+            {
+                var parts = entry.Split(new[] { '=' }, 2);
+                var name = parts[0].Split('.');
+                var c = own.FirstOrDefault(x => x.GetType().Name == name[0]);
+                var f = c?.GetType().GetField(name[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                f?.SetValue(c, Convert.ChangeType(parts[1], f.FieldType));
+            }
             foreach (var entry in def.Clicks)
             {
                 var parts = entry.Split('=');

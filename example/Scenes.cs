@@ -16,6 +16,8 @@ namespace Player
         public string[] Children = new string[0];
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）。</summary>
         public string[] Clicks = new string[0];
+        /// <summary>检视面板上填的值（字符串、数字字段）："控制器类名.字段=值"。</summary>
+        public string[] Values = new string[0];
         /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
@@ -96,6 +98,30 @@ namespace Player
                 },
             },
 
+
+            // F4：Photon 课堂演示（没有代码载入它，是单独的演示场景）
+            ["PhotonDemo"] = new SceneDef
+            {
+                Canvas = new[] { "PhotonDemo" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "PhotonDemo/infoText=Text", "PhotonDemo/_accountInput=Image,InputField", "PhotonDemo/_passwordInput=Image,InputField",
+                    "PhotonDemo/LoginBtn=Image,Button", "PhotonDemo/ConnectBtn=Image,Button", "PhotonDemo/JoinRoomBtn=Image,Button", "PhotonDemo/LeaveBtn=Image,Button", "PhotonDemo/ReJoinBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "PhotonDemo/LoginBtn=PhotonDemo.Login", "PhotonDemo/ConnectBtn=PhotonDemo.OnConnectBtnClicked", "PhotonDemo/JoinRoomBtn=PhotonDemo.OnJoinRoomBtnClicked",
+                    "PhotonDemo/LeaveBtn=PhotonDemo.OnLeaveGameBtnClicked", "PhotonDemo/ReJoinBtn=PhotonDemo.OnReJoinGameBtnClicked",
+                },
+            },
+
+            // G31 录音测试页与 G30 日志（没有代码载入它）：录音器 GlobalRecordMark 是 TK 登录时起动、保留下来的那个
+            ["RecordTest"] = new SceneDef
+            {
+                Canvas = new[] { "RecordTest" },
+                Roots = new[] { "SaveLog" },
+                Children = new[] { "RecordTest/RecordBtn=Image,Button" },
+                Clicks = new[] { "RecordTest/RecordBtn=RecordTest.OnClick" },
+                Values = new[] { "RecordTest.ReText=Hello, my name is Tom. I like apples." },
+            },
 
             // ---- E: the TK edition (issue 11) ----
         };

@@ -42,7 +42,7 @@ namespace Tests
         private void Heard(Photon.Realtime.Player to, PhotonView view, string method, object[] args) => heard.Add(method + "(" + string.Join(",", args) + ")");
 
         /// <summary>TK 版登录成功后留下的（LoginManager.LoginSuccess）：保留的 GlobalControl 对象（录音、提示框），TKData 与 Data.loginData。</summary>
-        private static void TkLoggedIn()
+        internal static void TkLoggedIn()
         {
             var global = new GameObject("GlobalControl");
             global.AddComponent<AudioSource>();
@@ -62,7 +62,7 @@ namespace Tests
             TKData.Instance.SetUserData();
         }
 
-        private static string Wav(string path)
+        internal static string Wav(string path)
         {
             const int rate = 16000, n = rate * 3;
             using (var w = new BinaryWriter(File.Create(path)))

@@ -42,6 +42,7 @@ public class RecordTest : MonoBehaviour
 
     public void CallBack()
     {
+        Debug.Log("评测成绩：" + GlobalRecordMark.Get.OverallGrade);
     }
 
     
