@@ -217,6 +217,9 @@ namespace UnityEngine
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
     public struct Resolution { public int width, height, refreshRate; }
 
+    /// <summary>鼠标指针：只记是否显示。</summary>
+    public static class Cursor { public static bool visible { get; set; } = true; }
+
     public static class Screen
     {
         public static int width { get; set; } = 1920;

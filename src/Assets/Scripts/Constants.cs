@@ -84,6 +84,7 @@ public static class Constants
 
     //场景中的全局对象
     public const string objGameController = "CoreEngine";
+    public const string objGameTopBar = "GameTopBar";
 
     //资源路径（Resources 下）
     public const string pathPrefabRes = "Prefabs/";
@@ -97,6 +98,9 @@ public static class Constants
     public const string pathLetterImage = "Images/Letters/";
     public const string pathVWordImage = "Images/Words/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
+    public const string pathIpaIconsFromResource = "Graphics/IPA/Icons/";
+    public const string pathClassesRes = "Classes/";
+    public const string pathActionListRes = "ActionLists/";
 
     //版本选择列表项的模板名（SuperScrollView 按名字找模板）
     public const string prefabSimpleListItem = "SimpleListItem";

@@ -531,7 +531,7 @@ namespace FenraRa
 
         public void LogEmoji(int pSpeakerId, EmojiSet pSet, EmojiExpression pExpression)
         {
-            string pictureId = Constants.pathChatRes + "Emoji_" + pSet.ToString() + "_" + pExpression.ToString() ;
+            string pictureId = AIChatVars.pathChatRes + "Emoji_" + pSet.ToString() + "_" + pExpression.ToString() ;
             Debug.Log(pictureId);
             AIChatDataMgr.AddPictureOrVideo(pSpeakerId, pictureId, false, false, 0);
             RefreshChatView();

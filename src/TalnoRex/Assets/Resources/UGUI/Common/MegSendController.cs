@@ -22,6 +22,21 @@ namespace SuperScrollView
         Picture,
 
         /// <summary>
+        /// 视频类型
+        /// </summary>
+        Video,
+
+        /// <summary>
+        /// 单词成绩
+        /// </summary>
+        WordScore,
+
+        /// <summary>
+        /// 句子成绩
+        /// </summary>
+        SentenceScore,
+
+        /// <summary>
         /// 计总属性
         /// </summary>
         Count,
