@@ -126,6 +126,12 @@ namespace Player
                 var method = handler?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                var pick = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(int) }, null);
+                if (t != null && pick != null && t.GetComponent<Dropdown>() != null)
+                {
+                    t.GetComponent<Dropdown>().onValueChanged.AddListener(i => pick.Invoke(handler, new object[] { i }));
+                    continue;
+                }
                 if (t == null || method == null) continue;
                 var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
@@ -291,6 +297,12 @@ namespace Player
                         var value = words.Length > 2 ? words[2] : "";
                         var input = go.GetComponent<InputField>();
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Dropdown>() != null)
+                        {
+                            var index = go.GetComponent<Dropdown>().options.FindIndex(o => o.text == value);
+                            if (index < 0) return "no option " + value;
+                            go.GetComponent<Dropdown>().value = index;
+                        }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
                         FrameLoop.Step();
@@ -303,6 +315,8 @@ namespace Player
                         FrameLoop.Step();
                         return null;
                     }
+                case "teacher":
+                    return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
@@ -325,6 +339,8 @@ namespace Player
             {
                 var reply = Run(line);
                 Console.WriteLine("> " + line.Trim());
+                foreach (var heard in Teacher.Heard) Console.WriteLine("teacher got " + heard);
+                Teacher.Heard.Clear();
                 if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
                 var after = Screen();
                 foreach (var l in before.Except(after)) Console.WriteLine("- " + l);

@@ -178,6 +178,56 @@ namespace Player
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
+            ["OnLine_Android"] = new SceneDef
+            {
+                Canvas = new[] { "TalnoRex.OLGameManager" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "OLGameManager/RPC=PhotonView,RPCTool",
+                    "OLGameManager/MainBar/ClassList=OLRoomList", "OLGameManager/MainBar/ClassList/RoomList=Image,Dropdown",
+                    "OLGameManager/MainBar/GamesBtnList0=Image,Button", "OLGameManager/MainBar/GamesBtnList1=Image,Button", "OLGameManager/MainBar/QuitBtn=Image,Button",
+                    "OLGameManager/OperationBar!", "OLGameManager/GameBar!", "OLGameManager/GameBar/Games0=OLRecordGame!", "OLGameManager/GameBar/Games1=OLSelectGame!",
+                    "OLRecordGame/Icon=Image", "OLRecordGame/Word=Text", "OLRecordGame/RecordBtn=Image,Button", "OLRecordGame/RecordBtn/Record_Plan=Image",
+                    "OLRecordGame/ScoreBar!", "OLRecordGame/ScoreBar/Score=Text", "OLRecordGame/NoClick",
+                    "OLSelectGame/Selects0=OLSelectItem", "OLSelectGame/Selects0/Select=Image", "OLSelectGame/Selects0/Frame/Icon=Image", "OLSelectGame/Selects0/Number=Image",
+                    "OLSelectGame/Selects0/Number/Text=Text", "OLSelectGame/Selects0/Number/Right!", "OLSelectGame/Selects0/Number/Wrong!", "OLSelectGame/Selects0/Toggle=Image,Toggle",
+                    "OLSelectGame/Selects1=OLSelectItem", "OLSelectGame/Selects1/Select=Image", "OLSelectGame/Selects1/Frame/Icon=Image", "OLSelectGame/Selects1/Number=Image",
+                    "OLSelectGame/Selects1/Number/Text=Text", "OLSelectGame/Selects1/Number/Right!", "OLSelectGame/Selects1/Number/Wrong!", "OLSelectGame/Selects1/Toggle=Image,Toggle",
+                    "OLSelectGame/SubmitBtn=Image,Button", "OLSelectGame/NoClik",
+                    "OLGameManager/ResultBar!", "OLGameManager/ResultBar/Result_Score=Text", "OLGameManager/ResultBar/Result_Rank=Text", "OLGameManager/ResultBar/NoOne!",
+                    "OLGameManager/ResultBar/ReturnBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "OLRoomList/RoomList=OLRoomList.SelectRoom", "OLGameManager/MainBar/GamesBtnList0=OLGameManager.OpenGame", "OLGameManager/MainBar/GamesBtnList1=OLGameManager.OpenGame",
+                    "OLGameManager/MainBar/QuitBtn=OLGameManager.OnQuit", "OLGameManager/ResultBar/ReturnBtn=OLGameManager.Return",
+                    "OLRecordGame/RecordBtn=OLRecordGame.OnRecord", "OLSelectGame/SubmitBtn=OLSelectGame.OnSelect",
+                },
+            },
+
+
+            // F4：Photon 课堂演示（没有代码载入它，是单独的演示场景）
+            ["PhotonDemo"] = new SceneDef
+            {
+                Canvas = new[] { "PhotonDemo" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "PhotonDemo/infoText=Text", "PhotonDemo/_accountInput=Image,InputField", "PhotonDemo/_passwordInput=Image,InputField",
+                    "PhotonDemo/LoginBtn=Image,Button", "PhotonDemo/ConnectBtn=Image,Button", "PhotonDemo/JoinRoomBtn=Image,Button", "PhotonDemo/LeaveBtn=Image,Button", "PhotonDemo/ReJoinBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "PhotonDemo/LoginBtn=PhotonDemo.Login", "PhotonDemo/ConnectBtn=PhotonDemo.OnConnectBtnClicked", "PhotonDemo/JoinRoomBtn=PhotonDemo.OnJoinRoomBtnClicked",
+                    "PhotonDemo/LeaveBtn=PhotonDemo.OnLeaveGameBtnClicked", "PhotonDemo/ReJoinBtn=PhotonDemo.OnReJoinGameBtnClicked",
+                },
+            },
+
+            // G31 录音测试页与 G30 日志（没有代码载入它）：录音器 GlobalRecordMark 是 TK 登录时起动、保留下来的那个
+            ["RecordTest"] = new SceneDef
+            {
+                Canvas = new[] { "RecordTest" },
+                Roots = new[] { "SaveLog" },
+                Children = new[] { "RecordTest/RecordBtn=Image,Button" },
+                Clicks = new[] { "RecordTest/RecordBtn=RecordTest.OnClick" },
+                Fields = new[] { "RecordTest.ReText=Hello, my name is Tom. I like apples." },
+            },
 
             // ---- E: the TK edition (issue 11) ----
         };
