@@ -124,7 +124,7 @@ namespace UnityEngine.UI
         internal void NotifyOn(Toggle t) { foreach (var o in toggles.Where(o => o != t && o.isOn).ToList()) { o.SetIsOnWithoutNotify(false); o.onValueChanged.Invoke(false); } }
         public bool AnyTogglesOn() => toggles.Any(t => t.isOn);
         public IEnumerable<Toggle> ActiveToggles() => toggles.Where(t => t.isOn);
-        public void SetAllTogglesOff() { foreach (var t in toggles.Where(t => t.isOn).ToList()) { t.SetIsOnWithoutNotify(false); t.onValueChanged.Invoke(false); } }
+        public void SetAllTogglesOff(bool sendCallback = true) { foreach (var t in toggles.Where(t => t.isOn).ToList()) { t.SetIsOnWithoutNotify(false); if (sendCallback) t.onValueChanged.Invoke(false); } }
         public void RegisterToggle(Toggle t) { if (!toggles.Contains(t)) toggles.Add(t); }
         public void UnregisterToggle(Toggle t) => toggles.Remove(t);
     }

@@ -39,6 +39,7 @@ public static class Constants
     public const string TKSpeedyLoginURL = TKApi + "speedy_login";
     public const string LoginCodeURL = TKApi + "login_code";
     public const string SendSms = TKApi + "send_sms";
+    public const string Register = TKApi + "register";
     public const string LoginSms = TKApi + "login_sms";
     public const string isUserLoggedIn = TKApi + "is_login";
     public const string tkChangeStudentStateUrl = TKApi + "student_state";

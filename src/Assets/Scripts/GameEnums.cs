@@ -92,6 +92,12 @@ public enum ExplainType
     GAMEW20 = 37,
 }
 
+//登录状态：上报给服务器的学生状态码（WebData.SetUserState）
+public enum LoginState
+{
+    Login = 12,
+}
+
 public enum MyMessageType
 {
     JoinGame = 0,

@@ -1,6 +1,5 @@
 using LitJson;
 using System.Collections.Generic;
-using TKAssetbundle;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
