@@ -12,6 +12,25 @@ using UnityEngine.UI;
 
 namespace Player
 {
+    /// <summary>检视面板上连到按钮 onClick 的方法（持久调用）：随对象被 Instantiate 复制，目标在复制的层级里时指向复制品，如 Unity。</summary>
+    public class ClickWire : MonoBehaviour
+    {
+        public Component Target;
+        public string Method;
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private void Awake()
+        {
+            // 开关连的是 onValueChanged（动态的 bool 参数），按钮连的是 onClick
+            var toggle = GetComponent<Toggle>();
+            if (toggle != null)
+                toggle.onValueChanged.AddListener(on => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null).Invoke(Target, new object[] { on }));
+            else
+                GetComponent<Button>().onClick.AddListener(() => Target.GetType().GetMethod(Method, Any, null, Type.EmptyTypes, null).Invoke(Target, null));
+        }
+    }
+
     public static class Host
     {
         private static readonly Assembly app = typeof(Constants).Assembly;
@@ -90,13 +109,30 @@ namespace Player
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var t = owner == null ? null : path.Length == 1 ? owner.transform : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                if (t == null) continue;
+                if (parts[1].StartsWith("show:") || parts[1].StartsWith("hide:"))
+                {
+                    // 检视面板上连的 GameObject.SetActive(true/false)
+                    var tp = parts[1].Substring(5).Split(new[] { '/' }, 2);
+                    var to = own.FirstOrDefault(c => c.GetType().Name == tp[0]);
+                    var shown = to == null ? null : tp.Length == 1 ? to.transform : to.transform.Find(tp[1]);
+                    if (shown == null) continue;
+                    var b = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
+                    var on = parts[1].StartsWith("show:");
+                    b.onClick.AddListener(() => shown.gameObject.SetActive(on));
+                    continue;
+                }
                 var target = parts[1].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
-                if (t == null || method == null) continue;
-                var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddListener(() => method.Invoke(handler, null));
+                if (handler == null) continue;
+                // 同类的控制器有几个时，连到按钮自己或它上层的那个
+                for (var p = t; p != null; p = p.parent)
+                    if (p.GetComponent(handler.GetType()) != null) { handler = p.GetComponent(handler.GetType()); break; }
+                if (t.GetComponent<Toggle>() == null && t.GetComponent<Button>() == null) t.gameObject.AddComponent<Button>();
+                var wire = t.gameObject.AddComponent<ClickWire>();
+                wire.Target = handler;
+                wire.Method = target[1];
             }
         }
 
@@ -121,6 +157,7 @@ namespace Player
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
 

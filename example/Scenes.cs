@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -14,7 +15,8 @@ namespace Player
         public string[] Controller = new string[0];
         /// <summary>代码按路径找的子对象："控制器类名/子/路径=组件,组件"，末尾加 "!" 的起初不显示。</summary>
         public string[] Children = new string[0];
-        /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）。</summary>
+        /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）；
+        /// 开关（Toggle）连的是 onValueChanged，方法带一个 bool；"=show:类名/子/路径" 或 "=hide:类名/子/路径" 是连到那个对象的 SetActive(true/false)。</summary>
         public string[] Clicks = new string[0];
         /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
@@ -24,6 +26,13 @@ namespace Player
     {
         /// <summary>构建设置里的场景，序号即下标；0 是 "App"。</summary>
         public static readonly List<string> Build = new List<string> { "App" };
+
+        // TK 版两个场景共有的 GlobalControl（跨场景保留；第二个副本在 Awake 里销毁）：提示框、下载条、轻提示
+        private static readonly string[] TkGlobal = {
+            "GlobalControl/Hint=TalnoRex.ADHint!", "ADHint/_Hint=Text", "ADHint/_YesBtn=Image,Button", "ADHint/_YesBtn/Text=Text", "ADHint/_NoBtn=Image,Button",
+            "ADHint/_NoBtn/Text=Text", "ADHint/downBar!", "ADHint/downBar/DownHint=Text", "ADHint/downBar/Plan=Image",
+            "GlobalControl/LowHint=TalnoRex.BtnsEasyFunc", "GlobalControl/LowHint/Text=Text", "GlobalControl/LoadingBar!" };
+        private static readonly string[] TkGlobalClicks = { };
 
         public static readonly Dictionary<string, SceneDef> Table = new Dictionary<string, SceneDef>
         {
@@ -72,6 +81,122 @@ namespace Player
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----
+            ["Login_Android"] = new SceneDef
+            {
+                Canvas = new[] { "TalnoRex.LoginManager", "TalnoRex.ADVerManager", "RegisterManager:page" },
+                Roots = new[] { "TalnoRex.GlobalControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
+                Children = TkGlobal.Concat(new[] {
+                    "LoginManager/Begin_Video=UnityEngine.Video.VideoPlayer", "LoginManager/Rabat!", "LoginManager/BeginBar!", "LoginManager/LoginBar",
+                    "LoginManager/LoginBar/Account=Image,InputField", "LoginManager/LoginBar/Account/Hint_account=Text",
+                    "LoginManager/LoginBar/PassWordObj", "LoginManager/LoginBar/PassWordObj/PassWord=Image,InputField",
+                    "LoginManager/LoginBar/SavePass=Toggle", "LoginManager/LoginBar/ChangeHint", "LoginManager/LoginBar/ChangeHint/Hint_change=Text",
+                    "LoginManager/LoginBar/afreshBtn=Image,Button", "LoginManager/LoginBar/afreshBtn/Text=Text",
+                    "LoginManager/LoginBar/LoginBtn=Image,Button", "LoginManager/LoginBar/LoginBtn/Text=Text",
+                    "LoginManager/LoginBar/PhoneLoginBtn=Image,Button", "LoginManager/LoginBar/RegisterBtn=Image,Button",
+                    "LoginManager/ChangePhone!", "LoginManager/LoadingBar=TalnoRex.Loading_Android!", "Loading_Android/Hint=Text", "Loading_Android/slider=Image",
+                    "ADVerManager/Bar!", "ADVerManager/Bar/ShowVer=Text", "ADVerManager/Bar/Hint=Text", "ADVerManager/Bar/YesBtn=Image,Button",
+                    "ADVerManager/Bar/CancelBtn=Image,Button", "ADVerManager/Bar/StoreBtn=Image,Button", "ADVerManager/goAppStoreObj!",
+                    "ADVerManager/DownBar!", "ADVerManager/DownBar/down_Hint=Text", "ADVerManager/DownBar/Progress", "ADVerManager/DownBar/Progress/slider=Image",
+                    "ADVerManager/DownBar/IntallBtn=Image,Button!",
+                    "RegisterManager/in_phone=Image,InputField", "RegisterManager/btn_sms=Image,Button", "RegisterManager/btn_sms/Text=Text",
+                    "RegisterManager/in_sms=Image,InputField", "RegisterManager/in_name=Image,InputField", "RegisterManager/in_password=Image,InputField",
+                    "RegisterManager/in_again=Image,InputField", "RegisterManager/RegisterBtn=Image,Button", "RegisterManager/tex_account=Text",
+                    "RegisterManager/LoginBtn=Image,Button", "RegisterManager/QuitBtn=Image,Button", "RegisterManager/HintShow!", "RegisterManager/HintShow/Hint_Tex=Text" }).ToArray(),
+                Clicks = TkGlobalClicks.Concat(new[]
+                {
+                    "LoginManager/LoginBar/afreshBtn=LoginManager.SendSms", "LoginManager/LoginBar/PhoneLoginBtn=LoginManager.PhoneChenge",
+                    "LoginManager/LoginBar/RegisterBtn=show:RegisterManager",
+                    "ADVerManager/Bar/YesBtn=ADVerManager.UpDateApp", "ADVerManager/Bar/CancelBtn=ADVerManager.CloseApp", "ADVerManager/Bar/StoreBtn=ADVerManager.OpenAppStore",
+                    "ADVerManager/DownBar/IntallBtn=ADVerManager.IntallApk",
+                    "RegisterManager/btn_sms=RegisterManager.SendSms", "RegisterManager/RegisterBtn=RegisterManager.Register", "RegisterManager/LoginBtn=RegisterManager.AccountLogin",
+                    "RegisterManager/QuitBtn=RegisterManager.Quit", "RegisterManager/HintShow=hide:RegisterManager/HintShow",
+                }).ToArray(),
+            },
+            ["Main_Android"] = new SceneDef
+            {
+                Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
+                    "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
+                    "TalnoRex.TKGameData", "TKCardShow:page", "SetPaneCardShow:page" },
+                Roots = new[] { "TalnoRex.GlobalControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
+                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
+                Children = TkGlobal.Concat(new[] {
+                    "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
+                    "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
+                    "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
+                    "TodayTaskBar/List/Card=TalnoRex.TodayItem,Image,Button!", "TodayItem/Head=Text", "TodayItem/Hint=Text", "TodayItem/OverBtn!" })
+                    .Concat(TkScenes.Stars("TodayItem/Stars"))
+                    .Concat(TkScenes.TaskCard("TaskList/TaskCard", 6))
+                    .Concat(new[] {
+                    "WorkBar/HeadName=Text", "WorkBar/LevelName=Text", "WorkBar/WordNum=Text", "WorkBar/SenNum=Text", "WorkBar/HosBtn=Image,Button", "WorkBar/BeginBtn=Image,Button",
+                    "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
+                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/Books=RectTransform", "TKFreeBook/Books/A1",
+                    "TKFreeBook/Books/A1/Title", "TKFreeBook/Books/A1/1=Image,Button", "TKFreeBook/Books/A1/1/Lock=Image,Button!", "TKFreeBook/Books/A1/1/Lock/Icon=Image",
+                    "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
+                    "TKUnitBar/List/Card/Btn/Head=Image" })
+                    .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
+                    .Concat(new[] {
+                    "TKUnitBar/List/Card/Unit=Text", "TKUnitBar/List/Card/Words", "TKUnitBar/List/Card/Words/Num=Text", "TKUnitBar/List/Card/Sens", "TKUnitBar/List/Card/Sens/Num=Text",
+                    "TKFreeBar/DownBar!", "TKFreeBar/DownBar/DownHint=Text", "TKFreeBar/DownBar/YesBtn=Image,Button", "TKFreeBar/DownBar/NoBtn=Image,Button",
+                    "TKFreeBar/DownBar/LoadBar!", "TKFreeBar/DownBar/LoadBar/Plan=Image", "TKFreeBar/OverBar!", "TKFreeBar/OverBar/OverHint=Text", "TKFreeBar/OverBar/OkBtn=Image,Button",
+                    "TKHistoryData/CloseBtn=Image,Button", "TKHistoryData/List/card=Image,Button!", "TKHistoryData/List/card/Text=Text",
+                    "LevelBarManager/_View=ScrollRect", "LevelBarManager/_Group=ToggleGroup", "LevelBarManager/_Group/TK English_A1", "LevelBarManager/_Group/TK English_A1/Toggle=Toggle",
+                    "LevelBarManager/_Selecter=RectTransform!", "LevelBarManager/_LeftBtn!", "LevelBarManager/_RightBtn!", "LevelBarManager/QuitBtn=Image,Button",
+                    "TkSettingManager/selfBar!", "TkSettingManager/selfBar/HeadIcon=RawImage", "TkSettingManager/selfBar/UserName=Text", "TkSettingManager/selfBar/Account=Text",
+                    "TkSettingManager/selfBar/PhoneNumber=Text", "TkSettingManager/selfBar/OverTime=Text", "TkSettingManager/selfBar/OverTime/Due!", "TkSettingManager/selfBar/OverTime/Due/Text=Text",
+                    "TkSettingManager/selfBar/LevelName=Text", "TkSettingManager/selfBar/SelfTaskOpen", "TkSettingManager/selfBar/SelfTaskClose", "TkSettingManager/selfBar/SelfTaskNum=Text",
+                    "TkSettingManager/selfBar/EyeData", "TkSettingManager/selfBar/EyeData/0=Toggle,TalnoRex.BtnsEasyFunc", "TkSettingManager/selfBar/EyeData/600=Toggle,TalnoRex.BtnsEasyFunc",
+                    "TkSettingManager/selfBar/EyeData/1200=Toggle,TalnoRex.BtnsEasyFunc", "TkSettingManager/selfBar/EyeData/1800=Toggle,TalnoRex.BtnsEasyFunc",
+                    "TkSettingManager/selfBar/Study", "TkSettingManager/selfBar/Study/Label0", "TkSettingManager/selfBar/Study/Label1",
+                    "TkSettingManager/selfBar/Study/PrepareData=Toggle,TalnoRex.BtnsEasyFunc", "TkSettingManager/selfBar/Study/ExerData=Toggle,TalnoRex.BtnsEasyFunc",
+                    "TkSettingManager/selfBar/MusicData=Toggle,TalnoRex.BtnsEasyFunc", "TkSettingManager/selfBar/QuitBtn=Image,Button", "TkSettingManager/selfBar/CdkBtn=Image,Button",
+                    "TkSettingManager/selfBar/CardsBtn=Image,Button", "TkSettingManager/selfBar/LogoutBtn=Image,Button", "TkSettingManager/selfBar/CloseAccountBtn=Image,Button",
+                    "TkSettingManager/selfBar/SettingBtn=Image,Button",
+                    "TkSettingManager/Bar!", "TkSettingManager/Bar/Input", "TkSettingManager/Bar/Wait!", "TkSettingManager/Bar/Input/code=Image,InputField",
+                    "TkSettingManager/Bar/Input/ActivateBtn=Image,Button", "TkSettingManager/Bar/Input/CloseBtn=Image,Button",
+                    "TkSettingManager/selfBar/TaskNumBtn=Image,Button", "TkSettingManager/SetTaskNumberBar=TalnoRex.TKSetTask!", "TKSetTask/_Scroll=GreatScrollPanel",
+                    "TKSetTask/_Scroll/Content", "TKSetTask/_Scroll/Content/10=Text", "TKSetTask/_Scroll/Content/9=Text", "TKSetTask/_Scroll/Content/8=Text",
+                    "TKSetTask/_Scroll/Content/7=Text", "TKSetTask/_Scroll/Content/6=Text", "TKSetTask/_Scroll/Content/5=Text", "TKSetTask/_Scroll/Content/4=Text",
+                    "TKSetTask/_Scroll/Content/3=Text", "TKSetTask/_Scroll/Content/2=Text", "TKSetTask/_Scroll/Content/1=Text", "TKSetTask/SaveBtn=Image,Button", "TKSetTask/CloseBtn=Image,Button",
+                    "TKGameData/Bar!", "TKGameData/Bar/QuitBtn=Image,Button" })
+                    .Concat(TkScenes.Toggles("TKGameData/Bar/WordsList0", Director.WordGames))
+                    .Concat(TkScenes.Toggles("TKGameData/Bar/SensList0", Director.SentenceGames))
+                    .Concat(new[] {
+                    "TKCardShow/CloseBtn=Image,Button", "TKCardShow/Box=RectTransform", "TKCardShow/Box/Head", "TKCardShow/card!", "TKCardShow/card/Name=Text", "TKCardShow/card/End=Text",
+                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text",
+                    "SetPaneCardShow/showTimeObj", "SetPaneCardShow/time_hint=TextMeshProUGUI", "SetPaneCardShow/Bar2", "SetPaneCardShow/Bar2/Phone_text=Text",
+                    "SetPaneCardShow/Bar3", "SetPaneCardShow/Bar3/Box=RectTransform", "SetPaneCardShow/Bar3/Box/Head", "SetPaneCardShow/Card!", "SetPaneCardShow/Card/Name=TextMeshProUGUI",
+                    "SetPaneCardShow/Card/End=TextMeshProUGUI", "SetPaneCardShow/Card/Due!", "SetPaneCardShow/Card/Left=TextMeshProUGUI",
+                    "SetPaneCardShow/Bar3/cdk_input=Image,InputField", "SetPaneCardShow/Bar3/CdkBtn=Image,Button", "SetPaneCardShow/Cdk_Hint!", "SetPaneCardShow/Cdk_Hint/YesBtn=Image,Button",
+                    "SetPaneCardShow/HintShow!", "SetPaneCardShow/HintShow/Hint_Tex=Text", "SetPaneCardShow/CloseBtn=Image,Button" }).ToArray(),
+                Clicks = TkGlobalClicks.Concat(new[]
+                {
+                    "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
+                    "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
+                    "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
+                    "WorkBar/BeginBtn=WorkBar.BeginStudy", "WorkBar/RestBtn=WorkBar.BeginStudy", "WorkBar/HosBtn=WorkBar.OpenHistory", "WorkBar/CloseBtn=WorkBar.Close",
+                    "TKFreeBar/BtnBar/QuitBtn=TKFreeBar.QuitFree", "TKUnitBar/QuitBtn=TKUnitBar.OnQuit", "TKFreeBar/DownBar/YesBtn=TKFreeBar.StartDown",
+                    "TKFreeBar/DownBar/NoBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/OverBar",
+                    "TKFreeBar/OverBar/OkBtn=TKFreeBar.DownOver",
+                    "TKHistoryData/CloseBtn=hide:TKHistoryData", "LevelBarManager/QuitBtn=LevelBarManager.OnQuitClick",
+                    "TkSettingManager/selfBar/QuitBtn=TkSettingManager.QuitOnClick", "TkSettingManager/selfBar/CdkBtn=TkSettingManager.OpenCDK",
+                    "TkSettingManager/selfBar/CardsBtn=show:TKCardShow", "TkSettingManager/selfBar/LogoutBtn=TkSettingManager.Logout",
+                    "TkSettingManager/selfBar/CloseAccountBtn=TkSettingManager.CloseAccount", "TkSettingManager/selfBar/SettingBtn=TkSettingManager.OpenSelfSetting",
+                    "TkSettingManager/Bar/Input/ActivateBtn=TkSettingManager.Activate", "TkSettingManager/Bar/Input/CloseBtn=hide:TkSettingManager/Bar",
+                    "TkSettingManager/selfBar/EyeData/0=BtnsEasyFunc.ChangeEye", "TkSettingManager/selfBar/EyeData/600=BtnsEasyFunc.ChangeEye",
+                    "TkSettingManager/selfBar/EyeData/1200=BtnsEasyFunc.ChangeEye", "TkSettingManager/selfBar/EyeData/1800=BtnsEasyFunc.ChangeEye",
+                    "TkSettingManager/selfBar/Study/PrepareData=BtnsEasyFunc.ChangePrepare", "TkSettingManager/selfBar/Study/ExerData=BtnsEasyFunc.ChangeExer",
+                    "TkSettingManager/selfBar/MusicData=BtnsEasyFunc.ChangeMusic", "TKGameData/Bar/QuitBtn=TKGameData.OnQuitClick",
+                    "TkSettingManager/selfBar/TaskNumBtn=TkSettingManager.OpenSetTaskNum", "TKSetTask/SaveBtn=TKSetTask.SaveData", "TKSetTask/CloseBtn=TKSetTask.Close",
+                    "TKCardShow/CloseBtn=hide:TKCardShow", "SetPaneCardShow/Bar3/CdkBtn=SetPaneCardShow.OpenCdk", "SetPaneCardShow/Cdk_Hint/YesBtn=SetPaneCardShow.Activate",
+                    "SetPaneCardShow/CloseBtn=hide:SetPaneCardShow",
+                }).ToArray(),
+            },
         };
     }
 }

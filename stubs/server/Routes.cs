@@ -21,6 +21,7 @@ namespace StubServer
             ["/tks/v1/send_sms"] = "send_sms",         // safekey, timestamp, phone
             ["/tks/v1/check_sms"] = "check_sms",       // phone, code
             ["/tks/v1/activate"] = "activate",         // always refused
+            ["/tks/v1/register"] = "register",         // safekey, timestamp, phone, code, name, engname, password
         };
 
         const int SmsResendSeconds = 120;
@@ -38,6 +39,7 @@ namespace StubServer
                 case "send_sms": return SendSms(r, server);
                 case "check_sms": return CodeMatches(data, r.Field("phone"), r.Field("code")) ? Error(1, "success") : Error(31, "验证码错误");
                 case "activate": return Error(21, "序列号错误"); // licence rule: activation never succeeds
+                case "register": return Register(r, data);
                 case string other: throw new InvalidDataException("routes.json: unknown kind '" + other + "'");
                 default: throw new InvalidOperationException();
             }
@@ -135,6 +137,28 @@ namespace StubServer
             if (user == null) return Error(21, "Invalid Username or password");
             if (!CodeMatches(data, ((string)user["phone"]).Trim(), r.Field("code"))) return Error(31, "验证码错误");
             return LoginAnswer(user, data);
+        }
+
+        // ---- register ----
+
+        static readonly object usersGate = new object();
+
+        /// <summary>A new user (account = phone) if the phone is not taken and the SMS code kept for it matches; the card list stays empty.</summary>
+        static StubResponse Register(StubRequest r, string data)
+        {
+            if (r.Field("safekey") == null || r.Field("timestamp") == null) return Error(11, "safekey or timestamp missing");
+            string phone = r.Field("phone"), password = r.Field("password"), name = r.Field("name");
+            if (string.IsNullOrEmpty(phone) || string.IsNullOrEmpty(password) || string.IsNullOrEmpty(name)) return Error(2, "phone, name and password needed");
+            lock (usersGate)
+            {
+                if (FindUser(data, "phone", phone) != null || FindUser(data, "account", phone) != null) return Error(13, "phone already registered");
+                if (!CodeMatches(data, phone, r.Field("code"))) return Error(21, "验证码错误");
+                string file = Path.Combine(data, "users.json");
+                var users = File.Exists(file) ? (JArray)ReadJson(file) : new JArray();
+                users.Add(new JObject { ["account"] = phone, ["password"] = password, ["phone"] = phone, ["username"] = name, ["engname"] = r.Field("engname") ?? "", ["card"] = new JArray() });
+                File.WriteAllText(file, users.ToString(Formatting.Indented));
+            }
+            return Error(1, "success");
         }
 
         // ---- files ----

@@ -60,12 +60,12 @@ namespace TalnoRex
             {
                 _NoClick = true;    //头卡不可点击
                 _HeadObj.SetActive(true);
-                _HeadObj.GetComponentInChildren<Text>().text = data.GetUnit();   //题头
+                _HeadObj.GetComponentInChildren<Text>(true).text = data.GetUnit();   //题头
             }
             else
             {
                  _UnitObj.SetActive(true);
-                _UnitObj.GetComponentInChildren<Text>().text = data.GetUnit();   //单元名称
+                _UnitObj.GetComponentInChildren<Text>(true).text = data.GetUnit();   //单元名称
 
                 _NoClick = false;   //单元卡，根据是否学习检测可点击
 
