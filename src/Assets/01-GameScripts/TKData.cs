@@ -538,6 +538,11 @@ namespace TalnoRex
                 pStr = data.Study.Pdata.id;
                 pdata = data.Study.Pdata;
             }
+            List<diaData> dias = data.Study.Dialogues.Where(obj => !_AllDiaData.ContainsKey(obj.id)).ToList();
+            if (dias.Count > 0)
+            {
+                dStr = JsonMapper.ToJson(dias);
+            }
             if (words.Count > 0)
             {
                 List<string> wordList = new List<string>();
@@ -1008,16 +1013,16 @@ namespace TalnoRex
             string result = "";
             switch (book.ToUpper())
             {
-                case "GALDARA ENGLISH":
+                case "TK ENGLISH":
                     result = "tk_" + level;
                     break;
-                case "GALDARA ENGLISH ADVANCE":
+                case "TK ENGLISH ADVANCE":
                     result = "tka_book" + level + "_" + unit;
                     break;
-                case "GALDARA DICTIONARY":
+                case "TK DICTIONARY":
                     result = "dict_" + level;
                     break;
-                case "GALDARA PHONICS":
+                case "TK PHONICS":
                     result = "tkp_book" + level;
                     break;
             }

@@ -61,6 +61,7 @@ public class GameResultCtrl : GameModule
     private void DisData()
     {
         var data = TKData.State;
+        if (data == TKState.Init) Init(); else AdInit();
     }
 
     public override void Start()
@@ -77,7 +78,7 @@ public class GameResultCtrl : GameModule
             Instance.HisInit();
             return;
         }
-        Instance.Init();
+        Instance.DisData();
     }
 
     public override void Update()

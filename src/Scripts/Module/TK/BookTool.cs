@@ -241,7 +241,7 @@ namespace TalnoRex
             {
                 abName = abName.Replace(".ab", "");
             }
-            if (!File.Exists(Path.Combine(Constants.AndriodBookPath, path)))//判断文件是否存在
+            if (!File.Exists(Path.Combine(Constants.AndriodBookPath, path.ToLower())))//判断文件是否存在
             {
                 return false;
             }

@@ -408,6 +408,7 @@ namespace TalnoRex
             if (data2 == null)
             {
                 Debug.LogError("服务器不含有这个包名：" + name);
+                return;
             }
 
             data.version = data2.version;

@@ -114,6 +114,7 @@ namespace TalnoRex
                             gameObject.SetActive(false);
                             downBar.SetActive(false);
                             if (action != null) action();
+                            return;
                         }
                         Debug.Log(Abname + "下载失败");
                         SetDown(Abname, action);

@@ -87,9 +87,7 @@ namespace TalnoRex
 
         private bool JudeVer(string nowVer, string newVer)
         {
-            nowVer = nowVer.Replace(".", "");
-            newVer = newVer.Replace(".", "");
-            return int.Parse(nowVer) < int.Parse(newVer);
+            return new Version(nowVer) < new Version(newVer);
         }
 
 
