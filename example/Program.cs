@@ -12,6 +12,34 @@ using UnityEngine.UI;
 
 namespace Player
 {
+    /// <summary>检视面板上连到按钮 onClick 的方法（持久调用）：随对象被 Instantiate 复制，目标在复制的层级里时指向复制品，如 Unity。</summary>
+    public class ClickWire : MonoBehaviour
+    {
+        public Component Target;
+        public string Method;
+        public string Argument;
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private void Awake()
+        {
+            // 开关、下拉框连的是 onValueChanged（动态参数），按钮连的是 onClick（可带一个固定参数）
+            var toggle = GetComponent<Toggle>();
+            var dropdown = GetComponent<Dropdown>();
+            if (toggle != null)
+                toggle.onValueChanged.AddListener(on => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null).Invoke(Target, new object[] { on }));
+            else if (dropdown != null)
+                dropdown.onValueChanged.AddListener(i => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(int) }, null).Invoke(Target, new object[] { i }));
+            else
+                GetComponent<Button>().onClick.AddPersistentListener(() =>
+                {
+                    var m = Target.GetType().GetMethods(Any).First(x => x.Name == Method && x.GetParameters().Length == (Argument == null ? 0 : 1));
+                    var pt = Argument == null ? null : m.GetParameters()[0].ParameterType;
+                    m.Invoke(Target, Argument == null ? null : new[] { pt.IsEnum ? Enum.Parse(pt, Argument) : Convert.ChangeType(Argument, pt, System.Globalization.CultureInfo.InvariantCulture) });
+                });
+        }
+    }
+
     public static class Host
     {
         private static readonly Assembly app = typeof(Constants).Assembly;
@@ -22,6 +50,20 @@ namespace Player
         {
             SceneManager.BuildScenes = Scenes.Build.ToList();
             SceneManager.SceneBuilder = Build;
+            Resources.PrefabBuilder = BuildPrefab;
+        }
+
+        /// <summary>预制体：Resources 替身按布局文件（Resources 下 路径.prefab）搭好子对象后，填上各组件的序列化字段；
+        /// 布局文件里 "字段=[]" 一行表示该列表字段在预制体里是空的（运行时才加项），不填。</summary>
+        private static void BuildPrefab(string path, GameObject root)
+        {
+            var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
+            var own = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == app).ToList();
+            var empty = file == null ? new List<string>() : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
+            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            foreach (var c in own)
+                foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
+                    ((IList)f.GetValue(c))?.Clear();
         }
 
         /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>
@@ -85,19 +127,41 @@ namespace Player
                 if (inactive) t.gameObject.SetActive(false);
             }
             kept.Clear();
-            foreach (var entry in def.Values)
+            foreach (var entry in def.Fields)
             {
-                // "控制器类名/子/路径=组件.字段=值"：检视面板里填的值；对象引用写 @路径（相对控制器对象），列表用逗号分开
-                var parts = entry.Split(new[] { '=' }, 3);
-                var path = parts[0].Split(new[] { '/' }, 2);
-                var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
-                var t = owner == null ? null : path.Length > 1 ? owner.transform.Find(path[1]) : owner.transform;
-                var target = parts[1].Split('.');
-                var comp = t?.GetComponent(Resolve(target[0]));
-                var field = comp?.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                var prop = field == null ? comp?.GetType().GetProperty(target[1]) : null;
-                if (field != null) { field.SetValue(comp, parts[2] == "null" ? Empty(field.FieldType) : Value(field.FieldType, parts[2], owner.transform)); kept.Add((comp, field)); }
-                else prop?.SetValue(comp, Value(prop.PropertyType, parts[2], owner.transform));
+                var parts = entry.Split(new[] { '=' }, 2);
+                var dot = parts[0].LastIndexOf('.');
+                var target = PathIn(parts[0].Substring(0, dot), canvas, own);
+                var field = parts[0].Substring(dot + 1);
+                const BindingFlags fieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field, fieldFlags) != null);
+                if (comp == null)
+                {
+                    // 组件的属性（如 Text.text、AudioSource.clip）
+                    var pc = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetProperty(field)?.CanWrite == true);
+                    var pi = pc?.GetType().GetProperty(field);
+                    pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType) : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
+                var f = comp.GetType().GetField(field, fieldFlags);
+                kept.Add((comp, f));
+                if (parts[1] == "null") { f.SetValue(comp, Empty(f.FieldType)); continue; }
+                if (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                {
+                    // 列表：逗号分开的 @路径
+                    var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    var items = parts[1].Split(',').Select(x => PathIn(x.Trim().TrimStart('@'), canvas, own)).Select(x => et == typeof(GameObject) ? (object)x?.gameObject : typeof(Transform).IsAssignableFrom(et) ? x : (object)x?.GetComponent(et)).ToList();
+                    IList coll = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = 0; i < items.Count; i++) { if (f.FieldType.IsArray) coll[i] = items[i]; else coll.Add(items[i]); }
+                    f.SetValue(comp, coll);
+                    continue;
+                }
+                if (f.FieldType.IsEnum) { f.SetValue(comp, Enum.Parse(f.FieldType, parts[1])); continue; }
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
+                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
+                else f.SetValue(comp, value.GetComponent(f.FieldType));
             }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
@@ -105,45 +169,50 @@ namespace Player
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var t = owner == null ? null : path.Length == 1 ? owner.transform : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                if (t == null) continue;
+                if (parts[1].StartsWith("show:") || parts[1].StartsWith("hide:"))
+                {
+                    // 检视面板上连的 GameObject.SetActive(true/false)
+                    var tp = parts[1].Substring(5).Split(new[] { '/' }, 2);
+                    var to = own.FirstOrDefault(c => c.GetType().Name == tp[0]);
+                    var shown = to == null ? null : tp.Length == 1 ? to.transform : to.transform.Find(tp[1]);
+                    if (shown == null) continue;
+                    var b = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
+                    var on = parts[1].StartsWith("show:");
+                    b.onClick.AddPersistentListener(() => shown.gameObject.SetActive(on));
+                    continue;
+                }
                 // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
                 var call = parts[1].TrimEnd(')').Split('(');
                 var target = call[0].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
-                var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
-                if (t == null || method == null) continue;
-                var args = call.Length > 1 ? new[] { Value(method.GetParameters()[0].ParameterType, call[1], owner.transform) } : null;
-                var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddPersistentListener(handler, method, args);
+                if (handler == null) continue;
+                // 同类的控制器有几个时，连到按钮自己或它上层的那个
+                for (var p = t; p != null; p = p.parent)
+                    if (p.GetComponent(handler.GetType()) != null) { handler = p.GetComponent(handler.GetType()); break; }
+                if (t.GetComponent<Toggle>() == null && t.GetComponent<Dropdown>() == null && t.GetComponent<Button>() == null) t.gameObject.AddComponent<Button>();
+                var wire = t.gameObject.AddComponent<ClickWire>();
+                wire.Target = handler;
+                wire.Method = target[1];
+                wire.Argument = call.Length > 1 ? call[1] : null;
             }
         }
 
-        /// <summary>场景表里给了值的字段（含 null：场景里空着、由代码自己创建的），不再填空白对象。</summary>
+        /// <summary>场景表 Fields 里给了值的字段（含 "null"：场景里空着、由代码自己创建或往里加的），不再填空白对象。</summary>
         private static readonly HashSet<(Component, FieldInfo)> kept = new HashSet<(Component, FieldInfo)>();
 
-        /// <summary>"null"：对象引用为空，列表、数组为空表（代码自己往里加的）。</summary>
+        /// <summary>"null"：对象引用为空，列表、数组为空表。</summary>
         private static object Empty(Type type) =>
             type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(type) : null;
 
-        private static object Value(Type type, string text, Transform owner)
+        /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
+        private static Transform PathIn(string path, GameObject canvas, List<Component> own)
         {
-            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)))
-            {
-                var et = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
-                var items = text.Split(',').Select(x => Value(et, x.Trim(), owner)).ToList();
-                if (type.IsArray) { var a = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
-                var l = (IList)Activator.CreateInstance(type); foreach (var x in items) l.Add(x); return l;
-            }
-            if (text.StartsWith("@"))
-            {
-                var t = owner.Find(text.Substring(1));
-                if (t == null) return null;
-                return type == typeof(GameObject) ? (object)t.gameObject : t.GetComponent(type);
-            }
-            if (typeof(UnityEngine.Object).IsAssignableFrom(type)) return Resources.Placeholder(text, type);
-            if (type.IsEnum) return Enum.Parse(type, text);
-            return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            var parts = path.Split('/');
+            var owner = parts[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == parts[0])?.gameObject;
+            if (owner == null) return null;
+            return parts.Length == 1 ? owner.transform : owner.transform.Find(string.Join("/", parts.Skip(1)));
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
@@ -157,18 +226,29 @@ namespace Player
                     if (ft.IsArray && ft.GetArrayRank() > 1) continue;   // Unity 不序列化多维数组
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var n = Length(c, f.Name);
+                        var arr = Array.CreateInstance(ft.GetElementType(), n);
+                        for (int i = 0; i < n; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
+        }
+
+        /// <summary>列表的长度：场景表里写了 字段名0、字段名1… 这些子对象时是它们的个数，否则 ArrayLength。</summary>
+        private static int Length(Component c, string field)
+        {
+            var names = new HashSet<string>(c.GetComponentsInChildren<Transform>(true).Select(t => t.name));
+            int n = 0;
+            while (names.Contains(field + n)) n++;
+            return n > 0 ? n : ArrayLength;
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
@@ -300,6 +380,12 @@ namespace Player
                         var value = words.Length > 2 ? words[2] : "";
                         var input = go.GetComponent<InputField>();
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Dropdown>() != null)
+                        {
+                            var index = go.GetComponent<Dropdown>().options.FindIndex(o => o.text == value);
+                            if (index < 0) return "no option " + value;
+                            go.GetComponent<Dropdown>().value = index;
+                        }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
                         FrameLoop.Step();
@@ -337,6 +423,8 @@ namespace Player
                         FrameLoop.Step();
                         return null;
                     }
+                case "teacher":
+                    return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
@@ -359,6 +447,8 @@ namespace Player
             {
                 var reply = Run(line);
                 Console.WriteLine("> " + line.Trim());
+                foreach (var heard in Teacher.Heard) Console.WriteLine("teacher got " + heard);
+                Teacher.Heard.Clear();
                 if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
                 var after = Screen();
                 foreach (var l in before.Except(after)) Console.WriteLine("- " + l);

@@ -45,6 +45,7 @@ namespace Tests
                 Write("tks/v1/" + p + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             TKCardManager.Instance.SetData(null);
             Data.currentUnit = -1;
+            Data.BookID = null;
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 60));
@@ -67,6 +68,10 @@ namespace Tests
         {
             TKCardManager.Instance.SetData(null);
             Data.currentUnit = -1;
+            Data.BookID = null;
+            new_Engine.AssetbundleManager.WordBundle = null;
+            new_Engine.AssetbundleManager.BookBundle = null;
+            new_Engine.AssetbundleManager.BookName = "";
             base.Dispose();
         }
     }

@@ -83,6 +83,7 @@ namespace Tests
             Assert.False(Shown("Canvas/SettingsPanel/SavePane/Hint"));
 
             CardsPassed("TKADVAI-1");
+            Data.BookID = "TKA1";   // 上次选的课本：教材页打开 TKA 书架
             Do("click " + Bar + "bookBtnRect/Button");
             Do("click Canvas/ExerPanel/TKAPanls/TKA1");
             Assert.True(FrameLoop.StepUntil(() => File.Exists(Path.Combine(folder, "school_tka1_0.ab")), 30));

@@ -290,6 +290,8 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
+            // 如 Unity：不能把对象放到它自己或它的子孙下面，报错，父对象不变
+            if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot set the parent of " + name + " to itself or one of its children"); return; }
             var wp = position; var wr = rotation; var ws = lossyScale;
             bool wasRoot = _parent == null;
             _parent?.children.Remove(this);
@@ -332,6 +334,7 @@ namespace UnityEngine
         public void Translate(Vector3 d) => position += rotation * d;
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Translate(Vector3 d, Space space) { if (space == Space.World) position += d; else Translate(d); }
+        public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
         public void Rotate(Vector3 e) => localRotation = localRotation * Quaternion.Euler(e);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
