@@ -48,9 +48,34 @@ namespace Tests
             Assert.False(PlayerPrefs.HasKey("FirstOpen"));
             Assert.True(File.Exists(studentFile));
 
+            // 另一处的确认（没有麦克风时录音）：按“是”不再带上前面删除数据的处理
+            Do("click Canvas/SettingsPanel/DeleteDataButton");
+            Do("click " + Confirm + "NoButton");
+            System.Environment.SetEnvironmentVariable("UNITY_MIC", "none");
+            try { CoreEngine.Get.voiceModule.onRecordButtonClicked(); }
+            finally { System.Environment.SetEnvironmentVariable("UNITY_MIC", null); }
+            Assert.Equal("未检测到麦克风，请连接麦克风", TextAt(Confirm + "DetailsText"));
+            Do("click " + Confirm + "YesButton");
+            Assert.True(File.Exists(studentFile));
+
             Do("click Canvas/SettingsPanel/DeleteDataButton");
             Do("click " + Confirm + "YesButton");
             Assert.False(File.Exists(studentFile));
+        }
+
+        [Fact]
+        public void CourseExpiredOffersOnlyYesAndErrorsCollectInTheErrorPanel()
+        {
+            new_Engine.AppMain.Get.onCourseExpired(new System.DateTime(2016, 5, 1));
+            Assert.Equal("The course is not activated. Please contact the school.", TextAt(Confirm + "DetailsText"));
+            Assert.False(Shown(Confirm + "NoButton"));
+            Do("click " + Confirm + "YesButton");
+            Assert.False(Shown(Confirm + "DetailsText"));
+            Assert.Equal(Constants.AppPage.BookVideo, PageManager.Get.CurrentPage);
+
+            Tools.Error("book bundle missing");
+            Tools.Error("word bundle missing");
+            Assert.Equal("\nbook bundle missing\nword bundle missing", TextAt("Canvas/ErrorPanel(Clone)/errorText"));
         }
 
         [Fact]
