@@ -40,6 +40,7 @@ namespace Player
         {
             if (!Scenes.Table.TryGetValue(scene, out var def)) return;
             var own = new List<Component>();
+            var engine = new List<Component>();
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -81,9 +82,18 @@ namespace Player
                     {
                         var added = t.gameObject.AddComponent(type);
                         if (type.Assembly == app) own.Add(added);
+                        else engine.Add(added);
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            // 引擎组件在检视面板里连的对象（如 ScrollRect.verticalScrollbar）：场景表里与属性同名的子对象
+            foreach (var c in engine)
+                foreach (var p in c.GetType().GetProperties().Where(p => p.CanWrite && IsUnityObject(p.PropertyType) && p.GetIndexParameters().Length == 0))
+                {
+                    var child = c.transform.Find(p.Name);
+                    if (child == null || !IsEmpty(p.GetValue(c))) continue;
+                    p.SetValue(c, p.PropertyType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(p.PropertyType));
+                }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
@@ -120,19 +130,21 @@ namespace Player
                         for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
                 }
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
         private static bool IsUnityObject(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t);
 
-        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def)
+        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def, Component owner)
         {
             var cls = def.Alias.TryGetValue(field, out var a) ? a : field;
             if (type == typeof(GameObject))
                 return own.FirstOrDefault(c => string.Equals(c.GetType().Name, cls, StringComparison.OrdinalIgnoreCase))?.gameObject;
-            return own.FirstOrDefault(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)));
+            // 同类组件有几个时，先取挂在字段主人之下的那个（如预制体里的星星组）
+            return own.Where(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)))
+                .OrderBy(c => c.transform.IsChildOf(owner.transform) && c != owner ? 0 : 1).FirstOrDefault();
         }
 
         private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)

@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -60,6 +61,43 @@ namespace Player
             // ---- A: the school app's scenes (issue 6) ----
 
             // ---- B: the study run's scenes (issue 7) ----
+            // 录音模块（VoiceModule）在各场景里的子对象：音标条的滚动区、评测等待遮罩、录音/停止/回放按钮
+            ["Prepare"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
+                Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    .Concat(new[] { "TKWords/TkWordImagePrefab", "TKAWords/TkAWordImagePrefab", "TKPWords/TKPWrodImagePrefab", "sentences/sententImagePrefab", "dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
+                        .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
+                    .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
+                Clicks = new[] { "PrepareCtrl/BeginGameBtn=PrepareCtrl.OnRunGameClick" },
+            },
+            ["BasicWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "BasicWord" },
+                Children = new[] { "Canvas/BG", "BasicWord/wordCard=WordCard,Image,Button", "BasicWord/wordCard/cardText=Text", "BasicWord/wordCard/ipaText=Text",
+                    "BasicWord/startObj", "BasicWord/nextWordButton=Image,Button", "BasicWord/next/nextButton=Image,Button", "BasicWord/starGroupCtr=StarGroupCtrl" }
+                    .Concat(StarChildren("BasicWord/starGroupCtr")).Concat(VoiceModuleChildren("BasicWord")).ToArray(),
+                Clicks = new[] { "BasicWord/nextWordButton=BasicWord.onNextWordButtonClicked", "BasicWord/next/nextButton=BasicWord.onNextButtonClicked" },
+            },
+            ["GameResult"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameResultCtrl" },
+                Children = new[] { "Canvas/BG", "GameResultCtrl/titleText=Text", "GameResultCtrl/timeText=Text", "GameResultCtrl/scoreImg=Image",
+                    "GameResultCtrl/counts/words/wordCountText=Text", "GameResultCtrl/counts/sentences/sentenceCountText=Text", "GameResultCtrl/counts/dialogues/dialogueCountText=Text", "GameResultCtrl/counts/essays/essayCountText=Text",
+                    "GameResultCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/list/itemPrefab=GameResult_ItemCtrl", "GameResultCtrl/list/itemPrefab/indexText=Text", "GameResultCtrl/list/itemPrefab/contentText=Text",
+                    "GameResultCtrl/list/itemPrefab/recordButton=Image,Button", "GameResultCtrl/list/itemPrefab/starGroupCtrl=StarGroupCtrl",
+                    "GameResultCtrl/list/SingPrefab=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Stop/Fill=Image",
+                    "GameResultCtrl/recordPanelCtrl=GameResult_RecordPanelCtrl!", "GameResultCtrl/recordPanelCtrl/wordRecordPanel", "GameResultCtrl/recordPanelCtrl/wordRecordPanel/wordText=Text",
+                    "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel", "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel/gameResultCtrl_TMP=GameResultCtrl_TMP_TextSelector",
+                    "GameResultCtrl/recordPanelCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/recordPanelCtrl/StartRecord=Image,Button", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=Image,Button",
+                    "GameResultCtrl/RecordStop!", "GameResultCtrl/FinishButton=Image,Button", "GameResultCtrl/nextButton=Image,Button", "GameResultCtrl/BackButton=Image,Button", "GameResultCtrl/PrintObj=Image,Button" }
+                    .Concat(StarChildren("GameResultCtrl/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/list/itemPrefab/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/recordPanelCtrl/starGroupCtrl"))
+                    .Concat(VoiceModuleChildren("GameResultCtrl")).ToArray(),
+                Clicks = new[] { "GameResultCtrl/FinishButton=GameResultCtrl.OnFinishButtonClicked", "GameResultCtrl/BackButton=GameResultCtrl.OnBackButtonClicked", "GameResultCtrl/PrintObj=GameResultCtrl.CreatPDF",
+                    "GameResultCtrl/recordPanelCtrl/StartRecord=GameResultCtrl.StartRecord", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=GameResultCtrl.CloseRecordPanel" },
+            },
+
 
             // ---- G1-G9 (issue 8) ----
 
@@ -73,5 +111,14 @@ namespace Player
 
             // ---- E: the TK edition (issue 11) ----
         };
+
+        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
+        private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
+
+        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
+        private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
+            "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
+            "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
+            "/voiceModule/_waitCover=WaitCoverCtrl!", "/voiceModule/_waitCover/WaitText", "/voiceModule/_waitCover/ConfirmDialog" }.Select(c => owner + c);
     }
 }

@@ -1,6 +1,6 @@
 // 替身：Unity 的资源与组件（Resources、TextAsset、Sprite、Texture2D、AudioClip、AudioSource、Camera、Canvas、AssetBundle）。
 // Resources 读 UNITY_ROOT/Resources 下的文件，其次是程序目录下随构建带的 Resources/；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
-// 预制体不写出来，加载为同名的空白 GameObject。AssetBundle 把包文件当作 zip 读其中的命名资源。
+// 预制体不写出来，加载为同名的空白 GameObject；代码看进去的预制体在其 Resources 路径上有布局文件（<路径>.prefab），按它搭出子对象。AssetBundle 把包文件当作 zip 读其中的命名资源。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +84,9 @@ namespace UnityEngine
         public void SetFloat(string n, float v) { }
         public void SetColor(string n, Color c) { }
         public void SetTexture(string n, Texture t) { }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
     }
     public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
 
@@ -145,6 +148,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 p) => p;
         public Vector3 ScreenToWorldPoint(Vector3 p) => p;
+        /// <summary>正交摄像机：过屏幕点、沿视线方向（+z）的射线。</summary>
+        public Ray ScreenPointToRay(Vector3 p) { var o = ScreenToWorldPoint(p); return new Ray(new Vector3(o.x, o.y, transform.position.z), Vector3.forward); }
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToViewportPoint(Vector3 p) => ScreenToViewportPoint(p);
         public void Render() { }
@@ -169,7 +174,14 @@ namespace UnityEngine
     }
     public class CanvasRenderer : Component { }
     public class SpriteRenderer : Behaviour { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; } }
-    public class Renderer : Component { public bool enabled { get; set; } = true; public Material material { get; set; } public int sortingOrder { get; set; } }
+    public class Renderer : Component
+    {
+        private Material _material;
+        public bool enabled { get; set; } = true;
+        /// <summary>Unity 的 material 第一次读时给出本渲染器自己的材质。</summary>
+        public Material material { get => _material ?? (_material = new Material((Shader)null)); set => _material = value; }
+        public int sortingOrder { get; set; }
+    }
 
     public static class RectTransformUtility
     {
@@ -239,12 +251,53 @@ namespace UnityEngine
             {
                 var go = new GameObject(Path.GetFileName(path), true);
                 Object result = go;
-                if (typeof(Component).IsAssignableFrom(type)) result = go.AddComponent(type);
+                var layout = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".prefab")).FirstOrDefault(File.Exists);
+                if (layout != null) Layout(go, File.ReadAllLines(layout));
+                if (typeof(Component).IsAssignableFrom(type)) result = go.GetComponent(type) ?? go.AddComponent(type);
                 prefabs[key] = result;
                 return result;
             }
             finally { FrameLoop.creatingAsset = false; }
         }
+
+        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件。
+        /// 搭好后，应用组件的空序列化字段连到与字段同名（不分大小写）的子对象上的同类组件，如 Unity 检视面板里连的那样。</summary>
+        private static void Layout(GameObject root, string[] lines)
+        {
+            foreach (var raw in lines)
+            {
+                var line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                var inactive = line.EndsWith("!");
+                var parts = line.TrimEnd('!').Split('=');
+                var t = root.transform;
+                foreach (var name in parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var next = t.Find(name);
+                    if (next == null) { var g = new GameObject(name, true); g.transform.SetParent(t, false); next = g.transform; }
+                    t = next;
+                }
+                if (parts.Length > 1)
+                    foreach (var type in parts[1].Split(',').Select(n => ComponentType(n.Trim())).Where(x => x != null))
+                        if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
+                if (inactive) t.gameObject.SetActive(false);
+            }
+            var all = root.GetComponentsInChildren<Transform>(true);
+            foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Assembly != typeof(Object).Assembly))
+                for (var ct = c.GetType(); ct != null && ct != typeof(MonoBehaviour); ct = ct.BaseType)
+                    foreach (var f in ct.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        if (!FrameLoop.IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType) || (f.GetValue(c) as Object) != null) continue;
+                        var child = all.FirstOrDefault(x => string.Equals(x.name, f.Name, StringComparison.OrdinalIgnoreCase));
+                        if (child == null) continue;
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(f.FieldType));
+                    }
+        }
+
+        private static Type ComponentType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
         public static T[] LoadAll<T>(string path) where T : Object
         {

@@ -10,7 +10,7 @@ public class Director
     public static bool inExam = false;
 
     public static bool inMe = false;
-    public enum InType { Book, Dictionary, Class };
+    public enum InType { Book, Dictionary, Class, Game, Task };
     private static InType _intype;
     public static InType inType
     {
@@ -453,6 +453,7 @@ public class Director
 
     private static void LoadGame()
     {
+        if (questionIdx == 0) questionsTotal = runGames.Count;
         Data.runData.runProgress = (float)questionIdx / (float)questionsTotal;
         int gameIndex = 0;
         if (runGames.Count == 0)
