@@ -31,7 +31,7 @@ namespace Tests
             foreach (var answer in new[] { "practice_time", "ipa_scores", "ipa_record", "word_sentence" })
                 Write("tks/v1/" + answer + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             Write("tks/v1/tk_pc.json", "{\"code\":200,\"info\":\"success\"}");
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Path.Combine(Root, "Desktop"));
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(Root, "Desktop")).FullName);
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -58,6 +58,48 @@ namespace Tests
             new_Engine.AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_" + bookId + "_0"));
             Tools.SelectBook(bookId);
             FrameLoop.Step();
+        }
+
+        [Fact]
+        public void PrepareScoresARecordingFromAVoicedWavAndFromSilence()
+        {
+            OpenUnit("TKA11");
+            var items = UnityEngine.Object.FindObjectsOfType<PrepareItemCtrl>().Where(i => i.gameObject.activeInHierarchy && i.name.StartsWith("TkAWordImagePrefab")).ToList();
+            Assert.Equal(Words, items.Select(i => i.GetContent()));
+
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(5));
+            items[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.StepUntil(() => items[0].isLearned, 100));
+            var voiced = items[0].scoreImage.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text;
+            Assert.Matches("<color=green>(8[6-9]|9[0-9]|100)</color>", voiced);
+            Assert.Equal(items[0].smileSprite, items[0].icon.sprite);
+            Assert.Contains("apple", Posted("/tks/v1/word_sentence"));
+
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);   // 静音
+            items[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.StepUntil(() => items[1].isLearned, 100));
+            Assert.Equal("<color=red>0</color>", items[1].scoreImage.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(items[1].crySprite, items[1].icon.sprite);
+        }
+
+        /// <summary>PDF 的字体与图片：README 的运行步骤放进 StreamingAssets/PDF 的那些（字体来自 Debian 的字体包）。</summary>
+        private void CopyPdfAssets()
+        {
+            var dir = Path.Combine(Application.streamingAssetsPath, "PDF");
+            Directory.CreateDirectory(dir);
+            foreach (var f in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets", "PDF")))
+                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)), true);
+            File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf", Path.Combine(dir, "calibri.ttf"), true);
+            File.Copy("/usr/share/fonts/truetype/dejavu/DejaVuSans-Bold.ttf", Path.Combine(dir, "arial.ttf"), true);
+            File.Copy("/usr/share/fonts/truetype/wqy/wqy-microhei.ttc", Path.Combine(dir, "MSYH.TTC"), true);
+        }
+
+        private static string PdfText(string pdf)
+        {
+            var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "\"" + pdf + "\" -") { UseShellExecute = false, RedirectStandardOutput = true });
+            var text = p.StandardOutput.ReadToEnd();
+            p.WaitForExit();
+            return text;
         }
 
         /// <summary>一个有声的 WAV：440 Hz 的正弦音，长 seconds 秒。</summary>
@@ -101,6 +143,15 @@ namespace Tests
             Assert.Equal(Words.OrderBy(w => w), items.Select(i => i.GetContent()).OrderBy(w => w));
             Assert.All(items, i => Assert.True(i.GetScore() > 60));
             Assert.Equal("4/4", TextAt("CoreEngine/counts/words/wordCountText"));
+
+            // 报告存成 PDF（桌面上），读回其中的名字与分数
+            CopyPdfAssets();
+            Do("click CoreEngine/PrintObj");
+            var pdf = Directory.GetFiles(Path.Combine(Root, "Desktop"), "Tom_*.pdf").Single();
+            var text = PdfText(pdf);
+            Assert.Contains("TKA B1 U1", text);
+            Assert.All(Words, w => Assert.Contains(w, text));
+            Assert.Contains("Words: 4/4", text);
 
             Do("click CoreEngine/FinishButton");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 100));

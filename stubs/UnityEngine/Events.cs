@@ -138,7 +138,10 @@ namespace UnityEngine.EventSystems
         {
             if (target == null) return false;
             var hs = target.GetComponents<T>();
-            foreach (var h in hs) functor(h, data);
+            // 如 Unity：一个处理者抛出的异常记入日志，不打断事件
+            foreach (var h in hs)
+                try { functor(h, data); }
+                catch (Exception e) { Debug.LogException(e); }
             return hs.Length > 0;
         }
         public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData data, EventFunction<T> functor) where T : IEventSystemHandler
