@@ -149,6 +149,7 @@ public class Chivox
     {
         _sentText = pText;
         _recordType = pRecordType;
+        if (pRecordType == RecordType.LIMITED) sentences = new List<string>(pText.Split('|'));//限定句：ChooseSentence 在这几句里找
         if (!Tools.isFakeLogin){
             Singleton<AiEngineManager>.Instance.StartRecordInWin(pText, pRecordType, pRrcordTime, action);
         }
