@@ -228,6 +228,35 @@ namespace Player
             },
 
             // ---- B: the study run's scenes (issue 7) ----
+            // 录音模块（VoiceModule）在各场景里的子对象：音标条的滚动区、评测等待遮罩、录音/停止/回放按钮
+            ["Prepare"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
+                Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    .Concat(new[] { "TKWords/TkWordImagePrefab", "TKAWords/TkAWordImagePrefab", "TKPWords/TKPWrodImagePrefab", "sentences/sententImagePrefab", "dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
+                        .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
+                    .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
+                Clicks = new[] { "PrepareCtrl/BeginGameBtn=PrepareCtrl.OnRunGameClick" },
+            },
+            ["GameResult"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameResultCtrl" },
+                Children = new[] { "Canvas/BG", "GameResultCtrl/titleText=Text", "GameResultCtrl/timeText=Text", "GameResultCtrl/scoreImg=Image",
+                    "GameResultCtrl/counts/words/wordCountText=Text", "GameResultCtrl/counts/sentences/sentenceCountText=Text", "GameResultCtrl/counts/dialogues/dialogueCountText=Text", "GameResultCtrl/counts/essays/essayCountText=Text",
+                    "GameResultCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/list/itemPrefab=GameResult_ItemCtrl", "GameResultCtrl/list/itemPrefab/indexText=Text", "GameResultCtrl/list/itemPrefab/contentText=Text",
+                    "GameResultCtrl/list/itemPrefab/recordButton=Image,Button", "GameResultCtrl/list/itemPrefab/starGroupCtrl=StarGroupCtrl",
+                    "GameResultCtrl/list/SingPrefab=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Stop/Fill=Image",
+                    "GameResultCtrl/recordPanelCtrl=GameResult_RecordPanelCtrl!", "GameResultCtrl/recordPanelCtrl/wordRecordPanel", "GameResultCtrl/recordPanelCtrl/wordRecordPanel/wordText=Text",
+                    "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel", "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel/gameResultCtrl_TMP=GameResultCtrl_TMP_TextSelector",
+                    "GameResultCtrl/recordPanelCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/recordPanelCtrl/StartRecord=Image,Button", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=Image,Button",
+                    "GameResultCtrl/RecordStop!", "GameResultCtrl/FinishButton=Image,Button", "GameResultCtrl/nextButton=Image,Button", "GameResultCtrl/BackButton=Image,Button", "GameResultCtrl/PrintObj=Image,Button" }
+                    .Concat(StarChildren("GameResultCtrl/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/list/itemPrefab/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/recordPanelCtrl/starGroupCtrl"))
+                    .Concat(VoiceModuleChildren("GameResultCtrl")).ToArray(),
+                Clicks = new[] { "GameResultCtrl/FinishButton=GameResultCtrl.OnFinishButtonClicked", "GameResultCtrl/BackButton=GameResultCtrl.OnBackButtonClicked", "GameResultCtrl/PrintObj=GameResultCtrl.CreatPDF",
+                    "GameResultCtrl/recordPanelCtrl/StartRecord=GameResultCtrl.StartRecord", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=GameResultCtrl.CloseRecordPanel" },
+            },
+
 
             // ---- G1-G9 (issue 8) ----
             // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
@@ -517,5 +546,14 @@ namespace Player
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>
             Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
+
+        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
+        private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
+
+        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
+        private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
+            "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
+            "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
+            "/voiceModule/_waitCover=WaitCoverCtrl!", "/voiceModule/_waitCover/WaitText", "/voiceModule/_waitCover/ConfirmDialog" }.Select(c => owner + c);
     }
 }
