@@ -22,6 +22,20 @@ namespace Player
         {
             SceneManager.BuildScenes = Scenes.Build.ToList();
             SceneManager.SceneBuilder = Build;
+            Resources.PrefabBuilder = BuildPrefab;
+        }
+
+        /// <summary>预制体：Resources 替身按布局文件（Resources 下 路径.prefab）搭好子对象后，填上各组件的序列化字段；
+        /// 布局文件里 "字段=[]" 一行表示该列表字段在预制体里是空的（运行时才加项），不填。</summary>
+        private static void BuildPrefab(string path, GameObject root)
+        {
+            var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
+            var own = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == app).ToList();
+            var empty = file == null ? new List<string>() : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
+            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            foreach (var c in own)
+                foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
+                    ((IList)f.GetValue(c))?.Clear();
         }
 
         /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>
@@ -94,20 +108,48 @@ namespace Player
                     if (child == null || !IsEmpty(p.GetValue(c))) continue;
                     p.SetValue(c, p.PropertyType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(p.PropertyType));
                 }
+            foreach (var entry in def.Fields)
+            {
+                var parts = entry.Split(new[] { '=' }, 2);
+                var dot = parts[0].LastIndexOf('.');
+                var target = PathIn(parts[0].Substring(0, dot), canvas, own);
+                var field = parts[0].Substring(dot + 1);
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+                if (comp == null) continue;
+                var f = comp.GetType().GetField(field);
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
+                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
+                else f.SetValue(comp, value.GetComponent(f.FieldType));
+            }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
-                var target = parts[1].Split('.');
+                // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
+                var call = parts[1].TrimEnd(')').Split('(');
+                var target = call[0].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                var method = handler?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null || method == null) continue;
+                var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddListener(() => method.Invoke(handler, null));
+                button.onClick.AddPersistentListener(() => method.Invoke(handler, args));
             }
+        }
+
+        /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
+        private static Transform PathIn(string path, GameObject canvas, List<Component> own)
+        {
+            var parts = path.Split('/');
+            var owner = parts[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == parts[0])?.gameObject;
+            if (owner == null) return null;
+            return parts.Length == 1 ? owner.transform : owner.transform.Find(string.Join("/", parts.Skip(1)));
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
@@ -120,18 +162,28 @@ namespace Player
                     var ft = f.FieldType;
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var n = Length(c, f.Name);
+                        var arr = Array.CreateInstance(ft.GetElementType(), n);
+                        for (int i = 0; i < n; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
                 }
+        }
+
+        /// <summary>列表的长度：场景表里写了 字段名0、字段名1… 这些子对象时是它们的个数，否则 ArrayLength。</summary>
+        private static int Length(Component c, string field)
+        {
+            var names = new HashSet<string>(c.GetComponentsInChildren<Transform>(true).Select(t => t.name));
+            int n = 0;
+            while (names.Contains(field + n)) n++;
+            return n > 0 ? n : ArrayLength;
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);

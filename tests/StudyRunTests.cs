@@ -134,8 +134,8 @@ namespace Tests
                 Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("CoreEngine/nextWordButton").activeInHierarchy, 300));
                 Do("click CoreEngine/nextWordButton");
             }
-            Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("CoreEngine/next/nextButton").activeInHierarchy, 100));
-            Do("click CoreEngine/next/nextButton");
+            Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("CoreEngine/nextButton").activeInHierarchy, 100));
+            Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
             FrameLoop.Step(2);
 

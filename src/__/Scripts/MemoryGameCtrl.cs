@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using FenraRa;
 using UnityEngine.UI;
+using FenraRa;
 
 //记忆游戏
 public class MemoryGameCtrl : GameModule
