@@ -144,6 +144,15 @@ namespace Tests
             Assert.All(items, i => Assert.True(i.GetScore() > 60));
             Assert.Equal("4/4", TextAt("CoreEngine/counts/words/wordCountText"));
 
+            // 报告里重录一项：静音重录 cat，它的分数与掌握数随之更新
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
+            var cat = items.Single(i => i.GetContent() == "cat");
+            cat.recordButton.onClick.Invoke();
+            Assert.True(Player.Host.FindPath("CoreEngine/recordPanelCtrl").activeInHierarchy);
+            Do("click CoreEngine/recordPanelCtrl/StartRecord");
+            Assert.True(FrameLoop.StepUntil(() => cat.GetScore() == 0, 100));
+            Assert.Equal("3/4", TextAt("CoreEngine/counts/words/wordCountText"));
+
             // 报告存成 PDF（桌面上），读回其中的名字与分数
             CopyPdfAssets();
             Do("click CoreEngine/PrintObj");
@@ -151,7 +160,7 @@ namespace Tests
             var text = PdfText(pdf);
             Assert.Contains("TKA B1 U1", text);
             Assert.All(Words, w => Assert.Contains(w, text));
-            Assert.Contains("Words: 4/4", text);
+            Assert.Contains("Words: 3/4", text);
 
             Do("click CoreEngine/FinishButton");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 100));
