@@ -40,6 +40,7 @@ public static class Constants
     public const string TKSpeedyLoginURL = TKApi + "speedy_login";
     public const string LoginCodeURL = TKApi + "login_code";
     public const string SendSms = TKApi + "send_sms";
+    public const string Register = TKApi + "register";
     public const string LoginSms = TKApi + "login_sms";
     public const string isUserLoggedIn = TKApi + "is_login";
     public const string tkChangeStudentStateUrl = TKApi + "student_state";
@@ -84,6 +85,7 @@ public static class Constants
 
     //场景中的全局对象
     public const string objGameController = "CoreEngine";
+    public const string objGameTopBar = "GameTopBar";
 
     //资源路径（Resources 下）
     public const string pathPrefabRes = "Prefabs/";
@@ -102,6 +104,9 @@ public static class Constants
 
     //大写字母表：判断单词首尾是否为字母
     public static readonly List<string> alphabet = new List<string>() { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
+    public const string pathIpaIconsFromResource = "Graphics/IPA/Icons/";
+    public const string pathClassesRes = "Classes/";
+    public const string pathActionListRes = "ActionLists/";
 
     //版本选择列表项的模板名（SuperScrollView 按名字找模板）
     public const string prefabSimpleListItem = "SimpleListItem";
