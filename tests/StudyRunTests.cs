@@ -61,6 +61,25 @@ namespace Tests
         }
 
         [Fact]
+        public void ATkaUnitWithoutDialoguePlaysTwoWordGamesAndOneSentenceGameAndCountsItsProgress()
+        {
+            OpenUnit("TKA11");
+            Do("click CoreEngine/BeginGameBtn");
+
+            var played = new List<string> { SceneManager.GetActiveScene().name };
+            Assert.Equal(0f, Data.runData.runProgress);
+            played.AddRange(Director.runGames);
+            Assert.Equal(3, played.Distinct().Count());
+            Assert.Equal(2, played.Count(Director.TKAWordGames.Contains));
+            Assert.Equal(1, played.Count(Director.TKASentenceGames.Contains));
+
+            Director.NextElement();
+            FrameLoop.Step();
+            Assert.Equal(1f / 3, Data.runData.runProgress, 3);
+            Assert.Contains(SceneManager.GetActiveScene().name, played.Skip(1));
+        }
+
+        [Fact]
         public void PrepareScoresARecordingFromAVoicedWavAndFromSilence()
         {
             OpenUnit("TKA11");
@@ -80,6 +99,12 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => items[1].isLearned, 100));
             Assert.Equal("<color=red>0</color>", items[1].scoreImage.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(items[1].crySprite, items[1].icon.sprite);
+
+            // 返回：上传练习时间，结束这次学习，回到 App
+            Do("click CoreEngine/backButton");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 50));
+            Assert.Contains("TKA11", Posted("/tks/v1/practice_time"));
+            Assert.Null(Data.bookPracticeTime);
         }
 
         /// <summary>PDF 的字体与图片：README 的运行步骤放进 StreamingAssets/PDF 的那些（字体来自 Debian 的字体包）。</summary>
@@ -120,7 +145,7 @@ namespace Tests
         [Fact]
         public void AUnitRunsFromPrepareThroughAGameToTheReportAndTheUploadReachesTheServer()
         {
-            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(30));
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(4));
             Director.TKAWordGames.Clear(); Director.TKAWordGames.Add("BasicWord");   // 游戏选择只留 BasicWord
             Director.TKASentenceGames.Clear();
 
@@ -162,7 +187,12 @@ namespace Tests
             Assert.All(Words, w => Assert.Contains(w, text));
             Assert.Contains("Words: 3/4", text);
 
+            // 完成：音标分数没存上时一直重试，存上才回到 App
+            Write("tks/v1/ipa_scores.json", "{\"errorinfo\":{\"errorid\":21}}");
             Do("click CoreEngine/FinishButton");
+            FrameLoop.Step(30);
+            Assert.Equal("GameResult", SceneManager.GetActiveScene().name);
+            Write("tks/v1/ipa_scores.json", "{\"errorinfo\":{\"errorid\":1}}");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 100));
             Assert.Contains("TKA11", Posted("/tks/v1/practice_time"));
             var record = Posted("/tks/v1/tk_pc");
