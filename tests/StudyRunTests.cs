@@ -107,6 +107,34 @@ namespace Tests
             Assert.Null(Data.bookPracticeTime);
         }
 
+        [Fact]
+        public void ADialoguesScoresAreWrittenAsAPdf()
+        {
+            OpenUnit("TKA11");
+            Do("click CoreEngine/BeginGameBtn");
+            CopyPdfAssets();
+            // 对话结束时 DialogueScoreControl 持有的：对话各句与每句的分数
+            var holder = new GameObject("DialogueScore");
+            holder.SetActive(false);
+            var scores = holder.AddComponent<DialogueScoreControl>();
+            scores.dialogueObj = new DialogueObj { lines = new List<Lines> { new Lines { line = "Who is he?" }, new Lines { line = "He is my grandfather." } } };
+            scores.wordGrade.AddRange(new[] { 88, 64 });
+            scores.accuracy.AddRange(new[] { 90, 70 });
+            scores.integrity.AddRange(new[] { 100, 80 });
+            scores.fluencyOverall.AddRange(new[] { 80, 60 });
+
+            scores.CreatPdf();
+            FrameLoop.Step(2);
+            var text = PdfText(Directory.GetFiles(Path.Combine(Root, "Desktop"), "Tom_*.pdf").Single());
+            Assert.Contains("TKA B1 U1", text);
+            Assert.Contains("1. Who is he?", text);
+            Assert.Contains("2. He is my grandfather.", text);
+            Assert.Contains("76", text);                 // 平均分 (88+64)/2
+            Assert.Contains("Accuracy: 80", text);
+            Assert.Contains("Complete: 90", text);
+            Assert.Contains("Fluency: 70", text);
+        }
+
         /// <summary>PDF 的字体与图片：README 的运行步骤放进 StreamingAssets/PDF 的那些（字体来自 Debian 的字体包）。</summary>
         private void CopyPdfAssets()
         {
