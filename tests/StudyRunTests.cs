@@ -188,6 +188,15 @@ namespace Tests
                 Do("click CoreEngine/nextWordButton");
             }
             Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("CoreEngine/nextButton").activeInHierarchy, 100));
+
+            // 暂停：成绩面板给出这次的总分、练习数与用时，游戏停住；关掉面板继续
+            Assert.True(FrameLoop.StepUntil(() => !CoreEngine.Get.voiceModule.isClick, 50));   // 回放完自己的录音
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(Data.runTaskData.runScore.ToString(), Player.Host.FindPath("Canvas/ScorePanel(Clone)/Image/ScoreText").GetComponent<UnityEngine.UI.InputField>().text);
+            Assert.Contains(">4</size><size=36> words ", TextAt("Canvas/ScorePanel(Clone)/Image/GameObject/PracticeCount/Text"));
+            Do("click Canvas/ScorePanel(Clone)/Image/CloseButton");
+            Assert.Equal(1f, Time.timeScale);
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
             FrameLoop.Step(2);
