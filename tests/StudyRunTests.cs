@@ -26,7 +26,8 @@ namespace Tests
                 ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select(w => "{\"word\":\"" + w + "\",\"IPA\":\"" + w + "\"}")) + "]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
-                ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\"],\"sentences\":[\"TKA11S01\"],\"paragraphids\":[],\"dialogueids\":[]}}"));
+                ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\"],\"sentences\":[\"TKA11S01\"],\"paragraphids\":[],\"dialogueids\":[]}}"),
+                ("SCHOOL_A_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"paragraphids\":[],\"dialogueids\":[]}}"));
             Zip("download/school_tka11_0.ab", ("apple.txt", "apple"));
             foreach (var answer in new[] { "practice_time", "ipa_scores", "ipa_record", "word_sentence" })
                 Write("tks/v1/" + answer + ".json", "{\"errorinfo\":{\"errorid\":1}}");
@@ -77,6 +78,31 @@ namespace Tests
             FrameLoop.Step();
             Assert.Equal(1f / 3, Data.runData.runProgress, 3);
             Assert.Contains(SceneManager.GetActiveScene().name, played.Skip(1));
+        }
+
+        [Fact]
+        public void ADictionaryLevelPlaysTwoWordGamesFromDifferentGroups()
+        {
+            // 字典页选字母 A、地图上选一关（DictionaryPanel.OnClickButton、DicMapLevelItemCtrl 所做）
+            File.Copy(Path.Combine(DataDir, "download", "school_tka11_0.ab"), Path.Combine(Constants.SavePath, "school_a_0.ab"), true);
+            Data.BookID = "A";
+            Data.StartStudyDic();
+            Director.inType = Director.InType.Dictionary;
+            TKData_Sent.Get.DictData = new TKSendData(Director.inType);
+            new_Engine.AssetbundleManager.LoadWordBundle();
+            new_Engine.AssetbundleManager.LoadBookBundle("school_a_0");
+            Data.LoadBookData("SCHOOL_A_0");
+            Data.dictionaryWordData = new BookWordData { book = new BookWordData.UnitWordStruct { words = new List<string> { "apple", "cat" } } };
+            SceneManager.LoadScene("Prepare");
+            FrameLoop.Step();
+
+            var items = UnityEngine.Object.FindObjectsOfType<PrepareItemCtrl>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.GetContent());
+            Assert.Equal(new[] { "apple", "cat" }, items);
+            Do("click CoreEngine/BeginGameBtn");
+            var played = new[] { SceneManager.GetActiveScene().name }.Concat(Director.runGames).ToList();
+            Assert.Equal(2, played.Count);
+            Assert.Equal(2, Director.WordGameLists.Count(group => group.Intersect(played).Any()));
+            Assert.Equal(new[] { "apple", "cat" }, Data.runTaskData.wordElementList.Select(e => e.id));
         }
 
         [Fact]
