@@ -119,6 +119,9 @@ namespace Tests
             Assert.Matches("<color=green>(8[6-9]|9[0-9]|100)</color>", voiced);
             Assert.Equal(items[0].smileSprite, items[0].icon.sprite);
             Assert.Contains("apple", Posted("/tks/v1/word_sentence"));
+            var bank = File.ReadAllText(Data.GetStudentDataPath() + Constants.fileStudentWordBankData + ".json");   // 学生本地的单词库
+            Assert.Equal(Data.FindStudentWord("apple").score, items[0].GetScore());
+            Assert.Contains("\"apple\"", bank);
 
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);   // 静音
             items[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
