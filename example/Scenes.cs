@@ -386,14 +386,6 @@ namespace Player
             },
         };
 
-        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
-        private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
-
-        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
-        private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
-            "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
-            "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
-            "/voiceModule/_waitCover=WaitCoverCtrl!", "/voiceModule/_waitCover/WaitText", "/voiceModule/_waitCover/ConfirmDialog" }.Select(c => owner + c);
         // ---- G10-G17 (issue 8): what every game scene of a study run holds ----
         /// <summary>游戏场景共有的：录音模块（录音、停止按钮，音标条，评测等待框）、星星组、录音面板、BG、下一步按钮（在游戏控制器的对象下）。</summary>
         private static string[] GameShell(string game, params object[] more) => new[] {
@@ -407,5 +399,14 @@ namespace Player
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>
             Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
+
+        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
+        private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
+
+        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
+        private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
+            "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
+            "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
+            "/voiceModule/_waitCover=WaitCoverCtrl!", "/voiceModule/_waitCover/WaitText", "/voiceModule/_waitCover/ConfirmDialog" }.Select(c => owner + c);
     }
 }

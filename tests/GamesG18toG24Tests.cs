@@ -79,13 +79,14 @@ namespace Tests
         [Fact]
         public void ReadAWordGivesStarsForEachOfFiveWordsAndGoesToTheResult()
         {
+            Speak(true);   // 麦克风在录音开始前就定好：单数个词出声，双数个词静音
             StartGames("BasicWord");
             Assert.Equal("BasicWord", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             var game = Game<BasicWord>();
             for (int i = 0; i < 5; i++)
             {
-                Speak(i % 2 == 0);
                 Assert.True(FrameLoop.StepUntil(() => game.nextWordButton.activeSelf, 300), "word " + i);
+                Speak((i + 1) % 2 == 0);
                 Do("click CoreEngine/nextWordButton");
             }
             Assert.Equal(5, game.scoreList.Count);
