@@ -216,7 +216,7 @@ namespace Player
                         for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
                     else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
@@ -233,12 +233,14 @@ namespace Player
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
         private static bool IsUnityObject(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t);
 
-        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def)
+        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def, Component owner)
         {
             var cls = def.Alias.TryGetValue(field, out var a) ? a : field;
             if (type == typeof(GameObject))
                 return own.FirstOrDefault(c => string.Equals(c.GetType().Name, cls, StringComparison.OrdinalIgnoreCase))?.gameObject;
-            return own.FirstOrDefault(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)));
+            // 同类组件有几个时，先取挂在字段主人之下的那个（如结果列表每一项自己的星星组）
+            return own.Where(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)))
+                .OrderBy(c => c.transform.IsChildOf(owner.transform) && c != owner ? 0 : 1).FirstOrDefault();
         }
 
         private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)

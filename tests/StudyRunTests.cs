@@ -243,6 +243,9 @@ namespace Tests
             Do("click CoreEngine/recordPanelCtrl/StartRecord");
             Assert.True(FrameLoop.StepUntil(() => cat.GetScore() == 0, 100));
             Assert.Equal("3/4", TextAt("CoreEngine/counts/words/wordCountText"));
+            Assert.NotSame(GameResultCtrl.Instance.starGroupCtrl, cat.starGroupCtrl);   // 每一项有自己的星星
+            Assert.DoesNotContain(cat.starGroupCtrl.starslist, star => star.Find("Mask").gameObject.activeSelf);
+            Assert.Contains(items.Single(i => i.GetContent() == "dog").starGroupCtrl.starslist, star => star.Find("Mask").gameObject.activeSelf);
 
             // 报告存成 PDF（桌面上），读回其中的名字与分数
             CopyPdfAssets();
