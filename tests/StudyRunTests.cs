@@ -226,9 +226,17 @@ namespace Tests
             Assert.Contains(">4</size><size=36> words ", TextAt("Canvas/ScorePanel(Clone)/Image/GameObject/PracticeCount/Text"));
             Do("click Canvas/ScorePanel(Clone)/Image/CloseButton");
             Assert.Equal(1f, Time.timeScale);
+            Data.runData.singRecords.Add("Hello song", AudioClip.Create("sing", 16000, 1, 16000, false));   // 如跟唱页录下的一首
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
             FrameLoop.Step(2);
+
+            // 跟唱的录音：一行带序号与歌名，点播放时显示停止键，放完收起
+            Assert.Equal("5.", TextAt("CoreEngine/list/SingPrefab(Clone)/Info/Index"));
+            Assert.Equal("Hello song", TextAt("CoreEngine/list/SingPrefab(Clone)/Info/Title"));
+            Do("click CoreEngine/list/SingPrefab(Clone)/Play");
+            Assert.True(Player.Host.FindPath("CoreEngine/list/SingPrefab(Clone)/Play/Stop").activeSelf);
+            Assert.True(FrameLoop.StepUntil(() => !Player.Host.FindPath("CoreEngine/list/SingPrefab(Clone)/Play/Stop").activeSelf, 30));
 
             var items = UnityEngine.Object.FindObjectsOfType<GameResult_ItemCtrl>().Where(i => i.gameObject.activeInHierarchy).ToList();
             Assert.Equal(Words.OrderBy(w => w), items.Select(i => i.GetContent()).OrderBy(w => w));
