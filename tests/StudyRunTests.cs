@@ -164,6 +164,18 @@ namespace Tests
             Assert.Contains("Fluency: 70", text);
         }
 
+        [Fact]
+        public void ALimitedRecordingFindsWhichSentenceWasSaid()
+        {
+            OpenUnit("TKA11");
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(4));
+            Chivox.SentRec = null;
+            Chivox.StartRecord("I like apples.|The cat sees a dog.", FenraRa.AiEngine.RecordType.LIMITED, 3f);
+            Assert.True(FrameLoop.StepUntil(() => Chivox.SentRec != null, 60));
+            Assert.Equal(new[] { "I like apples.", "The cat sees a dog." }.ToList().IndexOf(Chivox.SentRec), Chivox.ChooseSentence());
+            Assert.NotEqual(-1, Chivox.ChooseSentence());
+        }
+
         /// <summary>PDF 的字体与图片：README 的运行步骤放进 StreamingAssets/PDF 的那些（字体来自 Debian 的字体包）。</summary>
         private void CopyPdfAssets()
         {
