@@ -234,7 +234,7 @@ namespace Player
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
                 Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
                     "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
-                    .Concat(new[] { "TKWords/TkWordImagePrefab", "TKAWords/TkAWordImagePrefab", "TKPWords/TKPWrodImagePrefab", "sentences/sententImagePrefab", "dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
+                    .Concat(new[] { "bookPrepare/TKWords/TkWordImagePrefab", "bookPrepare/TKAWords/TkAWordImagePrefab", "bookPrepare/TKPWords/TKPWrodImagePrefab", "bookPrepare/sentences/sententImagePrefab", "bookPrepare/dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
                         .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
                     .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
                 Clicks = new[] { "PrepareCtrl/BeginGameBtn=PrepareCtrl.OnRunGameClick" },
@@ -246,7 +246,8 @@ namespace Player
                     "GameResultCtrl/counts/words/wordCountText=Text", "GameResultCtrl/counts/sentences/sentenceCountText=Text", "GameResultCtrl/counts/dialogues/dialogueCountText=Text", "GameResultCtrl/counts/essays/essayCountText=Text",
                     "GameResultCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/list/itemPrefab=GameResult_ItemCtrl", "GameResultCtrl/list/itemPrefab/indexText=Text", "GameResultCtrl/list/itemPrefab/contentText=Text",
                     "GameResultCtrl/list/itemPrefab/recordButton=Image,Button", "GameResultCtrl/list/itemPrefab/starGroupCtrl=StarGroupCtrl",
-                    "GameResultCtrl/list/SingPrefab=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Stop/Fill=Image",
+                    "GameResultCtrl/list/SingPrefab/Info/Index=Text", "GameResultCtrl/list/SingPrefab/Info/Title=Text",
+                    "GameResultCtrl/list/SingPrefab/Play=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop/Fill=Image",
                     "GameResultCtrl/recordPanelCtrl=GameResult_RecordPanelCtrl!", "GameResultCtrl/recordPanelCtrl/wordRecordPanel", "GameResultCtrl/recordPanelCtrl/wordRecordPanel/wordText=Text",
                     "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel", "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel/gameResultCtrl_TMP=GameResultCtrl_TMP_TextSelector",
                     "GameResultCtrl/recordPanelCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/recordPanelCtrl/StartRecord=Image,Button", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=Image,Button",
