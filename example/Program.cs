@@ -128,7 +128,7 @@ namespace Player
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null || method == null) continue;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddListener(() => method.Invoke(handler, null));
+                button.onClick.AddPersistentListener(() => method.Invoke(handler, null));
             }
         }
 

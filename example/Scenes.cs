@@ -81,6 +81,16 @@ namespace Player
                 Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
             },
 
+            ["FindImage"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "FindImageGameCtrl" },
+                Children = Voice.Concat(Stars("FindImageGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "FindImageGameCtrl/NextPanel/nextButton=Image,Button", "FindImageGameCtrl/imageGroupCtrl=FindImageGame_ImageGroupCtrl",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=Image,Button,FindImageGame_ImageItemCtrl" }).ToArray(),
+                Clicks = new[] { "FindImageGameCtrl/NextPanel/nextButton=FindImageGameCtrl.onNextButtonClicked",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=FindImageGameCtrl.OnImageButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----

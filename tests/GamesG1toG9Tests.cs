@@ -48,6 +48,7 @@ namespace Tests
             using (var zip = new System.IO.Compression.ZipArchive(File.Create(bundle), System.IO.Compression.ZipArchiveMode.Create))
                 foreach (var name in Words.Select(w => w + ".png").Concat(new[] { "S1.mp3", "S2.mp3" }))
                     using (var w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(name);
+            new_Engine.AssetbundleManager.LoadWordBundle();
             new_Engine.AssetbundleManager.LoadBookBundle(book.ToLower());
             Director.isHaveDialogue = false;
             Director.TKAWordGames = new List<string> { game };
@@ -57,6 +58,14 @@ namespace Tests
             Director.StartRun();
             FrameLoop.Step();
             Assert.Equal(game, SceneManager.GetActiveScene().name);
+        }
+
+        /// <summary>点一个对象，如播放器的 click（同名的对象多时按对象点）。</summary>
+        protected static void Click(Component c)
+        {
+            UnityEngine.EventSystems.ExecuteEvents.ExecuteHierarchy(c.gameObject, new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { pointerPress = c.gameObject },
+                UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler);
+            FrameLoop.Step();
         }
 
         protected static T Game<T>() where T : GameModule => GameObject.Find(Constants.objGameController).GetComponent<T>();
@@ -123,6 +132,36 @@ namespace Tests
                 if (round < 4) Assert.True(FrameLoop.StepUntil(() => game.contentText.text != word, 100));
             }
             Assert.Equal(5, Data.runData.wordList.Count);
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
+
+    public class FindImageTests : GameHarness
+    {
+        [Fact]
+        public void FindingTheThreePicturesOfEachWordThenSayingItEndsInStars()
+        {
+            StartGame("TKA11", "FindImage");
+            var game = Game<FindImageGameCtrl>();
+            var word = "";
+            for (int round = 0; round < 5; round++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => game.otherObjs.activeSelf && game.wordText.text != word, 100));
+                word = game.wordText.text;
+                var items = game.imageGroupCtrl.GetComponentsInChildren<FindImageGame_ImageItemCtrl>().Where(i => i.name != "imageItemPrefab").ToList();
+                Assert.Equal(12, items.Count);
+                Click(items.First(i => i.name != word));
+                FrameLoop.Step(30);
+                Assert.Equal(0f, game.scheduleCtrl.scheduleImage.fillAmount);
+                foreach (var right in items.Where(i => i.name == word).ToList())
+                {
+                    Click(right);
+                    Assert.True(FrameLoop.StepUntil(() => !right.wordImage.gameObject.activeSelf, 50));
+                }
+                Assert.Equal(1f, game.scheduleCtrl.scheduleImage.fillAmount);
+                Speak(() => Data.runData.wordList.Count == round + 1);
+                Assert.True(game.starGroupCtrl.gameObject.activeSelf);
+            }
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }

@@ -12,19 +12,31 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public int GetPersistentEventCount() => 0;
+        public virtual int GetPersistentEventCount() => 0;
         public abstract int ListenerCount { get; }
+        /// <summary>Instantiate 时的副本：只带持久的（检视面板上连的）调用，运行时加的不带。</summary>
+        internal virtual UnityEventBase CloneForInstantiate() => (UnityEventBase)Activator.CreateInstance(GetType(), true);
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> calls = new List<UnityAction>();
+        // 检视面板上连的调用（宿主搭场景时加）：RemoveAllListeners 不去掉它们，Instantiate 时随对象复制
+        private readonly List<UnityAction> persistent = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
+        public void AddPersistentListener(UnityAction call) => persistent.Add(call);
         public void RemoveListener(UnityAction call) => calls.Remove(call);
         public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (var c in calls.ToList()) c?.Invoke(); }
+        public void Invoke() { foreach (var c in persistent.Concat(calls).ToList()) c?.Invoke(); }
         public override int ListenerCount => calls.Count;
+        public override int GetPersistentEventCount() => persistent.Count;
+        internal override UnityEventBase CloneForInstantiate()
+        {
+            var e = (UnityEvent)base.CloneForInstantiate();
+            e.persistent.AddRange(persistent);
+            return e;
+        }
     }
 
     [Serializable]

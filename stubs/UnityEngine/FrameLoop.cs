@@ -376,7 +376,7 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (map.TryGetValue(v, out var m)) return m;
-            if (v is Events.UnityEventBase) return Activator.CreateInstance(v.GetType(), true);
+            if (v is Events.UnityEventBase ue) return ue.CloneForInstantiate();
             if (v is Array arr && !(v is string))
             {
                 var na = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);

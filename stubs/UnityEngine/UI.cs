@@ -86,7 +86,8 @@ namespace UnityEngine.UI
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-        public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+        // 与 Unity 相同：按下可交互的按钮时它成为 EventSystem 的选中对象（currentSelectedGameObject）
+        public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) { Select(); onClick.Invoke(); } }
     }
 
     public class Toggle : Selectable, IPointerClickHandler
