@@ -91,6 +91,17 @@ namespace Player
                     "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=FindImageGameCtrl.OnImageButtonClicked" }.Concat(VoiceClicks).ToArray(),
             },
 
+            ["WordMemory"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordMemoryGameCtrl" },
+                Children = Voice.Concat(Stars("WordMemoryGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordMemoryGameCtrl/NextPanel/nextButton=Image,Button", "WordMemoryGameCtrl/recordPanelCtrl=RecordPanelCtrl", "WordMemoryGameCtrl/itemGroupCtrl=WordMemoryItemGroupCtrl" })
+                    .Concat(Enumerable.Range(0, 10).SelectMany(i => new[] { "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "=WordMemoryItemImageCtrl",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/Mask/Image=Image", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/MaskImage=Image,Button",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/wordText=Text", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/scoreText=Text" })).ToArray(),
+                Clicks = new[] { "WordMemoryGameCtrl/NextPanel/nextButton=WordMemoryGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----

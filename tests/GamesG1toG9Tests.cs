@@ -165,4 +165,37 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class WordMemoryTests : GameHarness
+    {
+        [Fact]
+        public void MatchingEachPictureWithItsWordThenSayingItEndsInStars()
+        {
+            StartGame("TKA11", "WordMemory");
+            var cards = Game<WordMemoryGameCtrl>().itemGroupCtrl.GetComponentsInChildren<WordMemoryItemImageCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => cards.All(c => c.GetWord() != null && c.maskImage.gameObject.activeSelf), 100));
+            var words = cards.Select(c => c.GetWord()).Distinct().ToList();
+            Assert.Equal(5, words.Count);
+            for (int i = 0; i < 5; i++)
+            {
+                var pair = cards.Where(c => c.GetWord() == words[i]).ToList();
+                if (i < 4)
+                {
+                    var other = cards.First(c => c.isClick && c.GetWord() != words[i]);
+                    Do("click " + Player.Host.Path(pair[0].maskImage));
+                    Do("click " + Player.Host.Path(other.maskImage));
+                    Assert.False(other.maskImage.gameObject.activeSelf);
+                    Assert.True(FrameLoop.StepUntil(() => pair[0].maskImage.gameObject.activeSelf && other.maskImage.gameObject.activeSelf, 50));
+                }
+                Do("click " + Player.Host.Path(pair[0].maskImage));
+                Do("click " + Player.Host.Path(pair[1].maskImage));
+                Assert.True(FrameLoop.StepUntil(() => !pair[1].isClick, 50));
+                FrameLoop.Step();
+                Assert.Equal(words[i], Chivox.SentText);
+                Speak(() => Data.runData.wordList.Count == i + 1);
+                Assert.Equal(words[i], Data.runData.wordList[i]);
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }

@@ -230,7 +230,6 @@ public class WordMemoryGameCtrl : GameModule
             element.score = Chivox.WordGrade;
         }
         scoreList.Add(Chivox.WordGrade);
-        Data.runData.wordList.Add(Chivox.SentText);
         #endregion
 
         recordCount++;
