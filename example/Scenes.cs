@@ -29,6 +29,15 @@ namespace Player
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
             "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
         static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        // 打地鼠：五个地鼠洞（Mole 带按钮），题词卡；录音键的点击由游戏在运行时连上
+        static SceneDef WhackAMole() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
+            Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
+                "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/ipaText=Text" })
+                .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
+            Clicks = new[] { "WhackAMole/NextPanel/nextButton=WhackAMole.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
         static IEnumerable<string> Stars(string game, string field) =>
             new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
 
@@ -101,6 +110,9 @@ namespace Player
                         "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/wordText=Text", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/scoreText=Text" })).ToArray(),
                 Clicks = new[] { "WordMemoryGameCtrl/NextPanel/nextButton=WordMemoryGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
             },
+
+            ["WhackAMole"] = WhackAMole(),
+            ["WhackAMole2"] = WhackAMole(),
 
             // ---- G10-G17 (issue 8) ----
 

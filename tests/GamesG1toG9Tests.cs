@@ -198,4 +198,37 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class WhackAMoleTests : GameHarness
+    {
+        [Fact]
+        public void HittingTheMoleOfTheWordThenSayingItEndsInStarsAndAMissRepeatsTheWord()
+        {
+            StartGame("TK11", "WhackAMole");
+            var game = Game<WhackAMole>();
+            var shown = game.moles.Take(5).ToList();
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => shown.All(m => m.gameObject.activeSelf && m.myWord != null) && shown.Any(m => m.myWord == Chivox.SentText && !m.correctImage.activeSelf), 100));
+                FrameLoop.Step(5);
+                var word = Chivox.SentText;
+                if (i == 0)
+                {
+                    var miss = shown.First(m => m.myWord != word);
+                    Do("click " + Player.Host.Path(miss.transform));
+                    Assert.True(miss.errorImage.activeSelf);
+                    Assert.True(FrameLoop.StepUntil(() => shown.All(m => !m.gameObject.activeSelf), 100));
+                    Assert.True(FrameLoop.StepUntil(() => shown.All(m => m.gameObject.activeSelf) && !shown.Any(m => m.correctImage.activeSelf), 100));
+                    FrameLoop.Step(5);
+                    Assert.Equal(word, Chivox.SentText);
+                }
+                Do("click " + Player.Host.Path(shown.First(m => m.myWord == word).transform));
+                FrameLoop.Step(12);
+                Speak(() => Data.runData.wordList.Count == i + 1);
+                Assert.True(game.starGroupCtrl.gameObject.activeSelf);
+                Assert.True(FrameLoop.StepUntil(() => shown.All(m => !m.gameObject.activeSelf), 100));
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }
