@@ -38,6 +38,16 @@ namespace Player
                 .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
             Clicks = new[] { "WhackAMole/NextPanel/nextButton=WhackAMole.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
         };
+        // 转盘：六个格子（图片与 Text），点转盘转到一个单词
+        static SceneDef Turntable() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TurntableGameCtrl" },
+            Children = Voice.Concat(Stars("TurntableGameCtrl", "starGroupCtrl")).Concat(new[] {
+                "TurntableGameCtrl/NextPanel/nextButton=Image,Button", "TurntableGameCtrl/recordPanelCtrl=RecordPanelCtrl", "TurntableGameCtrl/turntable=Image,Button",
+                "TurntableGameCtrl/recordText=Text" })
+                .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "TurntableGameCtrl/turntable/itemTransforms" + i + "=Image", "TurntableGameCtrl/turntable/itemTransforms" + i + "/Text=Text" })).ToArray(),
+            Clicks = new[] { "TurntableGameCtrl/NextPanel/nextButton=TurntableGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
         static IEnumerable<string> Stars(string game, string field) =>
             new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
 
@@ -113,6 +123,10 @@ namespace Player
 
             ["WhackAMole"] = WhackAMole(),
             ["WhackAMole2"] = WhackAMole(),
+
+            ["Turntable"] = Turntable(),
+            ["Turntable2"] = Turntable(),
+            ["Turntable3"] = Turntable(),
 
             // ---- G10-G17 (issue 8) ----
 

@@ -87,6 +87,10 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
 
+        /// <summary>麦克风录到静音（评分 0）或说话的声音。</summary>
+        protected void Silent(bool silent) =>
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", silent ? null : Path.Combine(Root, "voice.wav"));
+
         /// <summary>一段 3 秒的 16 位 PCM 单声道正弦音：麦克风替身从它录音，评分不为 0。</summary>
         static string Wav(string path)
         {
@@ -227,6 +231,34 @@ namespace Tests
                 Speak(() => Data.runData.wordList.Count == i + 1);
                 Assert.True(game.starGroupCtrl.gameObject.activeSelf);
                 Assert.True(FrameLoop.StepUntil(() => shown.All(m => !m.gameObject.activeSelf), 100));
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
+
+    public class TurntableTests : GameHarness
+    {
+        [Fact]
+        public void SpinningToAWordAndSayingItEndsInStarsAndSilenceAsksToTryAgain()
+        {
+            StartGame("TK11", "Turntable2");
+            var game = Game<TurntableGameCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => game.itemTransforms.Count(t => t.gameObject.activeSelf) == 6, 100));
+            for (int i = 0; i < 5; i++)
+            {
+                Do("click CoreEngine/turntable");
+                Assert.True(FrameLoop.StepUntil(() => game.recordText.text == game.elementDatas[game.randArray[i]].id, 100));
+                if (i == 0)
+                {
+                    Silent(true);
+                    Speak(() => game.recordPanelCtrl.tryAgainObj.activeSelf);
+                    Assert.Empty(Data.runData.wordList);
+                    Silent(false);
+                }
+                Speak(() => Data.runData.wordList.Count == i + 1);
+                Assert.Equal(game.recordText.text, Data.runData.wordList[i]);
+                Assert.True(game.starGroupCtrl.gameObject.activeSelf);
+                Assert.True(FrameLoop.StepUntil(() => !game.starGroupCtrl.gameObject.activeSelf || i == 4, 100));
             }
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
