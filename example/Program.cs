@@ -169,6 +169,7 @@ namespace Player
 
         private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)
         {
+            if (def.Alias.TryGetValue(name, out var alias)) name = alias;   // 字段的对象在场景里另有名字（如 wordText 是子对象 "Text"）
             if (type == typeof(GameObject)) return Child(owner, name);
             if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name).transform;
             if (typeof(Component).IsAssignableFrom(type))

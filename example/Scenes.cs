@@ -17,7 +17,7 @@ namespace Player
         public string[] Children = new string[0];
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）。</summary>
         public string[] Clicks = new string[0];
-        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
+        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（空白对象也以它为名）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
 
@@ -127,6 +127,19 @@ namespace Player
             ["Turntable"] = Turntable(),
             ["Turntable2"] = Turntable(),
             ["Turntable3"] = Turntable(),
+
+            ["ladybirdGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "LadybirdGameCtrl" },
+                Children = Voice.Concat(Stars("LadybirdGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "Canvas/BGImage", "LadybirdGameCtrl/NextPanel/nextButton=Image,Button", "LadybirdGameCtrl/ladybirdCtrl=LadybirdCtrl,Image", "LadybirdGameCtrl/ladybird_LeatAllCtrl=Ladybird_LeatAllCtrl" })
+                    .Concat(Enumerable.Range(0, 6).SelectMany(g => new[] { "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "=Ladybird_LeafGroupCtrl",
+                        "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/mask" }
+                        .Concat(Enumerable.Range(0, 3).Select(k => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/leaf" + k + "=Ladybird_LeafCtrl,Image,Button")))).ToArray(),
+                Clicks = new[] { "LadybirdGameCtrl/NextPanel/nextButton=LadybirdGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks)
+                    .Concat(Enumerable.Range(0, 18).Select(i => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + i / 3 + "/leaf" + i % 3 + "=LadybirdGameCtrl.OnLeafButtonClicked")).ToArray(),
+                Alias = new Dictionary<string, string> { ["wordText"] = "Text" },
+            },
 
             // ---- G10-G17 (issue 8) ----
 

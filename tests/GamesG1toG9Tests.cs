@@ -263,4 +263,37 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class LadybirdTests : GameHarness
+    {
+        [Fact]
+        public void PickingALeafAndSayingItsWordFliesTheLadybirdOnAndEndsInStars()
+        {
+            StartGame("TKA11", "ladybirdGame");
+            var game = Game<LadybirdGameCtrl>();
+            var groups = game.ladybird_LeatAllCtrl.ladybird_LeafGroupCtrls;
+            for (int i = 0; i < 5; i++)
+            {
+                var leaves = groups[i].GetComponentsInChildren<Ladybird_LeafCtrl>();
+                Assert.True(FrameLoop.StepUntil(() => leaves.All(l => l.GetWord() != null && l.wordText.gameObject.activeSelf) && !game.starGroupCtrl.gameObject.activeSelf, 100));
+                FrameLoop.Step(25);
+                var leaf = leaves[i % 3];
+                if (i == 0)
+                {
+                    Silent(true);
+                    Do("click " + Player.Host.Path(leaf.transform));
+                    Assert.True(FrameLoop.StepUntil(() => game.tryAgainObj.activeSelf, 100));
+                    Silent(false);
+                    Do("click " + Player.Host.Path(CoreEngine.Get.voiceModule.recordButton.transform));
+                }
+                else
+                    Do("click " + Player.Host.Path(leaf.transform));
+                Assert.True(FrameLoop.StepUntil(() => Data.runData.wordList.Count == i + 1, 100));
+                Assert.Equal(leaf.GetWord(), Data.runData.wordList[i]);
+                Assert.True(game.starGroupCtrl.gameObject.activeSelf);
+                Assert.True(FrameLoop.StepUntil(() => !leaf.wordText.gameObject.activeSelf, 100));
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }
