@@ -140,16 +140,20 @@ namespace Player
                 {
                     if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
                     var ft = f.FieldType;
+                    // 场景表列出了 字段名0、字段名1… 的子对象时，列表就是这几项；否则 ArrayLength 个空白对象
+                    var listed = 0;
+                    while (c.GetComponentsInChildren<Transform>(true).Any(x => x.name == f.Name + listed)) listed++;
+                    var length = listed > 0 ? listed : ArrayLength;
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), ArrayLength);
-                        for (int i = 0; i < ArrayLength; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var arr = Array.CreateInstance(ft.GetElementType(), length);
+                        for (int i = 0; i < length; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < ArrayLength; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0; i < length; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));

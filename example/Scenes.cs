@@ -48,6 +48,16 @@ namespace Player
                 .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "TurntableGameCtrl/turntable/itemTransforms" + i + "=Image", "TurntableGameCtrl/turntable/itemTransforms" + i + "/Text=Text" })).ToArray(),
             Clicks = new[] { "TurntableGameCtrl/NextPanel/nextButton=TurntableGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
         };
+        // 少了什么：四张图片落下，一张被盖住（第 2 版由 maskImage 挡住），说出少了的单词
+        static SceneDef WhatsMissing(string game, string group) => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", game },
+            Children = Voice.Concat(Stars(game, "starGroupCtr")).Concat(new[] {
+                game + "/NextPanel/nextButton=Image,Button", game + "/recordPanelCtrl=RecordPanelCtrl", game + "/recordPanelCtrl/sentText=Text", game + "/imageGroupCtrl=" + group })
+                .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { game + "/imageGroupCtrl/imageList" + i + "=WhatsMissItemImageCtrl",
+                    game + "/imageGroupCtrl/imageList" + i + "/Mask/Image=Image", game + "/imageGroupCtrl/imageList" + i + "/MaskImage=Image" })).ToArray(),
+            Clicks = new[] { game + "/NextPanel/nextButton=" + game + ".onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+        };
         static IEnumerable<string> Stars(string game, string field) =>
             new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
 
@@ -140,6 +150,9 @@ namespace Player
                     .Concat(Enumerable.Range(0, 18).Select(i => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + i / 3 + "/leaf" + i % 3 + "=LadybirdGameCtrl.OnLeafButtonClicked")).ToArray(),
                 Alias = new Dictionary<string, string> { ["wordText"] = "Text" },
             },
+
+            ["WhatsMissing"] = WhatsMissing("WhatsMissGameCtrl", "WhatsMissImageGroupCtrl"),
+            ["WhatsMissing2"] = WhatsMissing("WhatsMissGameCtrl2", "WhatsMissImageGroupCtrl2"),
 
             // ---- G10-G17 (issue 8) ----
 

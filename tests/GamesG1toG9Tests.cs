@@ -296,4 +296,35 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class WhatsMissingTests : GameHarness
+    {
+        [Theory]
+        [InlineData("WhatsMissing")]
+        [InlineData("WhatsMissing2")]
+        public void SayingTheCoveredPictureEndsInStarsAndSilenceShowsTheWordAfterTwoTries(string scene)
+        {
+            StartGame("TK11", scene);
+            var record = Player.Host.FindPath("CoreEngine/recordPanelCtrl").GetComponent<RecordPanelCtrl>();
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => record.sentText.text == Chivox.SentText && !record.sentText.gameObject.activeSelf && CoreEngine.Get.voiceModule.recordButton.GetComponent<UnityEngine.UI.Button>().interactable, 100));
+                FrameLoop.Step(60);
+                var word = Chivox.SentText;
+                if (i == 0)
+                {
+                    Silent(true);
+                    Speak(() => record.tryAgainObj.activeSelf);
+                    Assert.False(record.sentText.gameObject.activeSelf);
+                    Speak(() => record.sentText.gameObject.activeSelf);
+                    Assert.Empty(Data.runData.wordList);
+                    Silent(false);
+                }
+                Speak(() => Data.runData.wordList.Count == i + 1);
+                Assert.Equal(word, Data.runData.wordList[i]);
+                Assert.True(FrameLoop.StepUntil(() => !record.sentText.gameObject.activeSelf || i == 4, 100));
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }
