@@ -1,5 +1,5 @@
 // 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
-// 走帧，从标准输入读命令：frames N、click PATH、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag PATH X Y、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -260,11 +260,28 @@ namespace Player
                     return null;
                 case "click":
                     {
-                        var go = words.Length > 1 ? FindPath(line.Trim().Substring(6).Trim()) : null;
-                        if (go == null) return "no object " + (words.Length > 1 ? line.Trim().Substring(6).Trim() : "");
+                        var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
+                        var go = FindPath(arg);
+                        if (go == null && Pointer(ref arg)) go = FindPath(arg);
+                        if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
-                        var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = Input.mousePosition };
                         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "drag":
+                    {
+                        var arg = words.Length > 1 ? line.Trim().Substring(5).Trim() : "";
+                        if (!Pointer(ref arg)) return "usage: drag PATH X Y";
+                        var go = FindPath(arg);
+                        if (go == null) return "no object " + arg;
+                        if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
+                        // 按下、拖到 (X, Y)、松开：IBeginDragHandler、IDragHandler、IEndDragHandler，指针停在 (X, Y)
+                        var data = new PointerEventData(EventSystem.current) { pointerDrag = go, position = Input.mousePosition };
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
                     }
@@ -295,6 +312,17 @@ namespace Player
                 default:
                     return "unknown command: " + words[0];
             }
+        }
+
+        /// <summary>"PATH X Y"：指针（Input.mousePosition）移到 (X, Y)，arg 留下 PATH。</summary>
+        private static bool Pointer(ref string arg)
+        {
+            var parts = arg.Split(' ');
+            if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                || !float.TryParse(parts[parts.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
+            Input.mousePosition = new Vector3(x, y, 0);
+            arg = string.Join(" ", parts.Take(parts.Length - 2));
+            return true;
         }
 
         public static int Main(string[] args)

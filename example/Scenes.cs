@@ -154,6 +154,18 @@ namespace Player
             ["WhatsMissing"] = WhatsMissing("WhatsMissGameCtrl", "WhatsMissImageGroupCtrl"),
             ["WhatsMissing2"] = WhatsMissing("WhatsMissGameCtrl2", "WhatsMissImageGroupCtrl2"),
 
+            ["TKACompleteSentence"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "OBTENORCompleteGameCtrl" },
+                Children = Voice.Concat(Stars("OBTENORCompleteGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "OBTENORCompleteGameCtrl/NextPanel/nextButton=Image,Button", "OBTENORCompleteGameCtrl/contentPanel=Image",
+                    "OBTENORCompleteGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.OBTENORCompleteSentenceGame_TMP_TextSelector",
+                    "OBTENORCompleteGameCtrl/wordPrefab=Image,OBTENORCompleteGame_DragUICtrl", "OBTENORCompleteGameCtrl/wordPrefab/Text=Text",
+                    "OBTENORCompleteGameCtrl/recordButtonMask=Image", "OBTENORCompleteGameCtrl/playButton=Image,Button" })
+                    .Concat(Enumerable.Range(0, 8).Select(i => "OBTENORCompleteGameCtrl/WordNodes/nodes" + i)).ToArray(),
+                Clicks = new[] { "OBTENORCompleteGameCtrl/NextPanel/nextButton=OBTENORCompleteGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+            },
+
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----

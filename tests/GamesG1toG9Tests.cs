@@ -327,4 +327,31 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class CompleteSentenceTests : GameHarness
+    {
+        [Fact]
+        public void DraggingTheMissingWordsIntoTheSentenceThenSayingItEndsInStars()
+        {
+            StartGame("TKA11", "TKACompleteSentence");
+            var sentence = Player.Host.FindPath("CoreEngine/contentPanel/Sentence").GetComponent<TMPro.TextMeshProUGUI>();
+            for (int i = 0; i < 2; i++)
+            {
+                List<OBTENORCompleteGame_DragUICtrl> cards = null;
+                Assert.True(FrameLoop.StepUntil(() => (cards = UnityEngine.Object.FindObjectsOfType<OBTENORCompleteGame_DragUICtrl>().Where(c => c.name != "wordPrefab").ToList()).Count == 3, 100));
+                var blank = sentence.textInfo.linkInfo[0];
+                float x = sentence.transform.position.x + blank.linkTextfirstCharacterIndex + 0.5f;
+                var wrong = cards.First(c => c.GetContent() != blank.GetLinkID());
+                Do("drag " + Player.Host.Path(wrong.transform) + " " + x + " 0");
+                Assert.True(wrong.gameObject.activeSelf);
+                Assert.Equal(1, sentence.textInfo.linkCount);
+                var right = cards.First(c => c.GetContent() == blank.GetLinkID());
+                Do("drag " + Player.Host.Path(right.transform) + " " + x + " 0");
+                Assert.Equal(0, sentence.textInfo.linkCount);
+                Assert.Contains("<u>" + blank.GetLinkID() + "</u>", sentence.text);
+                Speak(() => Data.runData.sentenceDict.Count == i + 1);
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }
