@@ -166,6 +166,16 @@ namespace Player
                 Clicks = new[] { "OBTENORCompleteGameCtrl/NextPanel/nextButton=OBTENORCompleteGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
             },
 
+            ["TKAFindWrongWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TKAFindWrongWordGameCtrl" },
+                Children = Voice.Concat(Stars("TKAFindWrongWordGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "TKAFindWrongWordGameCtrl/NextPanel/nextButton=Image,Button", "TKAFindWrongWordGameCtrl/contentPanel=Image",
+                    "TKAFindWrongWordGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.TKAFindWrongWord_TextSelector_TMP_TextSelector",
+                    "TKAFindWrongWordGameCtrl/recordMaskObj=Image", "TKAFindWrongWordGameCtrl/playButton=Image,Button", "TKAFindWrongWordGameCtrl/BG=Image" }).ToArray(),
+                Clicks = new[] { "TKAFindWrongWordGameCtrl/NextPanel/nextButton=TKAFindWrongWordGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+            },
+
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----

@@ -354,4 +354,32 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class FindWrongWordTests : GameHarness
+    {
+        [Fact]
+        public void ClickingTheMisspeltWordMendsItThenSayingTheSentenceEndsInStars()
+        {
+            StartGame("TKA11", "TKAFindWrongWord");
+            var sentence = Player.Host.FindPath("CoreEngine/contentPanel/Sentence").GetComponent<TMPro.TextMeshProUGUI>();
+            Func<string, float> at = id => sentence.transform.position.x + sentence.textInfo.linkInfo.First(l => l.GetLinkID().Contains(id)).linkTextfirstCharacterIndex + 0.5f;
+            var text = "";
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => sentence.text.Contains("_0_0_") && sentence.text != text, 100));
+                FrameLoop.Step(20);
+                text = sentence.text;
+                Do("click CoreEngine/contentPanel/Sentence " + at("_1_0_") + " 0");
+                Assert.Equal(text, sentence.text);
+                var wrong = sentence.textInfo.linkInfo.First(l => l.GetLinkID().Contains("_0_0_"));
+                var correct = wrong.GetLinkID().Substring(wrong.GetLinkID().IndexOf("_0_0_") + 5);
+                Assert.NotEqual(correct, wrong.GetLinkText());
+                Do("click CoreEngine/contentPanel/Sentence " + at("_0_0_") + " 0");
+                Assert.DoesNotContain("_0_0_", sentence.text);
+                Assert.Contains(">" + correct + "</color>", sentence.text);
+                Speak(() => Data.runData.sentenceDict.Count == i + 1);
+            }
+            Finish("CoreEngine/NextPanel/nextButton", 100);
+        }
+    }
 }
