@@ -12,6 +12,33 @@ using UnityEngine.UI;
 
 namespace Player
 {
+    /// <summary>检视面板上连到按钮 onClick 的方法（持久调用）：随对象被 Instantiate 复制，目标在复制的层级里时指向复制品，如 Unity。</summary>
+    public class ClickWire : MonoBehaviour
+    {
+        public Component Target;
+        public string Method;
+        public string Argument;
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private void Awake()
+        {
+            // 开关、下拉框连的是 onValueChanged（动态参数），按钮连的是 onClick（可带一个固定参数）
+            var toggle = GetComponent<Toggle>();
+            var dropdown = GetComponent<Dropdown>();
+            if (toggle != null)
+                toggle.onValueChanged.AddListener(on => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null).Invoke(Target, new object[] { on }));
+            else if (dropdown != null)
+                dropdown.onValueChanged.AddListener(i => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(int) }, null).Invoke(Target, new object[] { i }));
+            else
+                GetComponent<Button>().onClick.AddPersistentListener(() =>
+                {
+                    var m = Target.GetType().GetMethods(Any).First(x => x.Name == Method && x.GetParameters().Length == (Argument == null ? 0 : 1));
+                    m.Invoke(Target, Argument == null ? null : new[] { Convert.ChangeType(Argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+                });
+        }
+    }
+
     public static class Host
     {
         private static readonly Assembly app = typeof(Constants).Assembly;
@@ -25,32 +52,14 @@ namespace Player
             Resources.PrefabBuilder = BuildPrefab;
         }
 
-        /// <summary>预制体：布局文件（Resources 下 路径.prefab，一行一个子对象，写法同场景表的 Children，路径从预制体根起）搭出子对象，再填上各组件的序列化字段；
-        /// "=组件" 一行是根上的组件，"字段=[]" 一行表示该列表字段在预制体里是空的。</summary>
+        /// <summary>预制体：Resources 替身按布局文件（Resources 下 路径.prefab）搭好子对象后，填上各组件的序列化字段；
+        /// 布局文件里 "字段=[]" 一行表示该列表字段在预制体里是空的（运行时才加项），不填。</summary>
         private static void BuildPrefab(string path, GameObject root)
         {
             var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
-            var own = root.GetComponents<Component>().Where(c => c.GetType().Assembly == app).ToList();
-            var empty = new List<string>();
-            if (file != null)
-                foreach (var entry in System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.Length > 0))
-                {
-                    if (entry.EndsWith("=[]")) { empty.Add(entry.Substring(0, entry.Length - 3)); continue; }
-                    var inactive = entry.EndsWith("!");
-                    var parts = entry.TrimEnd('!').Split('=');
-                    var t = root.transform;
-                    if (parts[0].Length > 0)
-                        foreach (var name in parts[0].Split('/')) t = t.Find(name) ?? Child(t, name).transform;
-                    if (parts.Length > 1)
-                        foreach (var type in parts[1].Split(',').Select(Resolve).Where(x => x != null))
-                        {
-                            var added = t.gameObject.GetComponent(type) ?? t.gameObject.AddComponent(type);
-                            if (type.Assembly == app) own.Add(added);
-                        }
-                    if (inactive) t.gameObject.SetActive(false);
-                }
+            var own = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == app).ToList();
+            var empty = file == null ? new List<string>() : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
             foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
-            // "字段=[]"：预制体里存着的空列表（运行时才加项），不填
             foreach (var c in own)
                 foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
                     ((IList)f.GetValue(c))?.Clear();
@@ -116,20 +125,64 @@ namespace Player
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            foreach (var entry in def.Fields)
+            {
+                var parts = entry.Split(new[] { '=' }, 2);
+                var dot = parts[0].LastIndexOf('.');
+                var target = PathIn(parts[0].Substring(0, dot), canvas, own);
+                var field = parts[0].Substring(dot + 1);
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+                if (comp == null) continue;
+                var f = comp.GetType().GetField(field);
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
+                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
+                else f.SetValue(comp, value.GetComponent(f.FieldType));
+            }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
-                var target = parts[1].Split('.');
+                var t = owner == null ? null : path.Length == 1 ? owner.transform : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                if (t == null) continue;
+                if (parts[1].StartsWith("show:") || parts[1].StartsWith("hide:"))
+                {
+                    // 检视面板上连的 GameObject.SetActive(true/false)
+                    var tp = parts[1].Substring(5).Split(new[] { '/' }, 2);
+                    var to = own.FirstOrDefault(c => c.GetType().Name == tp[0]);
+                    var shown = to == null ? null : tp.Length == 1 ? to.transform : to.transform.Find(tp[1]);
+                    if (shown == null) continue;
+                    var b = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
+                    var on = parts[1].StartsWith("show:");
+                    b.onClick.AddPersistentListener(() => shown.gameObject.SetActive(on));
+                    continue;
+                }
+                // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
+                var call = parts[1].TrimEnd(')').Split('(');
+                var target = call[0].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
-                if (t == null || method == null) continue;
-                var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddPersistentListener(() => method.Invoke(handler, null));
+                if (handler == null) continue;
+                // 同类的控制器有几个时，连到按钮自己或它上层的那个
+                for (var p = t; p != null; p = p.parent)
+                    if (p.GetComponent(handler.GetType()) != null) { handler = p.GetComponent(handler.GetType()); break; }
+                if (t.GetComponent<Toggle>() == null && t.GetComponent<Dropdown>() == null && t.GetComponent<Button>() == null) t.gameObject.AddComponent<Button>();
+                var wire = t.gameObject.AddComponent<ClickWire>();
+                wire.Target = handler;
+                wire.Method = target[1];
+                wire.Argument = call.Length > 1 ? call[1] : null;
             }
+        }
+
+        /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
+        private static Transform PathIn(string path, GameObject canvas, List<Component> own)
+        {
+            var parts = path.Split('/');
+            var owner = parts[0] == "Canvas" ? canvas : own.FirstOrDefault(c => c.GetType().Name == parts[0])?.gameObject;
+            if (owner == null) return null;
+            return parts.Length == 1 ? owner.transform : owner.transform.Find(string.Join("/", parts.Skip(1)));
         }
 
         /// <summary>把组件的每个空的序列化字段填上：场景自己的控制器，否则同类型的空白对象。</summary>
@@ -140,24 +193,31 @@ namespace Player
                 {
                     if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
                     var ft = f.FieldType;
-                    // 场景表列出了 字段名0、字段名1… 的子对象时，列表就是这几项；否则 ArrayLength 个空白对象
-                    var listed = 0;
-                    while (c.GetComponentsInChildren<Transform>(true).Any(x => x.name == f.Name + listed)) listed++;
-                    var length = listed > 0 ? listed : ArrayLength;
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
-                        var arr = Array.CreateInstance(ft.GetElementType(), length);
-                        for (int i = 0; i < length; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
+                        var n = Length(c, f.Name);
+                        var arr = Array.CreateInstance(ft.GetElementType(), n);
+                        for (int i = 0; i < n; i++) arr.SetValue(Blank(ft.GetElementType(), f.Name + i, c, own, def, depth), i);
                         f.SetValue(c, arr);
                     }
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsUnityObject(ft.GetGenericArguments()[0]))
                     {
                         var list = (IList)Activator.CreateInstance(ft);
-                        for (int i = 0; i < length; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
+                        for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
+        }
+
+        /// <summary>列表的长度：场景表里写了 字段名0、字段名1… 这些子对象时是它们的个数，否则 ArrayLength。</summary>
+        private static int Length(Component c, string field)
+        {
+            var names = new HashSet<string>(c.GetComponentsInChildren<Transform>(true).Select(t => t.name));
+            int n = 0;
+            while (names.Contains(field + n)) n++;
+            return n > 0 ? n : ArrayLength;
         }
 
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
@@ -293,6 +353,12 @@ namespace Player
                         var value = words.Length > 2 ? words[2] : "";
                         var input = go.GetComponent<InputField>();
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Dropdown>() != null)
+                        {
+                            var index = go.GetComponent<Dropdown>().options.FindIndex(o => o.text == value);
+                            if (index < 0) return "no option " + value;
+                            go.GetComponent<Dropdown>().value = index;
+                        }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
                         FrameLoop.Step();
@@ -305,6 +371,8 @@ namespace Player
                         FrameLoop.Step();
                         return null;
                     }
+                case "teacher":
+                    return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
@@ -338,6 +406,8 @@ namespace Player
             {
                 var reply = Run(line);
                 Console.WriteLine("> " + line.Trim());
+                foreach (var heard in Teacher.Heard) Console.WriteLine("teacher got " + heard);
+                Teacher.Heard.Clear();
                 if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
                 var after = Screen();
                 foreach (var l in before.Except(after)) Console.WriteLine("- " + l);
