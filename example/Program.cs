@@ -81,6 +81,7 @@ namespace Player
         {
             if (!Scenes.Table.TryGetValue(scene, out var def)) return;
             var own = new List<Component>();
+            var engine = new List<Component>();
             var canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -122,6 +123,7 @@ namespace Player
                     {
                         var added = t.gameObject.AddComponent(type);
                         if (type.Assembly == app) own.Add(added);
+                        else engine.Add(added);
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
@@ -140,6 +142,14 @@ namespace Player
                 else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
                 else f.SetValue(comp, value.GetComponent(f.FieldType));
             }
+            // 引擎组件在检视面板里连的对象（如 ScrollRect.verticalScrollbar）：场景表里与属性同名的子对象
+            foreach (var c in engine)
+                foreach (var p in c.GetType().GetProperties().Where(p => p.CanWrite && IsUnityObject(p.PropertyType) && p.GetIndexParameters().Length == 0))
+                {
+                    var child = c.transform.Find(p.Name);
+                    if (child == null || !IsEmpty(p.GetValue(c))) continue;
+                    p.SetValue(c, p.PropertyType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(p.PropertyType));
+                }
             foreach (var c in own) Fill(c, own, def, 0);
             foreach (var entry in def.Clicks)
             {
