@@ -277,11 +277,26 @@ namespace Player
                 if (root.name == path) return root;
                 if (path.StartsWith(root.name + "/"))
                 {
-                    var t = root.transform.Find(path.Substring(root.name.Length + 1));
+                    var t = root.transform.Find(path.Substring(root.name.Length + 1)) ?? Nth(root.transform, path.Substring(root.name.Length + 1));
                     if (t != null) return t.gameObject;
                 }
             }
             return null;
+        }
+
+        /// <summary>同名的子对象有几个时，"名字#N" 指其中第 N 个（从 1 数），如 CoreEngine/imageGroupCtrl/egg#2。</summary>
+        private static Transform Nth(Transform t, string path)
+        {
+            foreach (var part in path.Split('/'))
+            {
+                var i = part.LastIndexOf('#');
+                if (i > 0 && int.TryParse(part.Substring(i + 1), out var n))
+                    t = t.Cast<Transform>().Where(c => c.name == part.Substring(0, i)).ElementAtOrDefault(n - 1);
+                else
+                    t = t.Find(part);
+                if (t == null) return null;
+            }
+            return t;
         }
 
         /// <summary>画面上显示的内容：每个显示中的、有内容的对象一行。</summary>
