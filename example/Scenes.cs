@@ -37,7 +37,7 @@ namespace Player
         {
             Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
             Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
-                "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/ipaText=Text" })
+                "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/Text=Text", "WhackAMole/wordCard/ipaText=Text" })
                 .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
             Clicks = new[] { "WhackAMole/NextPanel/nextButton=WhackAMole.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
         };
