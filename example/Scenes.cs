@@ -21,7 +21,7 @@ namespace Player
         /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）；
         /// 列表、数组写逗号分开的 @路径，枚举写值名，"null" 是场景里空着的引用或空表（代码自己创建、往里加的）；组件的属性（如 Text.text、AudioSource.clip）也可以设。</summary>
         public string[] Fields = new string[0];
-        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
+        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（空白对象也以它为名）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
 
@@ -33,6 +33,35 @@ namespace Player
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
             "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
         static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        // 打地鼠：五个地鼠洞（Mole 带按钮），题词卡；录音键的点击由游戏在运行时连上
+        static SceneDef WhackAMole() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
+            Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
+                "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/Text=Text", "WhackAMole/wordCard/ipaText=Text" })
+                .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
+            Clicks = new[] { "WhackAMole/NextPanel/nextButton=WhackAMole.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
+        // 转盘：六个格子（图片与 Text），点转盘转到一个单词
+        static SceneDef Turntable() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TurntableGameCtrl" },
+            Children = Voice.Concat(Stars("TurntableGameCtrl", "starGroupCtrl")).Concat(new[] {
+                "TurntableGameCtrl/NextPanel/nextButton=Image,Button", "TurntableGameCtrl/recordPanelCtrl=RecordPanelCtrl", "TurntableGameCtrl/turntable=Image,Button",
+                "TurntableGameCtrl/recordText=Text" })
+                .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "TurntableGameCtrl/turntable/itemTransforms" + i + "=Image", "TurntableGameCtrl/turntable/itemTransforms" + i + "/Text=Text" })).ToArray(),
+            Clicks = new[] { "TurntableGameCtrl/NextPanel/nextButton=TurntableGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
+        // 少了什么：四张图片落下，一张被盖住（第 2 版由 maskImage 挡住），说出少了的单词
+        static SceneDef WhatsMissing(string game, string group) => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", game },
+            Children = Voice.Concat(Stars(game, "starGroupCtr")).Concat(new[] {
+                game + "/NextPanel/nextButton=Image,Button", game + "/recordPanelCtrl=RecordPanelCtrl", game + "/recordPanelCtrl/sentText=Text", game + "/imageGroupCtrl=" + group })
+                .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { game + "/imageGroupCtrl/imageList" + i + "=WhatsMissItemImageCtrl",
+                    game + "/imageGroupCtrl/imageList" + i + "/Mask/Image=Image", game + "/imageGroupCtrl/imageList" + i + "/MaskImage=Image" })).ToArray(),
+            Clicks = new[] { game + "/NextPanel/nextButton=" + game + ".onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+        };
         static IEnumerable<string> Stars(string game, string field) =>
             new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
 
@@ -267,6 +296,72 @@ namespace Player
                 Children = Voice.Concat(Stars("WordPicSelectGameCtrl", "starGroupCtr")).Concat(new[] {
                     "WordPicSelectGameCtrl/NextPanel/nextButton=Image,Button", "WordPicSelectGameCtrl/recordPanelCtrl=RecordPanelCtrl" }).ToArray(),
                 Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["FindImage"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "FindImageGameCtrl" },
+                Children = Voice.Concat(Stars("FindImageGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "FindImageGameCtrl/NextPanel/nextButton=Image,Button", "FindImageGameCtrl/imageGroupCtrl=FindImageGame_ImageGroupCtrl",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=Image,Button,FindImageGame_ImageItemCtrl" }).ToArray(),
+                Clicks = new[] { "FindImageGameCtrl/NextPanel/nextButton=FindImageGameCtrl.onNextButtonClicked",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=FindImageGameCtrl.OnImageButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["WordMemory"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordMemoryGameCtrl" },
+                Children = Voice.Concat(Stars("WordMemoryGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordMemoryGameCtrl/NextPanel/nextButton=Image,Button", "WordMemoryGameCtrl/recordPanelCtrl=RecordPanelCtrl", "WordMemoryGameCtrl/itemGroupCtrl=WordMemoryItemGroupCtrl" })
+                    .Concat(Enumerable.Range(0, 10).SelectMany(i => new[] { "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "=WordMemoryItemImageCtrl",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/Mask/Image=Image", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/MaskImage=Image,Button",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/wordText=Text", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/scoreText=Text" })).ToArray(),
+                Clicks = new[] { "WordMemoryGameCtrl/NextPanel/nextButton=WordMemoryGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["WhackAMole"] = WhackAMole(),
+            ["WhackAMole2"] = WhackAMole(),
+
+            ["Turntable"] = Turntable(),
+            ["Turntable2"] = Turntable(),
+            ["Turntable3"] = Turntable(),
+
+            ["ladybirdGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "LadybirdGameCtrl" },
+                Children = Voice.Concat(Stars("LadybirdGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "Canvas/BGImage", "LadybirdGameCtrl/NextPanel/nextButton=Image,Button", "LadybirdGameCtrl/ladybirdCtrl=LadybirdCtrl,Image", "LadybirdGameCtrl/ladybird_LeatAllCtrl=Ladybird_LeatAllCtrl" })
+                    .Concat(Enumerable.Range(0, 6).SelectMany(g => new[] { "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "=Ladybird_LeafGroupCtrl",
+                        "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/mask" }
+                        .Concat(Enumerable.Range(0, 3).Select(k => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/leaf" + k + "=Ladybird_LeafCtrl,Image,Button")))).ToArray(),
+                Clicks = new[] { "LadybirdGameCtrl/NextPanel/nextButton=LadybirdGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks)
+                    .Concat(Enumerable.Range(0, 18).Select(i => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + i / 3 + "/leaf" + i % 3 + "=LadybirdGameCtrl.OnLeafButtonClicked")).ToArray(),
+                Alias = new Dictionary<string, string> { ["wordText"] = "Text" },
+            },
+
+            ["WhatsMissing"] = WhatsMissing("WhatsMissGameCtrl", "WhatsMissImageGroupCtrl"),
+            ["WhatsMissing2"] = WhatsMissing("WhatsMissGameCtrl2", "WhatsMissImageGroupCtrl2"),
+
+            ["TKACompleteSentence"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "OBTENORCompleteGameCtrl" },
+                Children = Voice.Concat(Stars("OBTENORCompleteGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "OBTENORCompleteGameCtrl/NextPanel/nextButton=Image,Button", "OBTENORCompleteGameCtrl/contentPanel=Image",
+                    "OBTENORCompleteGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.OBTENORCompleteSentenceGame_TMP_TextSelector",
+                    "OBTENORCompleteGameCtrl/wordPrefab=Image,OBTENORCompleteGame_DragUICtrl", "OBTENORCompleteGameCtrl/wordPrefab/Text=Text",
+                    "OBTENORCompleteGameCtrl/recordButtonMask=Image", "OBTENORCompleteGameCtrl/playButton=Image,Button" })
+                    .Concat(Enumerable.Range(0, 8).Select(i => "OBTENORCompleteGameCtrl/WordNodes/nodes" + i)).ToArray(),
+                Clicks = new[] { "OBTENORCompleteGameCtrl/NextPanel/nextButton=OBTENORCompleteGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+            },
+
+            ["TKAFindWrongWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TKAFindWrongWordGameCtrl" },
+                Children = Voice.Concat(Stars("TKAFindWrongWordGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "TKAFindWrongWordGameCtrl/NextPanel/nextButton=Image,Button", "TKAFindWrongWordGameCtrl/contentPanel=Image",
+                    "TKAFindWrongWordGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.TKAFindWrongWord_TextSelector_TMP_TextSelector",
+                    "TKAFindWrongWordGameCtrl/recordMaskObj=Image", "TKAFindWrongWordGameCtrl/playButton=Image,Button", "TKAFindWrongWordGameCtrl/BG=Image" }).ToArray(),
+                Clicks = new[] { "TKAFindWrongWordGameCtrl/NextPanel/nextButton=TKAFindWrongWordGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
             },
 
             // ---- G10-G17 (issue 8) ----
