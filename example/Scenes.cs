@@ -66,6 +66,34 @@ namespace Player
             // ---- G10-G17 (issue 8) ----
 
             // ---- G18-G24 (issue 8) ----
+            // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
+            ["Dialogue"] = new SceneDef
+            {
+                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame" },
+                Children = new[] { "Canvas/BG", "DialogueGame/nextButton=Image,Button!",
+                    // 角色互换：对话条目模板（左边别人的话，右边自己的话和单句评分）
+                    "InterChangeModuleCtrl/Dialogues=InterChangeModule_DialogueCtrl", "InterChangeModule_DialogueCtrl/dialogueItemPrefab=InterChangeModule_ItemCtrl",
+                    "InterChangeModule_ItemCtrl/sentenceScore=SentenceScore", "InterChangeModuleCtrl/changeTip/Tip/headIcon1/head=Image", "InterChangeModuleCtrl/changeTip/Tip/selfImage/head=Image",
+                    // 逐句练习：每句一条（对话模板），录音模块随当前句移动
+                    "Dialogue/dialoguePrefab=Image,Button,DialogueContent!", "Dialogue/dialoguePrefab/content=Text", "Dialogue/dialoguePrefab/Head_Sentence/name=Text", "Dialogue/dialoguePrefab/Head_Sentence/Head/Image=Image",
+                    "Dialogue/dialoguePrefab/Head_Sentence/DialogueContent/Image/content=Text", "Dialogue/dialoguePrefab/scoreGroup=SentenceScore!",
+                    "Dialogue/textPrefab=Text!", "Dialogue/imagePrefab!", "Dialogue/SwapButton=Image,Button",
+                    "Dialogue/voiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/modelButton=Image,Button",
+                    "VoiceModule/replayButton=Image,Button", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    // 暂停菜单与评分面板
+                    "DialogueControl/PauseButton=Image,Button", "DialogueControl/pauseMenu!", "DialogueControl/pauseMenu/ContinueButton=Image,Button", "DialogueControl/pauseMenu/QuitButton=Image,Button",
+                    "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
+                    "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
+                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button" },
+                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/modelButton=DialogueGame.OnModelButtonClicked", "VoiceModule/replayButton=DialogueGame.OnReplayButtonClicked",
+                    "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
+                    "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
+                    "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
+                Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
+            },
+
             // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
             ["BasicWord"] = new SceneDef
             {

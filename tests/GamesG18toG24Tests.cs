@@ -27,6 +27,10 @@ namespace Tests
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"TKA11D0101\",\"speakers\":[\"Tom\",\"Amy\"],\"lines\":[{\"s\":0,\"line\":\"Hello, Amy.\"},{\"s\":1,\"line\":\"Hi, Tom.\"},{\"s\":0,\"line\":\"I like apples.\"}]}]}"),
                 ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\",\"egg\"],\"sentences\":[\"TKA11S01\",\"TKA11S02\"],\"dialogueids\":[\"TKA11D0101\"]}}"));
+            // 有头像的学生（角色互换里“我”的头像）
+            Write("login/stu01.json", "{\"account\":\"stu01\",\"username\":\"Tom\",\"phone\":\"13800000001\",\"avatar\":\"avatar/stu01.png\",\"authsoft\":\"3\"," +
+                                      "\"card\":[{\"id\":\"TKAIYUN\",\"endtime\":\"1893456000\",\"timeleft\":\"360000\"}]}");
+            Write("avatar/stu01.png", "png");
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -133,6 +137,61 @@ namespace Tests
             Assert.Equal(200, Data.runTaskData.runScore);
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+    }
+}
+
+namespace Tests
+{
+    public class DialogueTests : GameRunHarness
+    {
+        // 逐句练习时录音模块挂在当前句下（各句同名，路径分不清是哪一句），点它自己的录音按钮
+        private static void Record(Dialogue dialogue)
+        {
+            DialogueGame.IsShow = false;
+            Assert.True(FrameLoop.StepUntil(() => !GameObject.Find("CoreEngine").GetComponent<AudioController>().isPlaying, 30));
+            dialogue.voiceModule.GetComponent<FenraRa.VoiceModule>().recordButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        [Fact]
+        public void DialoguePractiseLineByLineThenSwapRolesAndShowTheScorePanel()
+        {
+            StartGames("Dialogue");
+            var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
+            var lines = dialogue.GetComponentsInChildren<DialogueContent>();
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("Hello, Amy.", lines[0].transform.Find("content").GetComponent<UnityEngine.UI.Text>().text);
+            // 第一句自动播放，录音模块移到第一句下
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[0].transform, 30));
+            Speak(false);
+            Record(dialogue);
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("0", lines[0].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
+            // 点第二句：播放它，再录音（读对）
+            lines[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[1].transform, 30));
+            Speak(true);
+            Record(dialogue);
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("100", lines[1].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
+            Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "stu01", "DialogueAudios", "1.wav")));
+
+            // 角色互换：先扮演 Tom（第 1、3 句，读对），再扮演 Amy（第 2 句，不出声）
+            Do("click Canvas/Dialogue/SwapButton");
+            var score = UnityEngine.Object.FindObjectOfType<DialogueScoreControl>(true);
+            var amy = false;
+            Assert.True(FrameLoop.StepUntil(() =>
+            {
+                if (!amy && InterChangeModuleManager.nowSpeaker == 1) { amy = true; Speak(false); }
+                return score.gameObject.activeSelf;
+            }, 1500));
+            Assert.Equal(new List<int> { 100, 0, 100 }, score.wordGrade);
+            Assert.Equal("66", score.wordGradeText.text);
+            Assert.Equal(3, score.scoreItes.Count);
+            Assert.Equal("<color=#FF3C00>Amy: Hi, Tom.</color>", score.scoreItes[1].transform.Find("SentText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(300, Data.runTaskData.runScore);
+            Do("click Canvas/DialogueControl/ScorePanel/BackButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 20));
         }
     }
 }

@@ -34,7 +34,7 @@ public class DialogueControl : MonoBehaviour
     {
         buttonPanel.SetActive(false);
         pauseMenu.SetActive(true);
-        if (DialogueGame.isRecored)
+        if (DialogueManager.isRecored)
         {
             Chivox.StopRecord(null);
         }
