@@ -126,6 +126,17 @@ namespace Player
                     "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
             },
 
+            // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
+            ["Touchcardmatch"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "Touchcardmatch" },
+                Children = new[] { "Canvas/BG", "Touchcardmatch/nextButton=Image,Button!", "Touchcardmatch/wordCardPanel=GridLayoutGroup",
+                    "Touchcardmatch/pictuerManager=PictuerManager!", "PictuerManager/CardImage1=Image,Button", "PictuerManager/CardImage0=Image",
+                    "PictuerManager/CardImage0/image=Image", "PictuerManager/CardImage0/wordImage=Image",
+                    "Touchcardmatch/VoiceModule=VoiceModule!", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
+            },
+
             // ---- C: class mode (issue 9) ----
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----

@@ -195,3 +195,39 @@ namespace Tests
         }
     }
 }
+
+namespace Tests
+{
+    public class TouchcardmatchTests : GameRunHarness
+    {
+        [Fact]
+        public void CardFlipKeepsMatchingPairsTurnsBackOthersAndEndsWithNext()
+        {
+            StartGames("Touchcardmatch");
+            var game = Game<Touchcardmatch>();
+            FrameLoop.Step();
+            var cards = game.wordCardPanel.GetComponentsInChildren<PictuerManager>();
+            Assert.Equal(8, cards.Length);
+            Assert.Contains(cards, c => c.word == "apple");
+            // 两张不同的单词：2 秒后翻回去
+            var a = cards[0];
+            var b = Array.Find(cards, c => c.word != a.word);
+            Flip(a); Flip(b);
+            Assert.True(FrameLoop.StepUntil(() => game.pictuerManagerList.Count == 0, 40));
+            Assert.False(a.isOK);
+            // 四对相同的单词
+            foreach (var w in new HashSet<string>(Array.ConvertAll(cards, c => c.word)))
+            {
+                var pair = Array.FindAll(cards, c => c.word == w);
+                Flip(pair[0]); Flip(pair[1]);
+                Assert.True(FrameLoop.StepUntil(() => pair[0].isOK && game.pictuerManagerList.Count == 0 || game.nextButton.activeSelf, 40));
+            }
+            Assert.True(game.nextButton.activeSelf);
+            Do("click CoreEngine/nextButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+
+        // 牌都同名（路径分不清），点这张牌正面的按钮
+        private static void Flip(PictuerManager card) => card.transform.Find("CardImage1").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+}

@@ -42,8 +42,9 @@ public class Touchcardmatch : GameModule
     public override void LoadQuestion()
     {
         base.LoadQuestion();
+        element = SetRunElementList(ElementType.Word, 1)[0];
         nextButton.gameObject.SetActive(false);
-        wordList = CreateRandomWord(4, Data.runData.wordList);
+        wordList = CreateRandomWord(4, GetAllWords());
         //创建卡牌
         for (int i = 0; i < wordList.Count; i++)
         {
