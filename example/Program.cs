@@ -107,8 +107,16 @@ namespace Player
                 var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
                 if (comp == null) continue;
                 var f = comp.GetType().GetField(field);
-                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
-                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1).Split(',')[0], canvas, own) : null;
+                if (f.FieldType.IsArray && value != null)
+                {
+                    // 数组："@路径,@路径,..."，按顺序
+                    var items = parts[1].Split(',').Select(x => PathIn(x.Trim().TrimStart('@'), canvas, own)).ToList();
+                    var arr = Array.CreateInstance(f.FieldType.GetElementType(), items.Count);
+                    for (int i = 0; i < items.Count; i++) arr.SetValue(typeof(Transform).IsAssignableFrom(f.FieldType.GetElementType()) ? (object)items[i] : items[i].GetComponent(f.FieldType.GetElementType()), i);
+                    f.SetValue(comp, arr);
+                }
+                else if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
                 else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
                 else f.SetValue(comp, value.GetComponent(f.FieldType));

@@ -171,6 +171,16 @@ namespace Player
                 Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
             },
 
+            // G23：抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
+            ["LuckDraw"] = new SceneDef
+            {
+                Canvas = new[] { "LuckDraw" },
+                Children = new[] { "LuckDraw/_Arrow=Image", "LuckDraw/_Awards/A0", "LuckDraw/_Awards/A1", "LuckDraw/_Awards/A2", "LuckDraw/_Awards/A3", "LuckDraw/_Awards/A4", "LuckDraw/_Awards/A5", "LuckDraw/_Awards/A6", "LuckDraw/_Awards/A7", "LuckDraw/_Awards/A8", "LuckDraw/_Awards/A9", "LuckDraw/_Kuang=Image!",
+                    "LuckDraw/_InputField=Image,InputField", "LuckDraw/ArrowButton=Image,Button", "LuckDraw/AwardsButton=Image,Button", "LuckDraw/DrawButton=Image,Button" },
+                Fields = new[] { "LuckDraw._AwardList=@LuckDraw/_Awards/A0,@LuckDraw/_Awards/A1,@LuckDraw/_Awards/A2,@LuckDraw/_Awards/A3,@LuckDraw/_Awards/A4,@LuckDraw/_Awards/A5,@LuckDraw/_Awards/A6,@LuckDraw/_Awards/A7,@LuckDraw/_Awards/A8,@LuckDraw/_Awards/A9" },
+                Clicks = new[] { "LuckDraw/ArrowButton=LuckDraw.BtnEvent_0", "LuckDraw/AwardsButton=LuckDraw.BtnEvent_1", "LuckDraw/DrawButton=LuckDraw.BtnEvent_2" },
+            },
+
             // ---- C: class mode (issue 9) ----
             // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
             ["Explain"] = new SceneDef

@@ -231,3 +231,31 @@ namespace Tests
         private static void Flip(PictuerManager card) => card.transform.Find("CardImage1").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
     }
 }
+
+namespace Tests
+{
+    public class LuckDrawTests : Harness
+    {
+        [Fact]
+        public void LuckDrawTurnsToTheGivenPrizeAndIgnoresAnIndexOutOfRange()
+        {
+            Load("LuckDraw");
+            var draw = UnityEngine.Object.FindObjectOfType<LuckDraw>();
+            for (int i = 0; i < draw._AwardList.Length; i++) draw._AwardList[i].position = new Vector3(100 * i, 0, 0);
+            Do("type Canvas/LuckDraw/_InputField 12");
+            Do("click Canvas/LuckDraw/DrawButton");
+            Assert.False(draw._Kuang.gameObject.activeSelf);
+            Do("type Canvas/LuckDraw/_InputField 3");
+            Do("click Canvas/LuckDraw/ArrowButton");
+            Do("click Canvas/LuckDraw/AwardsButton");
+            Do("frames 60");
+            Do("click Canvas/LuckDraw/DrawButton");
+            Assert.True(draw._Kuang.gameObject.activeSelf);
+            Do("frames 60");
+            Assert.Equal(draw._AwardList[3].position, draw._Kuang.position);
+            Assert.NotEqual(draw._AwardList[2].position, draw._Kuang.position);
+            Assert.Equal(135f, draw._Arrow.eulerAngles.z, 1);
+            Assert.Equal(108f, draw._Awards.eulerAngles.z, 1);
+        }
+    }
+}
