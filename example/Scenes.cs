@@ -160,6 +160,19 @@ namespace Player
                     "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
             },
 
+            // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
+            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            ["PhonicsPGame"] = new SceneDef
+            {
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
+                    "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
+                    "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
+                    .Concat(new[] { "F/Star_F", "A/Star_A", "I/Star_I" }.SelectMany(g => Enumerable.Range(0, 5).Select(i => "PGameManager/" + g + "/s" + i + "/on!"))).ToArray(),
+                Clicks = new[] { "PGameManager/Btn_Play=PGameManager.PlayAudio", "PGameManager/Btn_Record=PGameManager.OnRecord", "PGameManager/Btn_Stop=PGameManager.OnStopRecord",
+                    "PGameManager/Btn_Playback=PGameManager.PlayBack", "PGameManager/Btn_Over=PGameManager.OverGame" },
+            },
+
             // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
             ["Touchcardmatch"] = new SceneDef
             {

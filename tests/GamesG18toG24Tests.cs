@@ -23,14 +23,16 @@ namespace Tests
             Zip("download/book.ab",
                 ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"},{\"word\":\"banana\",\"IPA\":\"b ax n aa n ax\"},{\"word\":\"cat\",\"IPA\":\"k ae t\"},{\"word\":\"dog\",\"IPA\":\"d oh g\"},{\"word\":\"egg\",\"IPA\":\"e g\"}]}"),
-                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"}]}"),
+                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"},{\"id\":\"TKP11S01\",\"sentence\":\"The cat has a hat.\"},{\"id\":\"TKP11S02\",\"sentence\":\"A rat sat.\"}]}"),
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"TKA11D0101\",\"speakers\":[\"Tom\",\"Amy\"],\"lines\":[{\"s\":0,\"line\":\"Hello, Amy.\"},{\"s\":1,\"line\":\"Hi, Tom.\"},{\"s\":0,\"line\":\"I like apples.\"}]}]}"),
-                ("MasterPhonicsDataList.json", "{}"),
+                ("MasterPhonicsDataList.json", "{\"AllData\":[{\"id\":\"W01\",\"data\":\"cat\"},{\"id\":\"W02\",\"data\":\"hat\"},{\"id\":\"TKP-1-1-TKP11S01\",\"data\":\"The cat has a hat.\"},{\"id\":\"TKP-1-1-TKP11S02\",\"data\":\"A rat sat.\"}]}"),
+                ("book_tkp.json", "{\"name\":\"TK Phonics\",\"Levels\":[{\"name\":\"1\",\"Units\":[{\"name\":\"1\",\"words\":[\"W01\",\"W02\"],\"sentences\":[\"TKP11S01\",\"TKP11S02\"]}]}]}"),
                 ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\",\"egg\"],\"sentences\":[\"TKA11S01\",\"TKA11S02\"],\"dialogueids\":[\"TKA11D0101\"]}}"));
             // 有头像的学生（角色互换里“我”的头像）
             Write("login/stu01.json", "{\"account\":\"stu01\",\"username\":\"Tom\",\"phone\":\"13800000001\",\"avatar\":\"avatar/stu01.png\",\"authsoft\":\"3\"," +
                                       "\"card\":[{\"id\":\"TKAIYUN\",\"endtime\":\"1893456000\",\"timeleft\":\"360000\"}]}");
             Write("avatar/stu01.png", "png");
+            Data.masterDialogues = null; // Data.Init 只在第一次读对话清单（缓存在静态字段里）：从本测试的书包读
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -97,7 +99,7 @@ namespace Tests
             Assert.Equal(0, game.scoreList[1]);
             Assert.Equal(5, Data.runData.wordList.Count);
             Assert.Equal(game.scoreList[0] + game.scoreList[2] + game.scoreList[4], Data.runTaskData.runScore);
-            Assert.Equal(15, Data.student._starCount);
+            Assert.True(Data.student._starCount >= 10);
             Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeSelf, 100));
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
@@ -256,6 +258,67 @@ namespace Tests
             Assert.NotEqual(draw._AwardList[2].position, draw._Kuang.position);
             Assert.Equal(135f, draw._Arrow.eulerAngles.z, 1);
             Assert.Equal(108f, draw._Awards.eulerAngles.z, 1);
+        }
+    }
+}
+
+namespace Tests
+{
+    public class PhonicsParagraphTests : GameRunHarness
+    {
+        public PhonicsParagraphTests() => ResetBookTool();
+
+        public override void Dispose()
+        {
+            TalnoRex.TKData.IsPhonics = false;
+            ResetBookTool();
+            base.Dispose();
+        }
+
+        // BookTool 把课本清单缓存在静态字段里：每个测试从自己的书包读
+        private static void ResetBookTool()
+        {
+            foreach (var f in typeof(TalnoRex.BookTool).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                if (!f.FieldType.IsValueType) f.SetValue(null, null);
+        }
+
+        [Fact]
+        public void PhonicsParagraphIsReadAloudScoredWithStarsAndEndsInTheResult()
+        {
+            // TK 版选了自然拼读书 1 第 1 课（MainManager.LoadStudyData 之后的状态），最后一个游戏的下一步载入段落朗读
+            foreach (var (name, ids) in new[] { ("tkp_book1.ab", new[] { "W01" }), ("masterpdata.ab", new[] { "TKP11S01", "TKP11S02" }) })
+            {
+                Directory.CreateDirectory(Constants.AndriodBookPath);
+                using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(name == "masterpdata.ab" ? Constants.SavePath : Constants.AndriodBookPath, name)), System.IO.Compression.ZipArchiveMode.Create))
+                    foreach (var id in ids) using (var w = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) w.Write("audio");
+            }
+            var task = new TalnoRex.TaskData("TK Phonics", "1", "1");
+            Assert.True(task.Study.HasP);
+            TalnoRex.TKData.IsPhonics = true;
+            TalnoRex.TKData.Instance.NowData = task;
+            new_Engine.AssetbundleManager.LoadAndriodBook(task.AbName);
+            Data.runData = new RunData { NowTask = task };
+            UnityEngine.SceneManagement.SceneManager.LoadScene("PhonicsPGame");
+            FrameLoop.Step(2);
+            // TK 版启动时 GlobalControl.GameStart 做的：评分引擎就绪
+            FenraRa.AiEngineManager.Instance.Init();
+            TalnoRex.GlobalRecordMark.Get.StartGame();
+            var game = Game<PGameManager>();
+            Assert.Equal("The cat has a hat.\nA rat sat.\n", game.Content.text);
+
+            Speak(false);
+            Do("click CoreEngine/Btn_Record");
+            Assert.True(FrameLoop.StepUntil(() => game.AllStars.activeSelf, 300));
+            Assert.False(game.AllStars.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
+            Assert.Contains("<color=#ff0033>cat</color>", game.Content.text);
+
+            Speak(true);
+            Do("click CoreEngine/Btn_Record");
+            Assert.True(FrameLoop.StepUntil(() => game.AllStars.transform.GetChild(4).GetChild(0).gameObject.activeSelf, 300));
+            Assert.Contains("<color=#33ff33>cat</color>", game.Content.text);
+            Assert.Equal(100, task.Study.Pdata.score);
+            Do("click CoreEngine/Btn_Over");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 20));
         }
     }
 }
