@@ -12,6 +12,33 @@ using UnityEngine.UI;
 
 namespace Player
 {
+    /// <summary>检视面板上连到按钮 onClick 的方法（持久调用）：随对象被 Instantiate 复制，目标在复制的层级里时指向复制品，如 Unity。</summary>
+    public class ClickWire : MonoBehaviour
+    {
+        public Component Target;
+        public string Method;
+        public string Argument;
+
+        private const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private void Awake()
+        {
+            // 开关、下拉框连的是 onValueChanged（动态参数），按钮连的是 onClick（可带一个固定参数）
+            var toggle = GetComponent<Toggle>();
+            var dropdown = GetComponent<Dropdown>();
+            if (toggle != null)
+                toggle.onValueChanged.AddListener(on => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null).Invoke(Target, new object[] { on }));
+            else if (dropdown != null)
+                dropdown.onValueChanged.AddListener(i => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(int) }, null).Invoke(Target, new object[] { i }));
+            else
+                GetComponent<Button>().onClick.AddPersistentListener(() =>
+                {
+                    var m = Target.GetType().GetMethods(Any).First(x => x.Name == Method && x.GetParameters().Length == (Argument == null ? 0 : 1));
+                    m.Invoke(Target, Argument == null ? null : new[] { Convert.ChangeType(Argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+                });
+        }
+    }
+
     public static class Host
     {
         private static readonly Assembly app = typeof(Constants).Assembly;
@@ -127,17 +154,33 @@ namespace Player
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var t = owner == null ? null : path.Length == 1 ? owner.transform : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                if (t == null) continue;
+                if (parts[1].StartsWith("show:") || parts[1].StartsWith("hide:"))
+                {
+                    // 检视面板上连的 GameObject.SetActive(true/false)
+                    var tp = parts[1].Substring(5).Split(new[] { '/' }, 2);
+                    var to = own.FirstOrDefault(c => c.GetType().Name == tp[0]);
+                    var shown = to == null ? null : tp.Length == 1 ? to.transform : to.transform.Find(tp[1]);
+                    if (shown == null) continue;
+                    var b = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
+                    var on = parts[1].StartsWith("show:");
+                    b.onClick.AddPersistentListener(() => shown.gameObject.SetActive(on));
+                    continue;
+                }
                 // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
                 var call = parts[1].TrimEnd(')').Split('(');
                 var target = call[0].Split('.');
                 var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                    .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == (call.Length > 1 ? 1 : 0));
-                var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
-                if (t == null || method == null) continue;
-                var args = call.Length > 1 ? new[] { Convert.ChangeType(call[1], method.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : null;
-                var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
-                button.onClick.AddPersistentListener(() => method.Invoke(handler, args));
+                if (handler == null) continue;
+                // 同类的控制器有几个时，连到按钮自己或它上层的那个
+                for (var p = t; p != null; p = p.parent)
+                    if (p.GetComponent(handler.GetType()) != null) { handler = p.GetComponent(handler.GetType()); break; }
+                if (t.GetComponent<Toggle>() == null && t.GetComponent<Dropdown>() == null && t.GetComponent<Button>() == null) t.gameObject.AddComponent<Button>();
+                var wire = t.gameObject.AddComponent<ClickWire>();
+                wire.Target = handler;
+                wire.Method = target[1];
+                wire.Argument = call.Length > 1 ? call[1] : null;
             }
         }
 
@@ -172,6 +215,7 @@ namespace Player
                         f.SetValue(c, list);
                     }
                     else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
 
@@ -299,6 +343,12 @@ namespace Player
                         var value = words.Length > 2 ? words[2] : "";
                         var input = go.GetComponent<InputField>();
                         if (input != null) { input.text = value; input.onEndEdit.Invoke(value); }
+                        else if (go.GetComponent<Dropdown>() != null)
+                        {
+                            var index = go.GetComponent<Dropdown>().options.FindIndex(o => o.text == value);
+                            if (index < 0) return "no option " + value;
+                            go.GetComponent<Dropdown>().value = index;
+                        }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
                         FrameLoop.Step();
@@ -311,6 +361,8 @@ namespace Player
                         FrameLoop.Step();
                         return null;
                     }
+                case "teacher":
+                    return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
@@ -333,6 +385,8 @@ namespace Player
             {
                 var reply = Run(line);
                 Console.WriteLine("> " + line.Trim());
+                foreach (var heard in Teacher.Heard) Console.WriteLine("teacher got " + heard);
+                Teacher.Heard.Clear();
                 if (reply != null) { Console.WriteLine(reply); if (line.Trim() == "show") { before = Screen(); continue; } }
                 var after = Screen();
                 foreach (var l in before.Except(after)) Console.WriteLine("- " + l);
