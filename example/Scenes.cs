@@ -133,6 +133,8 @@ namespace Player
                     "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
                     "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
                     "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
+                // 对话模板的录音模块与序号文字由 Dialogue.Init 交给每一句：模板上连到场景里那一个（不另建空白对象）
+                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab" },
                 Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
             },
 

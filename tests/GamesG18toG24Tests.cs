@@ -147,7 +147,7 @@ namespace Tests
 {
     public class DialogueTests : GameRunHarness
     {
-        // 逐句练习时录音模块挂在当前句下（各句同名，路径分不清是哪一句），点它自己的录音按钮
+        // 逐句练习时录音模块挂在当前句下（各句同名，路径只到得了第一句），点它自己的录音按钮
         private static void Record(Dialogue dialogue)
         {
             DialogueGame.IsShow = false;
@@ -166,7 +166,8 @@ namespace Tests
             // 第一句自动播放，录音模块移到第一句下
             Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[0].transform, 30));
             Speak(false);
-            Record(dialogue);
+            Assert.True(FrameLoop.StepUntil(() => !GameObject.Find("CoreEngine").GetComponent<AudioController>().isPlaying, 30));
+            Do("click Canvas/Dialogue/dialoguePrefab(Clone)/voiceModule/recordButton");
             Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
             Assert.Equal("0", lines[0].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
             // 点第二句：播放它，再录音（读对）
