@@ -156,6 +156,28 @@ namespace Tests
         }
 
         [Fact]
+        public void PauseDuringARecordingStopsItAndQuitGoesBackToTheApp()
+        {
+            StartGames("Dialogue");
+            var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
+            var first = dialogue.GetComponentsInChildren<DialogueContent>()[0];
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == first.transform, 30));
+            Speak(true);
+            Record(dialogue);
+            FrameLoop.Step(3);
+            Do("click Canvas/DialogueControl/PauseButton");
+            Assert.True(DialogueControl.isPause);
+            // 录音就此停下、评分：不等录音时间到
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 5));
+            Do("click Canvas/DialogueControl/pauseMenu/ContinueButton");
+            Assert.False(DialogueControl.isPause);
+            Do("click Canvas/DialogueControl/PauseButton");
+            Do("click Canvas/DialogueControl/pauseMenu/QuitButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "App", 5));
+            Assert.Null(Data.task);
+        }
+
+        [Fact]
         public void DialoguePractiseLineByLineThenSwapRolesAndShowTheScorePanel()
         {
             StartGames("Dialogue");
