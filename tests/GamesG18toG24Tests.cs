@@ -136,6 +136,9 @@ namespace Tests
             Do("click CoreEngine/nextSentenceButton");
             Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeSelf, 100));
             Assert.Equal(2, Data.runData.sentenceDict.Count);
+            // 每句的成绩按句子 id 上传
+            Assert.True(FrameLoop.StepUntil(() => Posted("/tks/v1/word_sentence").Contains("TKA11S02"), 20));
+            Assert.Contains("TKA11S01", Posted("/tks/v1/word_sentence"));
             Assert.Equal(200, Data.runTaskData.runScore);
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));

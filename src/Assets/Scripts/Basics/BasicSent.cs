@@ -174,6 +174,7 @@ public class BasicSent : GameModule
             else
             {
                 Chivox.SentText = sentTextNow;
+                Chivox.SentenceID = sentenceObj.id;
             }
             StartCoroutine(OnClickItem());
         }
