@@ -131,6 +131,12 @@ namespace Tests
             Assert.Contains("<color=#33ff33>", game.sentText.text);
             Do("click CoreEngine/nextSentenceButton");
             Assert.NotEqual(first, game.sentText.text);
+            // 听原音、听自己的录音，之后仍能录音
+            Do("click CoreEngine/modelButton");
+            Assert.Equal(game.sentText.text == "I like apples." ? "TKA11S01" : "TKA11S02", Game<AudioController>().soundPlayer.clip.name);
+            Do("frames 15");
+            Do("click CoreEngine/replayButton");
+            Do("frames 40");
             Do("click CoreEngine/recordButton");
             Assert.True(FrameLoop.StepUntil(() => game.nextSentenceButton.gameObject.activeSelf, 300));
             Do("click CoreEngine/nextSentenceButton");

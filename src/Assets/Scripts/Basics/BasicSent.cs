@@ -520,11 +520,12 @@ public class BasicSent : GameModule
     {
         if (!isClick)
         {
-            audioController.PlayWordSound(element.id);
+            audioController.PlaySentenceAudio(sentenceObj.id);
 
             isClick = true;
             RecordTools.SetTime(audioController.soundPlayer.clip.length, modelButton.transform.parent.GetComponent<PieChart>(), () =>
             {
+                isClick = false;
             });
         }
     }
@@ -536,6 +537,7 @@ public class BasicSent : GameModule
             isClick = true;
             RecordTools.SetTime(recordTime1, replayButton.transform.parent.GetComponent<PieChart>(), () =>
             {
+                isClick = false;
             });
             Chivox.StartPlayback();
         }
