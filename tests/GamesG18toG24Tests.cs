@@ -224,6 +224,13 @@ namespace Tests
             Assert.Equal(3, score.scoreItes.Count);
             Assert.Equal("<color=#FF3C00>Amy: Hi, Tom.</color>", score.scoreItes[1].transform.Find("SentText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(300, Data.runTaskData.runScore);
+            // 在评分面板上点一句重录（读对）：该句与平均分更新
+            Speak(true);
+            DialogueGame.IsShow = false;
+            Do("click Canvas/DialogueControl/ScorePanel/leftPanel/1_TKA11D0102");
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("100", score.wordGradeText.text);
+            Assert.Equal("<color=#00BE49>Amy: Hi, Tom.</color>", score.scoreItes[1].transform.Find("SentText").GetComponent<UnityEngine.UI.Text>().text);
             Do("click Canvas/DialogueControl/ScorePanel/BackButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 20));
         }
