@@ -250,7 +250,8 @@ namespace Tests
             FrameLoop.Step();
             var cards = game.wordCardPanel.GetComponentsInChildren<PictuerManager>();
             Assert.Equal(8, cards.Length);
-            Assert.Contains(cards, c => c.word == "apple");
+            Assert.Equal(4, new HashSet<string>(Array.ConvertAll(cards, c => c.word)).Count);
+            Assert.All(cards, c => Assert.Contains(c.word, Words));
             // 两张不同的单词：2 秒后翻回去
             var a = cards[0];
             var b = Array.Find(cards, c => c.word != a.word);
