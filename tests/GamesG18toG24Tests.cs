@@ -33,6 +33,7 @@ namespace Tests
                                       "\"card\":[{\"id\":\"TKAIYUN\",\"endtime\":\"1893456000\",\"timeleft\":\"360000\"}]}");
             Write("avatar/stu01.png", "png");
             Data.masterDialogues = null; // Data.Init 只在第一次读对话清单（缓存在静态字段里）：从本测试的书包读
+            TalnoRex.TKData.IsPhonics = false; // 学校版：不是 TK 自然拼读课
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
