@@ -85,7 +85,8 @@ namespace Player
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
                 Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
-                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar",
+                    "PrepareCtrl/readingButton=Image,Button", "PrepareCtrl/dialogueButton=Image,Button" }
                     .Concat(new[] { "TKWords/TkWordImagePrefab", "TKAWords/TkAWordImagePrefab", "TKPWords/TKPWrodImagePrefab", "sentences/sententImagePrefab", "dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
                         .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
                     .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),

@@ -71,6 +71,7 @@ namespace Tests
             new_Engine.AssetbundleManager.LoadBookBundle("school_tka11_0");
             Tools.SelectBook(Unit);
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 50));
+            if (games.Length == 0) { FrameLoop.Step(); return; }
             Director.runGames.Clear();
             Director.runGames.AddRange(games);
             Assert.True(Data.CreateRunData());
@@ -191,7 +192,12 @@ namespace Tests
         [Fact]
         public void DialoguePractiseLineByLineThenSwapRolesAndShowTheScorePanel()
         {
-            StartGames("Dialogue");
+            // Prepare：点对话页，再点开始：Director.StartRun 的播放列表只有对话
+            StartGames();
+            Do("click CoreEngine/dialogueButton");
+            Do("click CoreEngine/BeginGameBtn");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dialogue", 20));
+            FrameLoop.Step();
             var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
             var lines = dialogue.GetComponentsInChildren<DialogueContent>();
             Assert.Equal(3, lines.Length);
