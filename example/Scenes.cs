@@ -262,7 +262,8 @@ namespace Player
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
                 Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
-                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar",
+                    "PrepareCtrl/readingButton=Image,Button", "PrepareCtrl/dialogueButton=Image,Button" }
                     .Concat(new[] { "bookPrepare/TKWords/TkWordImagePrefab", "bookPrepare/TKAWords/TkAWordImagePrefab", "bookPrepare/TKPWords/TKPWrodImagePrefab", "bookPrepare/sentences/sententImagePrefab", "bookPrepare/dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
                         .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
                     .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
@@ -381,6 +382,36 @@ namespace Player
             },
 
             // ---- G18-G24 (issue 8) ----
+            // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
+            ["Dialogue"] = new SceneDef
+            {
+                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame" },
+                Children = new[] { "Canvas/BG", "DialogueGame/nextButton=Image,Button!",
+                    // 角色互换：对话条目模板（左边别人的话，右边自己的话和单句评分）
+                    "InterChangeModuleCtrl/Dialogues=InterChangeModule_DialogueCtrl", "InterChangeModule_DialogueCtrl/dialogueItemPrefab=InterChangeModule_ItemCtrl",
+                    "InterChangeModule_ItemCtrl/sentenceScore=SentenceScore", "InterChangeModuleCtrl/changeTip/Tip/headIcon1/head=Image", "InterChangeModuleCtrl/changeTip/Tip/selfImage/head=Image",
+                    // 逐句练习：每句一条（对话模板），录音模块随当前句移动
+                    "Dialogue/dialoguePrefab=Image,Button,DialogueContent!", "Dialogue/dialoguePrefab/content=Text", "Dialogue/dialoguePrefab/Head_Sentence/name=Text", "Dialogue/dialoguePrefab/Head_Sentence/Head/Image=Image",
+                    "Dialogue/dialoguePrefab/Head_Sentence/DialogueContent/Image/content=Text", "Dialogue/dialoguePrefab/scoreGroup=SentenceScore!",
+                    "Dialogue/textPrefab=Text!", "Dialogue/imagePrefab!", "Dialogue/SwapButton=Image,Button",
+                    "Dialogue/voiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/modelButton=Image,Button",
+                    "VoiceModule/replayButton=Image,Button", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    // 暂停菜单与评分面板
+                    "DialogueControl/PauseButton=Image,Button", "DialogueControl/pauseMenu!", "DialogueControl/pauseMenu/ContinueButton=Image,Button", "DialogueControl/pauseMenu/QuitButton=Image,Button",
+                    "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
+                    "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
+                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button" },
+                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/modelButton=DialogueGame.OnModelButtonClicked", "VoiceModule/replayButton=DialogueGame.OnReplayButtonClicked",
+                    "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
+                    "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
+                    "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
+                // 对话模板的录音模块与序号文字由 Dialogue.Init 交给每一句：模板上连到场景里那一个（不另建空白对象）
+                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab" },
+                Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
+            },
+
             // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
             ["BasicWord"] = new SceneDef
             {
@@ -411,6 +442,40 @@ namespace Player
                 Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
                     "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
                     "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
+
+            // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
+            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            ["PhonicsPGame"] = new SceneDef
+            {
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
+                    "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
+                    "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
+                    .Concat(new[] { "F/Star_F", "A/Star_A", "I/Star_I" }.SelectMany(g => Enumerable.Range(0, 5).Select(i => "PGameManager/" + g + "/s" + i + "/on!"))).ToArray(),
+                Clicks = new[] { "PGameManager/Btn_Play=PGameManager.PlayAudio", "PGameManager/Btn_Record=PGameManager.OnRecord", "PGameManager/Btn_Stop=PGameManager.OnStopRecord",
+                    "PGameManager/Btn_Playback=PGameManager.PlayBack", "PGameManager/Btn_Over=PGameManager.OverGame" },
+            },
+
+            // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
+            ["Touchcardmatch"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "Touchcardmatch" },
+                Children = new[] { "Canvas/BG", "Touchcardmatch/nextButton=Image,Button!", "Touchcardmatch/wordCardPanel=GridLayoutGroup",
+                    "Touchcardmatch/pictuerManager=PictuerManager!", "PictuerManager/CardImage1=Image,Button", "PictuerManager/CardImage0=Image",
+                    "PictuerManager/CardImage0/image=Image", "PictuerManager/CardImage0/wordImage=Image",
+                    "Touchcardmatch/VoiceModule=VoiceModule!", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
+            },
+
+            // G23：抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
+            ["LuckDraw"] = new SceneDef
+            {
+                Canvas = new[] { "LuckDraw" },
+                Children = new[] { "LuckDraw/_Arrow=Image", "LuckDraw/_Awards/A0", "LuckDraw/_Awards/A1", "LuckDraw/_Awards/A2", "LuckDraw/_Awards/A3", "LuckDraw/_Awards/A4", "LuckDraw/_Awards/A5", "LuckDraw/_Awards/A6", "LuckDraw/_Awards/A7", "LuckDraw/_Awards/A8", "LuckDraw/_Awards/A9", "LuckDraw/_Kuang=Image!",
+                    "LuckDraw/_InputField=Image,InputField", "LuckDraw/ArrowButton=Image,Button", "LuckDraw/AwardsButton=Image,Button", "LuckDraw/DrawButton=Image,Button" },
+                Fields = new[] { "LuckDraw._AwardList=@LuckDraw/_Awards/A0,@LuckDraw/_Awards/A1,@LuckDraw/_Awards/A2,@LuckDraw/_Awards/A3,@LuckDraw/_Awards/A4,@LuckDraw/_Awards/A5,@LuckDraw/_Awards/A6,@LuckDraw/_Awards/A7,@LuckDraw/_Awards/A8,@LuckDraw/_Awards/A9" },
+                Clicks = new[] { "LuckDraw/ArrowButton=LuckDraw.BtnEvent_0", "LuckDraw/AwardsButton=LuckDraw.BtnEvent_1", "LuckDraw/DrawButton=LuckDraw.BtnEvent_2" },
             },
 
             // ---- C: class mode (issue 9) ----
