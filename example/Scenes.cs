@@ -95,7 +95,7 @@ namespace Player
                     "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording/Fill=Image", "SingAlongPanel_Explain/RecordBar/RecordBtn/Hint=Text",
-                    "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
+                    "SingAlongPanel_Explain/RecordBar/Lyrics=Text", "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
                     "SingAlongPanel_Explain/FinishBar/Finish=SingVedioCtrl", "SingAlongPanel_Explain/FinishBar/Finish/_videoF=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/FinishBar/Finish/Pause=Image,Button!", "SingAlongPanel_Explain/FinishBar/Finish/Play=Image,Button", "SingAlongPanel_Explain/FinishBar/NextBtn=Image,Button!",
                     "SingAlongPanel_Explain/RecordSource=UnityEngine.AudioSource" },
