@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -24,6 +25,15 @@ namespace Player
 
     public static class Scenes
     {
+        // ---- G1-G9 (issue 8): 游戏场景共有的录音模块（CoreEngine.voiceModule）与星星组 ----
+        static readonly string[] Voice = { "Canvas/BG", "CoreEngine/voiceModule=VoiceModule,CP.ProChart.PieChart", "CoreEngine/voiceModule/recordButton=Image,Button", "CoreEngine/voiceModule/stopButton=Image,Button!",
+            "CoreEngine/voiceModule/scroll=ScrollRect", "CoreEngine/voiceModule/scroll/viewport/content=ContentSizeFitter", "CoreEngine/voiceModule/iPAPanel!",
+            "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
+            "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
+        static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        static IEnumerable<string> Stars(string game, string field) =>
+            new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
+
         /// <summary>构建设置里的场景，序号即下标；0 是 "App"。</summary>
         public static readonly List<string> Build = new List<string> { "App" };
 
@@ -64,10 +74,63 @@ namespace Player
             // ---- B: the study run's scenes (issue 7) ----
 
             // ---- G1-G9 (issue 8) ----
+            // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
+            ["WordPicSelect"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordPicSelectGameCtrl" },
+                Children = Voice.Concat(Stars("WordPicSelectGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordPicSelectGameCtrl/NextPanel/nextButton=Image,Button", "WordPicSelectGameCtrl/recordPanelCtrl=RecordPanelCtrl" }).ToArray(),
+                Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
 
             // ---- G10-G17 (issue 8) ----
+            ["WhatsMissing3"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WhatsMissImageGroupCtrl3", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WhatsMissGameCtrl3" },
+                Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
+                Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
+            },
+            ["Fishing"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
+                Children = GameShell("FishingGameCtrl", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("FishesCtrl/fishCtrls", 6, "=Image,Button,Floater,FishCtrl")),
+                Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
+            },
 
             // ---- G18-G24 (issue 8) ----
+            // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
+            ["BasicWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicWord" },
+                Children = new[] { "Canvas/BG", "BasicWord/wordCard=WordCard", "WordCard/Text=Text", "WordCard/ipaText=Text", "WordCard/cardImage=Image",
+                    "BasicWord/VoiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!",
+                    "VoiceModule/modelButton=Image,Button", "VoiceModule/replayButton=Image,Button",
+                    "VoiceModule/ipaScroll=ScrollRect", "VoiceModule/ipaScroll/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    "BasicWord/starGroupCtr=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicWord/startObj", "BasicWord/nextWordButton=Image,Button!", "BasicWord/nextButton=Image,Button!" },
+                Clicks = new[] { "BasicWord/wordCard=BasicWord.onClicked", "BasicWord/nextWordButton=BasicWord.onNextWordButtonClicked",
+                    "BasicWord/nextButton=BasicWord.onNextButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
+            },
+
+            // G20：读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
+            ["TKASent"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicSent" },
+                Children = new[] { "Canvas/BG", "BasicSent/sentText=TextMeshProUGUI", "BasicSent/wordBars!", "BasicSent/wordBars/Accuracy=ScoreItm", "BasicSent/wordBars/Fluency=ScoreItm",
+                    "BasicSent/recordButton=Image,Button", "BasicSent/stopButton=Image,Button!", "BasicSent/modelButton=Image,Button", "BasicSent/replayButton=Image,Button",
+                    "BasicSent/starGroupCtrl=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicSent/startObj", "BasicSent/greadImage!", "BasicSent/nextSentenceButton=Image,Button!", "BasicSent/nextButton=Image,Button!",
+                    "BasicSent/VoiceModule=VoiceModule", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
+                    "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
+                    "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
 
             // ---- C: class mode (issue 9) ----
             // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
@@ -118,5 +181,19 @@ namespace Player
 
             // ---- E: the TK edition (issue 11) ----
         };
+
+        // ---- G10-G17 (issue 8): what every game scene of a study run holds ----
+        /// <summary>游戏场景共有的：录音模块（录音、停止按钮，音标条，评测等待框）、星星组、录音面板、BG、下一步按钮（在游戏控制器的对象下）。</summary>
+        private static string[] GameShell(string game, params object[] more) => new[] {
+                "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
+                "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog",
+                "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
+            .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
+            .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
+        private static string[] Items(string path, int n, params string[] lines) =>
+            Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
     }
 }

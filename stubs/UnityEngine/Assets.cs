@@ -1,6 +1,6 @@
 // 替身：Unity 的资源与组件（Resources、TextAsset、Sprite、Texture2D、AudioClip、AudioSource、Camera、Canvas、AssetBundle）。
 // Resources 读 UNITY_ROOT/Resources 下的文件，其次是程序目录下随构建带的 Resources/；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
-// 预制体加载为同名的空白 GameObject；代码要往里找的预制体带一个布局文件（PATH.prefab，见 Resources 下的说明）。AssetBundle 把包文件当作 zip 读其中的命名资源。
+// 预制体不写出来，加载为同名的空白 GameObject；代码看进去的预制体在其 Resources 路径上有布局文件（<路径>.prefab），按它搭出子对象。AssetBundle 把包文件当作 zip 读其中的命名资源。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +84,9 @@ namespace UnityEngine
         public void SetFloat(string n, float v) { }
         public void SetColor(string n, Color c) { }
         public void SetTexture(string n, Texture t) { }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
     }
     public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
 
@@ -147,6 +150,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 p) => p;
         public Vector3 ScreenToWorldPoint(Vector3 p) => p;
+        /// <summary>正交摄像机：过屏幕点、沿视线方向（+z）的射线。</summary>
+        public Ray ScreenPointToRay(Vector3 p) { var o = ScreenToWorldPoint(p); return new Ray(new Vector3(o.x, o.y, transform.position.z), Vector3.forward); }
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToViewportPoint(Vector3 p) => ScreenToViewportPoint(p);
         public void Render() { }
@@ -176,20 +181,14 @@ namespace UnityEngine
         /// <summary>世界空间的包围盒：以物体位置为中心，一个单位大小乘以缩放。</summary>
         public Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
     }
-    public class Collider2D : Behaviour
+    public class Renderer : Component
     {
-        public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.zero);
+        private Material _material;
+        public bool enabled { get; set; } = true;
+        /// <summary>Unity 的 material 第一次读时给出本渲染器自己的材质。</summary>
+        public Material material { get => _material ?? (_material = new Material((Shader)null)); set => _material = value; }
+        public int sortingOrder { get; set; }
     }
-    /// <summary>盒形碰撞体：大小默认取 UI 物体的 sizeDelta，否则一个单位。</summary>
-    public class BoxCollider2D : Collider2D
-    {
-        private Vector2? sizeSet;
-        public Vector2 size { get => sizeSet ?? (transform is RectTransform r ? r.sizeDelta : Vector2.one); set => sizeSet = value; }
-        public override Bounds bounds => new Bounds(transform.position + (Vector3)offset, Vector3.Scale(new Vector3(size.x, size.y, 0), transform.lossyScale));
-    }
-    public class Renderer : Component { public bool enabled { get; set; } = true; public Material material { get; set; } public int sortingOrder { get; set; } }
 
     public static class RectTransformUtility
     {
@@ -250,6 +249,9 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>宿主（播放器）在布局搭好后填上预制体组件的序列化字段，如同 Unity 里存好的预制体。</summary>
+        public static Action<string, GameObject> PrefabBuilder;
+
         /// <summary>预制体：同名的空白 GameObject（组件类型则挂上该组件），不在场景里。</summary>
         internal static Object Prefab(string path, Type type)
         {
@@ -260,85 +262,54 @@ namespace UnityEngine
             {
                 var go = new GameObject(Path.GetFileName(path), true);
                 Object result = go;
-                if (typeof(Component).IsAssignableFrom(type)) result = go.AddComponent(type);
-                var layout = FindLayout(Folder, path) ?? FindLayout(BuiltFolder, path);
-                if (layout != null) BuildLayout(go, File.ReadAllLines(layout));
-                foreach (var c in go.GetComponentsInChildren<Component>(true)) FillFields(c, 0);
+                var layout = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".prefab")).FirstOrDefault(File.Exists);
+                if (layout != null) Layout(go, File.ReadAllLines(layout));
+                if (typeof(Component).IsAssignableFrom(type)) result = go.GetComponent(type) ?? go.AddComponent(type);
+                PrefabBuilder?.Invoke(path, go);
                 prefabs[key] = result;
                 return result;
             }
             finally { FrameLoop.creatingAsset = false; }
         }
 
-        // ---------- 预制体的布局文件 ----------
-        // Resources 路径下的 PATH.prefab：一行一个代码要找的子对象，"A/B=组件,组件"，末尾 "!" 起初不显示；"=组件" 挂在根上。
-        // 预制体里应用自己的组件，空着的序列化字段按 Unity 检视面板里连好的那样接上：同名的子对象（没有就新建一个）及其上该类型的组件；
-        // 美术资源（图片、声音，及其数组）是以字段名命名的空白占位。
-        private static string FindLayout(string dir, string path)
+        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件。
+        /// 搭好后，应用组件的空序列化字段连到与字段同名（不分大小写）的子对象上的同类组件，如 Unity 检视面板里连的那样。</summary>
+        private static void Layout(GameObject root, string[] lines)
         {
-            var f = Path.Combine(dir, path + ".prefab");
-            return File.Exists(f) ? f : null;
-        }
-
-        private static Type FindType(string name) =>
-            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
-            ?? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
-
-        private static void BuildLayout(GameObject root, string[] lines)
-        {
-            foreach (var raw in lines.Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")))
+            foreach (var raw in lines)
             {
-                var inactive = raw.EndsWith("!");
-                var parts = raw.TrimEnd('!').Split('=');
+                var line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
+                var inactive = line.EndsWith("!");
+                var parts = line.TrimEnd('!').Split('=');
                 var t = root.transform;
-                if (parts[0].Length > 0)
-                    foreach (var name in parts[0].Split('/'))
-                    {
-                        var next = t.Find(name);
-                        if (next == null) { var g = new GameObject(name); g.transform.SetParent(t, false); next = g.transform; }
-                        t = next;
-                    }
+                foreach (var name in parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var next = t.Find(name);
+                    if (next == null) { var g = new GameObject(name, true); g.transform.SetParent(t, false); next = g.transform; }
+                    t = next;
+                }
                 if (parts.Length > 1)
-                    foreach (var type in parts[1].Split(',').Select(n => FindType(n.Trim())).Where(x => x != null))
-                        if (t.GetComponent(type) == null) t.gameObject.AddComponent(type);
+                    foreach (var type in parts[1].Split(',').Select(n => ComponentType(n.Trim())).Where(x => x != null))
+                        if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
                 if (inactive) t.gameObject.SetActive(false);
             }
+            var all = root.GetComponentsInChildren<Transform>(true);
+            foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Assembly != typeof(Object).Assembly))
+                for (var ct = c.GetType(); ct != null && ct != typeof(MonoBehaviour); ct = ct.BaseType)
+                    foreach (var f in ct.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        if (!FrameLoop.IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType) || (f.GetValue(c) as Object) != null) continue;
+                        var child = all.FirstOrDefault(x => string.Equals(x.name, f.Name, StringComparison.OrdinalIgnoreCase));
+                        if (child == null) continue;
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(f.FieldType));
+                    }
         }
 
-        private static void FillFields(Component c, int depth)
-        {
-            if (c == null || c.GetType().Assembly == typeof(Object).Assembly || depth > 3) return;
-            for (var t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
-                {
-                    if (FrameLoop.IsSerialized(f) && f.FieldType.IsArray && f.GetValue(c) == null && Placeholder(f.Name, f.FieldType.GetElementType()) != null)
-                    {
-                        var arr = Array.CreateInstance(f.FieldType.GetElementType(), 6);
-                        for (int i = 0; i < arr.Length; i++) arr.SetValue(Placeholder(f.Name + i, f.FieldType.GetElementType()), i);
-                        f.SetValue(c, arr);
-                        continue;
-                    }
-                    if (!FrameLoop.IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType)) continue;
-                    var v = f.GetValue(c) as Object;
-                    if (v != null) continue;
-                    var ft = f.FieldType;
-                    var art = Placeholder(f.Name, ft);
-                    if (art != null) { f.SetValue(c, art); continue; }
-                    if (ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft)) continue;
-                    if (ft.IsAbstract && ft != typeof(Transform)) continue;
-                    var child = c.GetComponentsInChildren<Transform>(true).FirstOrDefault(x => x.name == f.Name && x != c.transform);
-                    if (child == null) { var g = new GameObject(f.Name); g.transform.SetParent(c.transform, false); child = g.transform; }
-                    if (ft == typeof(GameObject)) f.SetValue(c, child.gameObject);
-                    else if (typeof(Transform).IsAssignableFrom(ft)) f.SetValue(c, child);
-                    else
-                    {
-                        var added = child.GetComponent(ft);
-                        if (added == null) { added = child.gameObject.AddComponent(ft); FillFields(added, depth + 1); }
-                        f.SetValue(c, added);
-                    }
-                }
-        }
+        private static Type ComponentType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
