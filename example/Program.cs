@@ -108,7 +108,7 @@ namespace Player
                 if (comp == null) continue;
                 var f = comp.GetType().GetField(field);
                 var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
-                if (value == null) f.SetValue(comp, parts[1]);
+                if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
                 else if (typeof(Transform).IsAssignableFrom(f.FieldType)) f.SetValue(comp, value);
                 else f.SetValue(comp, value.GetComponent(f.FieldType));
@@ -275,10 +275,17 @@ namespace Player
                     return null;
                 case "click":
                     {
-                        var go = words.Length > 1 ? FindPath(line.Trim().Substring(6).Trim()) : null;
-                        if (go == null) return "no object " + (words.Length > 1 ? line.Trim().Substring(6).Trim() : "");
+                        // "click PATH X"：指针点在物体本地坐标 x = X 处（如文本的第 X 个字符）
+                        var target = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
+                        var at = target.LastIndexOf(' ');
+                        float x = 0;
+                        bool hasX = at > 0 && FindPath(target) == null && float.TryParse(target.Substring(at + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x);
+                        if (hasX) target = target.Substring(0, at);
+                        var go = words.Length > 1 ? FindPath(target) : null;
+                        if (go == null) return "no object " + target;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
                         var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+                        if (hasX) data.position = Input.mousePosition = go.transform.TransformPoint(new Vector3(x, 0, 0));
                         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
                         FrameLoop.Step();
                         return null;

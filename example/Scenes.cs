@@ -153,7 +153,7 @@ namespace Player
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
                     "TLPanel_Explain=UnityEngine.AudioSource", "TLPanel_Explain/image=Image", "TLPanel_Explain/NextButton=Image,Button",
-                    "FindWordAlphabet_Explain/text=TextMeshProUGUI", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
+                    "FindWordAlphabet_Explain/text=TextMeshProUGUI,FindWordAlphabet_Explain_TMP_TextSelector", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
                     "SingAlongPanel_Explain/MainBar/StartButton=Image,Button", "SingAlongPanel_Explain/TeachBar/Teach=SingVedioCtrl", "SingAlongPanel_Explain/TeachBar/Teach/_videoT=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
