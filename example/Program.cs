@@ -104,7 +104,18 @@ namespace Player
                 var dot = parts[0].LastIndexOf('.');
                 var target = PathIn(parts[0].Substring(0, dot), canvas, own);
                 var field = parts[0].Substring(dot + 1);
+                if (field == "tag" && target != null) { target.gameObject.tag = parts[1]; continue; }
                 var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
+                var prop = target?.GetComponents<Component>().Select(x => x.GetType().GetProperty(field)).FirstOrDefault(x => x != null && x.CanWrite);
+                if (comp == null && prop != null)
+                {
+                    // 组件的属性（如 RectTransform.sizeDelta=1200,700）
+                    var nums = parts[1].Split(',');
+                    object v = prop.PropertyType == typeof(Vector2) ? new Vector2(float.Parse(nums[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(nums[1], System.Globalization.CultureInfo.InvariantCulture))
+                        : Convert.ChangeType(parts[1], prop.PropertyType, System.Globalization.CultureInfo.InvariantCulture);
+                    prop.SetValue(target.GetComponents<Component>().First(x => x.GetType().GetProperty(field) == prop), v);
+                    continue;
+                }
                 if (comp == null) continue;
                 var f = comp.GetType().GetField(field);
                 var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
@@ -223,6 +234,9 @@ namespace Player
                 if (path.StartsWith(root.name + "/"))
                 {
                     var t = root.transform.Find(path.Substring(root.name.Length + 1));
+                    // 同名的几个对象里，先取显示着的那个
+                    if (t != null && !t.gameObject.activeInHierarchy)
+                        t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => x.root == root.transform && Path(x) == path) ?? t;
                     if (t != null) return t.gameObject;
                 }
             }
@@ -287,6 +301,26 @@ namespace Player
                         var data = new PointerEventData(EventSystem.current) { pointerPress = go };
                         if (hasX) data.position = Input.mousePosition = go.transform.TransformPoint(new Vector3(x, 0, 0));
                         ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "drag":
+                    {
+                        // "drag PATH TARGET"：按住 PATH 处的对象，拖到 TARGET 上松开（开始拖、拖动、放下、结束拖）
+                        var ends = words.Length > 2 ? (words[1] + " " + words[2]).Split(' ') : new string[0];
+                        if (ends.Length != 2) return "usage: drag PATH TARGET";
+                        var go = FindPath(ends[0]);
+                        var to = FindPath(ends[1]);
+                        if (go == null || to == null) return "no object " + (go == null ? ends[0] : ends[1]);
+                        if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = go, pointerDrag = go, position = go.transform.position, dragging = true };
+                        data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = go, screenPosition = data.position };
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
+                        data.position = to.transform.position;
+                        data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
+                        ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
                     }

@@ -177,6 +177,33 @@ namespace Player
                     "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
             },
 
+            // 课堂游戏 C8 连连看：把图标拖到同名的单词卡上
+            ["Matching"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MatchingGame" },
+                Children = new[] { "Canvas/BG", "MatchingGame/nextButton=Image,Button!", "Canvas/DargBody/Image=Image" }
+                    .Concat(Enumerable.Range(1, 5).SelectMany(i => new[] { "Canvas/BG/Cards/Card" + i + "/Text=Text", "Canvas/BG/Cards/Card" + i + "/Image=Image" }))
+                    .Concat(new[] { "Canvas/BG/Icons=DargCard", "Canvas/BG/Icons/Icon1/Image=Image", "Canvas/BG/Icons/Icon2/Image=Image", "Canvas/BG/Icons/Icon3/Image=Image" }).ToArray(),
+                Fields = new[] { "Canvas/BG/Icons/Icon1.tag=Player", "Canvas/BG/Icons/Icon2.tag=Player", "Canvas/BG/Icons/Icon3.tag=Player" },
+            },
+
+            // 课堂游戏 C9 记忆卡片：看卡片依次翻开，再按同样的次序点它们
+            ["MemoryCardGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGame" },
+                Children = new[] { "Canvas/BG", "MemoryGame/nextButton=Image,Button!", "Canvas/BG/Flower=Image", "Canvas/BG/Continue=Image,Button" }
+                    .Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "/Icon=Image"))
+                    .Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "/Icon=Image")).ToArray(),
+            },
+
+            // 课堂游戏 C10 字母气泡：按单词的字母次序点气泡
+            ["Bubble"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LetterBubble" },
+                Children = new[] { "Canvas/BG", "LetterBubble/nextButton=Image,Button!", "Canvas/BG/WordIcon=Image", "Canvas/BG/Word=Text", "Canvas/BG/Word/Spelled=Text", "Canvas/BG/Scope=BoxCollider2D" },
+                Fields = new[] { "Canvas/BG/Scope.sizeDelta=1200,700" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----
