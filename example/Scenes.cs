@@ -204,6 +204,16 @@ namespace Player
                 Fields = new[] { "Canvas/BG/Scope.sizeDelta=1200,700" },
             },
 
+            // 课堂游戏 C11 传送带字母：把落下的单词卡拖到它首字母的狐狸上
+            ["Conve"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ConveGame" },
+                Children = new[] { "Canvas/BG", "ConveGame/nextButton=Image,Button!", "Canvas/BG/ConBegin", "Canvas/BG/ConEnd", "Canvas/BG/CardBegin", "Canvas/BG/CardEnd",
+                    "Canvas/BG/Conves/Belt1", "Canvas/BG/Conves/Belt2", "Canvas/BG/fox1=Text", "Canvas/BG/fox2=Text", "Canvas/BG/CardP=DargWord", "Canvas/DargBody/Image=Image" },
+                Fields = new[] { "Canvas/BG/ConBegin.anchoredPosition=0,300", "Canvas/BG/ConEnd.anchoredPosition=0,-300", "Canvas/BG/CardBegin.anchoredPosition=0,300",
+                    "Canvas/BG/CardEnd.anchoredPosition=0,-300", "Canvas/BG/Conves/Belt2.anchoredPosition=0,-300" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----

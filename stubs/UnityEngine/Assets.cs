@@ -272,7 +272,7 @@ namespace UnityEngine
             finally { FrameLoop.creatingAsset = false; }
         }
 
-        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件。
+        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件，"@tag=标签" 给根对象设标签。
         /// 搭好后，应用组件的空序列化字段连到与字段同名（不分大小写）的子对象上的同类组件，如 Unity 检视面板里连的那样。</summary>
         private static void Layout(GameObject root, string[] lines)
         {
@@ -280,6 +280,7 @@ namespace UnityEngine
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
+                if (line.StartsWith("@tag=")) { root.tag = line.Substring(5); continue; }
                 var inactive = line.EndsWith("!");
                 var parts = line.TrimEnd('!').Split('=');
                 var t = root.transform;

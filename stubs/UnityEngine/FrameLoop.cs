@@ -1,5 +1,5 @@
 // 替身：Unity 的帧循环。Unity 在此不运行；FrameLoop 代替它发出生命周期消息（Awake、OnEnable、Start、
-// Update、LateUpdate、OnDisable、OnDestroy）、推进协程、Invoke 与模拟时间。播放器和测试调用 FrameLoop.Step() 走一帧。
+// FixedUpdate、Update、LateUpdate、OnDisable、OnDestroy）、推进协程、Invoke 与模拟时间。播放器和测试调用 FrameLoop.Step() 走一帧。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -244,6 +244,8 @@ namespace UnityEngine
         }
 
         // ---------- 帧 ----------
+        private static float fixedTime;
+
         /// <summary>走一帧。</summary>
         public static void Step()
         {
@@ -257,6 +259,10 @@ namespace UnityEngine
             var live = LiveComponents(false).OfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled).ToList();
             foreach (var m in live)
                 if (m.isActiveAndEnabled && started.Add(m)) CallMessage(m, "Start", null);
+            // FixedUpdate：本帧的模拟时间里每满一个 Time.fixedDeltaTime 一次，在 Update 之前
+            for (fixedTime += Time.deltaTime; fixedTime >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0; fixedTime -= Time.fixedDeltaTime)
+                foreach (var m in live)
+                    if (m.isActiveAndEnabled) CallMessage(m, "FixedUpdate", null);
             foreach (var m in live)
                 if (m.isActiveAndEnabled) CallMessage(m, "Update", null);
             RunInvokes();
