@@ -228,6 +228,20 @@ namespace Player
 
         public static GameObject FindPath(string path)
         {
+            // "名字#N"：同名的几个对象里的第 N 个（从 1 数起，按 show 列出的次序）
+            if (path.Contains("#"))
+            {
+                var parts = path.Split('/');
+                var at = FindPath(string.Join("/", parts.TakeWhile(p => !p.Contains("#"))));
+                foreach (var p in parts.SkipWhile(p => !p.Contains("#")))
+                {
+                    if (at == null) return null;
+                    var nameAndIndex = p.Split('#');
+                    var n = nameAndIndex.Length > 1 && int.TryParse(nameAndIndex[1], out var k) ? k : 1;
+                    at = at.transform.Cast<Transform>().Where(c => c.name == nameAndIndex[0]).Skip(n - 1).FirstOrDefault()?.gameObject;
+                }
+                return at;
+            }
             foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.root.gameObject)).Distinct())
             {
                 if (root.name == path) return root;

@@ -214,6 +214,18 @@ namespace Player
                     "Canvas/BG/CardEnd.anchoredPosition=0,-300", "Canvas/BG/Conves/Belt2.anchoredPosition=0,-300" },
             },
 
+            // 课堂游戏 C12 拼单词：按次序点字母，拼出图片上的单词
+            ["WordSpell"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordSpellGame" },
+                Children = new[] { "Canvas/BG", "WordSpellGame/nextButton=Image,Button!", "WordSpellGame/wordImage=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1=Image", "Canvas/BG/Group/Answer/prefab1/Text=TextMeshProUGUI!", "Canvas/BG/Group/Answer/prefab1/Image=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1/Image/Text=TextMeshProUGUI", "Canvas/BG/Group/Letters/prefab2", "Canvas/BG/Group/Letters/prefab2/Image=Image,Button",
+                    "Canvas/BG/Group/Letters/prefab2/Image/Text=TextMeshProUGUI" },
+                Fields = new[] { "WordSpellGame.prefab1=@Canvas/BG/Group/Answer/prefab1", "WordSpellGame.prefab2=@Canvas/BG/Group/Letters/prefab2" },
+                Clicks = new[] { "WordSpellGame/nextButton=WordSpellGame.onNextButtonClicked" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----
