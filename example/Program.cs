@@ -129,7 +129,7 @@ namespace Player
             {
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
-                var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var owner = path[0] == "Canvas" ? canvas.GetComponent<Canvas>() : own.FirstOrDefault(c => c.GetType().Name == path[0]);
                 // "类名.方法" 或 "类名.方法(参数)"：检视面板里的调用可带一个固定参数
                 var call = parts[1].TrimEnd(')').Split('(');
                 var target = call[0].Split('.');

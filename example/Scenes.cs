@@ -226,6 +226,17 @@ namespace Player
                 Clicks = new[] { "WordSpellGame/nextButton=WordSpellGame.onNextButtonClicked" },
             },
 
+            // 课堂游戏 C14 投篮：听单词，点写着它的篮筐
+            ["BasketballGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "BasketballGameCtrl" },
+                Children = new[] { "Canvas/BG", "BasketballGameCtrl/nextButton=Image,Button!", "Canvas/BG/Frames/ballFramePrefab=Image,Button", "Canvas/BG/Frames/ballFramePrefab/Text=Text",
+                    "Canvas/BG/Frames/ballFramePrefab/Image_1=Image", "Canvas/BG/Frames/ballFramePrefab/Image_2=Image", "Canvas/BG/Frames/ballFramePrefab/right=Image",
+                    "Canvas/BG/Frames/ballFramePrefab/wrong=Image", "Canvas/BG/endImageObj=Image", "Canvas/BG/endImageObj/ExitButton=Image,Button", "Canvas/BG/PlayButton=Image,Button" },
+                Fields = new[] { "BasketballGameCtrl.ballFramePrefab=@Canvas/BG/Frames/ballFramePrefab", "BasketballGameCtrl.endImageObj=@Canvas/BG/endImageObj" },
+                Clicks = new[] { "Canvas/BG/endImageObj/ExitButton=BasketballGameCtrl.OnExitButtonClicked", "Canvas/BG/PlayButton=BasketballGameCtrl.OnPlayButtonClicked" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----
