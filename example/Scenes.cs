@@ -237,6 +237,16 @@ namespace Player
                 Clicks = new[] { "Canvas/BG/endImageObj/ExitButton=BasketballGameCtrl.OnExitButtonClicked", "Canvas/BG/PlayButton=BasketballGameCtrl.OnPlayButtonClicked" },
             },
 
+            // 课堂游戏 C16 句子问答：听问题和回答，点对应的图片
+            ["SentenceQueandSwer"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameSentenceQorS" },
+                Children = new[] { "Canvas/BG", "GameSentenceQorS/nextButton=Image,Button!", "Canvas/BG/bg/Peson/Idle=Image", "Canvas/BG/bg/Peson/Smile=Image", "Canvas/BG/bg/Peson/Cry=Image",
+                    "Canvas/BG/bg/Qusion=Text", "Canvas/BG/bg/Cloud/Hint=Text" }
+                    .Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Canvas/BG/bg/Cards/Card" + i + "=Image,Button", "Canvas/BG/bg/Cards/Card" + i + "/Back=Image",
+                        "Canvas/BG/bg/Cards/Card" + i + "/Front=Image", "Canvas/BG/bg/Cards/Card" + i + "/Front/Mark=Image" })).ToArray(),
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
 
             // ---- E: the TK edition (issue 11) ----

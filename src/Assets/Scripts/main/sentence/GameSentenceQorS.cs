@@ -80,6 +80,7 @@ public class GameSentenceQorS : GameModule {
             CreateExplainBar();
         }
         base.Start();
+        StartGame();
     }
     //播放游戏开场介绍
     private IEnumerator PlayEx()
