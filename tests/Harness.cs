@@ -24,6 +24,7 @@ namespace Tests
             GlobalDetection.isLogin = false;
             LoadingPanel.isLoad = true;
             Constants.IsYun = false;
+            Singleton<FenraRa.AiEngineManager>.Instance.DeleteEngin();   // 上一个测试没等完的评测不带进来
         }
 
         protected static void Load(string scene) => Player.Host.Load(scene);
