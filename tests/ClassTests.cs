@@ -282,5 +282,26 @@ namespace Tests
             Assert.Contains("\"starCount\":\"5\"", posted);
             Assert.Contains("\"isEnd\":\"1\"", Posted("/tks/v1/tk_pc"));
         }
+
+        [Fact]
+        public void C17_TheExamBoardsTranslationRequestReachesTheServerReplacement()
+        {
+            Write("api/trans/vip/translate.json", File.ReadAllText(Path.Combine(ExampleDownload, "../api/trans/vip/translate.json")));
+            Data.examConstanData = new ExamConstanData { units = new System.Collections.Generic.List<ProblemType> { new ProblemType {
+                problems = new System.Collections.Generic.List<ChoiseProblem> { new ChoiseProblem { id = "1", question = "What is this?", A = "an apple", B = "a bag" } },
+                essay = new System.Collections.Generic.List<Sentence>() } } };
+            Exam.ExamNum = 0;
+            var board = UnityEngine.Object.Instantiate(Resources.Load<ExplainBoard>(Constants.pathPrefabRes + "ExplainBoard"));
+            board.transform.SetParent(GameObject.Find("Canvas").transform, false);
+            FrameLoop.Step();
+
+            board.Setup();
+            Assert.True(FrameLoop.StepUntil(() => board.resultText.text != "", 20));
+            Assert.Equal("1.这是什么？\n一个苹果；一个包；\n", board.resultText.text);
+            var posted = Posted("/api/trans/vip/translate");
+            Assert.Contains("What is this?", posted);
+            Assert.Contains("\"from\":\"en\"", posted);
+            Assert.Contains("\"sign\":\"", posted);
+        }
     }
 }
