@@ -284,6 +284,21 @@ namespace Player
                         "Canvas/BG/bg/Cards/Card" + i + "/Front=Image", "Canvas/BG/bg/Cards/Card" + i + "/Front/Mark=Image" })).ToArray(),
             },
 
+            // 课堂游戏 C15 拼图：点左右两半相同的图，拼好后读出这个词
+            ["ImageMatche"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ImageMatcheCtrl" },
+                Children = new[] { "Canvas/BG", "ImageMatcheCtrl/nextButton=Image,Button!", "ImageMatcheCtrl/Merge/image_1=Image", "ImageMatcheCtrl/Merge/image_2=Image",
+                    "ImageMatcheCtrl/endImageObj!", "ImageMatcheCtrl/endImageObj/ExitButton=Image,Button", "ImageMatcheCtrl/StartButton=Image,Button", "ImageMatcheCtrl/wordText=Text",
+                    "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                    "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
+                    "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" }
+                    .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "ImageMatcheCtrl/Left/imgTFS_1" + i + "=Image,Button", "ImageMatcheCtrl/Right/imgTFS_2" + i + "=Image,Button",
+                        "ImageMatcheCtrl/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "ImageMatcheCtrl/endImageObj/ExitButton=ImageMatcheCtrl.OnExitButtonClicked", "ImageMatcheCtrl/StartButton=ImageMatcheCtrl.OnStartButtonClicked" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef

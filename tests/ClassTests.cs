@@ -31,6 +31,7 @@ namespace Tests
         {
             Director.inType = Director.InType.Book;
             ExplainManage.inExplain = false;
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
             base.Dispose();
         }
 
@@ -89,8 +90,8 @@ namespace Tests
             ExplainManage.explainTime = 1f;
 
             Assert.True(FrameLoop.StepUntil(() => ExplainManage.isexplainEnd, 20));
-            Assert.True(FrameLoop.StepUntil(() => Scene == "SentenceQueandSwer", 80));
-            Assert.Equal("15", Page);
+            Assert.True(FrameLoop.StepUntil(() => Scene == "ImageMatche", 80));
+            Assert.Equal("16", Page);
         }
 
         [Fact]
@@ -267,20 +268,57 @@ namespace Tests
         }
 
         [Fact]
-        public void C16_TheLastGameEndsTheClassAndUploadsItAsFinished()
+        public void C16_TheSentenceQuestionGivesGoldForTheRightPicture()
         {
             StartClass("15");
             FrameLoop.Step(70);
             Assert.Equal("SentenceQueandSwer", Scene);
             Assert.Equal("It is a bag.", TextAt("Canvas/BG/bg/Cloud/Hint"));
             Do("click Canvas/BG/bg/Cards/bag");
+            GoldThenPage(5, "16");
+        }
+
+        [Fact]
+        public void C15_TheLastGameMatchesAndSaysEachPictureThenEndsTheClassAndUploadsItAsFinished()
+        {
+            Speak();
+            StartClass("16");
+            Assert.Equal("ImageMatche", Scene);
+            foreach (var w in new[] { "apple", "ant", "bag", "bus", "cat", "cup" })
+            {
+                Do("click CoreEngine/Left/" + w + "_1");
+                Do("click CoreEngine/Right/" + w + "_2");
+                FrameLoop.Step(25);
+                Assert.Equal(w, TextAt("CoreEngine/wordText"));
+                Do("click CoreEngine/StartButton");
+                Assert.True(FrameLoop.StepUntil(() => Data.runTaskData.ElementData(w, ElementType.Word).score > 0, 80), w);
+                FrameLoop.Step(15);
+            }
+            Assert.True(Shown("CoreEngine/endImageObj"));
+            var gold = int.Parse(TextAt("CoreEngine/starCountText"));
+            Do("click CoreEngine/endImageObj/ExitButton");
 
             Assert.True(FrameLoop.StepUntil(() => Scene == "GameResult", 60));
-            Assert.Equal(5, Data.interactiveClass.starCount);
+            Assert.Equal(gold, Data.interactiveClass.starCount);
             var posted = Posted("/tks/v1/update_interactive_classes");
             Assert.Contains("\"isEnd\":\"true\"", posted);
-            Assert.Contains("\"starCount\":\"5\"", posted);
+            Assert.Contains("\"starCount\":\"" + gold + "\"", posted);
             Assert.Contains("\"isEnd\":\"1\"", Posted("/tks/v1/tk_pc"));
+        }
+
+        /// <summary>麦克风录到的声音：响的正弦波（评分高）。</summary>
+        private void Speak()
+        {
+            var path = Path.Combine(Root, "loud.wav");
+            const int rate = 16000, n = rate * 10;
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+                w.Write("data".ToCharArray()); w.Write(n * 2);
+                for (int i = 0; i < n; i++) w.Write((short)(Math.Sin(i * 0.3) * 30000));
+            }
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", path);
         }
 
         [Fact]
