@@ -290,13 +290,31 @@ namespace Player
                 Canvas = new[] { "FenraRa.VoiceModule" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ImageMatcheCtrl" },
                 Children = new[] { "Canvas/BG", "ImageMatcheCtrl/nextButton=Image,Button!", "ImageMatcheCtrl/Merge/image_1=Image", "ImageMatcheCtrl/Merge/image_2=Image",
-                    "ImageMatcheCtrl/endImageObj!", "ImageMatcheCtrl/endImageObj/ExitButton=Image,Button", "ImageMatcheCtrl/StartButton=Image,Button", "ImageMatcheCtrl/wordText=Text",
-                    "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
-                    "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
-                    "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" }
-                    .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "ImageMatcheCtrl/Left/imgTFS_1" + i + "=Image,Button", "ImageMatcheCtrl/Right/imgTFS_2" + i + "=Image,Button",
+                    "ImageMatcheCtrl/endImageObj!", "ImageMatcheCtrl/endImageObj/ExitButton=Image,Button", "ImageMatcheCtrl/StartButton=Image,Button", "ImageMatcheCtrl/wordText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "ImageMatcheCtrl/Left/imgTFS_1" + i + "=Image,Button", "ImageMatcheCtrl/Right/imgTFS_2" + i + "=Image,Button",
                         "ImageMatcheCtrl/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
                 Clicks = new[] { "ImageMatcheCtrl/endImageObj/ExitButton=ImageMatcheCtrl.OnExitButtonClicked", "ImageMatcheCtrl/StartButton=ImageMatcheCtrl.OnStartButtonClicked" },
+            },
+
+            // 课堂游戏 C13 单词游戏：先逐个读单词（WordGAMES），再听音选图、读、听自己的录音（WordGAMEL）
+            ["WordGAMES"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameSCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameSCtrl/nextButton=Image,Button!", "WordGameSCtrl/wordImage=Image", "WordGameSCtrl/wordText=Text", "WordGameSCtrl/StartButton=Image,Button",
+                    "WordGameSCtrl/tipTF!", "WordGameSCtrl/tipTF/Image/Good", "WordGameSCtrl/tipTF/Image/TryAgain", "WordGameSCtrl/microphoneTF/Image!", "WordGameSCtrl/starCountText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).Select(i => "WordGameSCtrl/tipTF/starGroupCtrl/starslist" + i + "/Mask")).ToArray(),
+                Clicks = new[] { "WordGameSCtrl/StartButton=WordGameSCtrl.onStartButtonClicked" },
+            },
+            ["WordGAMEL"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameLCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameLCtrl/nextButton=Image,Button!", "WordGameLCtrl/starCountText=Text", "WordGameLCtrl/light2!", "WordGameLCtrl/light2/wordIma_Light2=Image",
+                    "WordGameLCtrl/light2/RecordButton=Image,Button", "WordGameLCtrl/light3!", "WordGameLCtrl/light3/ExitButton=Image,Button" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "WordGameLCtrl/light1/wordsIma_Light1" + i + "=Image,Button",
+                        "WordGameLCtrl/light3/wordsIma_Light3" + i + "=Image", "WordGameLCtrl/light3/buttons_Light3" + i + "=Image,Button", "WordGameLCtrl/light2/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "WordGameLCtrl/light2/RecordButton=WordGameLCtrl.PlayAndRecord", "WordGameLCtrl/light3/ExitButton=WordGameLCtrl.OnExitButtonClicked" },
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
@@ -479,6 +497,13 @@ namespace Player
                 "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
             .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
             .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        // ---- C: class mode (issue 9): the voice module of a class scene ----
+        /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
+        private static string[] ClassVoice() => new[] {
+                "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
+                "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>

@@ -91,7 +91,7 @@ namespace Tests
 
             Assert.True(FrameLoop.StepUntil(() => ExplainManage.isexplainEnd, 20));
             Assert.True(FrameLoop.StepUntil(() => Scene == "ImageMatche", 80));
-            Assert.Equal("16", Page);
+            Assert.Equal("17", Page);
         }
 
         [Fact]
@@ -279,10 +279,40 @@ namespace Tests
         }
 
         [Fact]
-        public void C15_TheLastGameMatchesAndSaysEachPictureThenEndsTheClassAndUploadsItAsFinished()
+        public void C13_WordGamesSayEachWordThenPickItsPictureAndSayItAgainForGold()
         {
             Speak();
             StartClass("16");
+            Assert.Equal("WordGAMES", Scene);
+            Assert.True(FrameLoop.StepUntil(() => TextAt("CoreEngine/wordText") == "apple", 50));
+            for (int i = 0; i < 6; i++)
+            {
+                var word = TextAt("CoreEngine/wordText");
+                Do("click CoreEngine/StartButton");
+                Assert.True(FrameLoop.StepUntil(() => Scene == "WordGAMEL" || TextAt("CoreEngine/wordText") != word, 100), word);
+            }
+            Assert.Equal("WordGAMEL", Scene);
+            FrameLoop.Step(35);
+            var game = GameObject.Find("CoreEngine").GetComponent<WordGameLCtrl>();
+            for (int i = 0; i < 6; i++)
+            {
+                Do("click CoreEngine/light1/" + game.currentWord);
+                Assert.True(Shown("CoreEngine/light2"));
+                Do("click CoreEngine/light2/RecordButton");
+                Assert.True(FrameLoop.StepUntil(() => Shown("CoreEngine/light1") || Shown("CoreEngine/light3"), 100));
+            }
+            Assert.True(Shown("CoreEngine/light3"));
+            var gold = WordGameSLManager.StarCount;
+            Assert.True(gold > 0);
+            Do("click CoreEngine/light3/ExitButton");
+            GoldThenPage(gold, "17");
+        }
+
+        [Fact]
+        public void C15_TheLastGameMatchesAndSaysEachPictureThenEndsTheClassAndUploadsItAsFinished()
+        {
+            Speak();
+            StartClass("17");
             Assert.Equal("ImageMatche", Scene);
             foreach (var w in new[] { "apple", "ant", "bag", "bus", "cat", "cup" })
             {
