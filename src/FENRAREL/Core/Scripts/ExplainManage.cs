@@ -264,6 +264,14 @@ public class ExplainManage
         {
             SceneManager.LoadScene(Director.WordGames[2]);
         }
+        else if (explainItem.type == ExplainType.GAMEW4.ToString())
+        {
+            SceneManager.LoadScene(Director.WordGames[3]);
+        }
+        else if (explainItem.type == ExplainType.GAMEW5.ToString())
+        {
+            SceneManager.LoadScene(Director.WordGames[4]);
+        }
         else if (explainItem.type == ExplainType.GAMEW6.ToString())
         {
             SceneManager.LoadScene(Director.WordGames[5]);
@@ -279,6 +287,10 @@ public class ExplainManage
         else if (explainItem.type == ExplainType.GAMEW9.ToString())
         {
             SceneManager.LoadScene(Director.WordGames[9]);
+        }
+        else if (explainItem.type == ExplainType.GAMEW10.ToString())
+        {
+            SceneManager.LoadScene(Director.WordGames[8]);
         }
         else if (explainItem.type == ExplainType.GAMEW11.ToString())
         {
