@@ -257,6 +257,11 @@ namespace Tests
 
             Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/BG/Frames/apple"), 50));
             Assert.Equal("BasketballGame", Scene);
+            Do("click Canvas/ExplainTopBar(Clone)/pauseButton");
+            FrameLoop.Step(3);
+            Assert.Equal(0f, Time.timeScale);
+            Do("click Canvas/ExplainTopBar(Clone)/continueButton");
+            Assert.Equal(1f, Time.timeScale);
             for (int k = 0; k < 4; k++)
             {
                 Do("click Canvas/BG/Frames/" + Chivox.SentText);
