@@ -53,11 +53,12 @@ namespace Player
                 own.Add(go.AddComponent(type));
                 if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
             }
-            foreach (var name in def.Roots)
+            foreach (var entry in def.Roots)
             {
-                var type = Resolve(name);
+                var name = entry.Split('=');
+                var type = Resolve(name[0]);
                 if (type == null) continue;
-                var go = new GameObject(type.Name);
+                var go = new GameObject(name.Length > 1 ? name[1] : type.Name);
                 go.AddComponent<Canvas>();
                 own.Add(go.AddComponent(type));
             }

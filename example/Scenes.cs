@@ -1,6 +1,7 @@
 // 播放器的场景表：每个场景里有哪些对象、挂着哪些组件（代替 Unity 的场景文件）。
 // 类名在 Program 程序集里找不到的组件跳过（它的文件还没有纳入构建）。
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Player
 {
@@ -8,7 +9,7 @@ namespace Player
     {
         /// <summary>Canvas 下的控制器，每个一个对象；名字后加 ":page" 的对象起初不显示。</summary>
         public string[] Canvas = new string[0];
-        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection。</summary>
+        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection；"类名=名字" 给根对象另起名字。</summary>
         public string[] Roots = new string[0];
         /// <summary>CoreEngine 对象（Constants.objGameController）上的组件。</summary>
         public string[] Controller = new string[0];
@@ -72,6 +73,31 @@ namespace Player
             // ---- C: class mode (issue 9) ----
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            ["AIChat"] = new SceneDef
+            {
+                Roots = new[] { "GameTopBarCtrl=GameTopBar" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FenraRa.AIChat" },
+                Children = new[] { "Canvas/BG", "GameTopBarCtrl/TimerIcon", "GameTopBarCtrl/TimerIcon/Text=Text",
+                    "GameTopBarCtrl/PauseButton=Image,Button", "GameTopBarCtrl/titleText=Text",
+                    "AIChat/mLoopListView=ScrollRect,SuperScrollView.LoopListView2", "AIChat/checkButton=Image,Button!", "AIChat/NextBar!", "AIChat/NextBar/nextButton=Image,Button",
+                    "AIChat/fourSelector/Option0=Image,Button!", "AIChat/fourSelector/Option0/Text=Text", "AIChat/fourSelector/Option1=Image,Button!", "AIChat/fourSelector/Option1/Text=Text",
+                    "AIChat/fourSelector/Option2=Image,Button!", "AIChat/fourSelector/Option2/Text=Text", "AIChat/fourSelector/Option3=Image,Button!", "AIChat/fourSelector/Option3/Text=Text",
+                    "AIChat/fourSelector=AC.Conversation",
+                    "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
+                    "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
+                        "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
+                        "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
+                    .ToArray(),
+                Clicks = new[]
+                {
+                    "AIChat/checkButton=AIChat.onCheckButtonClicked", "AIChat/NextBar/nextButton=AIChat.onNextButtonClicked",
+                    "VoiceModuleFull/RecordPie/recordButton=VoiceModuleFull.onRecordButtonClicked", "VoiceModuleFull/RecordPie/stopButton=VoiceModuleFull.onStopButtonClicked",
+                },
+            },
+
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {

@@ -205,6 +205,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         private static readonly string[] textExts = { "", ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
         public static string Folder => Path.Combine(Application.Root, "Resources");
         /// <summary>应用随构建带的 Resources（程序所在目录下的 Resources/），在根文件夹的 Resources/ 之后查找。</summary>
@@ -218,6 +219,16 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             var name = Path.GetFileName(path);
+            if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // 资源文件（ScriptableObject，如 AC 的动作表）：PATH.asset，读一次，之后给同一个对象
+                var asset = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".asset")).FirstOrDefault(File.Exists);
+                if (asset != null)
+                {
+                    if (!assets.TryGetValue(asset, out var so)) assets[asset] = so = AC.AssetFile.Read(asset);
+                    return so;
+                }
+            }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 var f = FindFile(Folder, path) ?? FindFile(BuiltFolder, path);
