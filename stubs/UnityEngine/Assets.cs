@@ -131,6 +131,8 @@ namespace UnityEngine
         public void Pause() { startedAt = -1f; }
         public void UnPause() { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+        /// <summary>输出到的混音组；场景里设过的一组（这里是一个空白组）。</summary>
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; } = new Audio.AudioMixerGroup { name = "Master" };
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
 
@@ -173,7 +175,12 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
     public class CanvasRenderer : Component { }
-    public class SpriteRenderer : Behaviour { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; } }
+    public class SpriteRenderer : Behaviour
+    {
+        public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; }
+        /// <summary>世界空间的包围盒：以物体位置为中心，一个单位大小乘以缩放。</summary>
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
+    }
     public class Renderer : Component
     {
         private Material _material;
@@ -249,8 +256,12 @@ namespace UnityEngine
             if (type == typeof(Font)) return new Font(name);
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = name };
+            if (type == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
             return null;
         }
+
+        /// <summary>宿主（播放器）在布局搭好后填上预制体组件的序列化字段，如同 Unity 里存好的预制体。</summary>
+        public static Action<string, GameObject> PrefabBuilder;
 
         /// <summary>预制体：同名的空白 GameObject（组件类型则挂上该组件），不在场景里。</summary>
         internal static Object Prefab(string path, Type type)
@@ -265,6 +276,7 @@ namespace UnityEngine
                 var layout = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".prefab")).FirstOrDefault(File.Exists);
                 if (layout != null) Layout(go, File.ReadAllLines(layout));
                 if (typeof(Component).IsAssignableFrom(type)) result = go.GetComponent(type) ?? go.AddComponent(type);
+                PrefabBuilder?.Invoke(path, go);
                 prefabs[key] = result;
                 return result;
             }
@@ -278,7 +290,7 @@ namespace UnityEngine
             foreach (var raw in lines)
             {
                 var line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
                 var inactive = line.EndsWith("!");
                 var parts = line.TrimEnd('!').Split('=');
                 var t = root.transform;
@@ -373,7 +385,23 @@ namespace UnityEngine
             var shortName = Path.GetFileNameWithoutExtension(k);
             if (type == typeof(TextAsset) || type == typeof(Object)) return new TextAsset(shortName, entries[k]);
             if (type == typeof(Texture2D)) { var t = new Texture2D(1, 1) { name = shortName }; t.LoadImage(entries[k]); return t; }
+            if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = shortName, length = Mp4Length(entries[k]) ?? 1.0 };
             return Resources.Placeholder(shortName, type) ?? Resources.Prefab(name + "/" + k, type);
+        }
+        /// <summary>MP4 文件的时长：moov/mvhd 盒里的 duration / timescale（秒）；不是 MP4 则为 null。</summary>
+        private static double? Mp4Length(byte[] b)
+        {
+            for (int i = 4; i + 28 <= b.Length; i++)
+                if (b[i] == 'm' && b[i + 1] == 'v' && b[i + 2] == 'h' && b[i + 3] == 'd')
+                {
+                    Func<int, long> u32 = o => ((long)b[o] << 24) | ((long)b[o + 1] << 16) | ((long)b[o + 2] << 8) | b[o + 3];
+                    Func<int, long> u64 = o => (u32(o) << 32) | u32(o + 4);
+                    bool v1 = b[i + 4] == 1;
+                    long scale = v1 ? u32(i + 24) : u32(i + 16);
+                    long duration = v1 ? u64(i + 28) : u32(i + 20);
+                    return scale > 0 ? (double?)((double)duration / scale) : null;
+                }
+            return null;
         }
         public T[] LoadAllAssets<T>() where T : Object => entries.Keys.Select(k => LoadAsset(k, typeof(T))).OfType<T>().ToArray();
         public Object[] LoadAllAssets() => LoadAllAssets<Object>();
@@ -393,5 +421,17 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+    }
+}
+
+// 替身：Unity 的混音器（AudioMixer 的暴露参数，AudioMixerGroup）。
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+    public class AudioMixer : Object
+    {
+        private readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

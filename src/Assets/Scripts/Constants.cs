@@ -40,6 +40,7 @@ public static class Constants
     public const string TKSpeedyLoginURL = TKApi + "speedy_login";
     public const string LoginCodeURL = TKApi + "login_code";
     public const string SendSms = TKApi + "send_sms";
+    public const string Register = TKApi + "register";
     public const string LoginSms = TKApi + "login_sms";
     public const string isUserLoggedIn = TKApi + "is_login";
     public const string tkChangeStudentStateUrl = TKApi + "student_state";
@@ -98,6 +99,11 @@ public static class Constants
     public const string pathLetterImage = "Images/Letters/";
     public const string pathVWordImage = "Images/Words/";
     public const string pathVideoLiveIPAFromResource = "Videos/IPA/";
+    //课堂模式的资源（Resources 下 Explain/书/单元/）
+    public const string pathExplain = "Explain/";
+
+    //大写字母表：判断单词首尾是否为字母
+    public static readonly List<string> alphabet = new List<string>() { "A", "B", "C", "D", "E", "F", "G", "H", "I", "J", "K", "L", "M", "N", "O", "P", "Q", "R", "S", "T", "U", "V", "W", "X", "Y", "Z" };
     public const string pathIpaIconsFromResource = "Graphics/IPA/Icons/";
     public const string pathClassesRes = "Classes/";
     public const string pathActionListRes = "ActionLists/";

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using FenraRa;
 using UnityEngine.UI;
+using FenraRa;
 
 //记忆游戏
 public class MemoryGameCtrl : GameModule
