@@ -20,6 +20,8 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.Loading, 20));
             // 载入页与一次学习留下的：学生的词库，运行数据，录音得分低的词
             Data.LoadStudentWordBankData();
+            FenraRa.AIChatDataMgr.words.Clear();        // 复习表在内存里：别的测试的录音不算
+            FenraRa.AIChatDataMgr.sentenceID.Clear();
             Data.runData = new RunData();
             Data.UpdateStudentData("apple", 40);
         }
