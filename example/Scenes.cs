@@ -305,7 +305,7 @@ namespace Player
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
-                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
                     "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
                     "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
                     "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
@@ -357,7 +357,7 @@ namespace Player
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
-                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager", "MainManager/OLBtn=MainManager.OnOLGame",
                     "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
