@@ -36,6 +36,23 @@ namespace Tests
             Player.Host.Screen().Where(l => l.Contains("/mLoopListView/")).Select(l => l.Substring(l.IndexOf("text=") + 5)).ToArray();
 
         [Fact]
+        public void AWellSaidWordLeavesTheReviewWithoutCoaching()
+        {
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", OnlineClassTests.Wav(Path.Combine(Root, "loud.wav")));
+            Load("AIChat");
+            FrameLoop.Step(5);
+            Do("click CoreEngine/fourSelector/Option0");
+            FrameLoop.Step(5);
+            Do("click CoreEngine/voiceModuleFull/RecordPie/recordButton");
+            FrameLoop.Step(60);
+
+            Assert.Contains("\"apple 87\"", Chat());
+            Assert.Equal("\"Well done, that sounded good!\"", Chat().Last());
+            Assert.Empty(FenraRa.AIChatDataMgr.wordlist);
+            Assert.True(Player.Host.FindPath("CoreEngine/NextBar/nextButton").activeInHierarchy);
+        }
+
+        [Fact]
         public void ReviewRoundWithAWrongAndARightChoiceAndAScoredRecording()
         {
             Load("AIChat");

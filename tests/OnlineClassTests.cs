@@ -114,6 +114,23 @@ namespace Tests
         }
 
         [Fact]
+        public void StudentLeftOutOfTheRoundStaysInTheClassRoom()
+        {
+            Assert.True(FrameLoop.StepUntil(() => PhotonNetwork.InLobby, 10));
+            teacher = PhotonServer.CreateRoom(ClassRoom, new Photon.Realtime.RoomOptions { CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "state", "0" } } }).GetPlayer(1);
+            FrameLoop.Step(2);
+            Do("type " + Bar + "MainBar/ClassList/RoomList 三年一班-2021春季班");
+            Assert.True(FrameLoop.StepUntil(() => heard.Contains("RequestRoomData(2)"), 10));
+
+            TeacherRpc("GetRoomData", RoomData(1, 0).Replace("\"stu01\"", "\"stu02\""));
+            PhotonServer.CreateRoom(GameRoom);
+            FrameLoop.Step(5);
+
+            Assert.Equal("三年一班-2021春季班 \n(不参与本轮游戏)", Rooms.options[0].text);
+            Assert.Equal(ClassRoom, PhotonNetwork.CurrentRoom.Name);
+        }
+
+        [Fact]
         public void ClassRoomGameEndsWithTheScoreAndRank()
         {
             JoinClassAndStart(0);
