@@ -9,7 +9,7 @@ namespace Player
     {
         /// <summary>Canvas 下的控制器，每个一个对象；名字后加 ":page" 的对象起初不显示。</summary>
         public string[] Canvas = new string[0];
-        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection。</summary>
+        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection；"类名=名字" 给根对象另起名字。</summary>
         public string[] Roots = new string[0];
         /// <summary>CoreEngine 对象（Constants.objGameController）上的组件。</summary>
         public string[] Controller = new string[0];
@@ -627,6 +627,31 @@ namespace Player
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            ["AIChat"] = new SceneDef
+            {
+                Roots = new[] { "GameTopBarCtrl=GameTopBar" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FenraRa.AIChat" },
+                Children = new[] { "Canvas/BG", "GameTopBarCtrl/TimerIcon", "GameTopBarCtrl/TimerIcon/Text=Text",
+                    "GameTopBarCtrl/PauseButton=Image,Button", "GameTopBarCtrl/titleText=Text",
+                    "AIChat/mLoopListView=ScrollRect,SuperScrollView.LoopListView2", "AIChat/checkButton=Image,Button!", "AIChat/NextBar!", "AIChat/NextBar/nextButton=Image,Button",
+                    "AIChat/fourSelector/Option0=Image,Button!", "AIChat/fourSelector/Option0/Text=Text", "AIChat/fourSelector/Option1=Image,Button!", "AIChat/fourSelector/Option1/Text=Text",
+                    "AIChat/fourSelector/Option2=Image,Button!", "AIChat/fourSelector/Option2/Text=Text", "AIChat/fourSelector/Option3=Image,Button!", "AIChat/fourSelector/Option3/Text=Text",
+                    "AIChat/fourSelector=AC.Conversation",
+                    "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
+                    "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
+                        "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
+                        "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
+                    .ToArray(),
+                Clicks = new[]
+                {
+                    "AIChat/checkButton=AIChat.onCheckButtonClicked", "AIChat/NextBar/nextButton=AIChat.onNextButtonClicked",
+                    "VoiceModuleFull/RecordPie/recordButton=VoiceModuleFull.onRecordButtonClicked", "VoiceModuleFull/RecordPie/stopButton=VoiceModuleFull.onStopButtonClicked",
+                },
+            },
+
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {
@@ -721,7 +746,7 @@ namespace Player
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
-                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
                     "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
                     "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
                     "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
@@ -773,7 +798,7 @@ namespace Player
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
-                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager", "MainManager/OLBtn=MainManager.OnOLGame",
                     "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
