@@ -91,9 +91,10 @@ namespace Player
                 var path = parts[0].Split(new[] { '/' }, 2);
                 var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
                 var target = parts[1].Split('.');
-                var handler = own.FirstOrDefault(c => c.GetType().Name == target[0]);
-                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 var t = owner == null ? null : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
+                // 对象自己挂着该类的组件时连到它自己的（如一组同样的拖拽图片各连各的），否则连到场景里该类的控制器
+                var handler = t?.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == target[0]) ?? own.FirstOrDefault(c => c.GetType().Name == target[0]);
+                var method = handler?.GetType().GetMethod(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
                 if (t == null || method == null) continue;
                 var button = t.GetComponent<Button>() ?? t.gameObject.AddComponent<Button>();
                 button.onClick.AddListener(() => method.Invoke(handler, null));

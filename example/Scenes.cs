@@ -72,6 +72,9 @@ namespace Player
                 Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
                 Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
             },
+            ["SmallTrain"] = SmallTrain(),
+            ["SmallTrain2"] = SmallTrain(),
+            ["SmallTrain3"] = SmallTrain(),
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
@@ -98,6 +101,19 @@ namespace Player
                 "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
             .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
             .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        /// <summary>小火车：车上 4 张图（点图再点配对的车厢），车厢的按钮，每个词一个录音按钮。</summary>
+        private static SceneDef SmallTrain() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "STQustionCtrl", "STAnswerCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "STGameCtrl" },
+            Children = GameShell("STGameCtrl", "Canvas/BGImage", Items("STQustionCtrl/imageParent", 4, "=BoxUI"),
+                Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=Image,DragUI").ToArray(),
+                Items("STAnswerCtrl/boxList", 4, "=Image,BoxUI"), Enumerable.Range(0, 4).Select(i => "STAnswerCtrl/boxList" + i + "/buttonList" + i + "=Image,Button").ToArray(),
+                Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
+            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
+                .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
+        };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>

@@ -142,5 +142,46 @@ namespace Tests
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
+        [Fact]
+        public void SmallTrainMatchesPicturesToWagonsThenEachWordIsSaid()
+        {
+            Play("SmallTrain");
+            var game = UnityEngine.Object.FindObjectOfType<STGameCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => STGameCtrl.isInitOver && game.stQuestionCtrl.imageList.All(i => i.gameObject.activeSelf), 200));
+            var boxes = game.stAnswerCtrl.boxList;
+            var buttons = game.stAnswerCtrl.buttonList;
+            foreach (var image in game.stQuestionCtrl.imageList.ToList())
+            {
+                Do("click " + PathOf(image));
+                var wrong = boxes.FindIndex(b => b.GetComponent<BoxUI>().word != image.name && b.childCount < 2);
+                if (wrong >= 0)
+                {
+                    Do("click " + PathOf(buttons[wrong]));
+                    Assert.NotEqual(boxes[wrong], image.parent);
+                }
+                var right = boxes.FindIndex(b => b.GetComponent<BoxUI>().word == image.name);
+                Do("click " + PathOf(buttons[right]));
+                Assert.Equal(boxes[right], image.parent);
+            }
+            Assert.True(game.recordButtons.All(b => b.GetComponent<UnityEngine.UI.Image>().enabled));
+            for (int i = 0; i < 4; i++)
+            {
+                var button = PathOf(game.recordButtons[i]);
+                if (i == 0)
+                {
+                    Record(false, button);
+                    Assert.True(game.recordPanelCtrl.tryAgainObj.activeSelf);
+                    FrameLoop.Step(15);
+                }
+                Record(true, button);
+                Assert.Equal(i + 1, game.recordCount);
+                Assert.Contains(game.recordButtons[i].name, Data.runData.wordList);
+                FrameLoop.Step(15);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 4 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
     }
 }
