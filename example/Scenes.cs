@@ -75,6 +75,16 @@ namespace Player
             ["SmallTrain"] = SmallTrain(),
             ["SmallTrain2"] = SmallTrain(),
             ["SmallTrain3"] = SmallTrain(),
+            // 记忆游戏：Director 的游戏表里没有它，场景名取自它的类
+            ["MemoryGame"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "MemoryImageGroupCtrl", "StarGroupCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGameCtrl" },
+                Children = GameShell("MemoryGameCtrl", "MemoryGameCtrl/record/recordButton=Image,Button", "MemoryGameCtrl/stop/stopButton=Image,Button!",
+                    Items("MemoryImageGroupCtrl/image", 4, "=Image,MemoryItemImageCtrl", "/Image=Image", "/Image/Mask!")),
+                Clicks = new[] { "MemoryGameCtrl/nextButton=MemoryGameCtrl.onNextButtonClicked", "MemoryGameCtrl/record/recordButton=MemoryGameCtrl.OnRecordButtonClicked" }
+                    .Concat(Enumerable.Range(0, 4).Select(i => "MemoryImageGroupCtrl/image" + i + "=MemoryItemImageCtrl.PointDown")).ToArray(),
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },

@@ -26,6 +26,7 @@ namespace Tests
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"I see a cat\"},{\"id\":\"S2\",\"sentence\":\"I have a bag\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
+            Director.runGames.Clear();
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -43,7 +44,7 @@ namespace Tests
             AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_TK1_0"));
             Data.LoadBookData("SCHOOL_TK1_0");
             Assert.True(Data.CreateRunData());
-            Director.runGames.Clear();
+            Director.element = Data.runTaskData.wordElementList[0];
             Director.runGames.Add(game);
             Director.NextElement();
             FrameLoop.Step();
@@ -182,6 +183,28 @@ namespace Tests
             Assert.True(Data.runTaskData.runScore > 4 * 20);
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+        [Fact]
+        public void MemoryShowsTwoPicturesThenTheyAreSaidAsASentence()
+        {
+            Director.runGames.Add("MemoryGame");
+            Play("MemoryGame");
+            for (int run = 0; run < 2; run++)
+            {
+                var game = UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>();
+                Assert.True(FrameLoop.StepUntil(() => MemoryImageGroupCtrl.isEnableRecord, 200));
+                Assert.Contains(Director.element.id, game.sentence.Split(' '));
+                var before = Data.runTaskData.runScore;
+                Speak(run == 1);
+                Do("click " + PathOf(game.recordButton.transform));
+                Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 200));
+                Assert.Equal(run == 0 ? 0 : Director.element.score, Data.runTaskData.runScore - before);
+                Assert.Equal(run == 0, Data.student._starCount == 0);
+                Do("click " + PathOf(game.nextButton.transform));
+                var ok = FrameLoop.StepUntil(() => !ReferenceEquals(UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>(), game), 100);
+                Assert.True(ok);
+                Assert.Equal(run == 0 ? "MemoryGame" : "GameResult", SceneManager.GetActiveScene().name);
+            }
         }
     }
 }

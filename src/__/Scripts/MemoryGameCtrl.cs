@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using FenraRa;
+using UnityEngine.UI;
 
 //记忆游戏
 public class MemoryGameCtrl : GameModule
@@ -167,6 +167,7 @@ public class MemoryGameCtrl : GameModule
                 isRcord = true;
                 isClick = true;
                 CoreEngine.Get.voiceModule.IsCalculating = true;
+                CoreEngine.Get.voiceModule.isClick = true;
 
                 if ( recordSentTime < 2)
                 {
@@ -191,7 +192,12 @@ public class MemoryGameCtrl : GameModule
     public override void Callback()
     {
         base.Callback();
-        starGroupCtrl.StarsShow(78);
+        Data.student._starCount += starGroupCtrl.StarsCtrl(Chivox.WordGrade, true);
+        Data.runTaskData.runScore += Chivox.WordGrade;
+        UpdateGold(true);
+        if (element != null)
+            element.score = Chivox.WordGrade;
+        scoreList.Add(Chivox.WordGrade);
         nextButton.gameObject.SetActive(true);
         Debug.Log("回调函数123456");
     }
