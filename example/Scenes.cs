@@ -85,6 +85,14 @@ namespace Player
                 Clicks = new[] { "MemoryGameCtrl/nextButton=MemoryGameCtrl.onNextButtonClicked", "MemoryGameCtrl/record/recordButton=MemoryGameCtrl.OnRecordButtonClicked" }
                     .Concat(Enumerable.Range(0, 4).Select(i => "MemoryImageGroupCtrl/image" + i + "=MemoryItemImageCtrl.PointDown")).ToArray(),
             },
+            // 气球：Director 的游戏表里没有它，场景名取自它的类
+            ["Balloon"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "Balloon" },
+                Children = GameShell("Balloon", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("Balloon/balloons", 4, "=Image,Button,BalloonMove!", "/wordText=Text")),
+                Clicks = new[] { "Balloon/nextButton=Balloon.onNextButtonClicked" },
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },

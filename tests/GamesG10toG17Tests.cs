@@ -33,7 +33,7 @@ namespace Tests
         }
 
         /// <summary>像 Prepare 那样：载入单元，建这次学习的数据，Director 载入游戏场景。</summary>
-        private void Play(string game)
+        private void Play(string game, Action before = null)
         {
             File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(Constants.SavePath, "school_tk1_0.ab"), true);
             Data.BookID = "TK1";
@@ -45,6 +45,7 @@ namespace Tests
             Data.LoadBookData("SCHOOL_TK1_0");
             Assert.True(Data.CreateRunData());
             Director.element = Data.runTaskData.wordElementList[0];
+            before?.Invoke();
             Director.runGames.Add(game);
             Director.NextElement();
             FrameLoop.Step();
@@ -205,6 +206,24 @@ namespace Tests
                 Assert.True(ok);
                 Assert.Equal(run == 0 ? "MemoryGame" : "GameResult", SceneManager.GetActiveScene().name);
             }
+        }
+        [Fact]
+        public void BalloonsFloatWithWordsAndTheWordOfTheCardIsPopped()
+        {
+            Play("Balloon", () => Data.runData.wordList.AddRange(new[] { "bag", "cat", "dog" }));
+            var game = UnityEngine.Object.FindObjectOfType<Balloon>();
+            Assert.True(FrameLoop.StepUntil(() => game.balloons.Count(b => b.gameObject.activeSelf) == 3, 50));
+            var shown = game.balloons.Where(b => b.gameObject.activeSelf).ToList();
+            Assert.Contains(shown, b => b.wordText.text == Director.element.id);
+            FrameLoop.Step(5);
+            Do("click " + PathOf(shown.First(b => b.word != Director.element.id)));
+            Assert.True(FrameLoop.StepUntil(() => game.IsPaused, 50));
+            var panel = UnityEngine.Object.FindObjectOfType<GameScorePanelCtrl>();
+            Assert.Equal("0", panel.scoreInputField.text);
+            Do("click " + PathOf(panel.closeButton));
+            Assert.False(game.IsPaused);
+            Do("click " + PathOf(shown.Single(b => b.word == Director.element.id)));
+            Assert.True(FrameLoop.StepUntil(() => game.IsPaused && panel.gameObject.activeSelf, 50));
         }
     }
 }
