@@ -93,6 +93,10 @@ namespace Player
                 Children = GameShell("Balloon", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("Balloon/balloons", 4, "=Image,Button,BalloonMove!", "/wordText=Text")),
                 Clicks = new[] { "Balloon/nextButton=Balloon.onNextButtonClicked" },
             },
+            // 棋盘：转盘（ChecterboardGameCtrl）与掷骰子（ChecterboardGameCtrl1）两个控制器；代码没说哪个场景用哪个
+            ["Checterboard"] = Checterboard("ChecterboardGameCtrl"),
+            ["Checterboard2"] = Checterboard("ChecterboardGameCtrl1"),
+            ["Checterboard3"] = Checterboard("ChecterboardGameCtrl"),
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
@@ -131,6 +135,16 @@ namespace Player
                 Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
             Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
                 .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
+        };
+
+        /// <summary>棋盘：32 格的路（nodeList），转盘或骰子按钮，句子，录音面板。</summary>
+        private static SceneDef Checterboard(string game) => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "RoleMoveCtrl", "RollDice", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", game },
+            Children = GameShell(game, game + "/turntable=Image,Button", game + "/sentText=Text", Items("RoleMoveCtrl/nodeList", 32, ""),
+                "RollDice/rollingDice=Image,Button", Items("RollDice/Dice", 6, "=Image!")),
+            Clicks = new[] { game + "/nextButton=" + game + ".onNextButtonClicked" },
         };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>

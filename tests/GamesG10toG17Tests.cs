@@ -225,5 +225,35 @@ namespace Tests
             Do("click " + PathOf(shown.Single(b => b.word == Director.element.id)));
             Assert.True(FrameLoop.StepUntil(() => game.IsPaused && panel.gameObject.activeSelf, 50));
         }
+        [Theory]
+        [InlineData("Checterboard")]
+        [InlineData("Checterboard2")]
+        public void CheckerboardSpinsMovesTheCarAndTheSentenceIsSaid(string scene)
+        {
+            Play(scene);
+            var game = (GameModule)UnityEngine.Object.FindObjectOfType(scene == "Checterboard" ? typeof(ChecterboardGameCtrl) : typeof(ChecterboardGameCtrl1));
+            var sentText = Player.Host.FindPath("CoreEngine/sentText").GetComponent<UnityEngine.UI.Text>();
+            var panel = UnityEngine.Object.FindObjectOfType<RecordPanelCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => Director.game == game, 100));
+            for (int turn = 0; turn < 2; turn++)
+            {
+                Do("click CoreEngine/turntable");
+                Assert.True(FrameLoop.StepUntil(() => sentText.text != "" && Chivox.SentText == sentText.text && !Data.runData.sentenceDict.ContainsKey(Chivox.SentenceID), 500));
+                FrameLoop.Step(15);
+                if (turn == 0)
+                {
+                    Record(false);
+                    Assert.True(panel.tryAgainObj.activeSelf);
+                }
+                Record(true);
+                Assert.True(Data.runData.sentenceDict.ContainsKey(Chivox.SentenceID));
+                FrameLoop.Step(40);
+            }
+            Assert.Equal(2, Data.runData.sentenceDict.Count);
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 2 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
     }
 }
