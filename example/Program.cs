@@ -143,6 +143,8 @@ namespace Player
             var cls = def.Alias.TryGetValue(field, out var a) ? a : field;
             if (type == typeof(GameObject))
                 return own.FirstOrDefault(c => string.Equals(c.GetType().Name, cls, StringComparison.OrdinalIgnoreCase))?.gameObject;
+            if (type == typeof(Transform) && a != null)
+                return own.FirstOrDefault(c => c.GetType().Name == a)?.transform;
             return own.FirstOrDefault(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)));
         }
 

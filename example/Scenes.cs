@@ -97,6 +97,9 @@ namespace Player
             ["Checterboard"] = Checterboard("ChecterboardGameCtrl"),
             ["Checterboard2"] = Checterboard("ChecterboardGameCtrl1"),
             ["Checterboard3"] = Checterboard("ChecterboardGameCtrl"),
+            ["MakeSentence1"] = MonsterSpell(),
+            ["MakeSentence2"] = MonsterSpell(),
+            ["MakeSentence3"] = MonsterSpell(),
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
@@ -145,6 +148,17 @@ namespace Player
             Children = GameShell(game, game + "/turntable=Image,Button", game + "/sentText=Text", Items("RoleMoveCtrl/nodeList", 32, ""),
                 "RollDice/rollingDice=Image,Button", Items("RollDice/Dice", 6, "=Image!")),
             Clicks = new[] { game + "/nextButton=" + game + ".onNextButtonClicked" },
+        };
+
+        /// <summary>怪兽拼句：句子的词（wordPrefab 的复制，字母是 letterPrefab 的复制）被怪兽冲散，按顺序点回句子，再读句子。</summary>
+        private static SceneDef MonsterSpell() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "MSGameSentenceCtrl", "MonsterCtrl", "StarGroupCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl1" },
+            Children = GameShell("MSGameCtrl1", "MSGameSentenceCtrl/wordPrefab=Image,BoxCollider2D,WordMoveCtrl", "MSGameSentenceCtrl/wordPrefab/letterPrefab=Image",
+                "MonsterCtrl=Image,AudioSource", "MSGameCtrl1/play/playButton=Image,Button", "MSGameCtrl1/tryAgainObj!", Items("MSGameCtrl1/nodes", 6, "")),
+            Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
+            Alias = new Dictionary<string, string> { ["sentenceTransform"] = "MSGameSentenceCtrl" },
         };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>

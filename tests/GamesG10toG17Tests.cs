@@ -255,5 +255,34 @@ namespace Tests
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
+        [Fact]
+        public void MonsterSpellWordsAreClickedBackInOrderThenTheSentenceIsSaid()
+        {
+            Play("MakeSentence1");
+            var game = UnityEngine.Object.FindObjectOfType<MSGameCtrl1>();
+            var sentence = game.msGameSentenceCtrl;
+            for (int turn = 0; turn < 2; turn++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => sentence.GetComponentsInChildren<WordMoveCtrl>().Length > 0 && game.playButton.gameObject.activeSelf, 200));
+                FrameLoop.Step(30);
+                var words = sentence.GetComponentsInChildren<WordMoveCtrl>().Select(w => w.transform).ToList();
+                Do("click " + PathOf(words[1]));
+                Assert.Empty(sentence.answerList);
+                foreach (var w in words) Do("click " + PathOf(w));
+                Assert.Equal(words.Select(w => w.name), sentence.answerList);
+                Assert.False(game.playButton.gameObject.activeSelf);
+                if (turn == 0)
+                {
+                    Record(false);
+                    Assert.True(game.tryAgainObj.activeSelf);
+                }
+                Record(true);
+                Assert.Equal(turn + 1, Data.runData.sentenceDict.Count);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 2 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
     }
 }
