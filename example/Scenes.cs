@@ -100,6 +100,15 @@ namespace Player
             ["MakeSentence1"] = MonsterSpell(),
             ["MakeSentence2"] = MonsterSpell(),
             ["MakeSentence3"] = MonsterSpell(),
+            // 拖词成句：Director 的游戏表里没有它，场景名取自它的文件夹；拖拽在 Unity 里由 EventTrigger 连到 DragWordUI/WordBoxUI，播放器只能点击
+            ["MSDrag"] = new SceneDef
+            {
+                Canvas = new[] { "MSQuestionCtrl", "MSAnswerCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl" },
+                Children = new[] { "Canvas/BG", "MSGameCtrl/nextButton=Image,Button!", "MSGameCtrl/okButton=Image,Button", "MSQuestionCtrl/box=Image,WordBoxUI", "MSQuestionCtrl/box/Words",
+                    "MSQuestionCtrl/wordPrefab=Image", "MSQuestionCtrl/wordPrefab/Text=Text", "MSAnswerCtrl/wordButtonPrefab=Image,DragWordUI", "MSAnswerCtrl/wordButtonPrefab/Text=Text" },
+                Clicks = new[] { "MSGameCtrl/nextButton=MSGameCtrl.onNextButtonClicked", "MSGameCtrl/okButton=MSGameCtrl.onOkButtonClicked", "MSGameCtrl/play=MSGameCtrl.OnClickPlayAudio" },
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },

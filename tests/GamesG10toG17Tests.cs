@@ -284,5 +284,35 @@ namespace Tests
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
+        [Fact]
+        public void DragTheWordsIntoOrderFirstWrongThenRight()
+        {
+            Play("MSDrag");
+            var game = UnityEngine.Object.FindObjectOfType<MSGameCtrl>();
+            var box = UnityEngine.Object.FindObjectOfType<WordBoxUI>();
+            FrameLoop.Step(5);
+            for (int turn = 0; turn < 2; turn++)
+            {
+                var words = game.answerCtrl.wordList.Select(w => w.GetComponent<DragWordUI>()).ToList();
+                var order = game.sentenceObjs[turn].sentence.Split(' ').ToList();
+                if (turn == 0) order.Reverse();
+                foreach (var w in order)
+                {
+                    // Unity 的 EventTrigger 在拖拽时调用的：开始拖、进入句框、放下、离开句框
+                    var word = words.First(d => d.name == w + " " && d.transform.parent != box.transform.Find("Words"));
+                    word.BeginDrag();
+                    word.Drag();
+                    box.EnterBox();
+                    word.EndDrag();
+                    box.ExitBox();
+                }
+                Do("click CoreEngine/okButton");
+                Assert.Equal(turn == 0 ? "seWrong" : "seCorrect", AudioController.Instance.soundPlayer.clip.name);
+                FrameLoop.Step(25);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
     }
 }
