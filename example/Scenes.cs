@@ -433,9 +433,9 @@ namespace Player
             Canvas = new[] { "FenraRa.VoiceModule", "MSGameSentenceCtrl", "MonsterCtrl", "StarGroupCtrl", "PurdahCtrl" },
             Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl1" },
             Children = GameShell("MSGameCtrl1", "MSGameSentenceCtrl/wordPrefab=Image,BoxCollider2D,WordMoveCtrl", "MSGameSentenceCtrl/wordPrefab/letterPrefab=Image",
-                "MonsterCtrl=Image,AudioSource", "MSGameCtrl1/play/playButton=Image,Button", "MSGameCtrl1/tryAgainObj!", Items("MSGameCtrl1/nodes", 6, "")),
+                "MonsterCtrl=Image,AudioSource,BoxCollider2D", "Canvas/WordsNode", "MSGameCtrl1/play/playButton=Image,Button", "MSGameCtrl1/tryAgainObj!", Items("MSGameCtrl1/nodes", 6, "")),
             Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
-            Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl" },
+            Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
         };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>

@@ -264,8 +264,10 @@ namespace Tests
             for (int turn = 0; turn < 2; turn++)
             {
                 Assert.True(FrameLoop.StepUntil(() => sentence.GetComponentsInChildren<WordMoveCtrl>().Length > 0 && game.playButton.gameObject.activeSelf, 200));
-                FrameLoop.Step(30);
                 var words = sentence.GetComponentsInChildren<WordMoveCtrl>().Select(w => w.transform).ToList();
+                // 怪兽跑过句子，撞散的词落到各个坑位上
+                Assert.True(FrameLoop.StepUntil(() => words.All(w => w.parent.name == "WordsNode"), 100));
+                FrameLoop.Step(15);
                 Do("click " + PathOf(words[1]));
                 Assert.Empty(sentence.answerList);
                 foreach (var w in words) Do("click " + PathOf(w));

@@ -262,6 +262,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(false);
             OnFrame?.Invoke(Time.deltaTime, Time.unscaledDeltaTime);
+            Physics2D.Step();
             foreach (var m in live)
                 if (m.isActiveAndEnabled) CallMessage(m, "LateUpdate", null);
             RunCoroutines(true);
