@@ -18,7 +18,7 @@ namespace Player
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）；
         /// 开关（Toggle）连的是 onValueChanged，方法带一个 bool；"=show:类名/子/路径" 或 "=hide:类名/子/路径" 是连到那个对象的 SetActive(true/false)。</summary>
         public string[] Clicks = new string[0];
-        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
+        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（场景里的对象叫别的名字时：字段名 → 那个子对象的名字）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
 
@@ -117,10 +117,10 @@ namespace Player
             {
                 Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
-                    "TalnoRex.TKGameData", "TKCardShow:page", "SetPaneCardShow:page" },
+                    "TalnoRex.TKGameData", "TKCardShow:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
-                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
+                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
                     "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
@@ -133,8 +133,8 @@ namespace Player
                     .Concat(new[] {
                     "WorkBar/HeadName=Text", "WorkBar/LevelName=Text", "WorkBar/WordNum=Text", "WorkBar/SenNum=Text", "WorkBar/HosBtn=Image,Button", "WorkBar/BeginBtn=Image,Button",
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
-                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/Books=RectTransform", "TKFreeBook/Books/A1",
-                    "TKFreeBook/Books/A1/Title", "TKFreeBook/Books/A1/1=Image,Button", "TKFreeBook/Books/A1/1/Lock=Image,Button!", "TKFreeBook/Books/A1/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
+                    "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -166,12 +166,7 @@ namespace Player
                     .Concat(TkScenes.Toggles("TKGameData/Bar/SensList0", Director.SentenceGames))
                     .Concat(new[] {
                     "TKCardShow/CloseBtn=Image,Button", "TKCardShow/Box=RectTransform", "TKCardShow/Box/Head", "TKCardShow/card!", "TKCardShow/card/Name=Text", "TKCardShow/card/End=Text",
-                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text",
-                    "SetPaneCardShow/showTimeObj", "SetPaneCardShow/time_hint=TextMeshProUGUI", "SetPaneCardShow/Bar2", "SetPaneCardShow/Bar2/Phone_text=Text",
-                    "SetPaneCardShow/Bar3", "SetPaneCardShow/Bar3/Box=RectTransform", "SetPaneCardShow/Bar3/Box/Head", "SetPaneCardShow/Card!", "SetPaneCardShow/Card/Name=TextMeshProUGUI",
-                    "SetPaneCardShow/Card/End=TextMeshProUGUI", "SetPaneCardShow/Card/Due!", "SetPaneCardShow/Card/Left=TextMeshProUGUI",
-                    "SetPaneCardShow/Bar3/cdk_input=Image,InputField", "SetPaneCardShow/Bar3/CdkBtn=Image,Button", "SetPaneCardShow/Cdk_Hint!", "SetPaneCardShow/Cdk_Hint/YesBtn=Image,Button",
-                    "SetPaneCardShow/HintShow!", "SetPaneCardShow/HintShow/Hint_Tex=Text", "SetPaneCardShow/CloseBtn=Image,Button" }).ToArray(),
+                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text" }).ToArray(),
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
@@ -193,8 +188,7 @@ namespace Player
                     "TkSettingManager/selfBar/Study/PrepareData=BtnsEasyFunc.ChangePrepare", "TkSettingManager/selfBar/Study/ExerData=BtnsEasyFunc.ChangeExer",
                     "TkSettingManager/selfBar/MusicData=BtnsEasyFunc.ChangeMusic", "TKGameData/Bar/QuitBtn=TKGameData.OnQuitClick",
                     "TkSettingManager/selfBar/TaskNumBtn=TkSettingManager.OpenSetTaskNum", "TKSetTask/SaveBtn=TKSetTask.SaveData", "TKSetTask/CloseBtn=TKSetTask.Close",
-                    "TKCardShow/CloseBtn=hide:TKCardShow", "SetPaneCardShow/Bar3/CdkBtn=SetPaneCardShow.OpenCdk", "SetPaneCardShow/Cdk_Hint/YesBtn=SetPaneCardShow.Activate",
-                    "SetPaneCardShow/CloseBtn=hide:SetPaneCardShow",
+                    "TKCardShow/CloseBtn=hide:TKCardShow",
                 }).ToArray(),
             },
         };

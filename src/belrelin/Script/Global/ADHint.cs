@@ -117,8 +117,8 @@ namespace TalnoRex
                             return;
                         }
                         Debug.Log(Abname + "下载失败");
-                        SetDown(Abname, action);
                         num++;
+                        SetDown(Abname, action);
                     }
                 })
              );
