@@ -173,16 +173,19 @@ namespace Tests
         [Fact]
         public void PersonalSettingsAndGameChoiceAreSavedToTheServer()
         {
+            Write("tks/v1/setting/stu01.json", "{\"code\":200,\"data\":{\"level\":\"TK English_A1\",\"eye_tips\":20,\"study_part\":\"01\",\"custom_task\":\"1_10\"}}");
             LogInToMain();
             Do("click Canvas/MainManager/SetBtn");
             Assert.Equal("账户：stu01", TextAt(Self + "Account"));
             Assert.True(Player.Host.FindPath(Self + "EyeData/1200").GetComponent<Toggle>().isOn);
             Do("click " + Self + "EyeData/600");
+            TkSettingManager.Get.OpenSelfTask(false);   // 个人任务的“关”按钮
             Do("click " + Self + "QuitBtn");
             Assert.Equal("是否保存修改？", TextAt(Hint + "_Hint"));
             Do("click " + Hint + "_NoBtn");
             Do("frames 2");
             Assert.Contains("\\\"eye_tips\\\":10", Posted("/tks/v1/setting"));
+            Assert.Contains("\\\"custom_task\\\":\\\"0_10\\\"", Posted("/tks/v1/setting"));
 
             Do("click Canvas/MainManager/GameBtn");
             var games = Director.WordGames.ToList();
@@ -293,6 +296,12 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => Shown(Hint + "_Hint"), 800));
             Assert.Equal("护眼提示：您已学习1分钟是否休息一会儿？", TextAt(Hint + "_Hint"));
             Do("click " + Hint + "_NoBtn");
+            // 退出按钮的确认框：按钮上写的是“确定”“取消”
+            ADHint.Get.QuitGame();
+            Assert.Equal("确定", TextAt(Hint + "_YesBtn/Text"));
+            Assert.Equal("取消", TextAt(Hint + "_NoBtn/Text"));
+            Do("click " + Hint + "_NoBtn");
+            Assert.False(Application.HasQuit);
             Write("tks/v1/is_login.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"login\":false}}");
             GlobalControl.Get.GetLoginState();
             Do("frames 2");

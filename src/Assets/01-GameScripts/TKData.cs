@@ -257,11 +257,11 @@ namespace TalnoRex
             {
                 if (value)
                 {
-                    SetData.custom_task = "1" + SetData.custom_task.Substring(1, 2);
+                    SetData.custom_task = "1" + SetData.custom_task.Substring(1);
                 }
                 else
                 {
-                    SetData.custom_task = "0" + SetData.custom_task.Substring(1, 2);
+                    SetData.custom_task = "0" + SetData.custom_task.Substring(1);
                 }
                 MainManager.Get.ReLocalToday();
             }

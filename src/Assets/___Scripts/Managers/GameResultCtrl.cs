@@ -213,7 +213,7 @@ public class GameResultCtrl : GameModule
                 {
                     titleText.text = title + " " + startTime.Year + "/" + startTime.Month + "/" + startTime.Day + " " + "A.M." +
                         startTime.Hour.ToString("00") + ":" + startTime.Minute.ToString("00") + ":" + startTime.Second.ToString("00") + "~" +
-                        Mathf.Abs(endTime.Hour - 12).ToString("00") + ":" + endTime.Minute.ToString("00") + ":" + endTime.Second.ToString("00");
+                        (endTime.Hour <= 12 ? endTime.Hour.ToString("00") : Mathf.Abs(endTime.Hour - 12).ToString("00")) + ":" + endTime.Minute.ToString("00") + ":" + endTime.Second.ToString("00");
                 }
                 else
                 {
@@ -267,7 +267,7 @@ public class GameResultCtrl : GameModule
                 {
                     titleText.text = title + " " + startTime.Year + "/" + startTime.Month + "/" + startTime.Day + " " + "A.M." +
                         startTime.Hour.ToString("00") + ":" + startTime.Minute.ToString("00") + ":" + startTime.Second.ToString("00") + "~" +
-                        Mathf.Abs(endTime.Hour - 12).ToString("00") + ":" + endTime.Minute.ToString("00") + ":" + endTime.Second.ToString("00");
+                        (endTime.Hour <= 12 ? endTime.Hour.ToString("00") : Mathf.Abs(endTime.Hour - 12).ToString("00")) + ":" + endTime.Minute.ToString("00") + ":" + endTime.Second.ToString("00");
                 }
                 else
                 {

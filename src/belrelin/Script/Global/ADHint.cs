@@ -140,13 +140,13 @@ namespace TalnoRex
             gameObject.SetActive(true);
             _Hint.text = "是否退出？";
             _YesBtn.gameObject.SetActive(true);
-            _YesBtn.name = "确定";
+            _YesBtn.GetComponentInChildren<Text>().text = "确定";
             _YesBtn.onClick.RemoveAllListeners();
             _YesBtn.onClick.AddListener(() => {
                 GlobalControl.Get.WantToQuit();
             });
             _NoBtn.gameObject.SetActive(true);
-            _NoBtn.name = "取消";
+            _NoBtn.GetComponentInChildren<Text>().text = "取消";
             _NoBtn.onClick.RemoveAllListeners();
             _NoBtn.onClick.AddListener(() => {
                 CloseHint();
