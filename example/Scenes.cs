@@ -18,12 +18,23 @@ namespace Player
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）；
         /// 开关（Toggle）连的是 onValueChanged，方法带一个 bool；"=show:类名/子/路径" 或 "=hide:类名/子/路径" 是连到那个对象的 SetActive(true/false)。</summary>
         public string[] Clicks = new string[0];
+        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）。</summary>
+        public string[] Fields = new string[0];
         /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（场景里的对象叫别的名字时：字段名 → 那个子对象的名字）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
 
     public static class Scenes
     {
+        // ---- G1-G9 (issue 8): 游戏场景共有的录音模块（CoreEngine.voiceModule）与星星组 ----
+        static readonly string[] Voice = { "Canvas/BG", "CoreEngine/voiceModule=VoiceModule,CP.ProChart.PieChart", "CoreEngine/voiceModule/recordButton=Image,Button", "CoreEngine/voiceModule/stopButton=Image,Button!",
+            "CoreEngine/voiceModule/scroll=ScrollRect", "CoreEngine/voiceModule/scroll/viewport/content=ContentSizeFitter", "CoreEngine/voiceModule/iPAPanel!",
+            "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
+            "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
+        static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        static IEnumerable<string> Stars(string game, string field) =>
+            new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
+
         /// <summary>构建设置里的场景，序号即下标；0 是 "App"。</summary>
         public static readonly List<string> Build = new List<string> { "App" };
 
@@ -71,14 +82,160 @@ namespace Player
             // ---- B: the study run's scenes (issue 7) ----
 
             // ---- G1-G9 (issue 8) ----
+            // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
+            ["WordPicSelect"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordPicSelectGameCtrl" },
+                Children = Voice.Concat(Stars("WordPicSelectGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordPicSelectGameCtrl/NextPanel/nextButton=Image,Button", "WordPicSelectGameCtrl/recordPanelCtrl=RecordPanelCtrl" }).ToArray(),
+                Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
 
             // ---- G10-G17 (issue 8) ----
+            ["WhatsMissing3"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WhatsMissImageGroupCtrl3", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WhatsMissGameCtrl3" },
+                Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
+                Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
+            },
+            ["Fishing"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
+                Children = GameShell("FishingGameCtrl", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("FishesCtrl/fishCtrls", 6, "=Image,Button,Floater,FishCtrl")),
+                Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
+            },
 
             // ---- G18-G24 (issue 8) ----
+            // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
+            ["BasicWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicWord" },
+                Children = new[] { "Canvas/BG", "BasicWord/wordCard=WordCard", "WordCard/Text=Text", "WordCard/ipaText=Text", "WordCard/cardImage=Image",
+                    "BasicWord/VoiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!",
+                    "VoiceModule/modelButton=Image,Button", "VoiceModule/replayButton=Image,Button",
+                    "VoiceModule/ipaScroll=ScrollRect", "VoiceModule/ipaScroll/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    "BasicWord/starGroupCtr=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicWord/startObj", "BasicWord/nextWordButton=Image,Button!", "BasicWord/nextButton=Image,Button!" },
+                Clicks = new[] { "BasicWord/wordCard=BasicWord.onClicked", "BasicWord/nextWordButton=BasicWord.onNextWordButtonClicked",
+                    "BasicWord/nextButton=BasicWord.onNextButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
+            },
+
+            // G20：读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
+            ["TKASent"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicSent" },
+                Children = new[] { "Canvas/BG", "BasicSent/sentText=TextMeshProUGUI", "BasicSent/wordBars!", "BasicSent/wordBars/Accuracy=ScoreItm", "BasicSent/wordBars/Fluency=ScoreItm",
+                    "BasicSent/recordButton=Image,Button", "BasicSent/stopButton=Image,Button!", "BasicSent/modelButton=Image,Button", "BasicSent/replayButton=Image,Button",
+                    "BasicSent/starGroupCtrl=StarGroupCtrl", "StarGroupCtrl/starslist0/Mask!", "StarGroupCtrl/starslist1/Mask!", "StarGroupCtrl/starslist2/Mask!",
+                    "StarGroupCtrl/starslist3/Mask!", "StarGroupCtrl/starslist4/Mask!", "StarGroupCtrl/starslist5/Mask!",
+                    "BasicSent/startObj", "BasicSent/greadImage!", "BasicSent/nextSentenceButton=Image,Button!", "BasicSent/nextButton=Image,Button!",
+                    "BasicSent/VoiceModule=VoiceModule", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
+                    "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
+                    "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
 
             // ---- C: class mode (issue 9) ----
+            // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
+            ["Explain"] = new SceneDef
+            {
+                Canvas = new[] { "VideoPanel_Explain:page", "TopicPanel_Explain:page", "SingAlongPanel_Explain:page", "SentenceSpeakPanel_Explain:page",
+                    "WordSpeakPanel_Explain:page", "TLPanel_Explain:page", "FindWordAlphabet_Explain:page", "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "Explain" },
+                Children = new[] { "Canvas/BG", "Canvas/Video=UnityEngine.Video.VideoPlayer,UnityEngine.AudioSource,VideoTimeTest", "Explain/nextButton=Image,Button",
+                    "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/iPAPanel/Label=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                    "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button",
+                    "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                    "TopicPanel_Explain/topicOne/Image=Image,Button", "TopicPanel_Explain/topicOne/Text=Text,TopicText",
+                    "TopicPanel_Explain/optionsTwo/OptionA/A=Text", "TopicPanel_Explain/optionsTwo/OptionB/B=Text", "TopicPanel_Explain/optionsTwo/OptionC/C=Text", "TopicPanel_Explain/optionsTwo/OptionD/D=Text",
+                    "TopicPanel_Explain/optionsThree/OptionA/aImage=Image", "TopicPanel_Explain/optionsThree/OptionB/bImage=Image", "TopicPanel_Explain/optionsThree/OptionC/cImage=Image", "TopicPanel_Explain/optionsThree/OptionD/dImage=Image",
+                    "WordSpeakPanel_Explain/RecordBox/recordArea", "WordSpeakPanel_Explain/nextbutton=Image,Button!", "WordSpeakPanel_Explain/contentText=Text",
+                    "WordSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
+                    "WordSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "WordSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
+                    "SentenceSpeakPanel_Explain/RecordBox/recordArea", "SentenceSpeakPanel_Explain/nextbutton=Image,Button!", "SentenceSpeakPanel_Explain/contentText=Text",
+                    "SentenceSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
+                    "SentenceSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
+                    "TLPanel_Explain=UnityEngine.AudioSource", "TLPanel_Explain/image=Image", "TLPanel_Explain/NextButton=Image,Button",
+                    "FindWordAlphabet_Explain/text=TextMeshProUGUI", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
+                    "SingAlongPanel_Explain/MainBar/StartButton=Image,Button", "SingAlongPanel_Explain/TeachBar/Teach=SingVedioCtrl", "SingAlongPanel_Explain/TeachBar/Teach/_videoT=UnityEngine.Video.VideoPlayer",
+                    "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
+                    "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
+                    "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording/Fill=Image", "SingAlongPanel_Explain/RecordBar/RecordBtn/Hint=Text",
+                    "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
+                    "SingAlongPanel_Explain/FinishBar/Finish=SingVedioCtrl", "SingAlongPanel_Explain/FinishBar/Finish/_videoF=UnityEngine.Video.VideoPlayer",
+                    "SingAlongPanel_Explain/FinishBar/Finish/Pause=Image,Button!", "SingAlongPanel_Explain/FinishBar/Finish/Play=Image,Button", "SingAlongPanel_Explain/FinishBar/NextBtn=Image,Button!",
+                    "SingAlongPanel_Explain/RecordSource=UnityEngine.AudioSource" },
+                Clicks = new[]
+                {
+                    "TopicPanel_Explain/optionsTwo/OptionA=TopicPanel_Explain.onOptionClicked(A)", "TopicPanel_Explain/optionsTwo/OptionB=TopicPanel_Explain.onOptionClicked(B)",
+                    "TopicPanel_Explain/optionsTwo/OptionC=TopicPanel_Explain.onOptionClicked(C)", "TopicPanel_Explain/optionsTwo/OptionD=TopicPanel_Explain.onOptionClicked(D)",
+                    "TopicPanel_Explain/optionsThree/OptionA=TopicPanel_Explain.onOptionClicked(A)", "TopicPanel_Explain/optionsThree/OptionB=TopicPanel_Explain.onOptionClicked(B)",
+                    "TopicPanel_Explain/optionsThree/OptionC=TopicPanel_Explain.onOptionClicked(C)", "TopicPanel_Explain/optionsThree/OptionD=TopicPanel_Explain.onOptionClicked(D)",
+                    "WordSpeakPanel_Explain/nextbutton=WordSpeakPanel_Explain.onNextButtonClicked", "SentenceSpeakPanel_Explain/nextbutton=SentenceSpeakPanel_Explain.onNextButtonClicked",
+                    "TLPanel_Explain/NextButton=TLPanel_Explain.NextButtonClicked", "FindWordAlphabet_Explain/nextButton=FindWordAlphabet_Explain.onNextButtonClicked",
+                    "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=SingAlongPanel_Explain.StartRecord", "SingAlongPanel_Explain/RecordBar/NextButton=SingAlongPanel_Explain.RecordNextClick",
+                    "SingAlongPanel_Explain/FinishBar/NextBtn=SingAlongPanel_Explain.NextButtonClidked",
+                },
+                Fields = new[] { "SingAlongPanel_Explain/FinishBar/Finish.link=Finish", "SingAlongPanel_Explain/FinishBar/Finish.NextBtn=@SingAlongPanel_Explain/FinishBar/NextBtn",
+                    "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
+            },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
+            ["OnLine_Android"] = new SceneDef
+            {
+                Canvas = new[] { "TalnoRex.OLGameManager" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "OLGameManager/RPC=PhotonView,RPCTool",
+                    "OLGameManager/MainBar/ClassList=OLRoomList", "OLGameManager/MainBar/ClassList/RoomList=Image,Dropdown",
+                    "OLGameManager/MainBar/GamesBtnList0=Image,Button", "OLGameManager/MainBar/GamesBtnList1=Image,Button", "OLGameManager/MainBar/QuitBtn=Image,Button",
+                    "OLGameManager/OperationBar!", "OLGameManager/GameBar!", "OLGameManager/GameBar/Games0=OLRecordGame!", "OLGameManager/GameBar/Games1=OLSelectGame!",
+                    "OLRecordGame/Icon=Image", "OLRecordGame/Word=Text", "OLRecordGame/RecordBtn=Image,Button", "OLRecordGame/RecordBtn/Record_Plan=Image",
+                    "OLRecordGame/ScoreBar!", "OLRecordGame/ScoreBar/Score=Text", "OLRecordGame/NoClick",
+                    "OLSelectGame/Selects0=OLSelectItem", "OLSelectGame/Selects0/Select=Image", "OLSelectGame/Selects0/Frame/Icon=Image", "OLSelectGame/Selects0/Number=Image",
+                    "OLSelectGame/Selects0/Number/Text=Text", "OLSelectGame/Selects0/Number/Right!", "OLSelectGame/Selects0/Number/Wrong!", "OLSelectGame/Selects0/Toggle=Image,Toggle",
+                    "OLSelectGame/Selects1=OLSelectItem", "OLSelectGame/Selects1/Select=Image", "OLSelectGame/Selects1/Frame/Icon=Image", "OLSelectGame/Selects1/Number=Image",
+                    "OLSelectGame/Selects1/Number/Text=Text", "OLSelectGame/Selects1/Number/Right!", "OLSelectGame/Selects1/Number/Wrong!", "OLSelectGame/Selects1/Toggle=Image,Toggle",
+                    "OLSelectGame/SubmitBtn=Image,Button", "OLSelectGame/NoClik",
+                    "OLGameManager/ResultBar!", "OLGameManager/ResultBar/Result_Score=Text", "OLGameManager/ResultBar/Result_Rank=Text", "OLGameManager/ResultBar/NoOne!",
+                    "OLGameManager/ResultBar/ReturnBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "OLRoomList/RoomList=OLRoomList.SelectRoom", "OLGameManager/MainBar/GamesBtnList0=OLGameManager.OpenGame", "OLGameManager/MainBar/GamesBtnList1=OLGameManager.OpenGame",
+                    "OLGameManager/MainBar/QuitBtn=OLGameManager.OnQuit", "OLGameManager/ResultBar/ReturnBtn=OLGameManager.Return",
+                    "OLRecordGame/RecordBtn=OLRecordGame.OnRecord", "OLSelectGame/SubmitBtn=OLSelectGame.OnSelect",
+                },
+            },
+
+
+            // F4：Photon 课堂演示（没有代码载入它，是单独的演示场景）
+            ["PhotonDemo"] = new SceneDef
+            {
+                Canvas = new[] { "PhotonDemo" },
+                Roots = new[] { "new_Engine.PhotonEngine" },
+                Children = new[] { "PhotonDemo/infoText=Text", "PhotonDemo/_accountInput=Image,InputField", "PhotonDemo/_passwordInput=Image,InputField",
+                    "PhotonDemo/LoginBtn=Image,Button", "PhotonDemo/ConnectBtn=Image,Button", "PhotonDemo/JoinRoomBtn=Image,Button", "PhotonDemo/LeaveBtn=Image,Button", "PhotonDemo/ReJoinBtn=Image,Button" },
+                Clicks = new[]
+                {
+                    "PhotonDemo/LoginBtn=PhotonDemo.Login", "PhotonDemo/ConnectBtn=PhotonDemo.OnConnectBtnClicked", "PhotonDemo/JoinRoomBtn=PhotonDemo.OnJoinRoomBtnClicked",
+                    "PhotonDemo/LeaveBtn=PhotonDemo.OnLeaveGameBtnClicked", "PhotonDemo/ReJoinBtn=PhotonDemo.OnReJoinGameBtnClicked",
+                },
+            },
+
+            // G31 录音测试页与 G30 日志（没有代码载入它）：录音器 GlobalRecordMark 是 TK 登录时起动、保留下来的那个
+            ["RecordTest"] = new SceneDef
+            {
+                Canvas = new[] { "RecordTest" },
+                Roots = new[] { "SaveLog" },
+                Children = new[] { "RecordTest/RecordBtn=Image,Button" },
+                Clicks = new[] { "RecordTest/RecordBtn=RecordTest.OnClick" },
+                Fields = new[] { "RecordTest.ReText=Hello, my name is Tom. I like apples." },
+            },
 
             // ---- E: the TK edition (issue 11) ----
             ["Login_Android"] = new SceneDef
@@ -192,5 +349,19 @@ namespace Player
                 }).ToArray(),
             },
         };
+
+        // ---- G10-G17 (issue 8): what every game scene of a study run holds ----
+        /// <summary>游戏场景共有的：录音模块（录音、停止按钮，音标条，评测等待框）、星星组、录音面板、BG、下一步按钮（在游戏控制器的对象下）。</summary>
+        private static string[] GameShell(string game, params object[] more) => new[] {
+                "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
+                "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Text=Text", "VoiceModule/iPAPanel/Bar=BarChart",
+                "VoiceModule/_waitCover=WaitCoverCtrl!", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog",
+                "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
+            .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
+            .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
+        private static string[] Items(string path, int n, params string[] lines) =>
+            Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
     }
 }

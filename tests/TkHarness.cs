@@ -59,6 +59,11 @@ namespace Tests
             Director.WordGames.Clear(); Director.WordGames.AddRange(wordGames);
             Director.SentenceGames.Clear(); Director.SentenceGames.AddRange(sentenceGames);
             Application.version = version;
+            // 其他测试里的结果页按学校版（TKData.State == Init）走
+            TKData.State = TKState.Init;
+            TKData.IsPhonics = false;
+            GameResultCtrl.IsHistory = false;
+            LoginManager.IsLogin = false;
             base.Dispose();
         }
 

@@ -1,6 +1,6 @@
 // 替身：Unity 的资源与组件（Resources、TextAsset、Sprite、Texture2D、AudioClip、AudioSource、Camera、Canvas、AssetBundle）。
 // Resources 读 UNITY_ROOT/Resources 下的文件，其次是程序目录下随构建带的 Resources/；缺少的美术资源（图片、声音、字体）是以路径命名的空白占位；
-// 预制体不写出来，加载为同名的空白 GameObject。AssetBundle 把包文件当作 zip 读其中的命名资源。
+// 预制体不写出来，加载为同名的空白 GameObject；代码看进去的预制体在其 Resources 路径上有布局文件（<路径>.prefab），按它搭出子对象。AssetBundle 把包文件当作 zip 读其中的命名资源。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +84,9 @@ namespace UnityEngine
         public void SetFloat(string n, float v) { }
         public void SetColor(string n, Color c) { }
         public void SetTexture(string n, Texture t) { }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public Vector2 mainTextureOffset { get; set; }
     }
     public class Shader : Object { public static Shader Find(string n) => new Shader { name = n }; }
 
@@ -128,6 +131,8 @@ namespace UnityEngine
         public void Pause() { startedAt = -1f; }
         public void UnPause() { }
         public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+        /// <summary>输出到的混音组；场景里设过的一组（这里是一个空白组）。</summary>
+        public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; } = new Audio.AudioMixerGroup { name = "Master" };
     }
     public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; public static bool pause { get; set; } }
 
@@ -145,6 +150,8 @@ namespace UnityEngine
         public RenderTexture targetTexture { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 p) => p;
         public Vector3 ScreenToWorldPoint(Vector3 p) => p;
+        /// <summary>正交摄像机：过屏幕点、沿视线方向（+z）的射线。</summary>
+        public Ray ScreenPointToRay(Vector3 p) { var o = ScreenToWorldPoint(p); return new Ray(new Vector3(o.x, o.y, transform.position.z), Vector3.forward); }
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
         public Vector3 WorldToViewportPoint(Vector3 p) => ScreenToViewportPoint(p);
         public void Render() { }
@@ -168,8 +175,20 @@ namespace UnityEngine
         public bool ignoreParentGroups { get; set; }
     }
     public class CanvasRenderer : Component { }
-    public class SpriteRenderer : Behaviour { public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; } }
-    public class Renderer : Component { public bool enabled { get; set; } = true; public Material material { get; set; } public int sortingOrder { get; set; } }
+    public class SpriteRenderer : Behaviour
+    {
+        public Sprite sprite { get; set; } public Color color { get; set; } = Color.white; public int sortingOrder { get; set; }
+        /// <summary>世界空间的包围盒：以物体位置为中心，一个单位大小乘以缩放。</summary>
+        public Bounds bounds => new Bounds(transform.position, Vector3.Scale(Vector3.one, transform.lossyScale));
+    }
+    public class Renderer : Component
+    {
+        private Material _material;
+        public bool enabled { get; set; } = true;
+        /// <summary>Unity 的 material 第一次读时给出本渲染器自己的材质。</summary>
+        public Material material { get => _material ?? (_material = new Material((Shader)null)); set => _material = value; }
+        public int sortingOrder { get; set; }
+    }
 
     public static class RectTransformUtility
     {
@@ -226,8 +245,12 @@ namespace UnityEngine
             if (type == typeof(Font)) return new Font(name);
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = name };
+            if (type == typeof(Audio.AudioMixer)) return new Audio.AudioMixer { name = name };
             return null;
         }
+
+        /// <summary>宿主（播放器）在布局搭好后填上预制体组件的序列化字段，如同 Unity 里存好的预制体。</summary>
+        public static Action<string, GameObject> PrefabBuilder;
 
         /// <summary>预制体：同名的空白 GameObject（组件类型则挂上该组件），不在场景里。</summary>
         internal static Object Prefab(string path, Type type)
@@ -239,12 +262,54 @@ namespace UnityEngine
             {
                 var go = new GameObject(Path.GetFileName(path), true);
                 Object result = go;
-                if (typeof(Component).IsAssignableFrom(type)) result = go.AddComponent(type);
+                var layout = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".prefab")).FirstOrDefault(File.Exists);
+                if (layout != null) Layout(go, File.ReadAllLines(layout));
+                if (typeof(Component).IsAssignableFrom(type)) result = go.GetComponent(type) ?? go.AddComponent(type);
+                PrefabBuilder?.Invoke(path, go);
                 prefabs[key] = result;
                 return result;
             }
             finally { FrameLoop.creatingAsset = false; }
         }
+
+        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件。
+        /// 搭好后，应用组件的空序列化字段连到与字段同名（不分大小写）的子对象上的同类组件，如 Unity 检视面板里连的那样。</summary>
+        private static void Layout(GameObject root, string[] lines)
+        {
+            foreach (var raw in lines)
+            {
+                var line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
+                var inactive = line.EndsWith("!");
+                var parts = line.TrimEnd('!').Split('=');
+                var t = root.transform;
+                foreach (var name in parts[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    var next = t.Find(name);
+                    if (next == null) { var g = new GameObject(name, true); g.transform.SetParent(t, false); next = g.transform; }
+                    t = next;
+                }
+                if (parts.Length > 1)
+                    foreach (var type in parts[1].Split(',').Select(n => ComponentType(n.Trim())).Where(x => x != null))
+                        if (t.gameObject.GetComponent(type) == null) t.gameObject.AddComponent(type);
+                if (inactive) t.gameObject.SetActive(false);
+            }
+            var all = root.GetComponentsInChildren<Transform>(true);
+            foreach (var c in root.GetComponentsInChildren<MonoBehaviour>(true).Where(c => c.GetType().Assembly != typeof(Object).Assembly))
+                for (var ct = c.GetType(); ct != null && ct != typeof(MonoBehaviour); ct = ct.BaseType)
+                    foreach (var f in ct.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                    {
+                        if (!FrameLoop.IsSerialized(f) || !typeof(Object).IsAssignableFrom(f.FieldType) || (f.GetValue(c) as Object) != null) continue;
+                        var child = all.FirstOrDefault(x => string.Equals(x.name, f.Name, StringComparison.OrdinalIgnoreCase));
+                        if (child == null) continue;
+                        f.SetValue(c, f.FieldType == typeof(GameObject) ? child.gameObject : (object)child.GetComponent(f.FieldType));
+                    }
+        }
+
+        private static Type ComponentType(string name) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+            ?? AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(x => x != null).ToArray(); } })
+                .FirstOrDefault(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
 
         public static T[] LoadAll<T>(string path) where T : Object
         {
@@ -309,7 +374,23 @@ namespace UnityEngine
             var shortName = Path.GetFileNameWithoutExtension(k);
             if (type == typeof(TextAsset) || type == typeof(Object)) return new TextAsset(shortName, entries[k]);
             if (type == typeof(Texture2D)) { var t = new Texture2D(1, 1) { name = shortName }; t.LoadImage(entries[k]); return t; }
+            if (type == typeof(Video.VideoClip)) return new Video.VideoClip { name = shortName, length = Mp4Length(entries[k]) ?? 1.0 };
             return Resources.Placeholder(shortName, type) ?? Resources.Prefab(name + "/" + k, type);
+        }
+        /// <summary>MP4 文件的时长：moov/mvhd 盒里的 duration / timescale（秒）；不是 MP4 则为 null。</summary>
+        private static double? Mp4Length(byte[] b)
+        {
+            for (int i = 4; i + 28 <= b.Length; i++)
+                if (b[i] == 'm' && b[i + 1] == 'v' && b[i + 2] == 'h' && b[i + 3] == 'd')
+                {
+                    Func<int, long> u32 = o => ((long)b[o] << 24) | ((long)b[o + 1] << 16) | ((long)b[o + 2] << 8) | b[o + 3];
+                    Func<int, long> u64 = o => (u32(o) << 32) | u32(o + 4);
+                    bool v1 = b[i + 4] == 1;
+                    long scale = v1 ? u32(i + 24) : u32(i + 16);
+                    long duration = v1 ? u64(i + 28) : u32(i + 20);
+                    return scale > 0 ? (double?)((double)duration / scale) : null;
+                }
+            return null;
         }
         public T[] LoadAllAssets<T>() where T : Object => entries.Keys.Select(k => LoadAsset(k, typeof(T))).OfType<T>().ToArray();
         public Object[] LoadAllAssets() => LoadAllAssets<Object>();
@@ -329,5 +410,17 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+    }
+}
+
+// 替身：Unity 的混音器（AudioMixer 的暴露参数，AudioMixerGroup）。
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object { }
+    public class AudioMixer : Object
+    {
+        private readonly System.Collections.Generic.Dictionary<string, float> values = new System.Collections.Generic.Dictionary<string, float>();
+        public bool SetFloat(string name, float value) { values[name] = value; return true; }
+        public bool GetFloat(string name, out float value) => values.TryGetValue(name, out value);
     }
 }

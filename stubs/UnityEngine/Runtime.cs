@@ -18,6 +18,7 @@ namespace UnityEngine
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad => time;
         public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime => time;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
     }
@@ -28,7 +29,7 @@ namespace UnityEngine
     {
         /// <summary>日志写到标准错误（播放器的标准输出只打印画面）；UNITY_LOG=0 时不写。</summary>
         public static bool enabled = Environment.GetEnvironmentVariable("UNITY_LOG") != "0";
-        public static event Action<string, string, LogType> logged;
+        public static event Application.LogCallback logged;
         private static void Write(LogType type, object msg)
         {
             var s = msg?.ToString() ?? "Null";
@@ -152,7 +153,10 @@ namespace UnityEngine
         public static bool HasQuit { get; internal set; }
         public static event Func<bool> wantsToQuit;
         public static event Action quitting;
-        public static event Action<string, string, LogType> logMessageReceived { add => Debug.logged += value; remove => Debug.logged -= value; }
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+        public static event LogCallback logMessageReceived { add => Debug.logged += value; remove => Debug.logged -= value; }
+        /// <summary>替身里只有一个线程：与 logMessageReceived 同时收到每条日志。</summary>
+        public static event LogCallback logMessageReceivedThreaded { add => Debug.logged += value; remove => Debug.logged -= value; }
         public static void Quit() => Quit(0);
         public static void Quit(int code)
         {
@@ -213,6 +217,9 @@ namespace UnityEngine
     public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
     public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
     public struct Resolution { public int width, height, refreshRate; }
+
+    /// <summary>鼠标指针：只记是否显示。</summary>
+    public static class Cursor { public static bool visible { get; set; } = true; }
 
     public static class Screen
     {

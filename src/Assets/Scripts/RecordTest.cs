@@ -1,4 +1,4 @@
-using FenraRa.AiEngine;
+using static FenraRa.AiEngine;
 using TalnoRex;
 using UnityEngine;
 using UnityEngine.UI;
@@ -42,6 +42,7 @@ public class RecordTest : MonoBehaviour
 
     public void CallBack()
     {
+        Debug.Log("评测成绩：" + GlobalRecordMark.Get.OverallGrade);
     }
 
     
