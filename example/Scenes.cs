@@ -18,7 +18,8 @@ namespace Player
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）；
         /// 开关（Toggle）连的是 onValueChanged，方法带一个 bool；"=show:类名/子/路径" 或 "=hide:类名/子/路径" 是连到那个对象的 SetActive(true/false)。</summary>
         public string[] Clicks = new string[0];
-        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）。</summary>
+        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）；
+        /// 列表、数组写逗号分开的 @路径，枚举写值名，"null" 是场景里空着的引用或空表（代码自己创建、往里加的）；组件的属性（如 Text.text、AudioSource.clip）也可以设。</summary>
         public string[] Fields = new string[0];
         /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（场景里的对象叫别的名字时：字段名 → 那个子对象的名字）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
@@ -49,7 +50,10 @@ namespace Player
         {
             ["App"] = new SceneDef
             {
-                Canvas = new[] { "new_Engine.AppMain", "PageManager", "LoginPanel:page", "LoadingPanel:page", "OfflineMessage", "UpdateVer:page" },
+                Canvas = new[] { "new_Engine.AppMain", "PageManager", "LoginPanel:page", "LoadingPanel:page", "OfflineMessage", "UpdateVer:page",
+                    // A: the school app's pages (issue 6)
+                    "BookVideoPanel:page", "ExerPanel:page", "VersionPanel:page", "CoursePanel:page", "DictionaryPanel:page", "IPAPanel:page",
+                    "PrizePanelCtrl:page", "JigsawPanel:page", "ShowJigsawPanel:page", "SettingsPanel:page" },
                 Roots = new[] { "GlobalDetection" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LoginTools", "TalnoRex.GlobalRecordMark" },
                 Children = new[] { "OfflineMessage/Panel!", "OfflineMessage/Panel/Title=Text", "OfflineMessage/Panel/Text=Text", "OfflineMessage/Panel/QuitButton=Image,Button",
@@ -65,7 +69,73 @@ namespace Player
                     "LoginPanel/TKLogin/IG_P/input_phone=Image,InputField", "LoginPanel/TKLogin/IG_P/input_sms=Image,InputField",
                     "LoginPanel/TKLogin/IG_P/GetSmsBtn=Image,Button", "LoginPanel/TKLogin/IG_P/GetSmsBtn/GetSmsTex=TextMeshProUGUI", "LoginPanel/TKLogin/LoginBtn=Image,Button",
                     "LoginPanel/TKYUNLogin/_accountInputText=Text", "LoginPanel/TKYUNLogin/_passwordInputText=Image,InputField", "LoginPanel/TKYUNLogin/loginButtonImage=Image,Button",
-                    "UpdateVer/text=Text", "UpdateVer/ignoreButtonObj=Image,Button", "UpdateVer/updateButtonObj=Image,Button" },
+                    "UpdateVer/text=Text", "UpdateVer/ignoreButtonObj=Image,Button", "UpdateVer/updateButtonObj=Image,Button",
+                    // A: the school app's pages (issue 6)
+                    "PageManager/DownloadImage=DownloadImage!", "DownloadImage/image=Image", "DownloadImage/text=TextMeshProUGUI", "DownloadImage/button=Image,Button",
+                    "PageManager/LoodBookPanel!",
+                    // A16 课堂模式：书（前四个子对象依次是 GrayStarsImage、GrayImage、Label、DownLoad，DownLoadBar 按序号取）、下载条、选单元
+                    "BookVideoPanel/A1=Image,Button", "BookVideoPanel/A1/GrayStarsImage/Image", "BookVideoPanel/A1/GrayImage/Fill=Image", "BookVideoPanel/A1/Label",
+                    "BookVideoPanel/A1/DownLoad/BG=Image", "BookVideoPanel/A1/DownLoad/Down=Image,Button", "BookVideoPanel/A1/DownLoad/Updata=Image,Button",
+                    "BookVideoPanel/A1/DownLoad/Delete=Image,Button", "BookVideoPanel/A1/DownLoad/Clock=Image", "BookVideoPanel/A1/DownLoad/Clock/Text=Text", "BookVideoPanel/A1=BookVideoBookCtrl,DownLoadBar",
+                    "BookVideoPanel/B1=Image,Button", "BookVideoPanel/B1/GrayStarsImage/Image", "BookVideoPanel/B1/GrayImage/Fill=Image", "BookVideoPanel/B1/Label",
+                    "BookVideoPanel/B1/DownLoad/BG=Image", "BookVideoPanel/B1/DownLoad/Down=Image,Button", "BookVideoPanel/B1/DownLoad/Updata=Image,Button",
+                    "BookVideoPanel/B1/DownLoad/Delete=Image,Button", "BookVideoPanel/B1/DownLoad/Clock=Image", "BookVideoPanel/B1/DownLoad/Clock/Text=Text", "BookVideoPanel/B1=BookVideoBookCtrl,DownLoadBar",
+                    "BookVideoPanel/DeleteButton=Image,Button", "BookVideoPanel/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar!", "BookVideoPanel/DownBar/Down!", "BookVideoPanel/DownBar/Down/Text=Text", "BookVideoPanel/DownBar/Down/Bar/Fill=Image", "BookVideoPanel/DownBar/Down/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar/Updata!", "BookVideoPanel/DownBar/Updata/Text=Text", "BookVideoPanel/DownBar/Updata/Bar/Fill=Image", "BookVideoPanel/DownBar/Updata/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar/Delete!", "BookVideoPanel/DownBar/Delete/Text=Text", "BookVideoPanel/DownBar/Delete/NoButton=Image,Button", "BookVideoPanel/DownBar/Delete/YesButton=Image,Button",
+                    "BookVideoPanel/DownBar/Delete/Done!", "BookVideoPanel/DownBar/Delete/Done/Text=Text",
+                    "BookVideoPanel/SelectUnitPanel=BookVideoSelectUnitPanel!", "BookVideoSelectUnitPanel/Types/A=BookVideoSelectUnitPanel_TypeCtrl",
+                    "BookVideoSelectUnitPanel/Types/A/1=Image,Button,BookVideoSelectUnitPanel_UnitCtrl", "BookVideoSelectUnitPanel/Types/A/2=Image,Button,BookVideoSelectUnitPanel_UnitCtrl",
+                    "BookVideoSelectUnitPanel/Types/B=BookVideoSelectUnitPanel_TypeCtrl", "BookVideoSelectUnitPanel/Types/B/1=Image,Button,BookVideoSelectUnitPanel_UnitCtrl",
+                    "BookVideoSelectUnitPanel/BackButton=Image,Button", "BookVideoSelectUnitPanel/DeleteButton=Image,Button", "BookVideoSelectUnitPanel/OkButton=Image,Button",
+                    "BookVideoSelectUnitPanel/ClearBlocker=Image!", "BookVideoSelectUnitPanel/ClearBlocker/Text=Text",
+                    "BookVideoSelectUnitPanel/ClearBlocker/YesButton=Image,Button", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=Image,Button",
+                    // A9, A10 课本：版本、课本块（块名即课本号）
+                    "ExerPanel/versionText=Text", "ExerPanel/VersionButton=Image,Button", "ExerPanel/deleteButton=Image,Button", "ExerPanel/OkButton=Image,Button",
+                    "ExerPanel/TKAPanls/TKA1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKAPanls/TKA2=Image,Button,ExerPanelBookCtrl",
+                    "ExerPanel/A1Panls/A1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKPPanls/TKP1=Image,Button,ExerPanelBookCtrl",
+                    "VersionPanel/versionSV=ScrollRect,LoopListView2", "VersionPanel/versionSV/SimpleListItem=Image,Button,SimpleListItem!", "VersionPanel/versionSV/SimpleListItem/titleText=Text",
+                    // A11 单元列表、单元成绩、徽章
+                    "CoursePanel/UnitPanel=UnitPanel", "UnitPanel/scorrText=Text", "UnitPanel/Badge1=Image,Button,BadgeCtrl", "UnitPanel/Badge1/Name=Text",
+                    "UnitPanel/Badge35=Image,Button,BadgeCtrl", "UnitPanel/Badge35/Name=Text",
+                    // A12 词典：字母块
+                    "DictionaryPanel/deleteButton=Image,Button", "DictionaryPanel/OkButton=Image,Button",
+                    "DictionaryPanel/A=Image,Button,ExerPanelBookCtrl", "DictionaryPanel/B=Image,Button,ExerPanelBookCtrl",
+                    // A13 音标
+                    "IPAPanel/ipaTitle=Text", "IPAPanel/explainText=Text", "IPAPanel/titText=Text", "IPAPanel/playButton=Image,Button", "IPAPanel/loopButton=Image,Button",
+                    "IPAPanel/WebcamButton=Image,Button", "IPAPanel/QuitButton=Image,Button", "IPAPanel/ipaVideo=RawImage,UnitVideo", "IPAPanel/ipaVideo/player=VideoPlayer",
+                    "IPAPanel/cameraRawParent=Image!", "IPAPanel/cameraRawParent/cameraRaw=RawImage,CameraCtrl", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage=Image!",
+                    "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text=Text", "IPAPanel/cameraRawParent/cameraRaw/dropdown=TMP_Dropdown",
+                    // A14, A15 奖励：贴纸、拼图
+                    "PrizePanelCtrl/StickersButton=Image,Button", "PrizePanelCtrl/PuzzlesButton=Image,Button", "PrizePanelCtrl/EggsButton=Image,Button",
+                    "JigsawPanel/TKA1=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA1/Image=Image", "JigsawPanel/TKA2=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA2/Image=Image",
+                    "JigsawPanel/ProgressButton=Image,Button",
+                    "ShowJigsawPanel/bookImage=Image", "ShowJigsawPanel/bookImage/Unit1=Image,Button", "ShowJigsawPanel/bookImage/Unit2=Image,Button", "ShowJigsawPanel/BackButton=Image,Button",
+                    // A7 设置（六个标签页：资料、时长、版本、显示、更新、保存位置）
+                    "SettingsPanel/nameText=Text", "SettingsPanel/accountText=Text", "SettingsPanel/versionText=Text", "SettingsPanel/userTimeText=Text", "SettingsPanel/timeText=Text",
+                    "SettingsPanel/rawImage=RawImage", "SettingsPanel/Profile", "SettingsPanel/Times", "SettingsPanel/Display=MainSeting", "SettingsPanel/Display/FullBtn=Image,Button", "SettingsPanel/Display/WinBtn=Image,Button",
+                    "SettingsPanel/Sub4", "SettingsPanel/Update",
+                    "SettingsPanel/SavePane", "SettingsPanel/SavePane/Path/Text=Text", "SettingsPanel/SavePane/SaveButton=Image,Button", "SettingsPanel/SavePane/EnsureButton=Image,Button",
+                    "SettingsPanel/SavePane/Hint=SaveHint!", "SettingsPanel/SavePane/Hint/Text=Text",
+                    "SettingsPanel/Tab0=Image,Button", "SettingsPanel/Tab1=Image,Button", "SettingsPanel/Tab5=Image,Button",
+                    "SettingsPanel/LogoutButton=Image,Button", "SettingsPanel/DeleteDataButton=Image,Button", "SettingsPanel/ResetTutorialButton=Image,Button",
+                    "SettingsPanel/QuitAppButton=Image,Button", "SettingsPanel/CloseButton=Image,Button" },
+                Fields = new[]
+                {
+                    "CoreEngine.confirmDialog=null", "CoreEngine.confirmNewDialog=null", "CoreEngine.quitPanle=null",
+                    "BookVideoPanel/A1.bookid=A1", "BookVideoPanel/B1.bookid=B1", "BookVideoPanel.bookobj=@BookVideoPanel/A1,@BookVideoPanel/B1",
+                    "BookVideoPanel/A1._DownBar=@BookVideoPanel/DownBar", "BookVideoPanel/B1._DownBar=@BookVideoPanel/DownBar",
+                    "BookVideoSelectUnitPanel.bookTypeList=@BookVideoSelectUnitPanel/Types/A,@BookVideoSelectUnitPanel/Types/B", "BookVideoSelectUnitPanel.clearBlocker=@BookVideoSelectUnitPanel/ClearBlocker",
+                    "BookVideoSelectUnitPanel.deleteButton=@BookVideoSelectUnitPanel/DeleteButton",
+                    "BookVideoSelectUnitPanel/Types/A.unitTfList=@BookVideoSelectUnitPanel/Types/A/1,@BookVideoSelectUnitPanel/Types/A/2", "BookVideoSelectUnitPanel/Types/B.unitTfList=@BookVideoSelectUnitPanel/Types/B/1",
+                    "BookVideoPanel/A1/DownLoad/Clock/Text.text=Locked", "BookVideoPanel/B1/DownLoad/Clock/Text.text=Locked",
+                    "IPAPanel/cameraRawParent/cameraRaw.cameraRawParent=@IPAPanel/cameraRawParent", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text.text=No camera",
+                    "DictionaryPanel/A.InType=Dictionary", "DictionaryPanel/B.InType=Dictionary",
+                    "UnitPanel/Badge1.powerbadgesNum=1", "UnitPanel/Badge1.score=90", "UnitPanel/Badge35.powerbadgesNum=35",
+                    "ShowJigsawPanel.booksImages=@ShowJigsawPanel/bookImage/Unit1,@ShowJigsawPanel/bookImage/Unit2",
+                    "SettingsPanel.gameObjects=@SettingsPanel/Profile,@SettingsPanel/Times,@SettingsPanel/Update,@SettingsPanel/Display,@SettingsPanel/Sub4,@SettingsPanel/SavePane", "SettingsPanel.SavePane=@SettingsPanel/SavePane",
+                },
                 Clicks = new[]
                 {
                     "LoginPanel/TKLogin/LoginBtn=LoginPanel.onLogin", "LoginPanel/TKYUNLogin/loginButtonImage=LoginPanel.onLogin", "LoginPanel/TKLogin/IG_P/GetSmsBtn=LoginPanel.GetSms",
@@ -74,12 +144,120 @@ namespace Player
                     "BottonBar/wordBtnRect/Button=BottonBar.onDictionaryButtonClicked", "BottonBar/ipaBtnRect/Button=BottonBar.onIPAButtonClicked",
                     "BottonBar/prizeBtnRect/Button=BottonBar.OnPrizeButtonClicked", "BottonBar/SetButton=BottonBar.onSetButtonClicked",
                     "UpdateVer/updateButtonObj=UpdateVer.UpdateButton", "UpdateVer/ignoreButtonObj=UpdateVer.IgnorButton", "GlobalDetection/OverBar/ConBtn=GlobalDetection.Continue",
+                    // A: the school app's pages (issue 6)
+                    "DownloadImage/button=DownloadImage.onOkButteonClicked",
+                    "BookVideoPanel/DeleteButton=BookVideoPanel.DeleteBtnClick", "BookVideoPanel/OkButton=BookVideoPanel.DeleteBtnOKClick",
+                    "BookVideoPanel/DownBar/Down/OkButton=BookVideoPanel.DeleteBtnOKClick", "BookVideoPanel/DownBar/Updata/OkButton=BookVideoPanel.DeleteBtnOKClick",
+                    "BookVideoSelectUnitPanel/BackButton=BookVideoSelectUnitPanel.onBackButtonClicked", "BookVideoSelectUnitPanel/DeleteButton=BookVideoSelectUnitPanel.onDeleteButtonClicked",
+                    "BookVideoSelectUnitPanel/OkButton=BookVideoSelectUnitPanel.onOkButtonClicked",
+                    "BookVideoSelectUnitPanel/ClearBlocker/YesButton=BookVideoSelectUnitPanel.onYesButtonClicked", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=BookVideoSelectUnitPanel.onNoButtonClicked",
+                    "ExerPanel/VersionButton=ExerPanel.onVersionButtonClicked", "ExerPanel/deleteButton=ExerPanel.onDeleteButtonClicked", "ExerPanel/OkButton=ExerPanel.onOkButtonClicked",
+                    "ExerPanel/TKAPanls/TKA1=ExerPanel.onCourseButtonClicked(TKA1)", "ExerPanel/TKAPanls/TKA2=ExerPanel.onCourseButtonClicked(TKA2)",
+                    "ExerPanel/A1Panls/A1=ExerPanel.onCourseButtonClicked(A1)", "ExerPanel/TKPPanls/TKP1=ExerPanel.onCourseButtonClicked(TKP1)",
+                    "VersionPanel/versionSV/SimpleListItem=SimpleListItem.onButtonClicked",
+                    "CoursePanel/classListItems0=CoursePanel.onButtonClicked(0)", "CoursePanel/classListItems1=CoursePanel.onButtonClicked(1)", "CoursePanel/classListItems2=CoursePanel.onButtonClicked(2)",
+                    "DictionaryPanel/A=DictionaryPanel.OnClickButton(A)", "DictionaryPanel/B=DictionaryPanel.OnClickButton(B)",
+                    "DictionaryPanel/deleteButton=DictionaryPanel.onDeleteButtonClicked", "DictionaryPanel/OkButton=DictionaryPanel.onOkButtonClicked",
+                    "IPAPanel/loopButton=IPAPanel.OnLoopButtonClicked", "IPAPanel/WebcamButton=IPAPanel.SwitchToWebcam", "IPAPanel/QuitButton=IPAPanel.OnQuitButtonClicked",
+                    "PrizePanelCtrl/StickersButton=PrizePanelCtrl.OnStickersButtonClicked", "PrizePanelCtrl/PuzzlesButton=PrizePanelCtrl.OnPuzzlesButtonClicked",
+                    "PrizePanelCtrl/EggsButton=PrizePanelCtrl.OnEggsButtonClicked",
+                    "JigsawPanel/TKA1=JigsawPanel.onButtonClicked(TKA1)", "JigsawPanel/TKA2=JigsawPanel.onButtonClicked(TKA2)",
+                    "ShowJigsawPanel/BackButton=PageManager.onBackButtonClicked", "JigsawPanel/ProgressButton=PageManager.ChangePage(ShowJigsaw)",
+                    "SettingsPanel/Tab0=SettingsPanel.onSetButtonClicked(0)", "SettingsPanel/Tab1=SettingsPanel.onSetButtonClicked(1)", "SettingsPanel/Tab5=SettingsPanel.onSetButtonClicked(5)",
+                    "SettingsPanel/Display/FullBtn=MainSeting.SetFull(true)", "SettingsPanel/Display/WinBtn=MainSeting.SetFull(false)",
+                    "SettingsPanel/SavePane/SaveButton=SettingsPanel.OnSaveButtonClick", "SettingsPanel/SavePane/EnsureButton=SettingsPanel.OnSaveEnsureClick",
+                    "SettingsPanel/LogoutButton=AppMain.onExitAccountClicked", "SettingsPanel/DeleteDataButton=AppMain.onDeleteAllDataClicked",
+                    "SettingsPanel/ResetTutorialButton=AppMain.onResetTutorialClicked", "SettingsPanel/QuitAppButton=SettingsPanel.onQuitAppButtonClicked",
+                    "SettingsPanel/CloseButton=SettingsPanel.onQuitButtonClicked",
                 },
+                Alias = new Dictionary<string, string> { ["settingPanel"] = "SettingsPanel", ["PrizePanel"] = "PrizePanelCtrl" },
             },
 
             // ---- A: the school app's scenes (issue 6) ----
+            // A12 词典关卡图：六个关卡球（每关 10 个词），返回键
+            ["DictionaryMap"] = new SceneDef
+            {
+                Canvas = new[] { "DicMapCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "DicMapCtrl/titleText=Text", "DicMapCtrl/BackButton=Image,Button",
+                    "DicMapCtrl/Level0=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level1=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level2=Image,Button,DicMapLevelItemCtrl",
+                    "DicMapCtrl/Level3=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level4=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level5=Image,Button,DicMapLevelItemCtrl" },
+                Fields = new[] { "DicMapCtrl.dicMapLevelItemCtrls=@DicMapCtrl/Level0,@DicMapCtrl/Level1,@DicMapCtrl/Level2,@DicMapCtrl/Level3,@DicMapCtrl/Level4,@DicMapCtrl/Level5", "DicMapCtrl.showDicMapLevelItems=null" },
+                Clicks = new[] { "DicMapCtrl/BackButton=DicMapCtrl.OnClickBackButton" },
+            },
+            // A14 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺
+            ["MyHouse"] = new SceneDef
+            {
+                Canvas = new[] { "MyHouseCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "Canvas/Text=Text", "Canvas/House=Image", "MyHouseCtrl=Image",
+                    "MyHouseCtrl/Pasters/PasterParent", "MyHouseCtrl/Templates/Paster=Image,PasterCtrl", "MyHouseCtrl/Templates/Paster/Text=Text",
+                    "MyHouseCtrl/ReferArea/Slot0", "MyHouseCtrl/ReferArea/Slot1", "MyHouseCtrl/ReferArea/Slot2", "MyHouseCtrl/ReferArea/Slot3", "MyHouseCtrl/ReferArea/Slot4",
+                    "MyHouseCtrl/ReferArea/Slot5", "MyHouseCtrl/ReferArea/Slot6", "MyHouseCtrl/ReferArea/Slot7", "MyHouseCtrl/ReferArea/Slot8", "MyHouseCtrl/ReferArea/Slot9",
+                    "MyHouseCtrl/Turntable=AudioSource!", "MyHouseCtrl/Turntable/Table/P0=Image", "MyHouseCtrl/Turntable/Table/P1=Image", "MyHouseCtrl/Turntable/Table/P2=Image",
+                    "MyHouseCtrl/Turntable/Table/P3=Image", "MyHouseCtrl/Turntable/Table/P4=Image", "MyHouseCtrl/Turntable/Table/P5=Image",
+                    "MyHouseCtrl/Turntable/Center", "MyHouseCtrl/Turntable/Prize=Text", "MyHouseCtrl/Turntable/TurnButton=Image,Button", "MyHouseCtrl/Turntable/CloseButton=Image,Button",
+                    "MyHouseCtrl/pointer=Image,Animator", "MyHouseCtrl/NewButton=Image,Button", "MyHouseCtrl/EraserButton=Image,Button", "MyHouseCtrl/BackButton=Image,Button",
+                    "MyHouseCtrl/TopBar=GameTopBarCtrl", "GameTopBarCtrl/goldText=Text",
+                    "MyHouseCtrl/SelectHouse=SelectHouseCtrl", "SelectHouseCtrl/LeftButton=Image,Button", "SelectHouseCtrl/RightButton=Image,Button",
+                    "SelectHouseCtrl/Group0/House0=Image,Button", "SelectHouseCtrl/Group0/House1=Image,Button", "SelectHouseCtrl/Group0/House2=Image,Button",
+                    "SelectHouseCtrl/Group1/House3=Image,Button", "SelectHouseCtrl/Group1/House4=Image,Button", "SelectHouseCtrl/Group1/House5=Image,Button" },
+                Fields = new[] { "MyHouseCtrl.pasterParentPrefab=@MyHouseCtrl/Pasters/PasterParent", "MyHouseCtrl.pasterPrefab=@MyHouseCtrl/Templates/Paster",
+                    "MyHouseCtrl.referPasterArea=@MyHouseCtrl/ReferArea", "MyHouseCtrl.turntablePanel=@MyHouseCtrl/Turntable", "MyHouseCtrl.turnTable=@MyHouseCtrl/Turntable/Table",
+                    "MyHouseCtrl.turntableCenter=@MyHouseCtrl/Turntable/Center", "MyHouseCtrl.turnPrize=@MyHouseCtrl/Turntable/Prize", "MyHouseCtrl.turntableButton=@MyHouseCtrl/Turntable/TurnButton",
+                    "MyHouseCtrl.eraserButton=@MyHouseCtrl/EraserButton", "MyHouseCtrl/Turntable.clip=turntable",
+                    "SelectHouseCtrl.houseGroupsList=@SelectHouseCtrl/Group0,@SelectHouseCtrl/Group1", "SelectHouseCtrl.leftButton=@SelectHouseCtrl/LeftButton", "SelectHouseCtrl.rightButton=@SelectHouseCtrl/RightButton" },
+                Clicks = new[] { "MyHouseCtrl/NewButton=MyHouseCtrl.OnNewButtonClicked", "MyHouseCtrl/EraserButton=MyHouseCtrl.OnEaserButtonClicked",
+                    "MyHouseCtrl/BackButton=MyHouseCtrl.OnBackButtonClicked", "MyHouseCtrl/Turntable/TurnButton=MyHouseCtrl.OnTurntableButtonClicked",
+                    "MyHouseCtrl/Turntable/CloseButton=MyHouseCtrl.OnCloseTurntableClicked",
+                    "SelectHouseCtrl/LeftButton=SelectHouseCtrl.OnLeftNextButtonClicked(0)", "SelectHouseCtrl/RightButton=SelectHouseCtrl.OnLeftNextButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House0=MyHouseCtrl.OnSelectHouseButtonClicked(0)", "SelectHouseCtrl/Group0/House1=MyHouseCtrl.OnSelectHouseButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House2=MyHouseCtrl.OnSelectHouseButtonClicked(2)", "SelectHouseCtrl/Group1/House3=MyHouseCtrl.OnSelectHouseButtonClicked(3)",
+                    "SelectHouseCtrl/Group1/House4=MyHouseCtrl.OnSelectHouseButtonClicked(4)", "SelectHouseCtrl/Group1/House5=MyHouseCtrl.OnSelectHouseButtonClicked(5)" },
+            },
+            // A15 拼图：摄像机、拼图块模板（拼图块在 tilePool 下生成）、步数
+            ["JigsawPuzzle"] = new SceneDef
+            {
+                Canvas = new[] { "JigsawPuzzleCtrl" },
+                Roots = new[] { "UnityEngine.Camera" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "JigsawPuzzleCtrl/stepNumText=Text", "JigsawPuzzleCtrl/tilePool", "JigsawPuzzleCtrl/Templates!", "JigsawPuzzleCtrl/Templates/Tile=TileCtrl,MeshRenderer,BoxCollider",
+                    "JigsawPuzzleCtrl/BackButton=Image,Button" },
+                Fields = new[] { "JigsawPuzzleCtrl.tilePrefab=@JigsawPuzzleCtrl/Templates/Tile" },
+                Clicks = new[] { "JigsawPuzzleCtrl/BackButton=JigsawPuzzleCtrl.OnBackButtonClicked" },
+            },
 
             // ---- B: the study run's scenes (issue 7) ----
+            // 录音模块（VoiceModule）在各场景里的子对象：音标条的滚动区、评测等待遮罩、录音/停止/回放按钮
+            ["Prepare"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
+                Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    .Concat(new[] { "bookPrepare/TKWords/TkWordImagePrefab", "bookPrepare/TKAWords/TkAWordImagePrefab", "bookPrepare/TKPWords/TKPWrodImagePrefab", "bookPrepare/sentences/sententImagePrefab", "bookPrepare/dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
+                        .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
+                    .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
+                Clicks = new[] { "PrepareCtrl/BeginGameBtn=PrepareCtrl.OnRunGameClick" },
+            },
+            ["GameResult"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameResultCtrl" },
+                Children = new[] { "Canvas/BG", "GameResultCtrl/titleText=Text", "GameResultCtrl/timeText=Text", "GameResultCtrl/scoreImg=Image",
+                    "GameResultCtrl/counts/words/wordCountText=Text", "GameResultCtrl/counts/sentences/sentenceCountText=Text", "GameResultCtrl/counts/dialogues/dialogueCountText=Text", "GameResultCtrl/counts/essays/essayCountText=Text",
+                    "GameResultCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/list/itemPrefab=GameResult_ItemCtrl", "GameResultCtrl/list/itemPrefab/indexText=Text", "GameResultCtrl/list/itemPrefab/contentText=Text",
+                    "GameResultCtrl/list/itemPrefab/recordButton=Image,Button", "GameResultCtrl/list/itemPrefab/starGroupCtrl=StarGroupCtrl",
+                    "GameResultCtrl/list/SingPrefab/Info/Index=Text", "GameResultCtrl/list/SingPrefab/Info/Title=Text",
+                    "GameResultCtrl/list/SingPrefab/Play=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop/Fill=Image",
+                    "GameResultCtrl/recordPanelCtrl=GameResult_RecordPanelCtrl!", "GameResultCtrl/recordPanelCtrl/wordRecordPanel", "GameResultCtrl/recordPanelCtrl/wordRecordPanel/wordText=Text",
+                    "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel", "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel/gameResultCtrl_TMP=GameResultCtrl_TMP_TextSelector",
+                    "GameResultCtrl/recordPanelCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/recordPanelCtrl/StartRecord=Image,Button", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=Image,Button",
+                    "GameResultCtrl/RecordStop!", "GameResultCtrl/FinishButton=Image,Button", "GameResultCtrl/nextButton=Image,Button", "GameResultCtrl/BackButton=Image,Button", "GameResultCtrl/PrintObj=Image,Button" }
+                    .Concat(StarChildren("GameResultCtrl/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/list/itemPrefab/starGroupCtrl")).Concat(StarChildren("GameResultCtrl/recordPanelCtrl/starGroupCtrl"))
+                    .Concat(VoiceModuleChildren("GameResultCtrl")).ToArray(),
+                Clicks = new[] { "GameResultCtrl/FinishButton=GameResultCtrl.OnFinishButtonClicked", "GameResultCtrl/BackButton=GameResultCtrl.OnBackButtonClicked", "GameResultCtrl/PrintObj=GameResultCtrl.CreatPDF",
+                    "GameResultCtrl/recordPanelCtrl/StartRecord=GameResultCtrl.StartRecord", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=GameResultCtrl.CloseRecordPanel" },
+            },
+
 
             // ---- G1-G9 (issue 8) ----
             // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
@@ -363,5 +541,14 @@ namespace Player
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>
             Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
+
+        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
+        private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
+
+        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
+        private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
+            "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
+            "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
+            "/voiceModule/_waitCover=WaitCoverCtrl!", "/voiceModule/_waitCover/WaitText", "/voiceModule/_waitCover/ConfirmDialog" }.Select(c => owner + c);
     }
 }

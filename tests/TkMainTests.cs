@@ -16,18 +16,12 @@ namespace Tests
 
         private static bool InAGame => Director.WordGames.Concat(Director.SentenceGames).Contains(Scene);
 
-        /// <summary>结果页（GameResult 场景的 GameResultCtrl 与它的星、条目模板）；游戏外壳（Start 里的顶栏）属于学习流程，这里直接走到 AdInit。</summary>
+        /// <summary>学习的最后一个游戏结束：转到结果页（GameResult 场景，GameResultCtrl.Start 经 DisData 走到 AdInit）。</summary>
         private static GameResultCtrl ResultPage()
         {
-            Player.Scenes.Table["TK result page"] = new Player.SceneDef
-            {
-                Canvas = new[] { "StarGroupCtrl", "GameResultCtrl:page" },
-                Children = Enumerable.Range(0, 6).Select(i => "StarGroupCtrl/starslist" + i + "/Mask").Concat(new[] { "GameResultCtrl/List/itemPrefab=GameResult_ItemCtrl" }).ToArray(),
-            };
-            Load("TK result page");
-            var page = Player.Host.FindPath("Canvas/GameResultCtrl").GetComponent<GameResultCtrl>();
-            page.AdInit();
-            return page;
+            TKSceneManager.Get.LoadGameResult();
+            Assert.True(FrameLoop.StepUntil(() => Scene == "GameResult" && GameResultCtrl.Instance != null, 10));
+            return GameResultCtrl.Instance;
         }
 
         /// <summary>今日任务的第一张卡：先下载这一级的课本，再开始学习（卡片检查在 StudyBegin 里）。</summary>
@@ -137,23 +131,38 @@ namespace Tests
         }
 
         [Fact]
-        public void FreeStudyListsTheUnitsOfALockedLevel()
+        public void FreeStudyLocksALevelWithoutACardAndWithOneDownloadsItsBookAndStudiesAUnit()
         {
+            const string Unit1 = "Canvas/TKFreeBar/Bars0/TK English/A/1";
             LogInToMain();
             Do("click Canvas/ReviewBar/CloseBtn");
             Do("click Canvas/TodayTaskBar/CloseBtn");
             Do("click Canvas/MainManager/FreeBtn");
             Do("frames 12");
-            Do("click Canvas/TKFreeBar/Bars0/TK English/A/1/Lock");
+            Assert.Equal("Lock", Player.Host.FindPath(Unit1 + "/Lock/Icon").GetComponent<Image>().sprite.name);
+            Do("click " + Unit1);
             Assert.Equal("当前级别未激活,请激活后使用", TextAt(Hint + "_Hint"));
             Do("click " + Hint + "_YesBtn");
 
-            Do("click Canvas/TKFreeBar/Bars0/TK English/A/1");
+            GiveCard("TKAI-A1");
+            Do("click Canvas/TKFreeBar/BtnBar/QuitBtn");
+            Do("click Canvas/MainManager/FreeBtn");
+            Do("frames 12");
+            Assert.Equal("Down", Player.Host.FindPath(Unit1 + "/Lock/Icon").GetComponent<Image>().sprite.name);
+            Do("click " + Unit1);
+            Assert.Equal("A1 资源需要更新是否进行下载？", TextAt("Canvas/TKFreeBar/DownBar/DownHint"));
+            Do("click Canvas/TKFreeBar/DownBar/YesBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/TKFreeBar/OverBar"), 20));
+            Do("click Canvas/TKFreeBar/OverBar/OkBtn");
+            Do("frames 12");
+            Assert.False(Shown(Unit1 + "/Lock"));
+
+            Do("click " + Unit1);
             Assert.Equal("TK English", TextAt("Canvas/TKFreeBar/Unit/Name"));
-            Assert.Equal("2", TextAt("Canvas/TKFreeBar/Unit/List/TK English_A1_2/Unit"));
             Assert.Equal("2", TextAt("Canvas/TKFreeBar/Unit/List/TK English_A1_2/Words/Num"));
             Do("click Canvas/TKFreeBar/Unit/List/TK English_A1_3/Btn");
-            Assert.Equal("A1 资源需要更新是否进行下载？", TextAt("Canvas/TKFreeBar/DownBar/DownHint"));
+            Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
+            Assert.Equal(TKState.Free, TKData.State);
         }
 
         [Fact]
