@@ -1,5 +1,5 @@
 // 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
-// 走帧，从标准输入读命令：frames N、click PATH、drag FROM TO、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag FROM TO、drag FROM X Y、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -276,6 +276,7 @@ namespace Player
 
         private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)
         {
+            if (def.Alias.TryGetValue(name, out var alias)) name = alias;   // 字段的对象在场景里另有名字（如 wordText 是子对象 "Text"）
             if (type == typeof(GameObject)) return Child(owner, name);
             if (typeof(Transform).IsAssignableFrom(type)) return Child(owner, name).transform;
             if (typeof(Component).IsAssignableFrom(type))
@@ -309,11 +310,26 @@ namespace Player
                 if (root.name == path) return root;
                 if (path.StartsWith(root.name + "/"))
                 {
-                    var t = root.transform.Find(path.Substring(root.name.Length + 1));
+                    var t = root.transform.Find(path.Substring(root.name.Length + 1)) ?? Nth(root.transform, path.Substring(root.name.Length + 1));
                     if (t != null) return t.gameObject;
                 }
             }
             return null;
+        }
+
+        /// <summary>同名的子对象有几个时，"名字#N" 指其中第 N 个（从 1 数），如 CoreEngine/imageGroupCtrl/egg#2。</summary>
+        private static Transform Nth(Transform t, string path)
+        {
+            foreach (var part in path.Split('/'))
+            {
+                var i = part.LastIndexOf('#');
+                if (i > 0 && int.TryParse(part.Substring(i + 1), out var n))
+                    t = t.Cast<Transform>().Where(c => c.name == part.Substring(0, i)).ElementAtOrDefault(n - 1);
+                else
+                    t = t.Find(part);
+                if (t == null) return null;
+            }
+            return t;
         }
 
         /// <summary>画面上显示的内容：每个显示中的、有内容的对象一行。</summary>
@@ -375,11 +391,13 @@ namespace Player
                     return null;
                 case "click":
                     {
-                        var go = words.Length > 1 ? FindPath(line.Trim().Substring(6).Trim()) : null;
-                        if (go == null) return "no object " + (words.Length > 1 ? line.Trim().Substring(6).Trim() : "");
+                        var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
+                        var go = FindPath(arg);
+                        if (go == null && Pointer(ref arg)) go = FindPath(arg);
+                        if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
                         var hit = Covering(go);
-                        var data = new PointerEventData(EventSystem.current) { pointerPress = hit };
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = hit, position = Input.mousePosition };
                         ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerClickHandler);
                         FrameLoop.Step();
                         return null;
@@ -405,25 +423,33 @@ namespace Player
                     }
                 case "drag":
                     {
-                        // drag FROM TO：按下 FROM，拖到 TO 上松开（指针离开原先进入的对象，进入 TO 及其上级）
-                        var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (w.Length < 3) return "usage: drag FROM TO";
-                        var from = FindPath(w[1]); var to = FindPath(w[2]);
-                        if (from == null || to == null) return "no object " + (from == null ? w[1] : w[2]);
+                        // drag FROM TO：按下 FROM，拖到 TO 上松开（指针离开原先进入的对象，进入 TO 及其上级）；drag FROM X Y：拖到屏幕上的 (X, Y)，指针停在那里
+                        var arg = words.Length > 1 ? line.Trim().Substring(5).Trim() : "";
+                        var atPoint = Pointer(ref arg);
+                        var w = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (w.Length < (atPoint ? 1 : 2)) return "usage: drag FROM TO | drag FROM X Y";
+                        var from = FindPath(w[0]); var to = atPoint ? from : FindPath(w[1]);
+                        if (from == null || to == null) return "no object " + (from == null ? w[0] : w[1]);
                         if (!from.activeInHierarchy) return "not shown: " + Path(from.transform);
                         var data = new PointerEventData(EventSystem.current) { pointerPress = from, pointerDrag = from, position = from.transform.position, pressPosition = from.transform.position };
-                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+                        if (!atPoint) ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.beginDragHandler);
                         data.dragging = true;
-                        data.position = to.transform.position;
-                        var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
-                        foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
-                        foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
-                        entered = over;
+                        data.position = atPoint ? Input.mousePosition : to.transform.position;
+                        if (!atPoint)
+                        {
+                            var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
+                            foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
+                            foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
+                            entered = over;
+                        }
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.dragHandler);
-                        data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
-                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
-                        ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        if (!atPoint)
+                        {
+                            data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
+                            ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
+                            ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        }
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
@@ -444,6 +470,17 @@ namespace Player
                 default:
                     return "unknown command: " + words[0];
             }
+        }
+
+        /// <summary>"PATH X Y"：指针（Input.mousePosition）移到 (X, Y)，arg 留下 PATH。</summary>
+        private static bool Pointer(ref string arg)
+        {
+            var parts = arg.Split(' ');
+            if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                || !float.TryParse(parts[parts.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
+            Input.mousePosition = new Vector3(x, y, 0);
+            arg = string.Join(" ", parts.Take(parts.Length - 2));
+            return true;
         }
 
         public static int Main(string[] args)
