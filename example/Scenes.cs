@@ -9,7 +9,7 @@ namespace Player
     {
         /// <summary>Canvas 下的控制器，每个一个对象；名字后加 ":page" 的对象起初不显示。</summary>
         public string[] Canvas = new string[0];
-        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection。</summary>
+        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection；"类名=名字" 给根对象另起名字。</summary>
         public string[] Roots = new string[0];
         /// <summary>CoreEngine 对象（Constants.objGameController）上的组件。</summary>
         public string[] Controller = new string[0];
@@ -499,12 +499,12 @@ namespace Player
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
                     "TLPanel_Explain=UnityEngine.AudioSource", "TLPanel_Explain/image=Image", "TLPanel_Explain/NextButton=Image,Button",
-                    "FindWordAlphabet_Explain/text=TextMeshProUGUI", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
+                    "FindWordAlphabet_Explain/text=TextMeshProUGUI,FindWordAlphabet_Explain_TMP_TextSelector", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
                     "SingAlongPanel_Explain/MainBar/StartButton=Image,Button", "SingAlongPanel_Explain/TeachBar/Teach=SingVedioCtrl", "SingAlongPanel_Explain/TeachBar/Teach/_videoT=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording/Fill=Image", "SingAlongPanel_Explain/RecordBar/RecordBtn/Hint=Text",
-                    "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
+                    "SingAlongPanel_Explain/RecordBar/Lyrics=Text", "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
                     "SingAlongPanel_Explain/FinishBar/Finish=SingVedioCtrl", "SingAlongPanel_Explain/FinishBar/Finish/_videoF=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/FinishBar/Finish/Pause=Image,Button!", "SingAlongPanel_Explain/FinishBar/Finish/Play=Image,Button", "SingAlongPanel_Explain/FinishBar/NextBtn=Image,Button!",
                     "SingAlongPanel_Explain/RecordSource=UnityEngine.AudioSource" },
@@ -523,7 +523,135 @@ namespace Player
                     "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
             },
 
+            // 课堂游戏 C8 连连看：把图标拖到同名的单词卡上
+            ["Matching"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MatchingGame" },
+                Children = new[] { "Canvas/BG", "MatchingGame/nextButton=Image,Button!", "Canvas/DargBody/Image=Image" }
+                    .Concat(Enumerable.Range(1, 5).SelectMany(i => new[] { "Canvas/BG/Cards/Card" + i + "/Text=Text", "Canvas/BG/Cards/Card" + i + "/Image=Image" }))
+                    .Concat(new[] { "Canvas/BG/Icons=DargCard", "Canvas/BG/Icons/Icon1/Image=Image", "Canvas/BG/Icons/Icon2/Image=Image", "Canvas/BG/Icons/Icon3/Image=Image" }).ToArray(),
+                Fields = new[] { "Canvas/BG/Icons/Icon1.tag=Player", "Canvas/BG/Icons/Icon2.tag=Player", "Canvas/BG/Icons/Icon3.tag=Player" },
+            },
+
+            // 课堂游戏 C9 记忆卡片：看卡片依次翻开，再按同样的次序点它们
+            ["MemoryCardGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGame" },
+                Children = new[] { "Canvas/BG", "MemoryGame/nextButton=Image,Button!", "Canvas/BG/Flower=Image", "Canvas/BG/Continue=Image,Button" }
+                    .Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "/Icon=Image"))
+                    .Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "/Icon=Image")).ToArray(),
+            },
+
+            // 课堂游戏 C10 字母气泡：按单词的字母次序点气泡
+            ["Bubble"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LetterBubble" },
+                Children = new[] { "Canvas/BG", "LetterBubble/nextButton=Image,Button!", "Canvas/BG/WordIcon=Image", "Canvas/BG/Word=Text", "Canvas/BG/Word/Spelled=Text", "Canvas/BG/Scope=BoxCollider2D" },
+                Fields = new[] { "Canvas/BG/Scope.sizeDelta=1200,700" },
+            },
+
+            // 课堂游戏 C11 传送带字母：把落下的单词卡拖到它首字母的狐狸上
+            ["Conve"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ConveGame" },
+                Children = new[] { "Canvas/BG", "ConveGame/nextButton=Image,Button!", "Canvas/BG/ConBegin", "Canvas/BG/ConEnd", "Canvas/BG/CardBegin", "Canvas/BG/CardEnd",
+                    "Canvas/BG/Conves/Belt1", "Canvas/BG/Conves/Belt2", "Canvas/BG/fox1=Text", "Canvas/BG/fox2=Text", "Canvas/BG/CardP=DargWord", "Canvas/DargBody/Image=Image" },
+                Fields = new[] { "Canvas/BG/ConBegin.anchoredPosition=0,300", "Canvas/BG/ConEnd.anchoredPosition=0,-300", "Canvas/BG/CardBegin.anchoredPosition=0,300",
+                    "Canvas/BG/CardEnd.anchoredPosition=0,-300", "Canvas/BG/Conves/Belt2.anchoredPosition=0,-300" },
+            },
+
+            // 课堂游戏 C12 拼单词：按次序点字母，拼出图片上的单词
+            ["WordSpell"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordSpellGame" },
+                Children = new[] { "Canvas/BG", "WordSpellGame/nextButton=Image,Button!", "WordSpellGame/wordImage=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1=Image", "Canvas/BG/Group/Answer/prefab1/Text=TextMeshProUGUI!", "Canvas/BG/Group/Answer/prefab1/Image=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1/Image/Text=TextMeshProUGUI", "Canvas/BG/Group/Letters/prefab2", "Canvas/BG/Group/Letters/prefab2/Image=Image,Button",
+                    "Canvas/BG/Group/Letters/prefab2/Image/Text=TextMeshProUGUI" },
+                Fields = new[] { "WordSpellGame.prefab1=@Canvas/BG/Group/Answer/prefab1", "WordSpellGame.prefab2=@Canvas/BG/Group/Letters/prefab2" },
+                Clicks = new[] { "WordSpellGame/nextButton=WordSpellGame.onNextButtonClicked" },
+            },
+
+            // 课堂游戏 C14 投篮：听单词，点写着它的篮筐
+            ["BasketballGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "BasketballGameCtrl" },
+                Children = new[] { "Canvas/BG", "BasketballGameCtrl/nextButton=Image,Button!", "Canvas/BG/Frames/ballFramePrefab=Image,Button", "Canvas/BG/Frames/ballFramePrefab/Text=Text",
+                    "Canvas/BG/Frames/ballFramePrefab/Image_1=Image", "Canvas/BG/Frames/ballFramePrefab/Image_2=Image", "Canvas/BG/Frames/ballFramePrefab/right=Image",
+                    "Canvas/BG/Frames/ballFramePrefab/wrong=Image", "Canvas/BG/endImageObj=Image", "Canvas/BG/endImageObj/ExitButton=Image,Button", "Canvas/BG/PlayButton=Image,Button" },
+                Fields = new[] { "BasketballGameCtrl.ballFramePrefab=@Canvas/BG/Frames/ballFramePrefab", "BasketballGameCtrl.endImageObj=@Canvas/BG/endImageObj" },
+                Clicks = new[] { "Canvas/BG/endImageObj/ExitButton=BasketballGameCtrl.OnExitButtonClicked", "Canvas/BG/PlayButton=BasketballGameCtrl.OnPlayButtonClicked" },
+            },
+
+            // 课堂游戏 C16 句子问答：听问题和回答，点对应的图片
+            ["SentenceQueandSwer"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameSentenceQorS" },
+                Children = new[] { "Canvas/BG", "GameSentenceQorS/nextButton=Image,Button!", "Canvas/BG/bg/Peson/Idle=Image", "Canvas/BG/bg/Peson/Smile=Image", "Canvas/BG/bg/Peson/Cry=Image",
+                    "Canvas/BG/bg/Qusion=Text", "Canvas/BG/bg/Cloud/Hint=Text" }
+                    .Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Canvas/BG/bg/Cards/Card" + i + "=Image,Button", "Canvas/BG/bg/Cards/Card" + i + "/Back=Image",
+                        "Canvas/BG/bg/Cards/Card" + i + "/Front=Image", "Canvas/BG/bg/Cards/Card" + i + "/Front/Mark=Image" })).ToArray(),
+            },
+
+            // 课堂游戏 C15 拼图：点左右两半相同的图，拼好后读出这个词
+            ["ImageMatche"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ImageMatcheCtrl" },
+                Children = new[] { "Canvas/BG", "ImageMatcheCtrl/nextButton=Image,Button!", "ImageMatcheCtrl/Merge/image_1=Image", "ImageMatcheCtrl/Merge/image_2=Image",
+                    "ImageMatcheCtrl/endImageObj!", "ImageMatcheCtrl/endImageObj/ExitButton=Image,Button", "ImageMatcheCtrl/StartButton=Image,Button", "ImageMatcheCtrl/wordText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "ImageMatcheCtrl/Left/imgTFS_1" + i + "=Image,Button", "ImageMatcheCtrl/Right/imgTFS_2" + i + "=Image,Button",
+                        "ImageMatcheCtrl/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "ImageMatcheCtrl/endImageObj/ExitButton=ImageMatcheCtrl.OnExitButtonClicked", "ImageMatcheCtrl/StartButton=ImageMatcheCtrl.OnStartButtonClicked" },
+            },
+
+            // 课堂游戏 C13 单词游戏：先逐个读单词（WordGAMES），再听音选图、读、听自己的录音（WordGAMEL）
+            ["WordGAMES"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameSCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameSCtrl/nextButton=Image,Button!", "WordGameSCtrl/wordImage=Image", "WordGameSCtrl/wordText=Text", "WordGameSCtrl/StartButton=Image,Button",
+                    "WordGameSCtrl/tipTF!", "WordGameSCtrl/tipTF/Image/Good", "WordGameSCtrl/tipTF/Image/TryAgain", "WordGameSCtrl/microphoneTF/Image!", "WordGameSCtrl/starCountText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).Select(i => "WordGameSCtrl/tipTF/starGroupCtrl/starslist" + i + "/Mask")).ToArray(),
+                Clicks = new[] { "WordGameSCtrl/StartButton=WordGameSCtrl.onStartButtonClicked" },
+            },
+            ["WordGAMEL"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameLCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameLCtrl/nextButton=Image,Button!", "WordGameLCtrl/starCountText=Text", "WordGameLCtrl/light2!", "WordGameLCtrl/light2/wordIma_Light2=Image",
+                    "WordGameLCtrl/light2/RecordButton=Image,Button", "WordGameLCtrl/light3!", "WordGameLCtrl/light3/ExitButton=Image,Button" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "WordGameLCtrl/light1/wordsIma_Light1" + i + "=Image,Button",
+                        "WordGameLCtrl/light3/wordsIma_Light3" + i + "=Image", "WordGameLCtrl/light3/buttons_Light3" + i + "=Image,Button", "WordGameLCtrl/light2/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "WordGameLCtrl/light2/RecordButton=WordGameLCtrl.PlayAndRecord", "WordGameLCtrl/light3/ExitButton=WordGameLCtrl.OnExitButtonClicked" },
+            },
+
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            ["AIChat"] = new SceneDef
+            {
+                Roots = new[] { "GameTopBarCtrl=GameTopBar" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FenraRa.AIChat" },
+                Children = new[] { "Canvas/BG", "GameTopBarCtrl/TimerIcon", "GameTopBarCtrl/TimerIcon/Text=Text",
+                    "GameTopBarCtrl/PauseButton=Image,Button", "GameTopBarCtrl/titleText=Text",
+                    "AIChat/mLoopListView=ScrollRect,SuperScrollView.LoopListView2", "AIChat/checkButton=Image,Button!", "AIChat/NextBar!", "AIChat/NextBar/nextButton=Image,Button",
+                    "AIChat/fourSelector/Option0=Image,Button!", "AIChat/fourSelector/Option0/Text=Text", "AIChat/fourSelector/Option1=Image,Button!", "AIChat/fourSelector/Option1/Text=Text",
+                    "AIChat/fourSelector/Option2=Image,Button!", "AIChat/fourSelector/Option2/Text=Text", "AIChat/fourSelector/Option3=Image,Button!", "AIChat/fourSelector/Option3/Text=Text",
+                    "AIChat/fourSelector=AC.Conversation",
+                    "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
+                    "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
+                        "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
+                        "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
+                    .ToArray(),
+                Clicks = new[]
+                {
+                    "AIChat/checkButton=AIChat.onCheckButtonClicked", "AIChat/NextBar/nextButton=AIChat.onNextButtonClicked",
+                    "VoiceModuleFull/RecordPie/recordButton=VoiceModuleFull.onRecordButtonClicked", "VoiceModuleFull/RecordPie/stopButton=VoiceModuleFull.onStopButtonClicked",
+                },
+            },
+
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {
@@ -618,7 +746,7 @@ namespace Player
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
-                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
                     "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
                     "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
                     "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
@@ -665,7 +793,7 @@ namespace Player
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
-                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager", "MainManager/OLBtn=MainManager.OnOLGame",
                     "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
@@ -697,6 +825,13 @@ namespace Player
                 "RecordPanelCtrl/sentText=Text", "RecordPanelCtrl/tryAgainObj!", "Canvas/BG", game + "/nextButton=Image,Button!" }
             .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
             .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
+
+        // ---- C: class mode (issue 9): the voice module of a class scene ----
+        /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
+        private static string[] ClassVoice() => new[] {
+                "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
+                "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>

@@ -62,7 +62,8 @@ namespace Tests
             TKData.Instance.SetUserData();
         }
 
-        internal static string Wav(string path)
+        /// <summary>一段 220 Hz 的“说话声”（3 秒）；fade 时越说越轻（后面的音得分低）。</summary>
+        internal static string Wav(string path, bool fade = false)
         {
             const int rate = 16000, n = rate * 3;
             using (var w = new BinaryWriter(File.Create(path)))
@@ -70,7 +71,7 @@ namespace Tests
                 w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
                 w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
                 w.Write("data".ToCharArray()); w.Write(n * 2);
-                for (int i = 0; i < n; i++) w.Write((short)(8000 * Math.Sin(2 * Math.PI * 220 * i / rate)));
+                for (int i = 0; i < n; i++) w.Write((short)((fade ? 8000 - 3000.0 * i / rate : 8000) * Math.Sin(2 * Math.PI * 220 * i / rate)));
             }
             return path;
         }
@@ -110,6 +111,23 @@ namespace Tests
             Assert.True(File.Exists(Path.Combine(Constants.AndriodBookPath, "ol01.ab")));
             TeacherRpc("GetRoomData", RoomData(3, game));
             Assert.True(Player.Host.FindPath(Bar + "GameBar/Games" + game).activeInHierarchy);
+        }
+
+        [Fact]
+        public void StudentLeftOutOfTheRoundStaysInTheClassRoom()
+        {
+            Assert.True(FrameLoop.StepUntil(() => PhotonNetwork.InLobby, 10));
+            teacher = PhotonServer.CreateRoom(ClassRoom, new Photon.Realtime.RoomOptions { CustomRoomProperties = new ExitGames.Client.Photon.Hashtable { { "state", "0" } } }).GetPlayer(1);
+            FrameLoop.Step(2);
+            Do("type " + Bar + "MainBar/ClassList/RoomList 三年一班-2021春季班");
+            Assert.True(FrameLoop.StepUntil(() => heard.Contains("RequestRoomData(2)"), 10));
+
+            TeacherRpc("GetRoomData", RoomData(1, 0).Replace("\"stu01\"", "\"stu02\""));
+            PhotonServer.CreateRoom(GameRoom);
+            FrameLoop.Step(5);
+
+            Assert.Equal("三年一班-2021春季班 \n(不参与本轮游戏)", Rooms.options[0].text);
+            Assert.Equal(ClassRoom, PhotonNetwork.CurrentRoom.Name);
         }
 
         [Fact]
