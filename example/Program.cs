@@ -1,5 +1,5 @@
 // 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
-// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag PATH X Y、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag FROM TO [X Y]、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,7 +34,8 @@ namespace Player
                 GetComponent<Button>().onClick.AddPersistentListener(() =>
                 {
                     var m = Target.GetType().GetMethods(Any).First(x => x.Name == Method && x.GetParameters().Length == (Argument == null ? 0 : 1));
-                    m.Invoke(Target, Argument == null ? null : new[] { Convert.ChangeType(Argument, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) });
+                    var pt = Argument == null ? null : m.GetParameters()[0].ParameterType;
+                    m.Invoke(Target, Argument == null ? null : new[] { pt.IsEnum ? Enum.Parse(pt, Argument) : Convert.ChangeType(Argument, pt, System.Globalization.CultureInfo.InvariantCulture) });
                 });
         }
     }
@@ -127,15 +128,37 @@ namespace Player
                     }
                 if (inactive) t.gameObject.SetActive(false);
             }
+            kept.Clear();
             foreach (var entry in def.Fields)
             {
                 var parts = entry.Split(new[] { '=' }, 2);
                 var dot = parts[0].LastIndexOf('.');
                 var target = PathIn(parts[0].Substring(0, dot), canvas, own);
                 var field = parts[0].Substring(dot + 1);
-                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field) != null);
-                if (comp == null) continue;
-                var f = comp.GetType().GetField(field);
+                const BindingFlags fieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field, fieldFlags) != null);
+                if (comp == null)
+                {
+                    // 组件的属性（如 Text.text、AudioSource.clip）
+                    var pc = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetProperty(field)?.CanWrite == true);
+                    var pi = pc?.GetType().GetProperty(field);
+                    pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType) : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
+                var f = comp.GetType().GetField(field, fieldFlags);
+                kept.Add((comp, f));
+                if (parts[1] == "null") { f.SetValue(comp, Empty(f.FieldType)); continue; }
+                if (f.FieldType.IsArray || (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+                {
+                    // 列表：逗号分开的 @路径
+                    var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    var items = parts[1].Split(',').Select(x => PathIn(x.Trim().TrimStart('@'), canvas, own)).Select(x => et == typeof(GameObject) ? (object)x?.gameObject : typeof(Transform).IsAssignableFrom(et) ? x : (object)x?.GetComponent(et)).ToList();
+                    IList coll = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, items.Count) : (IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = 0; i < items.Count; i++) { if (f.FieldType.IsArray) coll[i] = items[i]; else coll.Add(items[i]); }
+                    f.SetValue(comp, coll);
+                    continue;
+                }
+                if (f.FieldType.IsEnum) { f.SetValue(comp, Enum.Parse(f.FieldType, parts[1])); continue; }
                 var value = parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own) : null;
                 if (value == null) f.SetValue(comp, Convert.ChangeType(parts[1], f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                 else if (f.FieldType == typeof(GameObject)) f.SetValue(comp, value.gameObject);
@@ -186,6 +209,13 @@ namespace Player
             }
         }
 
+        /// <summary>场景表 Fields 里给了值的字段（含 "null"：场景里空着、由代码自己创建或往里加的），不再填空白对象。</summary>
+        private static readonly HashSet<(Component, FieldInfo)> kept = new HashSet<(Component, FieldInfo)>();
+
+        /// <summary>"null"：对象引用为空，列表、数组为空表。</summary>
+        private static object Empty(Type type) =>
+            type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? Activator.CreateInstance(type) : null;
+
         /// <summary>Children 写法的路径（"Canvas/..." 或 "控制器类名/..."）所指的对象。</summary>
         private static Transform PathIn(string path, GameObject canvas, List<Component> own)
         {
@@ -201,8 +231,9 @@ namespace Player
             for (var t = c.GetType(); t != null && t.Assembly == app; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c))) continue;
+                    if (!FrameLoop.IsSerialized(f) || !IsEmpty(f.GetValue(c)) || kept.Contains((c, f))) continue;
                     var ft = f.FieldType;
+                    if (ft.IsArray && ft.GetArrayRank() > 1) continue;   // Unity 不序列化多维数组
                     if (ft.IsArray && IsUnityObject(ft.GetElementType()))
                     {
                         var n = Length(c, f.Name);
@@ -216,7 +247,7 @@ namespace Player
                         for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
                     else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
@@ -233,12 +264,14 @@ namespace Player
         private static bool IsEmpty(object v) => v == null || (v is UnityEngine.Object o && o == null) || (v is Array a && a.Length == 0) || (v is IList l && l.Count == 0);
         private static bool IsUnityObject(Type t) => typeof(UnityEngine.Object).IsAssignableFrom(t);
 
-        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def)
+        private static UnityEngine.Object Find(string field, Type type, List<Component> own, SceneDef def, Component owner)
         {
             var cls = def.Alias.TryGetValue(field, out var a) ? a : field;
             if (type == typeof(GameObject))
                 return own.FirstOrDefault(c => string.Equals(c.GetType().Name, cls, StringComparison.OrdinalIgnoreCase))?.gameObject;
-            return own.FirstOrDefault(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)));
+            // 同类组件有几个时，先取挂在字段主人之下的那个（如结果列表每一项自己的星星组）
+            return own.Where(c => type.IsInstanceOfType(c) && (type != typeof(Transform) && type != typeof(RectTransform)))
+                .OrderBy(c => c.transform.IsChildOf(owner.transform) && c != owner ? 0 : 1).FirstOrDefault();
         }
 
         private static UnityEngine.Object Blank(Type type, string name, Component owner, List<Component> own, SceneDef def, int depth)
@@ -333,6 +366,19 @@ namespace Player
             return lines;
         }
 
+        /// <summary>点击落到的对象：如 Unity 的射线检测，对象上面（其后画出的子对象里）盖着它中心的、自己接点击的对象先接到点击。</summary>
+        private static GameObject Covering(GameObject go)
+        {
+            var centre = go.transform.position;
+            var top = go.GetComponentsInChildren<Transform>().Where(t => t != go.transform && t is RectTransform rt
+                    && t.GetComponents<MonoBehaviour>().Any(m => m is IPointerClickHandler && m.isActiveAndEnabled)
+                    && RectTransformUtility.RectangleContainsScreenPoint(rt, centre)).LastOrDefault();
+            return top != null ? top.gameObject : go;
+        }
+
+        /// <summary>指针当前所在对象及其上级上的组件（drag 时发进入、离开事件用）。</summary>
+        private static List<MonoBehaviour> entered = new List<MonoBehaviour>();
+
         // ---------- 命令 ----------
         public static string Run(string line)
         {
@@ -347,26 +393,12 @@ namespace Player
                     {
                         var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
                         var go = FindPath(arg);
-                        if (go == null && Pointer(ref arg)) go = FindPath(arg);
+                        if (go == null && Pointer(ref arg)) go = FindPath(arg);   // click PATH X Y：指针在 (X, Y)
                         if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
-                        var data = new PointerEventData(EventSystem.current) { pointerPress = go, position = Input.mousePosition };
-                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
-                        FrameLoop.Step();
-                        return null;
-                    }
-                case "drag":
-                    {
-                        var arg = words.Length > 1 ? line.Trim().Substring(5).Trim() : "";
-                        if (!Pointer(ref arg)) return "usage: drag PATH X Y";
-                        var go = FindPath(arg);
-                        if (go == null) return "no object " + arg;
-                        if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
-                        // 按下、拖到 (X, Y)、松开：IBeginDragHandler、IDragHandler、IEndDragHandler，指针停在 (X, Y)
-                        var data = new PointerEventData(EventSystem.current) { pointerDrag = go, position = Input.mousePosition };
-                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.beginDragHandler);
-                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.dragHandler);
-                        ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.endDragHandler);
+                        var hit = Covering(go);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = hit, position = Input.mousePosition };
+                        ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerClickHandler);
                         FrameLoop.Step();
                         return null;
                     }
@@ -386,6 +418,32 @@ namespace Player
                         }
                         else if (go.GetComponent<Text>() != null) go.GetComponent<Text>().text = value;
                         else return "no input field at " + words[1];
+                        FrameLoop.Step();
+                        return null;
+                    }
+                case "drag":
+                    {
+                        // drag FROM TO [X Y]：按下 FROM，拖到 TO 上（或 TO 上的点 (X, Y)）松开（指针离开原先进入的对象，进入 TO 及其上级）
+                        var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (w.Length < 3) return "usage: drag FROM TO [X Y]";
+                        var from = FindPath(w[1]); var to = FindPath(w[2]);
+                        if (from == null || to == null) return "no object " + (from == null ? w[1] : w[2]);
+                        if (!from.activeInHierarchy) return "not shown: " + Path(from.transform);
+                        var data = new PointerEventData(EventSystem.current) { pointerPress = from, pointerDrag = from, position = from.transform.position, pressPosition = from.transform.position };
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.beginDragHandler);
+                        data.dragging = true;
+                        var at = "";
+                        data.position = Input.mousePosition = w.Length >= 5 && Pointer(ref at, w[3], w[4]) ? Input.mousePosition : to.transform.position;
+                        var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
+                        foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
+                        foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
+                        entered = over;
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.dragHandler);
+                        data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
+                        ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
                     }
@@ -411,10 +469,16 @@ namespace Player
         private static bool Pointer(ref string arg)
         {
             var parts = arg.Split(' ');
-            if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
-                || !float.TryParse(parts[parts.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
-            Input.mousePosition = new Vector3(x, y, 0);
+            if (parts.Length < 3 || !Pointer(ref arg, parts[parts.Length - 2], parts[parts.Length - 1])) return false;
             arg = string.Join(" ", parts.Take(parts.Length - 2));
+            return true;
+        }
+
+        private static bool Pointer(ref string arg, string xs, string ys)
+        {
+            if (!float.TryParse(xs, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                || !float.TryParse(ys, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
+            Input.mousePosition = new Vector3(x, y, 0);
             return true;
         }
 

@@ -342,11 +342,11 @@ namespace Tests
                 var blank = sentence.textInfo.linkInfo[0];
                 float x = sentence.transform.position.x + blank.linkTextfirstCharacterIndex + 0.5f;
                 var wrong = cards.First(c => c.GetContent() != blank.GetLinkID());
-                Do("drag " + Player.Host.Path(wrong.transform) + " " + x + " 0");
+                Do("drag " + Player.Host.Path(wrong.transform) + " CoreEngine/contentPanel/Sentence " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.True(wrong.gameObject.activeSelf);
                 Assert.Equal(1, sentence.textInfo.linkCount);
                 var right = cards.First(c => c.GetContent() == blank.GetLinkID());
-                Do("drag " + Player.Host.Path(right.transform) + " " + x + " 0");
+                Do("drag " + Player.Host.Path(right.transform) + " CoreEngine/contentPanel/Sentence " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.Equal(0, sentence.textInfo.linkCount);
                 Assert.Contains("<u>" + blank.GetLinkID() + "</u>", sentence.text);
                 Speak(() => Data.runData.sentenceDict.Count == i + 1);
@@ -369,12 +369,12 @@ namespace Tests
                 Assert.True(FrameLoop.StepUntil(() => sentence.text.Contains("_0_0_") && sentence.text != text, 100));
                 FrameLoop.Step(20);
                 text = sentence.text;
-                Do("click CoreEngine/contentPanel/Sentence " + at("_1_0_") + " 0");
+                Do("click CoreEngine/contentPanel/Sentence " + at("_1_0_").ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.Equal(text, sentence.text);
                 var wrong = sentence.textInfo.linkInfo.First(l => l.GetLinkID().Contains("_0_0_"));
                 var correct = wrong.GetLinkID().Substring(wrong.GetLinkID().IndexOf("_0_0_") + 5);
                 Assert.NotEqual(correct, wrong.GetLinkText());
-                Do("click CoreEngine/contentPanel/Sentence " + at("_0_0_") + " 0");
+                Do("click CoreEngine/contentPanel/Sentence " + at("_0_0_").ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.DoesNotContain("_0_0_", sentence.text);
                 Assert.Contains(">" + correct + "</color>", sentence.text);
                 Speak(() => Data.runData.sentenceDict.Count == i + 1);
