@@ -1,5 +1,5 @@
 // 播放器：代替 Unity 宿主的部分，且只做这些：按场景表搭出场景（组件挂在对象上，每个序列化字段填上同类型的空白对象），
-// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag FROM TO [X Y]、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
+// 走帧，从标准输入读命令：frames N、click PATH [X Y]、drag FROM TO、drag FROM X Y、type PATH TEXT、key NAME、scene、show，打印画面上变化的内容。
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -393,7 +393,7 @@ namespace Player
                     {
                         var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
                         var go = FindPath(arg);
-                        if (go == null && Pointer(ref arg)) go = FindPath(arg);   // click PATH X Y：指针在 (X, Y)
+                        if (go == null && Pointer(ref arg)) go = FindPath(arg);
                         if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
                         var hit = Covering(go);
@@ -423,26 +423,33 @@ namespace Player
                     }
                 case "drag":
                     {
-                        // drag FROM TO [X Y]：按下 FROM，拖到 TO 上（或 TO 上的点 (X, Y)）松开（指针离开原先进入的对象，进入 TO 及其上级）
-                        var w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        if (w.Length < 3) return "usage: drag FROM TO [X Y]";
-                        var from = FindPath(w[1]); var to = FindPath(w[2]);
-                        if (from == null || to == null) return "no object " + (from == null ? w[1] : w[2]);
+                        // drag FROM TO：按下 FROM，拖到 TO 上松开（指针离开原先进入的对象，进入 TO 及其上级）；drag FROM X Y：拖到屏幕上的 (X, Y)，指针停在那里
+                        var arg = words.Length > 1 ? line.Trim().Substring(5).Trim() : "";
+                        var atPoint = Pointer(ref arg);
+                        var w = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        if (w.Length < (atPoint ? 1 : 2)) return "usage: drag FROM TO | drag FROM X Y";
+                        var from = FindPath(w[0]); var to = atPoint ? from : FindPath(w[1]);
+                        if (from == null || to == null) return "no object " + (from == null ? w[0] : w[1]);
                         if (!from.activeInHierarchy) return "not shown: " + Path(from.transform);
                         var data = new PointerEventData(EventSystem.current) { pointerPress = from, pointerDrag = from, position = from.transform.position, pressPosition = from.transform.position };
-                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
+                        if (!atPoint) ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.beginDragHandler);
                         data.dragging = true;
-                        var at = "";
-                        data.position = Input.mousePosition = w.Length >= 5 && Pointer(ref at, w[3], w[4]) ? Input.mousePosition : to.transform.position;
-                        var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
-                        foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
-                        foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
-                        entered = over;
+                        data.position = atPoint ? Input.mousePosition : to.transform.position;
+                        if (!atPoint)
+                        {
+                            var over = to.GetComponentsInParent<MonoBehaviour>().ToList();
+                            foreach (var m in entered.Where(m => m != null && !over.Contains(m)).OfType<IPointerExitHandler>().ToList()) m.OnPointerExit(data);
+                            foreach (var m in over.Where(m => !entered.Contains(m)).OfType<IPointerEnterHandler>()) m.OnPointerEnter(data);
+                            entered = over;
+                        }
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.dragHandler);
-                        data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
-                        ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
-                        ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        if (!atPoint)
+                        {
+                            data.pointerCurrentRaycast = new RaycastResult { gameObject = to, screenPosition = data.position };
+                            ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerUpHandler);
+                            ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
+                        }
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.endDragHandler);
                         FrameLoop.Step();
                         return null;
@@ -469,16 +476,10 @@ namespace Player
         private static bool Pointer(ref string arg)
         {
             var parts = arg.Split(' ');
-            if (parts.Length < 3 || !Pointer(ref arg, parts[parts.Length - 2], parts[parts.Length - 1])) return false;
-            arg = string.Join(" ", parts.Take(parts.Length - 2));
-            return true;
-        }
-
-        private static bool Pointer(ref string arg, string xs, string ys)
-        {
-            if (!float.TryParse(xs, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
-                || !float.TryParse(ys, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
+            if (parts.Length < 3 || !float.TryParse(parts[parts.Length - 2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                || !float.TryParse(parts[parts.Length - 1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)) return false;
             Input.mousePosition = new Vector3(x, y, 0);
+            arg = string.Join(" ", parts.Take(parts.Length - 2));
             return true;
         }
 

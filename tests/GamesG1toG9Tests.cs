@@ -342,11 +342,11 @@ namespace Tests
                 var blank = sentence.textInfo.linkInfo[0];
                 float x = sentence.transform.position.x + blank.linkTextfirstCharacterIndex + 0.5f;
                 var wrong = cards.First(c => c.GetContent() != blank.GetLinkID());
-                Do("drag " + Player.Host.Path(wrong.transform) + " CoreEngine/contentPanel/Sentence " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
+                Do("drag " + Player.Host.Path(wrong.transform) + " " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.True(wrong.gameObject.activeSelf);
                 Assert.Equal(1, sentence.textInfo.linkCount);
                 var right = cards.First(c => c.GetContent() == blank.GetLinkID());
-                Do("drag " + Player.Host.Path(right.transform) + " CoreEngine/contentPanel/Sentence " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
+                Do("drag " + Player.Host.Path(right.transform) + " " + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + " 0");
                 Assert.Equal(0, sentence.textInfo.linkCount);
                 Assert.Contains("<u>" + blank.GetLinkID() + "</u>", sentence.text);
                 Speak(() => Data.runData.sentenceDict.Count == i + 1);
