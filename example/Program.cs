@@ -96,11 +96,12 @@ namespace Player
                 own.Add(go.AddComponent(type));
                 if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
             }
-            foreach (var name in def.Roots)
+            foreach (var entry in def.Roots)
             {
-                var type = Resolve(name);
+                var name = entry.Split('=');
+                var type = Resolve(name[0]);
                 if (type == null) continue;
-                var go = new GameObject(type.Name);
+                var go = new GameObject(name.Length > 1 ? name[1] : type.Name);
                 go.AddComponent<Canvas>();
                 own.Add(go.AddComponent(type));
             }
@@ -135,6 +136,7 @@ namespace Player
                 var dot = parts[0].LastIndexOf('.');
                 var target = PathIn(parts[0].Substring(0, dot), canvas, own);
                 var field = parts[0].Substring(dot + 1);
+                if (field == "tag" && target != null) { target.gameObject.tag = parts[1]; continue; }
                 const BindingFlags fieldFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
                 var comp = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetField(field, fieldFlags) != null);
                 if (comp == null)
@@ -142,7 +144,10 @@ namespace Player
                     // 组件的属性（如 Text.text、AudioSource.clip）
                     var pc = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetProperty(field)?.CanWrite == true);
                     var pi = pc?.GetType().GetProperty(field);
-                    pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType) : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                    var nums = parts[1].Split(',');   // Vector2 写作 x,y（如 RectTransform.sizeDelta=1200,700）
+                    pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType)
+                        : pi.PropertyType == typeof(Vector2) ? new Vector2(float.Parse(nums[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(nums[1], System.Globalization.CultureInfo.InvariantCulture))
+                        : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
                 var f = comp.GetType().GetField(field, fieldFlags);
@@ -178,7 +183,7 @@ namespace Player
             {
                 var parts = entry.Split('=');
                 var path = parts[0].Split(new[] { '/' }, 2);
-                var owner = own.FirstOrDefault(c => c.GetType().Name == path[0]);
+                var owner = path[0] == "Canvas" ? canvas.GetComponent<Canvas>() : own.FirstOrDefault(c => c.GetType().Name == path[0]);
                 var t = owner == null ? null : path.Length == 1 ? owner.transform : owner.transform.Find(path[1]) ?? Child(owner, path[1]).transform;
                 if (t == null) continue;
                 if (parts[1].StartsWith("show:") || parts[1].StartsWith("hide:"))
@@ -247,7 +252,7 @@ namespace Player
                         for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, def.Alias.TryGetValue(f.Name, out var named) ? named : f.Name, c, own, def, depth));
                     else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
@@ -305,12 +310,29 @@ namespace Player
 
         public static GameObject FindPath(string path)
         {
+            // "名字#N"：同名的几个对象里的第 N 个（从 1 数起，按 show 列出的次序）
+            if (path.Contains("#"))
+            {
+                var parts = path.Split('/');
+                var at = FindPath(string.Join("/", parts.TakeWhile(p => !p.Contains("#"))));
+                foreach (var p in parts.SkipWhile(p => !p.Contains("#")))
+                {
+                    if (at == null) return null;
+                    var nameAndIndex = p.Split('#');
+                    var n = nameAndIndex.Length > 1 && int.TryParse(nameAndIndex[1], out var k) ? k : 1;
+                    at = at.transform.Cast<Transform>().Where(c => c.name == nameAndIndex[0]).Skip(n - 1).FirstOrDefault()?.gameObject;
+                }
+                return at;
+            }
             foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(UnityEngine.Object.FindObjectsOfType<Transform>(true).Select(t => t.root.gameObject)).Distinct())
             {
                 if (root.name == path) return root;
                 if (path.StartsWith(root.name + "/"))
                 {
                     var t = root.transform.Find(path.Substring(root.name.Length + 1)) ?? Nth(root.transform, path.Substring(root.name.Length + 1));
+                    // 同名的几个对象里，先取显示着的那个
+                    if (t != null && !t.gameObject.activeInHierarchy)
+                        t = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(x => x.root == root.transform && Path(x) == path) ?? t;
                     if (t != null) return t.gameObject;
                 }
             }
@@ -394,6 +416,11 @@ namespace Player
                         var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
                         var go = FindPath(arg);
                         if (go == null && Pointer(ref arg)) go = FindPath(arg);
+                        // "click PATH X"：指针点在物体本地坐标 x = X 处（如文本的第 X 个字符）
+                        var at = arg.LastIndexOf(' ');
+                        if (go == null && at > 0 && float.TryParse(arg.Substring(at + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                            && (go = FindPath(arg.Substring(0, at))) != null)
+                            Input.mousePosition = go.transform.TransformPoint(new Vector3(x, 0, 0));
                         if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
                         var hit = Covering(go);
@@ -432,6 +459,7 @@ namespace Player
                         if (from == null || to == null) return "no object " + (from == null ? w[0] : w[1]);
                         if (!from.activeInHierarchy) return "not shown: " + Path(from.transform);
                         var data = new PointerEventData(EventSystem.current) { pointerPress = from, pointerDrag = from, position = from.transform.position, pressPosition = from.transform.position };
+                        data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = from, screenPosition = data.position };
                         if (!atPoint) ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.pointerDownHandler);
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.beginDragHandler);
                         data.dragging = true;

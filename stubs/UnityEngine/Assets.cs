@@ -212,6 +212,7 @@ namespace UnityEngine
     public static class Resources
     {
         private static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         private static readonly string[] textExts = { "", ".txt", ".json", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
         public static string Folder => Path.Combine(Application.Root, "Resources");
         /// <summary>应用随构建带的 Resources（程序所在目录下的 Resources/），在根文件夹的 Resources/ 之后查找。</summary>
@@ -225,6 +226,16 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             var name = Path.GetFileName(path);
+            if (type == typeof(Object) || typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // 资源文件（ScriptableObject，如 AC 的动作表）：PATH.asset，读一次，之后给同一个对象
+                var asset = new[] { Folder, BuiltFolder }.Select(d => Path.Combine(d, path + ".asset")).FirstOrDefault(File.Exists);
+                if (asset != null)
+                {
+                    if (!assets.TryGetValue(asset, out var so)) assets[asset] = so = AC.AssetFile.Read(asset);
+                    return so;
+                }
+            }
             if (type == typeof(TextAsset) || type == typeof(Object))
             {
                 var f = FindFile(Folder, path) ?? FindFile(BuiltFolder, path);
@@ -272,7 +283,7 @@ namespace UnityEngine
             finally { FrameLoop.creatingAsset = false; }
         }
 
-        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件。
+        /// <summary>布局文件：一行一个子对象 "子/路径=组件,组件"（同场景表），末尾 "!" 起初不显示，路径为空的行给根对象加组件，"@tag=标签" 给根对象设标签。
         /// 搭好后，应用组件的空序列化字段连到与字段同名（不分大小写）的子对象上的同类组件，如 Unity 检视面板里连的那样。</summary>
         private static void Layout(GameObject root, string[] lines)
         {
@@ -280,6 +291,7 @@ namespace UnityEngine
             {
                 var line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#") || line.EndsWith("=[]")) continue;
+                if (line.StartsWith("@tag=")) { root.tag = line.Substring(5); continue; }
                 var inactive = line.EndsWith("!");
                 var parts = line.TrimEnd('!').Split('=');
                 var t = root.transform;
