@@ -18,9 +18,10 @@ namespace Player
         /// <summary>按钮在场景里连到的方法："控制器类名/子/路径=类名.方法"（Unity 里在检视面板上连的 onClick）；
         /// 开关（Toggle）连的是 onValueChanged，方法带一个 bool；"=show:类名/子/路径" 或 "=hide:类名/子/路径" 是连到那个对象的 SetActive(true/false)。</summary>
         public string[] Clicks = new string[0];
-        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）。</summary>
+        /// <summary>在检视面板上设的字段："控制器类名/子/路径.字段=值"，值以 "@" 开头时是该场景里另一个对象的路径（同 Children 的写法）；
+        /// 列表、数组写逗号分开的 @路径，枚举写值名，"null" 是场景里空着的引用或空表（代码自己创建、往里加的）；组件的属性（如 Text.text、AudioSource.clip）也可以设。</summary>
         public string[] Fields = new string[0];
-        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名。</summary>
+        /// <summary>字段名与控制器类名对不上时的对应：字段名 → 类名（空白对象也以它为名）。</summary>
         public Dictionary<string, string> Alias = new Dictionary<string, string>();
     }
 
@@ -32,6 +33,35 @@ namespace Player
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
             "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
         static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        // 打地鼠：五个地鼠洞（Mole 带按钮），题词卡；录音键的点击由游戏在运行时连上
+        static SceneDef WhackAMole() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
+            Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
+                "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/Text=Text", "WhackAMole/wordCard/ipaText=Text" })
+                .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
+            Clicks = new[] { "WhackAMole/NextPanel/nextButton=WhackAMole.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
+        // 转盘：六个格子（图片与 Text），点转盘转到一个单词
+        static SceneDef Turntable() => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TurntableGameCtrl" },
+            Children = Voice.Concat(Stars("TurntableGameCtrl", "starGroupCtrl")).Concat(new[] {
+                "TurntableGameCtrl/NextPanel/nextButton=Image,Button", "TurntableGameCtrl/recordPanelCtrl=RecordPanelCtrl", "TurntableGameCtrl/turntable=Image,Button",
+                "TurntableGameCtrl/recordText=Text" })
+                .Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "TurntableGameCtrl/turntable/itemTransforms" + i + "=Image", "TurntableGameCtrl/turntable/itemTransforms" + i + "/Text=Text" })).ToArray(),
+            Clicks = new[] { "TurntableGameCtrl/NextPanel/nextButton=TurntableGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+        };
+        // 少了什么：四张图片落下，一张被盖住（第 2 版由 maskImage 挡住），说出少了的单词
+        static SceneDef WhatsMissing(string game, string group) => new SceneDef
+        {
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", game },
+            Children = Voice.Concat(Stars(game, "starGroupCtr")).Concat(new[] {
+                game + "/NextPanel/nextButton=Image,Button", game + "/recordPanelCtrl=RecordPanelCtrl", game + "/recordPanelCtrl/sentText=Text", game + "/imageGroupCtrl=" + group })
+                .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { game + "/imageGroupCtrl/imageList" + i + "=WhatsMissItemImageCtrl",
+                    game + "/imageGroupCtrl/imageList" + i + "/Mask/Image=Image", game + "/imageGroupCtrl/imageList" + i + "/MaskImage=Image" })).ToArray(),
+            Clicks = new[] { game + "/NextPanel/nextButton=" + game + ".onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+        };
         static IEnumerable<string> Stars(string game, string field) =>
             new[] { game + "/" + field + "=StarGroupCtrl" }.Concat(Enumerable.Range(0, 6).Select(i => game + "/" + field + "/starslist" + i + "/Mask"));
 
@@ -49,7 +79,10 @@ namespace Player
         {
             ["App"] = new SceneDef
             {
-                Canvas = new[] { "new_Engine.AppMain", "PageManager", "LoginPanel:page", "LoadingPanel:page", "OfflineMessage", "UpdateVer:page" },
+                Canvas = new[] { "new_Engine.AppMain", "PageManager", "LoginPanel:page", "LoadingPanel:page", "OfflineMessage", "UpdateVer:page",
+                    // A: the school app's pages (issue 6)
+                    "BookVideoPanel:page", "ExerPanel:page", "VersionPanel:page", "CoursePanel:page", "DictionaryPanel:page", "IPAPanel:page",
+                    "PrizePanelCtrl:page", "JigsawPanel:page", "ShowJigsawPanel:page", "SettingsPanel:page" },
                 Roots = new[] { "GlobalDetection" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LoginTools", "TalnoRex.GlobalRecordMark" },
                 Children = new[] { "OfflineMessage/Panel!", "OfflineMessage/Panel/Title=Text", "OfflineMessage/Panel/Text=Text", "OfflineMessage/Panel/QuitButton=Image,Button",
@@ -65,7 +98,73 @@ namespace Player
                     "LoginPanel/TKLogin/IG_P/input_phone=Image,InputField", "LoginPanel/TKLogin/IG_P/input_sms=Image,InputField",
                     "LoginPanel/TKLogin/IG_P/GetSmsBtn=Image,Button", "LoginPanel/TKLogin/IG_P/GetSmsBtn/GetSmsTex=TextMeshProUGUI", "LoginPanel/TKLogin/LoginBtn=Image,Button",
                     "LoginPanel/TKYUNLogin/_accountInputText=Text", "LoginPanel/TKYUNLogin/_passwordInputText=Image,InputField", "LoginPanel/TKYUNLogin/loginButtonImage=Image,Button",
-                    "UpdateVer/text=Text", "UpdateVer/ignoreButtonObj=Image,Button", "UpdateVer/updateButtonObj=Image,Button" },
+                    "UpdateVer/text=Text", "UpdateVer/ignoreButtonObj=Image,Button", "UpdateVer/updateButtonObj=Image,Button",
+                    // A: the school app's pages (issue 6)
+                    "PageManager/DownloadImage=DownloadImage!", "DownloadImage/image=Image", "DownloadImage/text=TextMeshProUGUI", "DownloadImage/button=Image,Button",
+                    "PageManager/LoodBookPanel!",
+                    // A16 课堂模式：书（前四个子对象依次是 GrayStarsImage、GrayImage、Label、DownLoad，DownLoadBar 按序号取）、下载条、选单元
+                    "BookVideoPanel/A1=Image,Button", "BookVideoPanel/A1/GrayStarsImage/Image", "BookVideoPanel/A1/GrayImage/Fill=Image", "BookVideoPanel/A1/Label",
+                    "BookVideoPanel/A1/DownLoad/BG=Image", "BookVideoPanel/A1/DownLoad/Down=Image,Button", "BookVideoPanel/A1/DownLoad/Updata=Image,Button",
+                    "BookVideoPanel/A1/DownLoad/Delete=Image,Button", "BookVideoPanel/A1/DownLoad/Clock=Image", "BookVideoPanel/A1/DownLoad/Clock/Text=Text", "BookVideoPanel/A1=BookVideoBookCtrl,DownLoadBar",
+                    "BookVideoPanel/B1=Image,Button", "BookVideoPanel/B1/GrayStarsImage/Image", "BookVideoPanel/B1/GrayImage/Fill=Image", "BookVideoPanel/B1/Label",
+                    "BookVideoPanel/B1/DownLoad/BG=Image", "BookVideoPanel/B1/DownLoad/Down=Image,Button", "BookVideoPanel/B1/DownLoad/Updata=Image,Button",
+                    "BookVideoPanel/B1/DownLoad/Delete=Image,Button", "BookVideoPanel/B1/DownLoad/Clock=Image", "BookVideoPanel/B1/DownLoad/Clock/Text=Text", "BookVideoPanel/B1=BookVideoBookCtrl,DownLoadBar",
+                    "BookVideoPanel/DeleteButton=Image,Button", "BookVideoPanel/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar!", "BookVideoPanel/DownBar/Down!", "BookVideoPanel/DownBar/Down/Text=Text", "BookVideoPanel/DownBar/Down/Bar/Fill=Image", "BookVideoPanel/DownBar/Down/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar/Updata!", "BookVideoPanel/DownBar/Updata/Text=Text", "BookVideoPanel/DownBar/Updata/Bar/Fill=Image", "BookVideoPanel/DownBar/Updata/OkButton=Image,Button",
+                    "BookVideoPanel/DownBar/Delete!", "BookVideoPanel/DownBar/Delete/Text=Text", "BookVideoPanel/DownBar/Delete/NoButton=Image,Button", "BookVideoPanel/DownBar/Delete/YesButton=Image,Button",
+                    "BookVideoPanel/DownBar/Delete/Done!", "BookVideoPanel/DownBar/Delete/Done/Text=Text",
+                    "BookVideoPanel/SelectUnitPanel=BookVideoSelectUnitPanel!", "BookVideoSelectUnitPanel/Types/A=BookVideoSelectUnitPanel_TypeCtrl",
+                    "BookVideoSelectUnitPanel/Types/A/1=Image,Button,BookVideoSelectUnitPanel_UnitCtrl", "BookVideoSelectUnitPanel/Types/A/2=Image,Button,BookVideoSelectUnitPanel_UnitCtrl",
+                    "BookVideoSelectUnitPanel/Types/B=BookVideoSelectUnitPanel_TypeCtrl", "BookVideoSelectUnitPanel/Types/B/1=Image,Button,BookVideoSelectUnitPanel_UnitCtrl",
+                    "BookVideoSelectUnitPanel/BackButton=Image,Button", "BookVideoSelectUnitPanel/DeleteButton=Image,Button", "BookVideoSelectUnitPanel/OkButton=Image,Button",
+                    "BookVideoSelectUnitPanel/ClearBlocker=Image!", "BookVideoSelectUnitPanel/ClearBlocker/Text=Text",
+                    "BookVideoSelectUnitPanel/ClearBlocker/YesButton=Image,Button", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=Image,Button",
+                    // A9, A10 课本：版本、课本块（块名即课本号）
+                    "ExerPanel/versionText=Text", "ExerPanel/VersionButton=Image,Button", "ExerPanel/deleteButton=Image,Button", "ExerPanel/OkButton=Image,Button",
+                    "ExerPanel/TKAPanls/TKA1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKAPanls/TKA2=Image,Button,ExerPanelBookCtrl",
+                    "ExerPanel/A1Panls/A1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKPPanls/TKP1=Image,Button,ExerPanelBookCtrl",
+                    "VersionPanel/versionSV=ScrollRect,LoopListView2", "VersionPanel/versionSV/SimpleListItem=Image,Button,SimpleListItem!", "VersionPanel/versionSV/SimpleListItem/titleText=Text",
+                    // A11 单元列表、单元成绩、徽章
+                    "CoursePanel/UnitPanel=UnitPanel", "UnitPanel/scorrText=Text", "UnitPanel/Badge1=Image,Button,BadgeCtrl", "UnitPanel/Badge1/Name=Text",
+                    "UnitPanel/Badge35=Image,Button,BadgeCtrl", "UnitPanel/Badge35/Name=Text",
+                    // A12 词典：字母块
+                    "DictionaryPanel/deleteButton=Image,Button", "DictionaryPanel/OkButton=Image,Button",
+                    "DictionaryPanel/A=Image,Button,ExerPanelBookCtrl", "DictionaryPanel/B=Image,Button,ExerPanelBookCtrl",
+                    // A13 音标
+                    "IPAPanel/ipaTitle=Text", "IPAPanel/explainText=Text", "IPAPanel/titText=Text", "IPAPanel/playButton=Image,Button", "IPAPanel/loopButton=Image,Button",
+                    "IPAPanel/WebcamButton=Image,Button", "IPAPanel/QuitButton=Image,Button", "IPAPanel/ipaVideo=RawImage,UnitVideo", "IPAPanel/ipaVideo/player=VideoPlayer",
+                    "IPAPanel/cameraRawParent=Image!", "IPAPanel/cameraRawParent/cameraRaw=RawImage,CameraCtrl", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage=Image!",
+                    "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text=Text", "IPAPanel/cameraRawParent/cameraRaw/dropdown=TMP_Dropdown",
+                    // A14, A15 奖励：贴纸、拼图
+                    "PrizePanelCtrl/StickersButton=Image,Button", "PrizePanelCtrl/PuzzlesButton=Image,Button", "PrizePanelCtrl/EggsButton=Image,Button",
+                    "JigsawPanel/TKA1=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA1/Image=Image", "JigsawPanel/TKA2=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA2/Image=Image",
+                    "JigsawPanel/ProgressButton=Image,Button",
+                    "ShowJigsawPanel/bookImage=Image", "ShowJigsawPanel/bookImage/Unit1=Image,Button", "ShowJigsawPanel/bookImage/Unit2=Image,Button", "ShowJigsawPanel/BackButton=Image,Button",
+                    // A7 设置（六个标签页：资料、时长、版本、显示、更新、保存位置）
+                    "SettingsPanel/nameText=Text", "SettingsPanel/accountText=Text", "SettingsPanel/versionText=Text", "SettingsPanel/userTimeText=Text", "SettingsPanel/timeText=Text",
+                    "SettingsPanel/rawImage=RawImage", "SettingsPanel/Profile", "SettingsPanel/Times", "SettingsPanel/Display=MainSeting", "SettingsPanel/Display/FullBtn=Image,Button", "SettingsPanel/Display/WinBtn=Image,Button",
+                    "SettingsPanel/Sub4", "SettingsPanel/Update",
+                    "SettingsPanel/SavePane", "SettingsPanel/SavePane/Path/Text=Text", "SettingsPanel/SavePane/SaveButton=Image,Button", "SettingsPanel/SavePane/EnsureButton=Image,Button",
+                    "SettingsPanel/SavePane/Hint=SaveHint!", "SettingsPanel/SavePane/Hint/Text=Text",
+                    "SettingsPanel/Tab0=Image,Button", "SettingsPanel/Tab1=Image,Button", "SettingsPanel/Tab5=Image,Button",
+                    "SettingsPanel/LogoutButton=Image,Button", "SettingsPanel/DeleteDataButton=Image,Button", "SettingsPanel/ResetTutorialButton=Image,Button",
+                    "SettingsPanel/QuitAppButton=Image,Button", "SettingsPanel/CloseButton=Image,Button" },
+                Fields = new[]
+                {
+                    "CoreEngine.confirmDialog=null", "CoreEngine.confirmNewDialog=null", "CoreEngine.quitPanle=null",
+                    "BookVideoPanel/A1.bookid=A1", "BookVideoPanel/B1.bookid=B1", "BookVideoPanel.bookobj=@BookVideoPanel/A1,@BookVideoPanel/B1",
+                    "BookVideoPanel/A1._DownBar=@BookVideoPanel/DownBar", "BookVideoPanel/B1._DownBar=@BookVideoPanel/DownBar",
+                    "BookVideoSelectUnitPanel.bookTypeList=@BookVideoSelectUnitPanel/Types/A,@BookVideoSelectUnitPanel/Types/B", "BookVideoSelectUnitPanel.clearBlocker=@BookVideoSelectUnitPanel/ClearBlocker",
+                    "BookVideoSelectUnitPanel.deleteButton=@BookVideoSelectUnitPanel/DeleteButton",
+                    "BookVideoSelectUnitPanel/Types/A.unitTfList=@BookVideoSelectUnitPanel/Types/A/1,@BookVideoSelectUnitPanel/Types/A/2", "BookVideoSelectUnitPanel/Types/B.unitTfList=@BookVideoSelectUnitPanel/Types/B/1",
+                    "BookVideoPanel/A1/DownLoad/Clock/Text.text=Locked", "BookVideoPanel/B1/DownLoad/Clock/Text.text=Locked",
+                    "IPAPanel/cameraRawParent/cameraRaw.cameraRawParent=@IPAPanel/cameraRawParent", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text.text=No camera",
+                    "DictionaryPanel/A.InType=Dictionary", "DictionaryPanel/B.InType=Dictionary",
+                    "UnitPanel/Badge1.powerbadgesNum=1", "UnitPanel/Badge1.score=90", "UnitPanel/Badge35.powerbadgesNum=35",
+                    "ShowJigsawPanel.booksImages=@ShowJigsawPanel/bookImage/Unit1,@ShowJigsawPanel/bookImage/Unit2",
+                    "SettingsPanel.gameObjects=@SettingsPanel/Profile,@SettingsPanel/Times,@SettingsPanel/Update,@SettingsPanel/Display,@SettingsPanel/Sub4,@SettingsPanel/SavePane", "SettingsPanel.SavePane=@SettingsPanel/SavePane",
+                },
                 Clicks = new[]
                 {
                     "LoginPanel/TKLogin/LoginBtn=LoginPanel.onLogin", "LoginPanel/TKYUNLogin/loginButtonImage=LoginPanel.onLogin", "LoginPanel/TKLogin/IG_P/GetSmsBtn=LoginPanel.GetSms",
@@ -74,10 +173,88 @@ namespace Player
                     "BottonBar/wordBtnRect/Button=BottonBar.onDictionaryButtonClicked", "BottonBar/ipaBtnRect/Button=BottonBar.onIPAButtonClicked",
                     "BottonBar/prizeBtnRect/Button=BottonBar.OnPrizeButtonClicked", "BottonBar/SetButton=BottonBar.onSetButtonClicked",
                     "UpdateVer/updateButtonObj=UpdateVer.UpdateButton", "UpdateVer/ignoreButtonObj=UpdateVer.IgnorButton", "GlobalDetection/OverBar/ConBtn=GlobalDetection.Continue",
+                    // A: the school app's pages (issue 6)
+                    "DownloadImage/button=DownloadImage.onOkButteonClicked",
+                    "BookVideoPanel/DeleteButton=BookVideoPanel.DeleteBtnClick", "BookVideoPanel/OkButton=BookVideoPanel.DeleteBtnOKClick",
+                    "BookVideoPanel/DownBar/Down/OkButton=BookVideoPanel.DeleteBtnOKClick", "BookVideoPanel/DownBar/Updata/OkButton=BookVideoPanel.DeleteBtnOKClick",
+                    "BookVideoSelectUnitPanel/BackButton=BookVideoSelectUnitPanel.onBackButtonClicked", "BookVideoSelectUnitPanel/DeleteButton=BookVideoSelectUnitPanel.onDeleteButtonClicked",
+                    "BookVideoSelectUnitPanel/OkButton=BookVideoSelectUnitPanel.onOkButtonClicked",
+                    "BookVideoSelectUnitPanel/ClearBlocker/YesButton=BookVideoSelectUnitPanel.onYesButtonClicked", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=BookVideoSelectUnitPanel.onNoButtonClicked",
+                    "ExerPanel/VersionButton=ExerPanel.onVersionButtonClicked", "ExerPanel/deleteButton=ExerPanel.onDeleteButtonClicked", "ExerPanel/OkButton=ExerPanel.onOkButtonClicked",
+                    "ExerPanel/TKAPanls/TKA1=ExerPanel.onCourseButtonClicked(TKA1)", "ExerPanel/TKAPanls/TKA2=ExerPanel.onCourseButtonClicked(TKA2)",
+                    "ExerPanel/A1Panls/A1=ExerPanel.onCourseButtonClicked(A1)", "ExerPanel/TKPPanls/TKP1=ExerPanel.onCourseButtonClicked(TKP1)",
+                    "VersionPanel/versionSV/SimpleListItem=SimpleListItem.onButtonClicked",
+                    "CoursePanel/classListItems0=CoursePanel.onButtonClicked(0)", "CoursePanel/classListItems1=CoursePanel.onButtonClicked(1)", "CoursePanel/classListItems2=CoursePanel.onButtonClicked(2)",
+                    "DictionaryPanel/A=DictionaryPanel.OnClickButton(A)", "DictionaryPanel/B=DictionaryPanel.OnClickButton(B)",
+                    "DictionaryPanel/deleteButton=DictionaryPanel.onDeleteButtonClicked", "DictionaryPanel/OkButton=DictionaryPanel.onOkButtonClicked",
+                    "IPAPanel/loopButton=IPAPanel.OnLoopButtonClicked", "IPAPanel/WebcamButton=IPAPanel.SwitchToWebcam", "IPAPanel/QuitButton=IPAPanel.OnQuitButtonClicked",
+                    "PrizePanelCtrl/StickersButton=PrizePanelCtrl.OnStickersButtonClicked", "PrizePanelCtrl/PuzzlesButton=PrizePanelCtrl.OnPuzzlesButtonClicked",
+                    "PrizePanelCtrl/EggsButton=PrizePanelCtrl.OnEggsButtonClicked",
+                    "JigsawPanel/TKA1=JigsawPanel.onButtonClicked(TKA1)", "JigsawPanel/TKA2=JigsawPanel.onButtonClicked(TKA2)",
+                    "ShowJigsawPanel/BackButton=PageManager.onBackButtonClicked", "JigsawPanel/ProgressButton=PageManager.ChangePage(ShowJigsaw)",
+                    "SettingsPanel/Tab0=SettingsPanel.onSetButtonClicked(0)", "SettingsPanel/Tab1=SettingsPanel.onSetButtonClicked(1)", "SettingsPanel/Tab5=SettingsPanel.onSetButtonClicked(5)",
+                    "SettingsPanel/Display/FullBtn=MainSeting.SetFull(true)", "SettingsPanel/Display/WinBtn=MainSeting.SetFull(false)",
+                    "SettingsPanel/SavePane/SaveButton=SettingsPanel.OnSaveButtonClick", "SettingsPanel/SavePane/EnsureButton=SettingsPanel.OnSaveEnsureClick",
+                    "SettingsPanel/LogoutButton=AppMain.onExitAccountClicked", "SettingsPanel/DeleteDataButton=AppMain.onDeleteAllDataClicked",
+                    "SettingsPanel/ResetTutorialButton=AppMain.onResetTutorialClicked", "SettingsPanel/QuitAppButton=SettingsPanel.onQuitAppButtonClicked",
+                    "SettingsPanel/CloseButton=SettingsPanel.onQuitButtonClicked",
                 },
+                Alias = new Dictionary<string, string> { ["settingPanel"] = "SettingsPanel", ["PrizePanel"] = "PrizePanelCtrl" },
             },
 
             // ---- A: the school app's scenes (issue 6) ----
+            // A12 词典关卡图：六个关卡球（每关 10 个词），返回键
+            ["DictionaryMap"] = new SceneDef
+            {
+                Canvas = new[] { "DicMapCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "DicMapCtrl/titleText=Text", "DicMapCtrl/BackButton=Image,Button",
+                    "DicMapCtrl/Level0=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level1=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level2=Image,Button,DicMapLevelItemCtrl",
+                    "DicMapCtrl/Level3=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level4=Image,Button,DicMapLevelItemCtrl", "DicMapCtrl/Level5=Image,Button,DicMapLevelItemCtrl" },
+                Fields = new[] { "DicMapCtrl.dicMapLevelItemCtrls=@DicMapCtrl/Level0,@DicMapCtrl/Level1,@DicMapCtrl/Level2,@DicMapCtrl/Level3,@DicMapCtrl/Level4,@DicMapCtrl/Level5", "DicMapCtrl.showDicMapLevelItems=null" },
+                Clicks = new[] { "DicMapCtrl/BackButton=DicMapCtrl.OnClickBackButton" },
+            },
+            // A14 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺
+            ["MyHouse"] = new SceneDef
+            {
+                Canvas = new[] { "MyHouseCtrl" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "Canvas/Text=Text", "Canvas/House=Image", "MyHouseCtrl=Image",
+                    "MyHouseCtrl/Pasters/PasterParent", "MyHouseCtrl/Templates/Paster=Image,PasterCtrl", "MyHouseCtrl/Templates/Paster/Text=Text",
+                    "MyHouseCtrl/ReferArea/Slot0", "MyHouseCtrl/ReferArea/Slot1", "MyHouseCtrl/ReferArea/Slot2", "MyHouseCtrl/ReferArea/Slot3", "MyHouseCtrl/ReferArea/Slot4",
+                    "MyHouseCtrl/ReferArea/Slot5", "MyHouseCtrl/ReferArea/Slot6", "MyHouseCtrl/ReferArea/Slot7", "MyHouseCtrl/ReferArea/Slot8", "MyHouseCtrl/ReferArea/Slot9",
+                    "MyHouseCtrl/Turntable=AudioSource!", "MyHouseCtrl/Turntable/Table/P0=Image", "MyHouseCtrl/Turntable/Table/P1=Image", "MyHouseCtrl/Turntable/Table/P2=Image",
+                    "MyHouseCtrl/Turntable/Table/P3=Image", "MyHouseCtrl/Turntable/Table/P4=Image", "MyHouseCtrl/Turntable/Table/P5=Image",
+                    "MyHouseCtrl/Turntable/Center", "MyHouseCtrl/Turntable/Prize=Text", "MyHouseCtrl/Turntable/TurnButton=Image,Button", "MyHouseCtrl/Turntable/CloseButton=Image,Button",
+                    "MyHouseCtrl/pointer=Image,Animator", "MyHouseCtrl/NewButton=Image,Button", "MyHouseCtrl/EraserButton=Image,Button", "MyHouseCtrl/BackButton=Image,Button",
+                    "MyHouseCtrl/TopBar=GameTopBarCtrl", "GameTopBarCtrl/goldText=Text",
+                    "MyHouseCtrl/SelectHouse=SelectHouseCtrl", "SelectHouseCtrl/LeftButton=Image,Button", "SelectHouseCtrl/RightButton=Image,Button",
+                    "SelectHouseCtrl/Group0/House0=Image,Button", "SelectHouseCtrl/Group0/House1=Image,Button", "SelectHouseCtrl/Group0/House2=Image,Button",
+                    "SelectHouseCtrl/Group1/House3=Image,Button", "SelectHouseCtrl/Group1/House4=Image,Button", "SelectHouseCtrl/Group1/House5=Image,Button" },
+                Fields = new[] { "MyHouseCtrl.pasterParentPrefab=@MyHouseCtrl/Pasters/PasterParent", "MyHouseCtrl.pasterPrefab=@MyHouseCtrl/Templates/Paster",
+                    "MyHouseCtrl.referPasterArea=@MyHouseCtrl/ReferArea", "MyHouseCtrl.turntablePanel=@MyHouseCtrl/Turntable", "MyHouseCtrl.turnTable=@MyHouseCtrl/Turntable/Table",
+                    "MyHouseCtrl.turntableCenter=@MyHouseCtrl/Turntable/Center", "MyHouseCtrl.turnPrize=@MyHouseCtrl/Turntable/Prize", "MyHouseCtrl.turntableButton=@MyHouseCtrl/Turntable/TurnButton",
+                    "MyHouseCtrl.eraserButton=@MyHouseCtrl/EraserButton", "MyHouseCtrl/Turntable.clip=turntable",
+                    "SelectHouseCtrl.houseGroupsList=@SelectHouseCtrl/Group0,@SelectHouseCtrl/Group1", "SelectHouseCtrl.leftButton=@SelectHouseCtrl/LeftButton", "SelectHouseCtrl.rightButton=@SelectHouseCtrl/RightButton" },
+                Clicks = new[] { "MyHouseCtrl/NewButton=MyHouseCtrl.OnNewButtonClicked", "MyHouseCtrl/EraserButton=MyHouseCtrl.OnEaserButtonClicked",
+                    "MyHouseCtrl/BackButton=MyHouseCtrl.OnBackButtonClicked", "MyHouseCtrl/Turntable/TurnButton=MyHouseCtrl.OnTurntableButtonClicked",
+                    "MyHouseCtrl/Turntable/CloseButton=MyHouseCtrl.OnCloseTurntableClicked",
+                    "SelectHouseCtrl/LeftButton=SelectHouseCtrl.OnLeftNextButtonClicked(0)", "SelectHouseCtrl/RightButton=SelectHouseCtrl.OnLeftNextButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House0=MyHouseCtrl.OnSelectHouseButtonClicked(0)", "SelectHouseCtrl/Group0/House1=MyHouseCtrl.OnSelectHouseButtonClicked(1)",
+                    "SelectHouseCtrl/Group0/House2=MyHouseCtrl.OnSelectHouseButtonClicked(2)", "SelectHouseCtrl/Group1/House3=MyHouseCtrl.OnSelectHouseButtonClicked(3)",
+                    "SelectHouseCtrl/Group1/House4=MyHouseCtrl.OnSelectHouseButtonClicked(4)", "SelectHouseCtrl/Group1/House5=MyHouseCtrl.OnSelectHouseButtonClicked(5)" },
+            },
+            // A15 拼图：摄像机、拼图块模板（拼图块在 tilePool 下生成）、步数
+            ["JigsawPuzzle"] = new SceneDef
+            {
+                Canvas = new[] { "JigsawPuzzleCtrl" },
+                Roots = new[] { "UnityEngine.Camera" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController" },
+                Children = new[] { "JigsawPuzzleCtrl/stepNumText=Text", "JigsawPuzzleCtrl/tilePool", "JigsawPuzzleCtrl/Templates!", "JigsawPuzzleCtrl/Templates/Tile=TileCtrl,MeshRenderer,BoxCollider",
+                    "JigsawPuzzleCtrl/BackButton=Image,Button" },
+                Fields = new[] { "JigsawPuzzleCtrl.tilePrefab=@JigsawPuzzleCtrl/Templates/Tile" },
+                Clicks = new[] { "JigsawPuzzleCtrl/BackButton=JigsawPuzzleCtrl.OnBackButtonClicked" },
+            },
 
             // ---- B: the study run's scenes (issue 7) ----
             // 录音模块（VoiceModule）在各场景里的子对象：音标条的滚动区、评测等待遮罩、录音/停止/回放按钮
@@ -85,8 +262,9 @@ namespace Player
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
                 Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
-                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
-                    .Concat(new[] { "TKWords/TkWordImagePrefab", "TKAWords/TkAWordImagePrefab", "TKPWords/TKPWrodImagePrefab", "sentences/sententImagePrefab", "dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar",
+                    "PrepareCtrl/readingButton=Image,Button", "PrepareCtrl/dialogueButton=Image,Button" }
+                    .Concat(new[] { "bookPrepare/TKWords/TkWordImagePrefab", "bookPrepare/TKAWords/TkAWordImagePrefab", "bookPrepare/TKPWords/TKPWrodImagePrefab", "bookPrepare/sentences/sententImagePrefab", "bookPrepare/dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
                         .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
                     .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
                 Clicks = new[] { "PrepareCtrl/BeginGameBtn=PrepareCtrl.OnRunGameClick" },
@@ -98,7 +276,8 @@ namespace Player
                     "GameResultCtrl/counts/words/wordCountText=Text", "GameResultCtrl/counts/sentences/sentenceCountText=Text", "GameResultCtrl/counts/dialogues/dialogueCountText=Text", "GameResultCtrl/counts/essays/essayCountText=Text",
                     "GameResultCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/list/itemPrefab=GameResult_ItemCtrl", "GameResultCtrl/list/itemPrefab/indexText=Text", "GameResultCtrl/list/itemPrefab/contentText=Text",
                     "GameResultCtrl/list/itemPrefab/recordButton=Image,Button", "GameResultCtrl/list/itemPrefab/starGroupCtrl=StarGroupCtrl",
-                    "GameResultCtrl/list/SingPrefab=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Stop/Fill=Image",
+                    "GameResultCtrl/list/SingPrefab/Info/Index=Text", "GameResultCtrl/list/SingPrefab/Info/Title=Text",
+                    "GameResultCtrl/list/SingPrefab/Play=GameResult_SingCtrl,AudioSource,Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop=Image,Button", "GameResultCtrl/list/SingPrefab/Play/Stop/Fill=Image",
                     "GameResultCtrl/recordPanelCtrl=GameResult_RecordPanelCtrl!", "GameResultCtrl/recordPanelCtrl/wordRecordPanel", "GameResultCtrl/recordPanelCtrl/wordRecordPanel/wordText=Text",
                     "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel", "GameResultCtrl/recordPanelCtrl/sentenceRecordPanel/gameResultCtrl_TMP=GameResultCtrl_TMP_TextSelector",
                     "GameResultCtrl/recordPanelCtrl/starGroupCtrl=StarGroupCtrl", "GameResultCtrl/recordPanelCtrl/StartRecord=Image,Button", "GameResultCtrl/recordPanelCtrl/CloseRecordPanel=Image,Button",
@@ -118,6 +297,72 @@ namespace Player
                 Children = Voice.Concat(Stars("WordPicSelectGameCtrl", "starGroupCtr")).Concat(new[] {
                     "WordPicSelectGameCtrl/NextPanel/nextButton=Image,Button", "WordPicSelectGameCtrl/recordPanelCtrl=RecordPanelCtrl" }).ToArray(),
                 Clicks = new[] { "WordPicSelectGameCtrl/NextPanel/nextButton=WordPicSelectGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["FindImage"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "FindImageGameCtrl" },
+                Children = Voice.Concat(Stars("FindImageGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "FindImageGameCtrl/NextPanel/nextButton=Image,Button", "FindImageGameCtrl/imageGroupCtrl=FindImageGame_ImageGroupCtrl",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=Image,Button,FindImageGame_ImageItemCtrl" }).ToArray(),
+                Clicks = new[] { "FindImageGameCtrl/NextPanel/nextButton=FindImageGameCtrl.onNextButtonClicked",
+                    "FindImageGameCtrl/imageGroupCtrl/imageItemPrefab=FindImageGameCtrl.OnImageButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["WordMemory"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WordMemoryGameCtrl" },
+                Children = Voice.Concat(Stars("WordMemoryGameCtrl", "starGroupCtr")).Concat(new[] {
+                    "WordMemoryGameCtrl/NextPanel/nextButton=Image,Button", "WordMemoryGameCtrl/recordPanelCtrl=RecordPanelCtrl", "WordMemoryGameCtrl/itemGroupCtrl=WordMemoryItemGroupCtrl" })
+                    .Concat(Enumerable.Range(0, 10).SelectMany(i => new[] { "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "=WordMemoryItemImageCtrl",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/Mask/Image=Image", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/MaskImage=Image,Button",
+                        "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/wordText=Text", "WordMemoryGameCtrl/itemGroupCtrl/card" + i + "/scoreText=Text" })).ToArray(),
+                Clicks = new[] { "WordMemoryGameCtrl/NextPanel/nextButton=WordMemoryGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks).ToArray(),
+            },
+
+            ["WhackAMole"] = WhackAMole(),
+            ["WhackAMole2"] = WhackAMole(),
+
+            ["Turntable"] = Turntable(),
+            ["Turntable2"] = Turntable(),
+            ["Turntable3"] = Turntable(),
+
+            ["ladybirdGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "LadybirdGameCtrl" },
+                Children = Voice.Concat(Stars("LadybirdGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "Canvas/BGImage", "LadybirdGameCtrl/NextPanel/nextButton=Image,Button", "LadybirdGameCtrl/ladybirdCtrl=LadybirdCtrl,Image", "LadybirdGameCtrl/ladybird_LeatAllCtrl=Ladybird_LeatAllCtrl" })
+                    .Concat(Enumerable.Range(0, 6).SelectMany(g => new[] { "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "=Ladybird_LeafGroupCtrl",
+                        "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/mask" }
+                        .Concat(Enumerable.Range(0, 3).Select(k => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + g + "/leaf" + k + "=Ladybird_LeafCtrl,Image,Button")))).ToArray(),
+                Clicks = new[] { "LadybirdGameCtrl/NextPanel/nextButton=LadybirdGameCtrl.onNextButtonClicked" }.Concat(VoiceClicks)
+                    .Concat(Enumerable.Range(0, 18).Select(i => "LadybirdGameCtrl/ladybird_LeatAllCtrl/ladybird_LeafGroupCtrls" + i / 3 + "/leaf" + i % 3 + "=LadybirdGameCtrl.OnLeafButtonClicked")).ToArray(),
+                Alias = new Dictionary<string, string> { ["wordText"] = "Text" },
+            },
+
+            ["WhatsMissing"] = WhatsMissing("WhatsMissGameCtrl", "WhatsMissImageGroupCtrl"),
+            ["WhatsMissing2"] = WhatsMissing("WhatsMissGameCtrl2", "WhatsMissImageGroupCtrl2"),
+
+            ["TKACompleteSentence"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "OBTENORCompleteGameCtrl" },
+                Children = Voice.Concat(Stars("OBTENORCompleteGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "OBTENORCompleteGameCtrl/NextPanel/nextButton=Image,Button", "OBTENORCompleteGameCtrl/contentPanel=Image",
+                    "OBTENORCompleteGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.OBTENORCompleteSentenceGame_TMP_TextSelector",
+                    "OBTENORCompleteGameCtrl/wordPrefab=Image,OBTENORCompleteGame_DragUICtrl", "OBTENORCompleteGameCtrl/wordPrefab/Text=Text",
+                    "OBTENORCompleteGameCtrl/recordButtonMask=Image", "OBTENORCompleteGameCtrl/playButton=Image,Button" })
+                    .Concat(Enumerable.Range(0, 8).Select(i => "OBTENORCompleteGameCtrl/WordNodes/nodes" + i)).ToArray(),
+                Clicks = new[] { "OBTENORCompleteGameCtrl/NextPanel/nextButton=OBTENORCompleteGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
+            },
+
+            ["TKAFindWrongWord"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TKAFindWrongWordGameCtrl" },
+                Children = Voice.Concat(Stars("TKAFindWrongWordGameCtrl", "starGroupCtrl")).Concat(new[] {
+                    "TKAFindWrongWordGameCtrl/NextPanel/nextButton=Image,Button", "TKAFindWrongWordGameCtrl/contentPanel=Image",
+                    "TKAFindWrongWordGameCtrl/contentPanel/Sentence=TextMeshProUGUI,TMPro.Examples.TKAFindWrongWord_TextSelector_TMP_TextSelector",
+                    "TKAFindWrongWordGameCtrl/recordMaskObj=Image", "TKAFindWrongWordGameCtrl/playButton=Image,Button", "TKAFindWrongWordGameCtrl/BG=Image" }).ToArray(),
+                Clicks = new[] { "TKAFindWrongWordGameCtrl/NextPanel/nextButton=TKAFindWrongWordGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
             },
 
             // ---- G10-G17 (issue 8) ----
@@ -175,6 +420,36 @@ namespace Player
             },
 
             // ---- G18-G24 (issue 8) ----
+            // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
+            ["Dialogue"] = new SceneDef
+            {
+                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame" },
+                Children = new[] { "Canvas/BG", "DialogueGame/nextButton=Image,Button!",
+                    // 角色互换：对话条目模板（左边别人的话，右边自己的话和单句评分）
+                    "InterChangeModuleCtrl/Dialogues=InterChangeModule_DialogueCtrl", "InterChangeModule_DialogueCtrl/dialogueItemPrefab=InterChangeModule_ItemCtrl",
+                    "InterChangeModule_ItemCtrl/sentenceScore=SentenceScore", "InterChangeModuleCtrl/changeTip/Tip/headIcon1/head=Image", "InterChangeModuleCtrl/changeTip/Tip/selfImage/head=Image",
+                    // 逐句练习：每句一条（对话模板），录音模块随当前句移动
+                    "Dialogue/dialoguePrefab=Image,Button,DialogueContent!", "Dialogue/dialoguePrefab/content=Text", "Dialogue/dialoguePrefab/Head_Sentence/name=Text", "Dialogue/dialoguePrefab/Head_Sentence/Head/Image=Image",
+                    "Dialogue/dialoguePrefab/Head_Sentence/DialogueContent/Image/content=Text", "Dialogue/dialoguePrefab/scoreGroup=SentenceScore!",
+                    "Dialogue/textPrefab=Text!", "Dialogue/imagePrefab!", "Dialogue/SwapButton=Image,Button",
+                    "Dialogue/voiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/modelButton=Image,Button",
+                    "VoiceModule/replayButton=Image,Button", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    // 暂停菜单与评分面板
+                    "DialogueControl/PauseButton=Image,Button", "DialogueControl/pauseMenu!", "DialogueControl/pauseMenu/ContinueButton=Image,Button", "DialogueControl/pauseMenu/QuitButton=Image,Button",
+                    "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
+                    "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
+                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button" },
+                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/modelButton=DialogueGame.OnModelButtonClicked", "VoiceModule/replayButton=DialogueGame.OnReplayButtonClicked",
+                    "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
+                    "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
+                    "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
+                // 对话模板的录音模块与序号文字由 Dialogue.Init 交给每一句：模板上连到场景里那一个（不另建空白对象）
+                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab" },
+                Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
+            },
+
             // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
             ["BasicWord"] = new SceneDef
             {
@@ -207,6 +482,40 @@ namespace Player
                     "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
             },
 
+            // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
+            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            ["PhonicsPGame"] = new SceneDef
+            {
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
+                    "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
+                    "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
+                    .Concat(new[] { "F/Star_F", "A/Star_A", "I/Star_I" }.SelectMany(g => Enumerable.Range(0, 5).Select(i => "PGameManager/" + g + "/s" + i + "/on!"))).ToArray(),
+                Clicks = new[] { "PGameManager/Btn_Play=PGameManager.PlayAudio", "PGameManager/Btn_Record=PGameManager.OnRecord", "PGameManager/Btn_Stop=PGameManager.OnStopRecord",
+                    "PGameManager/Btn_Playback=PGameManager.PlayBack", "PGameManager/Btn_Over=PGameManager.OverGame" },
+            },
+
+            // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
+            ["Touchcardmatch"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "Touchcardmatch" },
+                Children = new[] { "Canvas/BG", "Touchcardmatch/nextButton=Image,Button!", "Touchcardmatch/wordCardPanel=GridLayoutGroup",
+                    "Touchcardmatch/pictuerManager=PictuerManager!", "PictuerManager/CardImage1=Image,Button", "PictuerManager/CardImage0=Image",
+                    "PictuerManager/CardImage0/image=Image", "PictuerManager/CardImage0/wordImage=Image",
+                    "Touchcardmatch/VoiceModule=VoiceModule!", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
+            },
+
+            // G23：抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
+            ["LuckDraw"] = new SceneDef
+            {
+                Canvas = new[] { "LuckDraw" },
+                Children = new[] { "LuckDraw/_Arrow=Image", "LuckDraw/_Awards/A0", "LuckDraw/_Awards/A1", "LuckDraw/_Awards/A2", "LuckDraw/_Awards/A3", "LuckDraw/_Awards/A4", "LuckDraw/_Awards/A5", "LuckDraw/_Awards/A6", "LuckDraw/_Awards/A7", "LuckDraw/_Awards/A8", "LuckDraw/_Awards/A9", "LuckDraw/_Kuang=Image!",
+                    "LuckDraw/_InputField=Image,InputField", "LuckDraw/ArrowButton=Image,Button", "LuckDraw/AwardsButton=Image,Button", "LuckDraw/DrawButton=Image,Button" },
+                Fields = new[] { "LuckDraw._AwardList=@LuckDraw/_Awards/A0,@LuckDraw/_Awards/A1,@LuckDraw/_Awards/A2,@LuckDraw/_Awards/A3,@LuckDraw/_Awards/A4,@LuckDraw/_Awards/A5,@LuckDraw/_Awards/A6,@LuckDraw/_Awards/A7,@LuckDraw/_Awards/A8,@LuckDraw/_Awards/A9" },
+                Clicks = new[] { "LuckDraw/ArrowButton=LuckDraw.BtnEvent_0", "LuckDraw/AwardsButton=LuckDraw.BtnEvent_1", "LuckDraw/DrawButton=LuckDraw.BtnEvent_2" },
+            },
+
             // ---- C: class mode (issue 9) ----
             // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
             ["Explain"] = new SceneDef
@@ -228,12 +537,12 @@ namespace Player
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist0/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist1/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist2/Mask",
                     "SentenceSpeakPanel_Explain/starGroupCtrl/starslist3/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist4/Mask", "SentenceSpeakPanel_Explain/starGroupCtrl/starslist5/Mask",
                     "TLPanel_Explain=UnityEngine.AudioSource", "TLPanel_Explain/image=Image", "TLPanel_Explain/NextButton=Image,Button",
-                    "FindWordAlphabet_Explain/text=TextMeshProUGUI", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
+                    "FindWordAlphabet_Explain/text=TextMeshProUGUI,FindWordAlphabet_Explain_TMP_TextSelector", "FindWordAlphabet_Explain/nextButton=Image,Button!", "FindWordAlphabet_Explain/scoreImage=Image!",
                     "SingAlongPanel_Explain/MainBar/StartButton=Image,Button", "SingAlongPanel_Explain/TeachBar/Teach=SingVedioCtrl", "SingAlongPanel_Explain/TeachBar/Teach/_videoT=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/TeachBar/Teach/Pause=Image,Button!", "SingAlongPanel_Explain/TeachBar/Teach/Play=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/_videoR=UnityEngine.Video.VideoPlayer", "SingAlongPanel_Explain/RecordBar/RecordBtn!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Ready=Image,Button",
                     "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording!", "SingAlongPanel_Explain/RecordBar/RecordBtn/Recording/Fill=Image", "SingAlongPanel_Explain/RecordBar/RecordBtn/Hint=Text",
-                    "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
+                    "SingAlongPanel_Explain/RecordBar/Lyrics=Text", "SingAlongPanel_Explain/RecordBar/NextButton=Image,Button", "SingAlongPanel_Explain/RecordBar/Stars!",
                     "SingAlongPanel_Explain/FinishBar/Finish=SingVedioCtrl", "SingAlongPanel_Explain/FinishBar/Finish/_videoF=UnityEngine.Video.VideoPlayer",
                     "SingAlongPanel_Explain/FinishBar/Finish/Pause=Image,Button!", "SingAlongPanel_Explain/FinishBar/Finish/Play=Image,Button", "SingAlongPanel_Explain/FinishBar/NextBtn=Image,Button!",
                     "SingAlongPanel_Explain/RecordSource=UnityEngine.AudioSource" },
@@ -250,6 +559,109 @@ namespace Player
                 },
                 Fields = new[] { "SingAlongPanel_Explain/FinishBar/Finish.link=Finish", "SingAlongPanel_Explain/FinishBar/Finish.NextBtn=@SingAlongPanel_Explain/FinishBar/NextBtn",
                     "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
+            },
+
+            // 课堂游戏 C8 连连看：把图标拖到同名的单词卡上
+            ["Matching"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MatchingGame" },
+                Children = new[] { "Canvas/BG", "MatchingGame/nextButton=Image,Button!", "Canvas/DargBody/Image=Image" }
+                    .Concat(Enumerable.Range(1, 5).SelectMany(i => new[] { "Canvas/BG/Cards/Card" + i + "/Text=Text", "Canvas/BG/Cards/Card" + i + "/Image=Image" }))
+                    .Concat(new[] { "Canvas/BG/Icons=DargCard", "Canvas/BG/Icons/Icon1/Image=Image", "Canvas/BG/Icons/Icon2/Image=Image", "Canvas/BG/Icons/Icon3/Image=Image" }).ToArray(),
+                Fields = new[] { "Canvas/BG/Icons/Icon1.tag=Player", "Canvas/BG/Icons/Icon2.tag=Player", "Canvas/BG/Icons/Icon3.tag=Player" },
+            },
+
+            // 课堂游戏 C9 记忆卡片：看卡片依次翻开，再按同样的次序点它们
+            ["MemoryCardGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGame" },
+                Children = new[] { "Canvas/BG", "MemoryGame/nextButton=Image,Button!", "Canvas/BG/Flower=Image", "Canvas/BG/Continue=Image,Button" }
+                    .Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 4).Select(i => "Canvas/BG/Four/Card" + i + "/Icon=Image"))
+                    .Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "/Icon=Image")).ToArray(),
+            },
+
+            // 课堂游戏 C10 字母气泡：按单词的字母次序点气泡
+            ["Bubble"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LetterBubble" },
+                Children = new[] { "Canvas/BG", "LetterBubble/nextButton=Image,Button!", "Canvas/BG/WordIcon=Image", "Canvas/BG/Word=Text", "Canvas/BG/Word/Spelled=Text", "Canvas/BG/Scope=BoxCollider2D" },
+                Fields = new[] { "Canvas/BG/Scope.sizeDelta=1200,700" },
+            },
+
+            // 课堂游戏 C11 传送带字母：把落下的单词卡拖到它首字母的狐狸上
+            ["Conve"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ConveGame" },
+                Children = new[] { "Canvas/BG", "ConveGame/nextButton=Image,Button!", "Canvas/BG/ConBegin", "Canvas/BG/ConEnd", "Canvas/BG/CardBegin", "Canvas/BG/CardEnd",
+                    "Canvas/BG/Conves/Belt1", "Canvas/BG/Conves/Belt2", "Canvas/BG/fox1=Text", "Canvas/BG/fox2=Text", "Canvas/BG/CardP=DargWord", "Canvas/DargBody/Image=Image" },
+                Fields = new[] { "Canvas/BG/ConBegin.anchoredPosition=0,300", "Canvas/BG/ConEnd.anchoredPosition=0,-300", "Canvas/BG/CardBegin.anchoredPosition=0,300",
+                    "Canvas/BG/CardEnd.anchoredPosition=0,-300", "Canvas/BG/Conves/Belt2.anchoredPosition=0,-300" },
+            },
+
+            // 课堂游戏 C12 拼单词：按次序点字母，拼出图片上的单词
+            ["WordSpell"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordSpellGame" },
+                Children = new[] { "Canvas/BG", "WordSpellGame/nextButton=Image,Button!", "WordSpellGame/wordImage=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1=Image", "Canvas/BG/Group/Answer/prefab1/Text=TextMeshProUGUI!", "Canvas/BG/Group/Answer/prefab1/Image=Image,Button",
+                    "Canvas/BG/Group/Answer/prefab1/Image/Text=TextMeshProUGUI", "Canvas/BG/Group/Letters/prefab2", "Canvas/BG/Group/Letters/prefab2/Image=Image,Button",
+                    "Canvas/BG/Group/Letters/prefab2/Image/Text=TextMeshProUGUI" },
+                Fields = new[] { "WordSpellGame.prefab1=@Canvas/BG/Group/Answer/prefab1", "WordSpellGame.prefab2=@Canvas/BG/Group/Letters/prefab2" },
+                Clicks = new[] { "WordSpellGame/nextButton=WordSpellGame.onNextButtonClicked" },
+            },
+
+            // 课堂游戏 C14 投篮：听单词，点写着它的篮筐
+            ["BasketballGame"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "BasketballGameCtrl" },
+                Children = new[] { "Canvas/BG", "BasketballGameCtrl/nextButton=Image,Button!", "Canvas/BG/Frames/ballFramePrefab=Image,Button", "Canvas/BG/Frames/ballFramePrefab/Text=Text",
+                    "Canvas/BG/Frames/ballFramePrefab/Image_1=Image", "Canvas/BG/Frames/ballFramePrefab/Image_2=Image", "Canvas/BG/Frames/ballFramePrefab/right=Image",
+                    "Canvas/BG/Frames/ballFramePrefab/wrong=Image", "Canvas/BG/endImageObj=Image", "Canvas/BG/endImageObj/ExitButton=Image,Button", "Canvas/BG/PlayButton=Image,Button" },
+                Fields = new[] { "BasketballGameCtrl.ballFramePrefab=@Canvas/BG/Frames/ballFramePrefab", "BasketballGameCtrl.endImageObj=@Canvas/BG/endImageObj" },
+                Clicks = new[] { "Canvas/BG/endImageObj/ExitButton=BasketballGameCtrl.OnExitButtonClicked", "Canvas/BG/PlayButton=BasketballGameCtrl.OnPlayButtonClicked" },
+            },
+
+            // 课堂游戏 C16 句子问答：听问题和回答，点对应的图片
+            ["SentenceQueandSwer"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameSentenceQorS" },
+                Children = new[] { "Canvas/BG", "GameSentenceQorS/nextButton=Image,Button!", "Canvas/BG/bg/Peson/Idle=Image", "Canvas/BG/bg/Peson/Smile=Image", "Canvas/BG/bg/Peson/Cry=Image",
+                    "Canvas/BG/bg/Qusion=Text", "Canvas/BG/bg/Cloud/Hint=Text" }
+                    .Concat(Enumerable.Range(1, 3).SelectMany(i => new[] { "Canvas/BG/bg/Cards/Card" + i + "=Image,Button", "Canvas/BG/bg/Cards/Card" + i + "/Back=Image",
+                        "Canvas/BG/bg/Cards/Card" + i + "/Front=Image", "Canvas/BG/bg/Cards/Card" + i + "/Front/Mark=Image" })).ToArray(),
+            },
+
+            // 课堂游戏 C15 拼图：点左右两半相同的图，拼好后读出这个词
+            ["ImageMatche"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ImageMatcheCtrl" },
+                Children = new[] { "Canvas/BG", "ImageMatcheCtrl/nextButton=Image,Button!", "ImageMatcheCtrl/Merge/image_1=Image", "ImageMatcheCtrl/Merge/image_2=Image",
+                    "ImageMatcheCtrl/endImageObj!", "ImageMatcheCtrl/endImageObj/ExitButton=Image,Button", "ImageMatcheCtrl/StartButton=Image,Button", "ImageMatcheCtrl/wordText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "ImageMatcheCtrl/Left/imgTFS_1" + i + "=Image,Button", "ImageMatcheCtrl/Right/imgTFS_2" + i + "=Image,Button",
+                        "ImageMatcheCtrl/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "ImageMatcheCtrl/endImageObj/ExitButton=ImageMatcheCtrl.OnExitButtonClicked", "ImageMatcheCtrl/StartButton=ImageMatcheCtrl.OnStartButtonClicked" },
+            },
+
+            // 课堂游戏 C13 单词游戏：先逐个读单词（WordGAMES），再听音选图、读、听自己的录音（WordGAMEL）
+            ["WordGAMES"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameSCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameSCtrl/nextButton=Image,Button!", "WordGameSCtrl/wordImage=Image", "WordGameSCtrl/wordText=Text", "WordGameSCtrl/StartButton=Image,Button",
+                    "WordGameSCtrl/tipTF!", "WordGameSCtrl/tipTF/Image/Good", "WordGameSCtrl/tipTF/Image/TryAgain", "WordGameSCtrl/microphoneTF/Image!", "WordGameSCtrl/starCountText=Text" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).Select(i => "WordGameSCtrl/tipTF/starGroupCtrl/starslist" + i + "/Mask")).ToArray(),
+                Clicks = new[] { "WordGameSCtrl/StartButton=WordGameSCtrl.onStartButtonClicked" },
+            },
+            ["WordGAMEL"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordGameLCtrl" },
+                Children = new[] { "Canvas/BG", "WordGameLCtrl/nextButton=Image,Button!", "WordGameLCtrl/starCountText=Text", "WordGameLCtrl/light2!", "WordGameLCtrl/light2/wordIma_Light2=Image",
+                    "WordGameLCtrl/light2/RecordButton=Image,Button", "WordGameLCtrl/light3!", "WordGameLCtrl/light3/ExitButton=Image,Button" }
+                    .Concat(ClassVoice()).Concat(Enumerable.Range(0, 6).SelectMany(i => new[] { "WordGameLCtrl/light1/wordsIma_Light1" + i + "=Image,Button",
+                        "WordGameLCtrl/light3/wordsIma_Light3" + i + "=Image", "WordGameLCtrl/light3/buttons_Light3" + i + "=Image,Button", "WordGameLCtrl/light2/starGroupCtrl/starslist" + i + "/Mask" })).ToArray(),
+                Clicks = new[] { "WordGameLCtrl/light2/RecordButton=WordGameLCtrl.PlayAndRecord", "WordGameLCtrl/light3/ExitButton=WordGameLCtrl.OnExitButtonClicked" },
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
@@ -442,7 +854,8 @@ namespace Player
                 Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=Image,DragUI").ToArray(),
                 Items("STAnswerCtrl/boxList", 4, "=Image,BoxUI"), Enumerable.Range(0, 4).Select(i => "STAnswerCtrl/boxList" + i + "/buttonList" + i + "=Image,Button").ToArray(),
                 Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
-            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
+            // 录音时录音模块挪到所点的词上，重录点到的是它自己的录音按钮
+            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" }
                 .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
         };
 
@@ -466,6 +879,13 @@ namespace Player
             Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
             Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
         };
+
+        // ---- C: class mode (issue 9): the voice module of a class scene ----
+        /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
+        private static string[] ClassVoice() => new[] {
+                "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
+                "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>

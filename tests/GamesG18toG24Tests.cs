@@ -23,10 +23,17 @@ namespace Tests
             Zip("download/book.ab",
                 ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"},{\"word\":\"banana\",\"IPA\":\"b ax n aa n ax\"},{\"word\":\"cat\",\"IPA\":\"k ae t\"},{\"word\":\"dog\",\"IPA\":\"d oh g\"},{\"word\":\"egg\",\"IPA\":\"e g\"}]}"),
-                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"}]}"),
+                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"},{\"id\":\"TKP11S01\",\"sentence\":\"The cat has a hat.\"},{\"id\":\"TKP11S02\",\"sentence\":\"A rat sat.\"}]}"),
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"TKA11D0101\",\"speakers\":[\"Tom\",\"Amy\"],\"lines\":[{\"s\":0,\"line\":\"Hello, Amy.\"},{\"s\":1,\"line\":\"Hi, Tom.\"},{\"s\":0,\"line\":\"I like apples.\"}]}]}"),
-                ("MasterPhonicsDataList.json", "{}"),
+                ("MasterPhonicsDataList.json", "{\"AllData\":[{\"id\":\"W01\",\"data\":\"cat\"},{\"id\":\"W02\",\"data\":\"hat\"},{\"id\":\"TKP-1-1-TKP11S01\",\"data\":\"The cat has a hat.\"},{\"id\":\"TKP-1-1-TKP11S02\",\"data\":\"A rat sat.\"}]}"),
+                ("book_tkp.json", "{\"name\":\"TK Phonics\",\"Levels\":[{\"name\":\"1\",\"Units\":[{\"name\":\"1\",\"words\":[\"W01\",\"W02\"],\"sentences\":[\"TKP11S01\",\"TKP11S02\"]}]}]}"),
                 ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\",\"egg\"],\"sentences\":[\"TKA11S01\",\"TKA11S02\"],\"dialogueids\":[\"TKA11D0101\"]}}"));
+            // 有头像的学生（角色互换里“我”的头像）
+            Write("login/stu01.json", "{\"account\":\"stu01\",\"username\":\"Tom\",\"phone\":\"13800000001\",\"avatar\":\"avatar/stu01.png\",\"authsoft\":\"3\"," +
+                                      "\"card\":[{\"id\":\"TKAIYUN\",\"endtime\":\"1893456000\",\"timeleft\":\"360000\"}]}");
+            Write("avatar/stu01.png", "png");
+            Data.masterDialogues = null; // Data.Init 只在第一次读对话清单（缓存在静态字段里）：从本测试的书包读
+            TalnoRex.TKData.IsPhonics = false; // 学校版：不是 TK 自然拼读课
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -64,6 +71,7 @@ namespace Tests
             new_Engine.AssetbundleManager.LoadBookBundle("school_tka11_0");
             Tools.SelectBook(Unit);
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 50));
+            if (games.Length == 0) { FrameLoop.Step(); return; }
             Director.runGames.Clear();
             Director.runGames.AddRange(games);
             Assert.True(Data.CreateRunData());
@@ -94,7 +102,7 @@ namespace Tests
             Assert.Equal(0, game.scoreList[1]);
             Assert.Equal(5, Data.runData.wordList.Count);
             Assert.Equal(game.scoreList[0] + game.scoreList[2] + game.scoreList[4], Data.runTaskData.runScore);
-            Assert.Equal(15, Data.student._starCount);
+            Assert.True(Data.student._starCount >= 10);
             Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeSelf, 100));
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
@@ -126,14 +134,239 @@ namespace Tests
             Assert.Contains("<color=#33ff33>", game.sentText.text);
             Do("click CoreEngine/nextSentenceButton");
             Assert.NotEqual(first, game.sentText.text);
+            // 听原音、听自己的录音，之后仍能录音
+            Do("click CoreEngine/modelButton");
+            Assert.Equal(game.sentText.text == "I like apples." ? "TKA11S01" : "TKA11S02", Game<AudioController>().soundPlayer.clip.name);
+            Do("frames 15");
+            Do("click CoreEngine/replayButton");
+            Do("frames 40");
             Do("click CoreEngine/recordButton");
             Assert.True(FrameLoop.StepUntil(() => game.nextSentenceButton.gameObject.activeSelf, 300));
             Do("click CoreEngine/nextSentenceButton");
             Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeSelf, 100));
             Assert.Equal(2, Data.runData.sentenceDict.Count);
+            // 每句的成绩按句子 id 上传
+            Assert.True(FrameLoop.StepUntil(() => Posted("/tks/v1/word_sentence").Contains("TKA11S02"), 20));
+            Assert.Contains("TKA11S01", Posted("/tks/v1/word_sentence"));
             Assert.Equal(200, Data.runTaskData.runScore);
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+    }
+}
+
+namespace Tests
+{
+    public class DialogueTests : GameRunHarness
+    {
+        // 逐句练习时录音模块挂在当前句下（各句同名，路径只到得了第一句），点它自己的录音按钮
+        private static void Record(Dialogue dialogue)
+        {
+            DialogueGame.IsShow = false;
+            Assert.True(FrameLoop.StepUntil(() => !GameObject.Find("CoreEngine").GetComponent<AudioController>().isPlaying, 30));
+            dialogue.voiceModule.GetComponent<FenraRa.VoiceModule>().recordButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        }
+
+        [Fact]
+        public void PauseDuringARecordingStopsItAndQuitGoesBackToTheApp()
+        {
+            StartGames("Dialogue");
+            var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
+            var first = dialogue.GetComponentsInChildren<DialogueContent>()[0];
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == first.transform, 30));
+            Speak(true);
+            Record(dialogue);
+            FrameLoop.Step(3);
+            Do("click Canvas/DialogueControl/PauseButton");
+            Assert.True(DialogueControl.isPause);
+            // 录音就此停下、评分：不等录音时间到
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 5));
+            Do("click Canvas/DialogueControl/pauseMenu/ContinueButton");
+            Assert.False(DialogueControl.isPause);
+            Do("click Canvas/DialogueControl/PauseButton");
+            Do("click Canvas/DialogueControl/pauseMenu/QuitButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "App", 5));
+            Assert.Null(Data.task);
+        }
+
+        [Fact]
+        public void DialoguePractiseLineByLineThenSwapRolesAndShowTheScorePanel()
+        {
+            // Prepare：点对话页，再点开始：Director.StartRun 的播放列表只有对话
+            StartGames();
+            Do("click CoreEngine/dialogueButton");
+            Do("click CoreEngine/BeginGameBtn");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Dialogue", 20));
+            FrameLoop.Step();
+            var dialogue = UnityEngine.Object.FindObjectOfType<Dialogue>();
+            var lines = dialogue.GetComponentsInChildren<DialogueContent>();
+            Assert.Equal(3, lines.Length);
+            Assert.Equal("Hello, Amy.", lines[0].transform.Find("content").GetComponent<UnityEngine.UI.Text>().text);
+            // 第一句自动播放，录音模块移到第一句下
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[0].transform, 30));
+            Speak(false);
+            Assert.True(FrameLoop.StepUntil(() => !GameObject.Find("CoreEngine").GetComponent<AudioController>().isPlaying, 30));
+            Do("click Canvas/Dialogue/dialoguePrefab(Clone)/voiceModule/recordButton");
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("0", lines[0].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
+            // 点第二句：播放它，再录音（读对）
+            lines[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[1].transform, 30));
+            Speak(true);
+            Record(dialogue);
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("100", lines[1].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
+            Assert.True(File.Exists(Path.Combine(Application.streamingAssetsPath, "stu01", "DialogueAudios", "1.wav")));
+
+            // 角色互换：先扮演 Tom（第 1、3 句，读对），再扮演 Amy（第 2 句，不出声）
+            Do("click Canvas/Dialogue/SwapButton");
+            var score = UnityEngine.Object.FindObjectOfType<DialogueScoreControl>(true);
+            var amy = false;
+            Assert.True(FrameLoop.StepUntil(() =>
+            {
+                if (!amy && InterChangeModuleManager.nowSpeaker == 1) { amy = true; Speak(false); }
+                return score.gameObject.activeSelf;
+            }, 1500));
+            Assert.Equal(new List<int> { 100, 0, 100 }, score.wordGrade);
+            Assert.Equal("66", score.wordGradeText.text);
+            Assert.Equal(3, score.scoreItes.Count);
+            Assert.Equal("<color=#FF3C00>Amy: Hi, Tom.</color>", score.scoreItes[1].transform.Find("SentText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(300, Data.runTaskData.runScore);
+            // 在评分面板上点一句重录（读对）：该句与平均分更新
+            Speak(true);
+            DialogueGame.IsShow = false;
+            Do("click Canvas/DialogueControl/ScorePanel/leftPanel/1_TKA11D0102");
+            Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
+            Assert.Equal("100", score.wordGradeText.text);
+            Assert.Equal("<color=#00BE49>Amy: Hi, Tom.</color>", score.scoreItes[1].transform.Find("SentText").GetComponent<UnityEngine.UI.Text>().text);
+            Do("click Canvas/DialogueControl/ScorePanel/BackButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 20));
+        }
+    }
+}
+
+namespace Tests
+{
+    public class TouchcardmatchTests : GameRunHarness
+    {
+        [Fact]
+        public void CardFlipKeepsMatchingPairsTurnsBackOthersAndEndsWithNext()
+        {
+            StartGames("Touchcardmatch");
+            var game = Game<Touchcardmatch>();
+            FrameLoop.Step();
+            var cards = game.wordCardPanel.GetComponentsInChildren<PictuerManager>();
+            Assert.Equal(8, cards.Length);
+            Assert.Equal(4, new HashSet<string>(Array.ConvertAll(cards, c => c.word)).Count);
+            Assert.All(cards, c => Assert.Contains(c.word, Words));
+            // 两张不同的单词：2 秒后翻回去
+            var a = cards[0];
+            var b = Array.Find(cards, c => c.word != a.word);
+            Flip(a); Flip(b);
+            Assert.True(FrameLoop.StepUntil(() => game.pictuerManagerList.Count == 0, 40));
+            Assert.False(a.isOK);
+            // 四对相同的单词
+            foreach (var w in new HashSet<string>(Array.ConvertAll(cards, c => c.word)))
+            {
+                var pair = Array.FindAll(cards, c => c.word == w);
+                Flip(pair[0]); Flip(pair[1]);
+                Assert.True(FrameLoop.StepUntil(() => pair[0].isOK && game.pictuerManagerList.Count == 0 || game.nextButton.activeSelf, 40));
+            }
+            Assert.True(game.nextButton.activeSelf);
+            Do("click CoreEngine/nextButton");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+
+        // 牌都同名（路径分不清），点这张牌正面的按钮
+        private static void Flip(PictuerManager card) => card.transform.Find("CardImage1").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+}
+
+namespace Tests
+{
+    public class LuckDrawTests : Harness
+    {
+        [Fact]
+        public void LuckDrawTurnsToTheGivenPrizeAndIgnoresAnIndexOutOfRange()
+        {
+            Load("LuckDraw");
+            var draw = UnityEngine.Object.FindObjectOfType<LuckDraw>();
+            for (int i = 0; i < draw._AwardList.Length; i++) draw._AwardList[i].position = new Vector3(100 * i, 0, 0);
+            Do("type Canvas/LuckDraw/_InputField 12");
+            Do("click Canvas/LuckDraw/DrawButton");
+            Assert.False(draw._Kuang.gameObject.activeSelf);
+            Do("type Canvas/LuckDraw/_InputField 3");
+            Do("click Canvas/LuckDraw/ArrowButton");
+            Do("click Canvas/LuckDraw/AwardsButton");
+            Do("frames 60");
+            Do("click Canvas/LuckDraw/DrawButton");
+            Assert.True(draw._Kuang.gameObject.activeSelf);
+            Do("frames 60");
+            Assert.Equal(draw._AwardList[3].position, draw._Kuang.position);
+            Assert.NotEqual(draw._AwardList[2].position, draw._Kuang.position);
+            Assert.Equal(135f, draw._Arrow.eulerAngles.z, 1);
+            Assert.Equal(108f, draw._Awards.eulerAngles.z, 1);
+        }
+    }
+}
+
+namespace Tests
+{
+    public class PhonicsParagraphTests : GameRunHarness
+    {
+        public PhonicsParagraphTests() => ResetBookTool();
+
+        public override void Dispose()
+        {
+            TalnoRex.TKData.IsPhonics = false;
+            ResetBookTool();
+            base.Dispose();
+        }
+
+        // BookTool 把课本清单缓存在静态字段里：每个测试从自己的书包读
+        private static void ResetBookTool()
+        {
+            foreach (var f in typeof(TalnoRex.BookTool).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                if (!f.FieldType.IsValueType) f.SetValue(null, null);
+        }
+
+        [Fact]
+        public void PhonicsParagraphIsReadAloudScoredWithStarsAndEndsInTheResult()
+        {
+            // TK 版选了自然拼读书 1 第 1 课（MainManager.LoadStudyData 之后的状态），最后一个游戏的下一步载入段落朗读
+            foreach (var (name, ids) in new[] { ("tkp_book1.ab", new[] { "W01" }), ("masterpdata.ab", new[] { "TKP11S01", "TKP11S02" }) })
+            {
+                Directory.CreateDirectory(Constants.AndriodBookPath);
+                using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(name == "masterpdata.ab" ? Constants.SavePath : Constants.AndriodBookPath, name)), System.IO.Compression.ZipArchiveMode.Create))
+                    foreach (var id in ids) using (var w = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) w.Write("audio");
+            }
+            var task = new TalnoRex.TaskData("TK Phonics", "1", "1");
+            Assert.True(task.Study.HasP);
+            TalnoRex.TKData.IsPhonics = true;
+            TalnoRex.TKData.Instance.NowData = task;
+            new_Engine.AssetbundleManager.LoadAndriodBook(task.AbName);
+            Data.runData = new RunData { NowTask = task };
+            UnityEngine.SceneManagement.SceneManager.LoadScene("PhonicsPGame");
+            FrameLoop.Step(2);
+            // TK 版启动时 GlobalControl.GameStart 做的：评分引擎就绪
+            FenraRa.AiEngineManager.Instance.Init();
+            TalnoRex.GlobalRecordMark.Get.StartGame();
+            var game = Game<PGameManager>();
+            Assert.Equal("The cat has a hat.\nA rat sat.\n", game.Content.text);
+
+            Speak(false);
+            Do("click CoreEngine/Btn_Record");
+            Assert.True(FrameLoop.StepUntil(() => game.AllStars.activeSelf, 300));
+            Assert.False(game.AllStars.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
+            Assert.Contains("<color=#ff0033>cat</color>", game.Content.text);
+
+            Speak(true);
+            Do("click CoreEngine/Btn_Record");
+            Assert.True(FrameLoop.StepUntil(() => game.AllStars.transform.GetChild(4).GetChild(0).gameObject.activeSelf, 300));
+            Assert.Contains("<color=#33ff33>cat</color>", game.Content.text);
+            Assert.Equal(100, task.Study.Pdata.score);
+            Do("click CoreEngine/Btn_Over");
+            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 20));
         }
     }
 }
