@@ -96,11 +96,12 @@ namespace Player
                 own.Add(go.AddComponent(type));
                 if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
             }
-            foreach (var name in def.Roots)
+            foreach (var entry in def.Roots)
             {
-                var type = Resolve(name);
+                var name = entry.Split('=');
+                var type = Resolve(name[0]);
                 if (type == null) continue;
-                var go = new GameObject(type.Name);
+                var go = new GameObject(name.Length > 1 ? name[1] : type.Name);
                 go.AddComponent<Canvas>();
                 own.Add(go.AddComponent(type));
             }
@@ -251,7 +252,7 @@ namespace Player
                         for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, def.Alias.TryGetValue(f.Name, out var named) ? named : f.Name, c, own, def, depth));
                     else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }

@@ -9,7 +9,7 @@ namespace Player
     {
         /// <summary>Canvas 下的控制器，每个一个对象；名字后加 ":page" 的对象起初不显示。</summary>
         public string[] Canvas = new string[0];
-        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection。</summary>
+        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection；"类名=名字" 给根对象另起名字。</summary>
         public string[] Roots = new string[0];
         /// <summary>CoreEngine 对象（Constants.objGameController）上的组件。</summary>
         public string[] Controller = new string[0];
@@ -665,6 +665,31 @@ namespace Player
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            ["AIChat"] = new SceneDef
+            {
+                Roots = new[] { "GameTopBarCtrl=GameTopBar" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FenraRa.AIChat" },
+                Children = new[] { "Canvas/BG", "GameTopBarCtrl/TimerIcon", "GameTopBarCtrl/TimerIcon/Text=Text",
+                    "GameTopBarCtrl/PauseButton=Image,Button", "GameTopBarCtrl/titleText=Text",
+                    "AIChat/mLoopListView=ScrollRect,SuperScrollView.LoopListView2", "AIChat/checkButton=Image,Button!", "AIChat/NextBar!", "AIChat/NextBar/nextButton=Image,Button",
+                    "AIChat/fourSelector/Option0=Image,Button!", "AIChat/fourSelector/Option0/Text=Text", "AIChat/fourSelector/Option1=Image,Button!", "AIChat/fourSelector/Option1/Text=Text",
+                    "AIChat/fourSelector/Option2=Image,Button!", "AIChat/fourSelector/Option2/Text=Text", "AIChat/fourSelector/Option3=Image,Button!", "AIChat/fourSelector/Option3/Text=Text",
+                    "AIChat/fourSelector=AC.Conversation",
+                    "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
+                    "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
+                        "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
+                        "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
+                    .ToArray(),
+                Clicks = new[]
+                {
+                    "AIChat/checkButton=AIChat.onCheckButtonClicked", "AIChat/NextBar/nextButton=AIChat.onNextButtonClicked",
+                    "VoiceModuleFull/RecordPie/recordButton=VoiceModuleFull.onRecordButtonClicked", "VoiceModuleFull/RecordPie/stopButton=VoiceModuleFull.onStopButtonClicked",
+                },
+            },
+
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {
@@ -753,13 +778,13 @@ namespace Player
             {
                 Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
-                    "TalnoRex.TKGameData", "TKCardShow:page", "SetPaneCardShow:page" },
+                    "TalnoRex.TKGameData", "TKCardShow:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
-                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
+                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
-                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
                     "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
                     "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
                     "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
@@ -769,8 +794,8 @@ namespace Player
                     .Concat(new[] {
                     "WorkBar/HeadName=Text", "WorkBar/LevelName=Text", "WorkBar/WordNum=Text", "WorkBar/SenNum=Text", "WorkBar/HosBtn=Image,Button", "WorkBar/BeginBtn=Image,Button",
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
-                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/Books=RectTransform", "TKFreeBook/Books/A1",
-                    "TKFreeBook/Books/A1/Title", "TKFreeBook/Books/A1/1=Image,Button", "TKFreeBook/Books/A1/1/Lock=Image,Button!", "TKFreeBook/Books/A1/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
+                    "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -802,16 +827,11 @@ namespace Player
                     .Concat(TkScenes.Toggles("TKGameData/Bar/SensList0", Director.SentenceGames))
                     .Concat(new[] {
                     "TKCardShow/CloseBtn=Image,Button", "TKCardShow/Box=RectTransform", "TKCardShow/Box/Head", "TKCardShow/card!", "TKCardShow/card/Name=Text", "TKCardShow/card/End=Text",
-                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text",
-                    "SetPaneCardShow/showTimeObj", "SetPaneCardShow/time_hint=TextMeshProUGUI", "SetPaneCardShow/Bar2", "SetPaneCardShow/Bar2/Phone_text=Text",
-                    "SetPaneCardShow/Bar3", "SetPaneCardShow/Bar3/Box=RectTransform", "SetPaneCardShow/Bar3/Box/Head", "SetPaneCardShow/Card!", "SetPaneCardShow/Card/Name=TextMeshProUGUI",
-                    "SetPaneCardShow/Card/End=TextMeshProUGUI", "SetPaneCardShow/Card/Due!", "SetPaneCardShow/Card/Left=TextMeshProUGUI",
-                    "SetPaneCardShow/Bar3/cdk_input=Image,InputField", "SetPaneCardShow/Bar3/CdkBtn=Image,Button", "SetPaneCardShow/Cdk_Hint!", "SetPaneCardShow/Cdk_Hint/YesBtn=Image,Button",
-                    "SetPaneCardShow/HintShow!", "SetPaneCardShow/HintShow/Hint_Tex=Text", "SetPaneCardShow/CloseBtn=Image,Button" }).ToArray(),
+                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text" }).ToArray(),
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
-                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager", "MainManager/OLBtn=MainManager.OnOLGame",
                     "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
@@ -829,8 +849,7 @@ namespace Player
                     "TkSettingManager/selfBar/Study/PrepareData=BtnsEasyFunc.ChangePrepare", "TkSettingManager/selfBar/Study/ExerData=BtnsEasyFunc.ChangeExer",
                     "TkSettingManager/selfBar/MusicData=BtnsEasyFunc.ChangeMusic", "TKGameData/Bar/QuitBtn=TKGameData.OnQuitClick",
                     "TkSettingManager/selfBar/TaskNumBtn=TkSettingManager.OpenSetTaskNum", "TKSetTask/SaveBtn=TKSetTask.SaveData", "TKSetTask/CloseBtn=TKSetTask.Close",
-                    "TKCardShow/CloseBtn=hide:TKCardShow", "SetPaneCardShow/Bar3/CdkBtn=SetPaneCardShow.OpenCdk", "SetPaneCardShow/Cdk_Hint/YesBtn=SetPaneCardShow.Activate",
-                    "SetPaneCardShow/CloseBtn=hide:SetPaneCardShow",
+                    "TKCardShow/CloseBtn=hide:TKCardShow",
                 }).ToArray(),
             },
         };
