@@ -864,13 +864,6 @@ namespace Player
             .Concat(Items("StarGroupCtrl/starslist", 5, "", "/Mask!"))
             .Concat(more.SelectMany(m => m as string[] ?? new[] { (string)m })).ToArray();
 
-        // ---- C: class mode (issue 9): the voice module of a class scene ----
-        /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
-        private static string[] ClassVoice() => new[] {
-                "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
-                "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
-                "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
-
         /// <summary>小火车：车上 4 张图（点图再点配对的车厢），车厢的按钮，每个词一个录音按钮。</summary>
         private static SceneDef SmallTrain() => new SceneDef
         {
@@ -880,7 +873,8 @@ namespace Player
                 Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=Image,DragUI").ToArray(),
                 Items("STAnswerCtrl/boxList", 4, "=Image,BoxUI"), Enumerable.Range(0, 4).Select(i => "STAnswerCtrl/boxList" + i + "/buttonList" + i + "=Image,Button").ToArray(),
                 Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
-            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
+            // 录音时录音模块挪到所点的词上，重录点到的是它自己的录音按钮
+            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" }
                 .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
         };
 
@@ -904,6 +898,13 @@ namespace Player
             Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
             Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
         };
+
+        // ---- C: class mode (issue 9): the voice module of a class scene ----
+        /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
+        private static string[] ClassVoice() => new[] {
+                "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
+                "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
+                "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>
