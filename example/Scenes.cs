@@ -408,7 +408,8 @@ namespace Player
                     "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
                     "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
                 // 对话模板的录音模块与序号文字由 Dialogue.Init 交给每一句：模板上连到场景里那一个（不另建空白对象）
-                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab" },
+                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab",
+                    "DialogueScoreControl/scoreIte/Button.anchoredPosition=400,0" },   // 评分条目里的回放按钮在行的右端，点行中间是重录这一句
                 Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
             },
 
