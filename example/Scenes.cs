@@ -466,6 +466,7 @@ namespace Player
                     "Touchcardmatch/pictuerManager=PictuerManager!", "PictuerManager/CardImage1=Image,Button", "PictuerManager/CardImage0=Image",
                     "PictuerManager/CardImage0/image=Image", "PictuerManager/CardImage0/wordImage=Image",
                     "Touchcardmatch/VoiceModule=VoiceModule!", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Fields = new[] { "Touchcardmatch.pictuerManagerList=null", "Touchcardmatch.pictuerManagers=null" },   // 翻开的牌、生成的牌：代码自己往里加
                 Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
             },
 
