@@ -373,11 +373,49 @@ namespace Player
                 Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
                 Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
             },
+            ["SmallTrain"] = SmallTrain(),
+            ["SmallTrain2"] = SmallTrain(),
+            ["SmallTrain3"] = SmallTrain(),
+            // 记忆游戏：Director 的游戏表里没有它，场景名取自它的类
+            ["MemoryGame"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "MemoryImageGroupCtrl", "StarGroupCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGameCtrl" },
+                Children = GameShell("MemoryGameCtrl", "MemoryGameCtrl/record/recordButton=Image,Button", "MemoryGameCtrl/stop/stopButton=Image,Button!",
+                    Items("MemoryImageGroupCtrl/image", 4, "=Image,MemoryItemImageCtrl", "/Image=Image", "/Image/Mask!")),
+                Clicks = new[] { "MemoryGameCtrl/nextButton=MemoryGameCtrl.onNextButtonClicked", "MemoryGameCtrl/record/recordButton=MemoryGameCtrl.OnRecordButtonClicked" }
+                    .Concat(Enumerable.Range(0, 4).Select(i => "MemoryImageGroupCtrl/image" + i + "=MemoryItemImageCtrl.PointDown")).ToArray(),
+            },
+            // 气球：Director 的游戏表里没有它，场景名取自它的类
+            ["Balloon"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "Balloon" },
+                Children = GameShell("Balloon", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("Balloon/balloons", 4, "=Image,Button,BalloonMove!", "/wordText=Text")),
+                Clicks = new[] { "Balloon/nextButton=Balloon.onNextButtonClicked" },
+            },
+            // 棋盘：转盘（ChecterboardGameCtrl）与掷骰子（ChecterboardGameCtrl1）两个控制器；代码没说哪个场景用哪个
+            ["Checterboard"] = Checterboard("ChecterboardGameCtrl"),
+            ["Checterboard2"] = Checterboard("ChecterboardGameCtrl1"),
+            ["Checterboard3"] = Checterboard("ChecterboardGameCtrl"),
+            ["MakeSentence1"] = MonsterSpell(),
+            ["MakeSentence2"] = MonsterSpell(),
+            ["MakeSentence3"] = MonsterSpell(),
+            // 拖词成句：Director 的游戏表里没有它，场景名取自它的文件夹；拖拽在 Unity 里由 EventTrigger 连到 DragWordUI/WordBoxUI，播放器只能点击
+            ["MSDrag"] = new SceneDef
+            {
+                Canvas = new[] { "MSQuestionCtrl", "MSAnswerCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl" },
+                Children = new[] { "Canvas/BG", "MSGameCtrl/nextButton=Image,Button!", "MSGameCtrl/okButton=Image,Button", "MSQuestionCtrl/box=Image,WordBoxUI", "MSQuestionCtrl/box/Words",
+                    "MSQuestionCtrl/wordPrefab=Image", "MSQuestionCtrl/wordPrefab/Text=Text", "MSAnswerCtrl/wordButtonPrefab=Image,DragWordUI", "MSAnswerCtrl/wordButtonPrefab/Text=Text" },
+                Clicks = new[] { "MSGameCtrl/nextButton=MSGameCtrl.onNextButtonClicked", "MSGameCtrl/okButton=MSGameCtrl.onOkButtonClicked", "MSGameCtrl/play=MSGameCtrl.OnClickPlayAudio" },
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
                 Children = GameShell("FishingGameCtrl", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("FishesCtrl/fishCtrls", 6, "=Image,Button,Floater,FishCtrl")),
+                Fields = Enumerable.Range(0, 6).Select(i => "FishesCtrl/fishCtrls" + i + ".parent=@FishesCtrl").ToArray(),
                 Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
             },
 
@@ -742,10 +780,10 @@ namespace Player
             {
                 Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
-                    "TalnoRex.TKGameData", "TKCardShow:page", "SetPaneCardShow:page" },
+                    "TalnoRex.TKGameData", "TKCardShow:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
-                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
+                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
                     "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
@@ -758,8 +796,8 @@ namespace Player
                     .Concat(new[] {
                     "WorkBar/HeadName=Text", "WorkBar/LevelName=Text", "WorkBar/WordNum=Text", "WorkBar/SenNum=Text", "WorkBar/HosBtn=Image,Button", "WorkBar/BeginBtn=Image,Button",
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
-                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/Books=RectTransform", "TKFreeBook/Books/A1",
-                    "TKFreeBook/Books/A1/Title", "TKFreeBook/Books/A1/1=Image,Button", "TKFreeBook/Books/A1/1/Lock=Image,Button!", "TKFreeBook/Books/A1/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
+                    "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -791,12 +829,7 @@ namespace Player
                     .Concat(TkScenes.Toggles("TKGameData/Bar/SensList0", Director.SentenceGames))
                     .Concat(new[] {
                     "TKCardShow/CloseBtn=Image,Button", "TKCardShow/Box=RectTransform", "TKCardShow/Box/Head", "TKCardShow/card!", "TKCardShow/card/Name=Text", "TKCardShow/card/End=Text",
-                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text",
-                    "SetPaneCardShow/showTimeObj", "SetPaneCardShow/time_hint=TextMeshProUGUI", "SetPaneCardShow/Bar2", "SetPaneCardShow/Bar2/Phone_text=Text",
-                    "SetPaneCardShow/Bar3", "SetPaneCardShow/Bar3/Box=RectTransform", "SetPaneCardShow/Bar3/Box/Head", "SetPaneCardShow/Card!", "SetPaneCardShow/Card/Name=TextMeshProUGUI",
-                    "SetPaneCardShow/Card/End=TextMeshProUGUI", "SetPaneCardShow/Card/Due!", "SetPaneCardShow/Card/Left=TextMeshProUGUI",
-                    "SetPaneCardShow/Bar3/cdk_input=Image,InputField", "SetPaneCardShow/Bar3/CdkBtn=Image,Button", "SetPaneCardShow/Cdk_Hint!", "SetPaneCardShow/Cdk_Hint/YesBtn=Image,Button",
-                    "SetPaneCardShow/HintShow!", "SetPaneCardShow/HintShow/Hint_Tex=Text", "SetPaneCardShow/CloseBtn=Image,Button" }).ToArray(),
+                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text" }).ToArray(),
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
@@ -818,8 +851,7 @@ namespace Player
                     "TkSettingManager/selfBar/Study/PrepareData=BtnsEasyFunc.ChangePrepare", "TkSettingManager/selfBar/Study/ExerData=BtnsEasyFunc.ChangeExer",
                     "TkSettingManager/selfBar/MusicData=BtnsEasyFunc.ChangeMusic", "TKGameData/Bar/QuitBtn=TKGameData.OnQuitClick",
                     "TkSettingManager/selfBar/TaskNumBtn=TkSettingManager.OpenSetTaskNum", "TKSetTask/SaveBtn=TKSetTask.SaveData", "TKSetTask/CloseBtn=TKSetTask.Close",
-                    "TKCardShow/CloseBtn=hide:TKCardShow", "SetPaneCardShow/Bar3/CdkBtn=SetPaneCardShow.OpenCdk", "SetPaneCardShow/Cdk_Hint/YesBtn=SetPaneCardShow.Activate",
-                    "SetPaneCardShow/CloseBtn=hide:SetPaneCardShow",
+                    "TKCardShow/CloseBtn=hide:TKCardShow",
                 }).ToArray(),
             },
         };
@@ -840,6 +872,40 @@ namespace Player
                 "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
                 "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
                 "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
+
+        /// <summary>小火车：车上 4 张图（点图再点配对的车厢），车厢的按钮，每个词一个录音按钮。</summary>
+        private static SceneDef SmallTrain() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "STQustionCtrl", "STAnswerCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "STGameCtrl" },
+            Children = GameShell("STGameCtrl", "Canvas/BGImage", Items("STQustionCtrl/imageParent", 4, "=BoxUI"),
+                Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=Image,DragUI").ToArray(),
+                Items("STAnswerCtrl/boxList", 4, "=Image,BoxUI"), Enumerable.Range(0, 4).Select(i => "STAnswerCtrl/boxList" + i + "/buttonList" + i + "=Image,Button").ToArray(),
+                Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
+            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
+                .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
+        };
+
+        /// <summary>棋盘：32 格的路（nodeList），转盘或骰子按钮，句子，录音面板。</summary>
+        private static SceneDef Checterboard(string game) => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "RoleMoveCtrl", "RollDice", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", game },
+            Children = GameShell(game, game + "/turntable=Image,Button", game + "/sentText=Text", Items("RoleMoveCtrl/nodeList", 32, ""),
+                "RollDice/rollingDice=Image,Button", Items("RollDice/Dice", 6, "=Image!")),
+            Clicks = new[] { game + "/nextButton=" + game + ".onNextButtonClicked" },
+        };
+
+        /// <summary>怪兽拼句：句子的词（wordPrefab 的复制，字母是 letterPrefab 的复制）被怪兽冲散，按顺序点回句子，再读句子。</summary>
+        private static SceneDef MonsterSpell() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "MSGameSentenceCtrl", "MonsterCtrl", "StarGroupCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl1" },
+            Children = GameShell("MSGameCtrl1", "MSGameSentenceCtrl/wordPrefab=Image,BoxCollider2D,WordMoveCtrl", "MSGameSentenceCtrl/wordPrefab/letterPrefab=Image",
+                "MonsterCtrl=Image,AudioSource,BoxCollider2D", "Canvas/WordsNode", "MSGameCtrl1/play/playButton=Image,Button", "MSGameCtrl1/tryAgainObj!", Items("MSGameCtrl1/nodes", 6, "")),
+            Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
+            Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
+        };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>

@@ -26,13 +26,14 @@ namespace Tests
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"I see a cat\"},{\"id\":\"S2\",\"sentence\":\"I have a bag\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
+            Director.runGames.Clear();
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
         }
 
         /// <summary>像 Prepare 那样：载入单元，建这次学习的数据，Director 载入游戏场景。</summary>
-        private void Play(string game)
+        private void Play(string game, Action before = null)
         {
             File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(Constants.SavePath, "school_tk1_0.ab"), true);
             Data.BookID = "TK1";
@@ -43,7 +44,8 @@ namespace Tests
             AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_TK1_0"));
             Data.LoadBookData("SCHOOL_TK1_0");
             Assert.True(Data.CreateRunData());
-            Director.runGames.Clear();
+            Director.element = Data.runTaskData.wordElementList[0];
+            before?.Invoke();
             Director.runGames.Add(game);
             Director.NextElement();
             FrameLoop.Step();
@@ -139,6 +141,178 @@ namespace Tests
             Assert.Equal(5, Data.runData.wordList.Count);
             Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
             Assert.True(Data.student._starCount > 0);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+        [Fact]
+        public void SmallTrainMatchesPicturesToWagonsThenEachWordIsSaid()
+        {
+            Play("SmallTrain");
+            var game = UnityEngine.Object.FindObjectOfType<STGameCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => STGameCtrl.isInitOver && game.stQuestionCtrl.imageList.All(i => i.gameObject.activeSelf), 200));
+            var boxes = game.stAnswerCtrl.boxList;
+            var buttons = game.stAnswerCtrl.buttonList;
+            foreach (var image in game.stQuestionCtrl.imageList.ToList())
+            {
+                Do("click " + PathOf(image));
+                var wrong = boxes.FindIndex(b => b.GetComponent<BoxUI>().word != image.name && b.childCount < 2);
+                if (wrong >= 0)
+                {
+                    Do("click " + PathOf(buttons[wrong]));
+                    Assert.NotEqual(boxes[wrong], image.parent);
+                }
+                var right = boxes.FindIndex(b => b.GetComponent<BoxUI>().word == image.name);
+                Do("click " + PathOf(buttons[right]));
+                Assert.Equal(boxes[right], image.parent);
+            }
+            Assert.True(game.recordButtons.All(b => b.GetComponent<UnityEngine.UI.Image>().enabled));
+            for (int i = 0; i < 4; i++)
+            {
+                var button = PathOf(game.recordButtons[i]);
+                if (i == 0)
+                {
+                    Record(false, button);
+                    Assert.True(game.recordPanelCtrl.tryAgainObj.activeSelf);
+                    FrameLoop.Step(15);
+                }
+                Record(true, button);
+                Assert.Equal(i + 1, game.recordCount);
+                Assert.Contains(game.recordButtons[i].name, Data.runData.wordList);
+                FrameLoop.Step(15);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 4 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+        [Fact]
+        public void MemoryShowsTwoPicturesThenTheyAreSaidAsASentence()
+        {
+            Director.runGames.Add("MemoryGame");
+            Play("MemoryGame");
+            for (int run = 0; run < 2; run++)
+            {
+                var game = UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>();
+                Assert.True(FrameLoop.StepUntil(() => MemoryImageGroupCtrl.isEnableRecord, 200));
+                Assert.Contains(Director.element.id, game.sentence.Split(' '));
+                var before = Data.runTaskData.runScore;
+                Speak(run == 1);
+                Do("click " + PathOf(game.recordButton.transform));
+                Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 200));
+                Assert.Equal(run == 0 ? 0 : Director.element.score, Data.runTaskData.runScore - before);
+                Assert.Equal(run == 0, Data.student._starCount == 0);
+                Do("click " + PathOf(game.nextButton.transform));
+                var ok = FrameLoop.StepUntil(() => !ReferenceEquals(UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>(), game), 100);
+                Assert.True(ok);
+                Assert.Equal(run == 0 ? "MemoryGame" : "GameResult", SceneManager.GetActiveScene().name);
+            }
+        }
+        [Fact]
+        public void BalloonsFloatWithWordsAndTheWordOfTheCardIsPopped()
+        {
+            Play("Balloon", () => Data.runData.wordList.AddRange(new[] { "bag", "cat", "dog" }));
+            var game = UnityEngine.Object.FindObjectOfType<Balloon>();
+            Assert.True(FrameLoop.StepUntil(() => game.balloons.Count(b => b.gameObject.activeSelf) == 3, 50));
+            var shown = game.balloons.Where(b => b.gameObject.activeSelf).ToList();
+            Assert.Contains(shown, b => b.wordText.text == Director.element.id);
+            FrameLoop.Step(5);
+            Do("click " + PathOf(shown.First(b => b.word != Director.element.id)));
+            Assert.True(FrameLoop.StepUntil(() => game.IsPaused, 50));
+            var panel = UnityEngine.Object.FindObjectOfType<GameScorePanelCtrl>();
+            Assert.Equal("0", panel.scoreInputField.text);
+            Do("click " + PathOf(panel.closeButton));
+            Assert.False(game.IsPaused);
+            Do("click " + PathOf(shown.Single(b => b.word == Director.element.id)));
+            Assert.True(FrameLoop.StepUntil(() => game.IsPaused && panel.gameObject.activeSelf, 50));
+        }
+        [Theory]
+        [InlineData("Checterboard")]
+        [InlineData("Checterboard2")]
+        public void CheckerboardSpinsMovesTheCarAndTheSentenceIsSaid(string scene)
+        {
+            Play(scene);
+            var game = (GameModule)UnityEngine.Object.FindObjectOfType(scene == "Checterboard" ? typeof(ChecterboardGameCtrl) : typeof(ChecterboardGameCtrl1));
+            var sentText = Player.Host.FindPath("CoreEngine/sentText").GetComponent<UnityEngine.UI.Text>();
+            var panel = UnityEngine.Object.FindObjectOfType<RecordPanelCtrl>();
+            Assert.True(FrameLoop.StepUntil(() => Director.game == game, 100));
+            for (int turn = 0; turn < 2; turn++)
+            {
+                Do("click CoreEngine/turntable");
+                Assert.True(FrameLoop.StepUntil(() => sentText.text != "" && Chivox.SentText == sentText.text && !Data.runData.sentenceDict.ContainsKey(Chivox.SentenceID), 500));
+                FrameLoop.Step(15);
+                if (turn == 0)
+                {
+                    Record(false);
+                    Assert.True(panel.tryAgainObj.activeSelf);
+                }
+                Record(true);
+                Assert.True(Data.runData.sentenceDict.ContainsKey(Chivox.SentenceID));
+                FrameLoop.Step(40);
+            }
+            Assert.Equal(2, Data.runData.sentenceDict.Count);
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 2 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+        [Fact]
+        public void MonsterSpellWordsAreClickedBackInOrderThenTheSentenceIsSaid()
+        {
+            Play("MakeSentence1");
+            var game = UnityEngine.Object.FindObjectOfType<MSGameCtrl1>();
+            var sentence = game.msGameSentenceCtrl;
+            for (int turn = 0; turn < 2; turn++)
+            {
+                Assert.True(FrameLoop.StepUntil(() => sentence.GetComponentsInChildren<WordMoveCtrl>().Length > 0 && game.playButton.gameObject.activeSelf, 200));
+                var words = sentence.GetComponentsInChildren<WordMoveCtrl>().Select(w => w.transform).ToList();
+                // 怪兽跑过句子，撞散的词落到各个坑位上
+                Assert.True(FrameLoop.StepUntil(() => words.All(w => w.parent.name == "WordsNode"), 100));
+                FrameLoop.Step(15);
+                Do("click " + PathOf(words[1]));
+                Assert.Empty(sentence.answerList);
+                foreach (var w in words) Do("click " + PathOf(w));
+                Assert.Equal(words.Select(w => w.name), sentence.answerList);
+                Assert.False(game.playButton.gameObject.activeSelf);
+                if (turn == 0)
+                {
+                    Record(false);
+                    Assert.True(game.tryAgainObj.activeSelf);
+                }
+                Record(true);
+                Assert.Equal(turn + 1, Data.runData.sentenceDict.Count);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
+            Assert.True(Data.runTaskData.runScore > 2 * 20);
+            Do("click " + PathOf(game.nextButton.transform));
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+        }
+        [Fact]
+        public void DragTheWordsIntoOrderFirstWrongThenRight()
+        {
+            Play("MSDrag");
+            var game = UnityEngine.Object.FindObjectOfType<MSGameCtrl>();
+            var box = UnityEngine.Object.FindObjectOfType<WordBoxUI>();
+            FrameLoop.Step(5);
+            for (int turn = 0; turn < 2; turn++)
+            {
+                var words = game.answerCtrl.wordList.Select(w => w.GetComponent<DragWordUI>()).ToList();
+                var order = game.sentenceObjs[turn].sentence.Split(' ').ToList();
+                if (turn == 0) order.Reverse();
+                foreach (var w in order)
+                {
+                    // Unity 的 EventTrigger 在拖拽时调用的：开始拖、进入句框、放下、离开句框
+                    var word = words.First(d => d.name == w + " " && d.transform.parent != box.transform.Find("Words"));
+                    word.BeginDrag();
+                    word.Drag();
+                    box.EnterBox();
+                    word.EndDrag();
+                    box.ExitBox();
+                }
+                Do("click CoreEngine/okButton");
+                Assert.Equal(turn == 0 ? "seWrong" : "seCorrect", AudioController.Instance.soundPlayer.clip.name);
+                FrameLoop.Step(25);
+            }
+            Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 100));
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
         }
