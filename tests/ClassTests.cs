@@ -177,11 +177,11 @@ namespace Tests
             Do("click Canvas/TLPanel_Explain/NextButton");
 
             Assert.Equal("8", Page);
-            Do("click Canvas/FindWordAlphabet_Explain/text 0.5");
-            Do("click Canvas/FindWordAlphabet_Explain/text 1.5");
-            Do("click Canvas/FindWordAlphabet_Explain/text 3.5");
+            Do("click Canvas/FindWordAlphabet_Explain/text 0.5 0");
+            Do("click Canvas/FindWordAlphabet_Explain/text 1.5 0");
+            Do("click Canvas/FindWordAlphabet_Explain/text 3.5 0");
             Assert.False(Shown("Canvas/FindWordAlphabet_Explain/nextButton"));
-            Do("click Canvas/FindWordAlphabet_Explain/text 5.5");
+            Do("click Canvas/FindWordAlphabet_Explain/text 5.5 0");
             Assert.Contains("<link=\"5\"><color=#CC5520>a</color></link>", TextAt("Canvas/FindWordAlphabet_Explain/text"));
             Do("click Canvas/FindWordAlphabet_Explain/nextButton");
             FrameLoop.Step(2);

@@ -24,6 +24,7 @@ namespace Tests
             GlobalDetection.isLogin = false;
             LoadingPanel.isLoad = true;
             Constants.IsYun = false;
+            new_Engine.AssetbundleManager.WordBundle = null;   // 新开的程序：单词包还没载入（前一个测试的不留下）
             Singleton<FenraRa.AiEngineManager>.Instance.DeleteEngin();   // 上一个测试没等完的评测不带进来
         }
 
