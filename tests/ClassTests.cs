@@ -17,9 +17,9 @@ namespace Tests
         public ClassTests()
         {
             Directory.CreateDirectory(Path.Combine(DataDir, "download"));
-            foreach (var f in new[] { "book.ab", "word.ab", "a1p01.ab" })
-                File.Copy(Path.Combine(ExampleDownload, f), Path.Combine(DataDir, "download", f), true);
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}]}");
+            foreach (var f in Directory.GetFiles(ExampleDownload))
+                File.Copy(f, Path.Combine(DataDir, "download", Path.GetFileName(f)), true);
+            Write("tks/v1/interactive_classes/stu01.json", File.ReadAllText(Path.Combine(ExampleDownload, "../tks/v1/interactive_classes/stu01.json")));
             Write("tks/v1/update_interactive_classes.json", "{\"code\":200}");
             Write("tks/v1/tk_pc.json", "{\"code\":200}");
             Load("App");
@@ -31,6 +31,7 @@ namespace Tests
         {
             Director.inType = Director.InType.Book;
             ExplainManage.inExplain = false;
+            TKCardManager.Instance.SetData(null);
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
             base.Dispose();
         }
@@ -60,9 +61,20 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_ClassOpensOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
+        public void C1_UnitChoiceOpensTheClassOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
         {
-            StartClass();
+            // 课程卡检查通过后的状态（服务器替身从不给出有效的卡）
+            TKCardManager.Instance.SetData(new System.Collections.Generic.List<LoginData.DataObj.CardObj> { new LoginData.DataObj.CardObj { id = "TKDICT", timeleft = "3600",
+                endtime = ((DateTimeOffset)DateTime.Now.AddYears(1)).ToUnixTimeSeconds().ToString() } });
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
+            Do("click Canvas/AppMain/mainGroup/BottonBar/classBtnRect/Button");
+            Do("click Canvas/BookVideoPanel/A1/DownLoad/Down");
+            Assert.True(FrameLoop.StepUntil(() => !Shown("Canvas/BookVideoPanel/A1/DownLoad"), 30));
+            Do("click Canvas/BookVideoPanel/DownBar/Down/OkButton");
+            Do("click Canvas/BookVideoPanel/A1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/Types/A/1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/ClearBlocker/NoButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Explain", 20));
 
             Assert.Equal("Explain", Scene);
             Assert.Equal("TL", Page);
