@@ -107,13 +107,31 @@ namespace Tests
         }
 
         [Fact]
+        public void C1_WordGamePagesWithoutABranchBeforeNowLoadTheirGames()
+        {
+            StartClass("1");
+            foreach (var (type, scene) in new[] { ("GAMEW4", "WhatsMissing3"), ("GAMEW5", "Fishing"), ("GAMEW10", "WhackAMole2") })
+            {
+                ExplainManage.explainDataObj.explainobjlist.Add(new ExplainItem { page = type, type = type, content = "apple|apple.png|apple.mp3", P = "" });
+                ExplainManage.NextExplain(type);
+                FrameLoop.Step();
+                Assert.Equal(scene, Scene);
+            }
+        }
+
+        [Fact]
         public void C2_TheVideoPagePlaysItsVideoAndMovesOnWhenItEnds()
         {
             StartClass("1");
 
             Assert.True(Shown("Canvas/VideoPanel_Explain"));
             Assert.Equal("a1p01_hello", Player.Host.FindPath("Canvas/Video").GetComponent<UnityEngine.Video.VideoPlayer>().clip.name);
-            FrameLoop.Step(20);
+            FrameLoop.Step(5);
+            var video = Player.Host.FindPath("Canvas/Video").GetComponent<UnityEngine.Video.VideoPlayer>();
+            Player.Host.FindPath("Canvas/Video/videoTimeSlider").GetComponent<UnityEngine.UI.Slider>().value = 0.5f;
+            Do("drag Canvas/Video/videoTimeSlider Canvas/Video/videoTimeSlider");
+            Assert.True(video.isPlaying);
+            Assert.InRange(video.time, 1.5, 1.7);
             Assert.Equal("1", Page);
             Assert.True(FrameLoop.StepUntil(() => Page == "2", 20));
             Assert.True(Shown("Canvas/TopicPanel_Explain"));
