@@ -96,11 +96,12 @@ namespace Player
                 own.Add(go.AddComponent(type));
                 if (parts.Length > 1 && parts[1] == "page") go.SetActive(false);
             }
-            foreach (var name in def.Roots)
+            foreach (var entry in def.Roots)
             {
-                var type = Resolve(name);
+                var name = entry.Split('=');
+                var type = Resolve(name[0]);
                 if (type == null) continue;
-                var go = new GameObject(type.Name);
+                var go = new GameObject(name.Length > 1 ? name[1] : type.Name);
                 go.AddComponent<Canvas>();
                 own.Add(go.AddComponent(type));
             }
@@ -143,7 +144,7 @@ namespace Player
                     // 组件的属性（如 Text.text、AudioSource.clip）
                     var pc = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetProperty(field)?.CanWrite == true);
                     var pi = pc?.GetType().GetProperty(field);
-                    var nums = parts[1].Split(',');
+                    var nums = parts[1].Split(',');   // Vector2 写作 x,y（如 RectTransform.sizeDelta=1200,700）
                     pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType)
                         : pi.PropertyType == typeof(Vector2) ? new Vector2(float.Parse(nums[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(nums[1], System.Globalization.CultureInfo.InvariantCulture))
                         : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
@@ -251,7 +252,7 @@ namespace Player
                         for (int i = 0, n = Length(c, f.Name); i < n; i++) list.Add(Blank(ft.GetGenericArguments()[0], f.Name + i, c, own, def, depth));
                         f.SetValue(c, list);
                     }
-                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, f.Name, c, own, def, depth));
+                    else if (IsUnityObject(ft)) f.SetValue(c, Find(f.Name, ft, own, def, c) ?? Blank(ft, def.Alias.TryGetValue(f.Name, out var named) ? named : f.Name, c, own, def, depth));
                     else if (ft == typeof(List<Color>)) f.SetValue(c, Enumerable.Repeat(Color.white, ArrayLength).ToList());
                 }
         }
@@ -401,6 +402,11 @@ namespace Player
                         var arg = words.Length > 1 ? line.Trim().Substring(6).Trim() : "";
                         var go = FindPath(arg);
                         if (go == null && Pointer(ref arg)) go = FindPath(arg);
+                        // "click PATH X"：指针点在物体本地坐标 x = X 处（如文本的第 X 个字符）
+                        var at = arg.LastIndexOf(' ');
+                        if (go == null && at > 0 && float.TryParse(arg.Substring(at + 1), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                            && (go = FindPath(arg.Substring(0, at))) != null)
+                            Input.mousePosition = go.transform.TransformPoint(new Vector3(x, 0, 0));
                         if (go == null) return "no object " + arg;
                         if (!go.activeInHierarchy) return "not shown: " + Path(go.transform);
                         var hit = Covering(go);

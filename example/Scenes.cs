@@ -9,7 +9,7 @@ namespace Player
     {
         /// <summary>Canvas 下的控制器，每个一个对象；名字后加 ":page" 的对象起初不显示。</summary>
         public string[] Canvas = new string[0];
-        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection。</summary>
+        /// <summary>自成一个根对象（带 Canvas）的控制器，如跨场景保留的 GlobalDetection；"类名=名字" 给根对象另起名字。</summary>
         public string[] Roots = new string[0];
         /// <summary>CoreEngine 对象（Constants.objGameController）上的组件。</summary>
         public string[] Controller = new string[0];
@@ -262,7 +262,8 @@ namespace Player
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "PrepareCtrl" },
                 Children = new[] { "Canvas/BG", "PrepareCtrl/backButton=Image,Button", "PrepareCtrl/BeginGameBtn=Image,Button", "PrepareCtrl/nextButton=Image,Button",
-                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar" }
+                    "PrepareCtrl/dialoguePanel=ScrollRect", "PrepareCtrl/dialoguePanel/verticalScrollbar=Scrollbar", "PrepareCtrl/ReadingScollRect=ScrollRect", "PrepareCtrl/ReadingScollRect/verticalScrollbar=Scrollbar",
+                    "PrepareCtrl/readingButton=Image,Button", "PrepareCtrl/dialogueButton=Image,Button" }
                     .Concat(new[] { "bookPrepare/TKWords/TkWordImagePrefab", "bookPrepare/TKAWords/TkAWordImagePrefab", "bookPrepare/TKPWords/TKPWrodImagePrefab", "bookPrepare/sentences/sententImagePrefab", "bookPrepare/dialogues/dialogueImagePrefab", "dictionaryPrepare/dictionaryWordImagePrefab" }
                         .SelectMany(i => new[] { "PrepareCtrl/" + i + "=PrepareItemCtrl,Image,Button", "PrepareCtrl/" + i + "/contentText=Text", "PrepareCtrl/" + i + "/scoreImage!", "PrepareCtrl/" + i + "/scoreImage/Text=Text", "PrepareCtrl/" + i + "/icon=Image", "PrepareCtrl/" + i + "/recordArea" }))
                     .Concat(VoiceModuleChildren("PrepareCtrl")).ToArray(),
@@ -372,15 +373,83 @@ namespace Player
                 Children = GameShell("WhatsMissGameCtrl3", Items("WhatsMissImageGroupCtrl3/imageList", 4, "=WhatsMissItemImageCtrl", "/Mask", "/Mask/Image=Image", "/MaskImage")),
                 Clicks = new[] { "WhatsMissGameCtrl3/nextButton=WhatsMissGameCtrl3.onNextButtonClicked", "VoiceModule/recordButton=VoiceModule.onRecordButtonClicked" },
             },
+            ["SmallTrain"] = SmallTrain(),
+            ["SmallTrain2"] = SmallTrain(),
+            ["SmallTrain3"] = SmallTrain(),
+            // 记忆游戏：Director 的游戏表里没有它，场景名取自它的类
+            ["MemoryGame"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "MemoryImageGroupCtrl", "StarGroupCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGameCtrl" },
+                Children = GameShell("MemoryGameCtrl", "MemoryGameCtrl/record/recordButton=Image,Button", "MemoryGameCtrl/stop/stopButton=Image,Button!",
+                    Items("MemoryImageGroupCtrl/image", 4, "=Image,MemoryItemImageCtrl", "/Image=Image", "/Image/Mask!")),
+                Clicks = new[] { "MemoryGameCtrl/nextButton=MemoryGameCtrl.onNextButtonClicked", "MemoryGameCtrl/record/recordButton=MemoryGameCtrl.OnRecordButtonClicked" }
+                    .Concat(Enumerable.Range(0, 4).Select(i => "MemoryImageGroupCtrl/image" + i + "=MemoryItemImageCtrl.PointDown")).ToArray(),
+            },
+            // 气球：Director 的游戏表里没有它，场景名取自它的类
+            ["Balloon"] = new SceneDef
+            {
+                Canvas = new[] { "FenraRa.VoiceModule", "WordCard" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "Balloon" },
+                Children = GameShell("Balloon", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("Balloon/balloons", 4, "=Image,Button,BalloonMove!", "/wordText=Text")),
+                Clicks = new[] { "Balloon/nextButton=Balloon.onNextButtonClicked" },
+            },
+            // 棋盘：转盘（ChecterboardGameCtrl）与掷骰子（ChecterboardGameCtrl1）两个控制器；代码没说哪个场景用哪个
+            ["Checterboard"] = Checterboard("ChecterboardGameCtrl"),
+            ["Checterboard2"] = Checterboard("ChecterboardGameCtrl1"),
+            ["Checterboard3"] = Checterboard("ChecterboardGameCtrl"),
+            ["MakeSentence1"] = MonsterSpell(),
+            ["MakeSentence2"] = MonsterSpell(),
+            ["MakeSentence3"] = MonsterSpell(),
+            // 拖词成句：Director 的游戏表里没有它，场景名取自它的文件夹；拖拽在 Unity 里由 EventTrigger 连到 DragWordUI/WordBoxUI，播放器只能点击
+            ["MSDrag"] = new SceneDef
+            {
+                Canvas = new[] { "MSQuestionCtrl", "MSAnswerCtrl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl" },
+                Children = new[] { "Canvas/BG", "MSGameCtrl/nextButton=Image,Button!", "MSGameCtrl/okButton=Image,Button", "MSQuestionCtrl/box=Image,WordBoxUI", "MSQuestionCtrl/box/Words",
+                    "MSQuestionCtrl/wordPrefab=Image", "MSQuestionCtrl/wordPrefab/Text=Text", "MSAnswerCtrl/wordButtonPrefab=Image,DragWordUI", "MSAnswerCtrl/wordButtonPrefab/Text=Text" },
+                Clicks = new[] { "MSGameCtrl/nextButton=MSGameCtrl.onNextButtonClicked", "MSGameCtrl/okButton=MSGameCtrl.onOkButtonClicked", "MSGameCtrl/play=MSGameCtrl.OnClickPlayAudio" },
+            },
             ["Fishing"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WordCard", "FishesCtrl", "FishHookCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FishingGameCtrl" },
                 Children = GameShell("FishingGameCtrl", "WordCard/cardImage=Image", "WordCard/Text=Text", Items("FishesCtrl/fishCtrls", 6, "=Image,Button,Floater,FishCtrl")),
+                Fields = Enumerable.Range(0, 6).Select(i => "FishesCtrl/fishCtrls" + i + ".parent=@FishesCtrl").ToArray(),
                 Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
             },
 
             // ---- G18-G24 (issue 8) ----
+            // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
+            ["Dialogue"] = new SceneDef
+            {
+                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame" },
+                Children = new[] { "Canvas/BG", "DialogueGame/nextButton=Image,Button!",
+                    // 角色互换：对话条目模板（左边别人的话，右边自己的话和单句评分）
+                    "InterChangeModuleCtrl/Dialogues=InterChangeModule_DialogueCtrl", "InterChangeModule_DialogueCtrl/dialogueItemPrefab=InterChangeModule_ItemCtrl",
+                    "InterChangeModule_ItemCtrl/sentenceScore=SentenceScore", "InterChangeModuleCtrl/changeTip/Tip/headIcon1/head=Image", "InterChangeModuleCtrl/changeTip/Tip/selfImage/head=Image",
+                    // 逐句练习：每句一条（对话模板），录音模块随当前句移动
+                    "Dialogue/dialoguePrefab=Image,Button,DialogueContent!", "Dialogue/dialoguePrefab/content=Text", "Dialogue/dialoguePrefab/Head_Sentence/name=Text", "Dialogue/dialoguePrefab/Head_Sentence/Head/Image=Image",
+                    "Dialogue/dialoguePrefab/Head_Sentence/DialogueContent/Image/content=Text", "Dialogue/dialoguePrefab/scoreGroup=SentenceScore!",
+                    "Dialogue/textPrefab=Text!", "Dialogue/imagePrefab!", "Dialogue/SwapButton=Image,Button",
+                    "Dialogue/voiceModule=VoiceModule", "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/modelButton=Image,Button",
+                    "VoiceModule/replayButton=Image,Button", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog",
+                    // 暂停菜单与评分面板
+                    "DialogueControl/PauseButton=Image,Button", "DialogueControl/pauseMenu!", "DialogueControl/pauseMenu/ContinueButton=Image,Button", "DialogueControl/pauseMenu/QuitButton=Image,Button",
+                    "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
+                    "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
+                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button" },
+                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "VoiceModule/modelButton=DialogueGame.OnModelButtonClicked", "VoiceModule/replayButton=DialogueGame.OnReplayButtonClicked",
+                    "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
+                    "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",
+                    "DialogueScoreControl/ReplayButton=DialogueScoreControl.OnClickReplay", "DialogueScoreControl/PdfButton=DialogueScoreControl.CreatPdf" },
+                // 对话模板的录音模块与序号文字由 Dialogue.Init 交给每一句：模板上连到场景里那一个（不另建空白对象）
+                Fields = new[] { "Dialogue/dialoguePrefab.voiceModule=@Dialogue/voiceModule", "Dialogue/dialoguePrefab.text=@Dialogue/textPrefab" },
+                Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
+            },
+
             // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
             ["BasicWord"] = new SceneDef
             {
@@ -411,6 +480,40 @@ namespace Player
                 Clicks = new[] { "BasicSent/recordButton=BasicSent.OnButtonClicked", "BasicSent/stopButton=BasicSent.onStopButtonClicked",
                     "BasicSent/modelButton=BasicSent.onModelButtonClicked", "BasicSent/replayButton=BasicSent.onReplayButtonClicked",
                     "BasicSent/nextSentenceButton=BasicSent.onNextSentenceButtonClicked", "BasicSent/nextButton=BasicSent.onNextButtonClicked" },
+            },
+
+            // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
+            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            ["PhonicsPGame"] = new SceneDef
+            {
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
+                    "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
+                    "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
+                    .Concat(new[] { "F/Star_F", "A/Star_A", "I/Star_I" }.SelectMany(g => Enumerable.Range(0, 5).Select(i => "PGameManager/" + g + "/s" + i + "/on!"))).ToArray(),
+                Clicks = new[] { "PGameManager/Btn_Play=PGameManager.PlayAudio", "PGameManager/Btn_Record=PGameManager.OnRecord", "PGameManager/Btn_Stop=PGameManager.OnStopRecord",
+                    "PGameManager/Btn_Playback=PGameManager.PlayBack", "PGameManager/Btn_Over=PGameManager.OverGame" },
+            },
+
+            // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
+            ["Touchcardmatch"] = new SceneDef
+            {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "Touchcardmatch" },
+                Children = new[] { "Canvas/BG", "Touchcardmatch/nextButton=Image,Button!", "Touchcardmatch/wordCardPanel=GridLayoutGroup",
+                    "Touchcardmatch/pictuerManager=PictuerManager!", "PictuerManager/CardImage1=Image,Button", "PictuerManager/CardImage0=Image",
+                    "PictuerManager/CardImage0/image=Image", "PictuerManager/CardImage0/wordImage=Image",
+                    "Touchcardmatch/VoiceModule=VoiceModule!", "VoiceModule/_waitCover=WaitCoverCtrl!", "WaitCoverCtrl/WaitText", "WaitCoverCtrl/ConfirmDialog" },
+                Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
+            },
+
+            // G23：抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
+            ["LuckDraw"] = new SceneDef
+            {
+                Canvas = new[] { "LuckDraw" },
+                Children = new[] { "LuckDraw/_Arrow=Image", "LuckDraw/_Awards/A0", "LuckDraw/_Awards/A1", "LuckDraw/_Awards/A2", "LuckDraw/_Awards/A3", "LuckDraw/_Awards/A4", "LuckDraw/_Awards/A5", "LuckDraw/_Awards/A6", "LuckDraw/_Awards/A7", "LuckDraw/_Awards/A8", "LuckDraw/_Awards/A9", "LuckDraw/_Kuang=Image!",
+                    "LuckDraw/_InputField=Image,InputField", "LuckDraw/ArrowButton=Image,Button", "LuckDraw/AwardsButton=Image,Button", "LuckDraw/DrawButton=Image,Button" },
+                Fields = new[] { "LuckDraw._AwardList=@LuckDraw/_Awards/A0,@LuckDraw/_Awards/A1,@LuckDraw/_Awards/A2,@LuckDraw/_Awards/A3,@LuckDraw/_Awards/A4,@LuckDraw/_Awards/A5,@LuckDraw/_Awards/A6,@LuckDraw/_Awards/A7,@LuckDraw/_Awards/A8,@LuckDraw/_Awards/A9" },
+                Clicks = new[] { "LuckDraw/ArrowButton=LuckDraw.BtnEvent_0", "LuckDraw/AwardsButton=LuckDraw.BtnEvent_1", "LuckDraw/DrawButton=LuckDraw.BtnEvent_2" },
             },
 
             // ---- C: class mode (issue 9) ----
@@ -562,6 +665,31 @@ namespace Player
             },
 
             // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
+            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            ["AIChat"] = new SceneDef
+            {
+                Roots = new[] { "GameTopBarCtrl=GameTopBar" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "FenraRa.AIChat" },
+                Children = new[] { "Canvas/BG", "GameTopBarCtrl/TimerIcon", "GameTopBarCtrl/TimerIcon/Text=Text",
+                    "GameTopBarCtrl/PauseButton=Image,Button", "GameTopBarCtrl/titleText=Text",
+                    "AIChat/mLoopListView=ScrollRect,SuperScrollView.LoopListView2", "AIChat/checkButton=Image,Button!", "AIChat/NextBar!", "AIChat/NextBar/nextButton=Image,Button",
+                    "AIChat/fourSelector/Option0=Image,Button!", "AIChat/fourSelector/Option0/Text=Text", "AIChat/fourSelector/Option1=Image,Button!", "AIChat/fourSelector/Option1/Text=Text",
+                    "AIChat/fourSelector/Option2=Image,Button!", "AIChat/fourSelector/Option2/Text=Text", "AIChat/fourSelector/Option3=Image,Button!", "AIChat/fourSelector/Option3/Text=Text",
+                    "AIChat/fourSelector=AC.Conversation",
+                    "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
+                    "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
+                        "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
+                        "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
+                    .ToArray(),
+                Clicks = new[]
+                {
+                    "AIChat/checkButton=AIChat.onCheckButtonClicked", "AIChat/NextBar/nextButton=AIChat.onNextButtonClicked",
+                    "VoiceModuleFull/RecordPie/recordButton=VoiceModuleFull.onRecordButtonClicked", "VoiceModuleFull/RecordPie/stopButton=VoiceModuleFull.onStopButtonClicked",
+                },
+            },
+
             // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {
@@ -650,13 +778,13 @@ namespace Player
             {
                 Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
-                    "TalnoRex.TKGameData", "TKCardShow:page", "SetPaneCardShow:page" },
+                    "TalnoRex.TKGameData", "TKCardShow:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
-                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData" },
+                Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
-                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button",
+                    "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
                     "TaskBtnBar/ReviewBtn=Image,Button", "TaskBtnBar/WorkBtn=Image,Button",
                     "ReviewBar/StartBtn=Image,Button", "ReviewBar/SetBtn=Image,Button", "ReviewBar/CloseBtn=Image,Button",
                     "TodayTaskBar/Hint!", "TodayTaskBar/nullObj!", "TodayTaskBar/SetBtn=Image,Button", "TodayTaskBar/CloseBtn=Image,Button",
@@ -666,8 +794,8 @@ namespace Player
                     .Concat(new[] {
                     "WorkBar/HeadName=Text", "WorkBar/LevelName=Text", "WorkBar/WordNum=Text", "WorkBar/SenNum=Text", "WorkBar/HosBtn=Image,Button", "WorkBar/BeginBtn=Image,Button",
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
-                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/Books=RectTransform", "TKFreeBook/Books/A1",
-                    "TKFreeBook/Books/A1/Title", "TKFreeBook/Books/A1/1=Image,Button", "TKFreeBook/Books/A1/1/Lock=Image,Button!", "TKFreeBook/Books/A1/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
+                    "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -699,16 +827,11 @@ namespace Player
                     .Concat(TkScenes.Toggles("TKGameData/Bar/SensList0", Director.SentenceGames))
                     .Concat(new[] {
                     "TKCardShow/CloseBtn=Image,Button", "TKCardShow/Box=RectTransform", "TKCardShow/Box/Head", "TKCardShow/card!", "TKCardShow/card/Name=Text", "TKCardShow/card/End=Text",
-                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text",
-                    "SetPaneCardShow/showTimeObj", "SetPaneCardShow/time_hint=TextMeshProUGUI", "SetPaneCardShow/Bar2", "SetPaneCardShow/Bar2/Phone_text=Text",
-                    "SetPaneCardShow/Bar3", "SetPaneCardShow/Bar3/Box=RectTransform", "SetPaneCardShow/Bar3/Box/Head", "SetPaneCardShow/Card!", "SetPaneCardShow/Card/Name=TextMeshProUGUI",
-                    "SetPaneCardShow/Card/End=TextMeshProUGUI", "SetPaneCardShow/Card/Due!", "SetPaneCardShow/Card/Left=TextMeshProUGUI",
-                    "SetPaneCardShow/Bar3/cdk_input=Image,InputField", "SetPaneCardShow/Bar3/CdkBtn=Image,Button", "SetPaneCardShow/Cdk_Hint!", "SetPaneCardShow/Cdk_Hint/YesBtn=Image,Button",
-                    "SetPaneCardShow/HintShow!", "SetPaneCardShow/HintShow/Hint_Tex=Text", "SetPaneCardShow/CloseBtn=Image,Button" }).ToArray(),
+                    "TKCardShow/card/Due!", "TKCardShow/card/Left=Text" }).ToArray(),
                 Clicks = TkGlobalClicks.Concat(new[]
                 {
                     "MainManager/SetBtn=TkSettingManager.OpenSelf", "MainManager/GameBtn=TkSettingManager.OpenGame", "MainManager/FreeBtn=TKFreeBar.LoadState",
-                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager",
+                    "MainManager/HisBtn=show:TKHistoryData", "MainManager/LevelBtn=show:LevelBarManager", "MainManager/OLBtn=MainManager.OnOLGame",
                     "TaskBtnBar/ReviewBtn=TaskBarManager.OpenReview", "TaskBtnBar/WorkBtn=TaskBarManager.OpenTody",
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
@@ -726,8 +849,7 @@ namespace Player
                     "TkSettingManager/selfBar/Study/PrepareData=BtnsEasyFunc.ChangePrepare", "TkSettingManager/selfBar/Study/ExerData=BtnsEasyFunc.ChangeExer",
                     "TkSettingManager/selfBar/MusicData=BtnsEasyFunc.ChangeMusic", "TKGameData/Bar/QuitBtn=TKGameData.OnQuitClick",
                     "TkSettingManager/selfBar/TaskNumBtn=TkSettingManager.OpenSetTaskNum", "TKSetTask/SaveBtn=TKSetTask.SaveData", "TKSetTask/CloseBtn=TKSetTask.Close",
-                    "TKCardShow/CloseBtn=hide:TKCardShow", "SetPaneCardShow/Bar3/CdkBtn=SetPaneCardShow.OpenCdk", "SetPaneCardShow/Cdk_Hint/YesBtn=SetPaneCardShow.Activate",
-                    "SetPaneCardShow/CloseBtn=hide:SetPaneCardShow",
+                    "TKCardShow/CloseBtn=hide:TKCardShow",
                 }).ToArray(),
             },
         };
@@ -748,6 +870,40 @@ namespace Player
                 "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
                 "VoiceModule/ScorePanel=ScrollRect", "VoiceModule/ScorePanel/Viewport/content=ContentSizeFitter", "VoiceModule/iPAPanel!", "VoiceModule/iPAPanel/Label=Text",
                 "VoiceModule/iPAPanel/Bar=BarChart", "VoiceModule/_waitCover/WaitText", "VoiceModule/_waitCover/ConfirmDialog!", "VoiceModule/_waitCover=WaitCoverCtrl!" };
+
+        /// <summary>小火车：车上 4 张图（点图再点配对的车厢），车厢的按钮，每个词一个录音按钮。</summary>
+        private static SceneDef SmallTrain() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "STQustionCtrl", "STAnswerCtrl", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "STGameCtrl" },
+            Children = GameShell("STGameCtrl", "Canvas/BGImage", Items("STQustionCtrl/imageParent", 4, "=BoxUI"),
+                Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=Image,DragUI").ToArray(),
+                Items("STAnswerCtrl/boxList", 4, "=Image,BoxUI"), Enumerable.Range(0, 4).Select(i => "STAnswerCtrl/boxList" + i + "/buttonList" + i + "=Image,Button").ToArray(),
+                Items("STGameCtrl/recordButtons", 4, "=Image,Button")),
+            Clicks = new[] { "STGameCtrl/nextButton=STGameCtrl.onNextButtonClicked" }
+                .Concat(Enumerable.Range(0, 4).Select(i => "STQustionCtrl/imageParent" + i + "/imageList" + i + "=DragUI.PointDown")).ToArray(),
+        };
+
+        /// <summary>棋盘：32 格的路（nodeList），转盘或骰子按钮，句子，录音面板。</summary>
+        private static SceneDef Checterboard(string game) => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "RoleMoveCtrl", "RollDice", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", game },
+            Children = GameShell(game, game + "/turntable=Image,Button", game + "/sentText=Text", Items("RoleMoveCtrl/nodeList", 32, ""),
+                "RollDice/rollingDice=Image,Button", Items("RollDice/Dice", 6, "=Image!")),
+            Clicks = new[] { game + "/nextButton=" + game + ".onNextButtonClicked" },
+        };
+
+        /// <summary>怪兽拼句：句子的词（wordPrefab 的复制，字母是 letterPrefab 的复制）被怪兽冲散，按顺序点回句子，再读句子。</summary>
+        private static SceneDef MonsterSpell() => new SceneDef
+        {
+            Canvas = new[] { "FenraRa.VoiceModule", "MSGameSentenceCtrl", "MonsterCtrl", "StarGroupCtrl", "PurdahCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MSGameCtrl1" },
+            Children = GameShell("MSGameCtrl1", "MSGameSentenceCtrl/wordPrefab=Image,BoxCollider2D,WordMoveCtrl", "MSGameSentenceCtrl/wordPrefab/letterPrefab=Image",
+                "MonsterCtrl=Image,AudioSource,BoxCollider2D", "Canvas/WordsNode", "MSGameCtrl1/play/playButton=Image,Button", "MSGameCtrl1/tryAgainObj!", Items("MSGameCtrl1/nodes", 6, "")),
+            Clicks = new[] { "MSGameCtrl1/nextButton=MSGameCtrl1.onNextButtonClicked" },
+            Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
+        };
 
         /// <summary>一组 n 个同样的子对象：路径0、路径1…，每个带上给出的各行后缀。</summary>
         private static string[] Items(string path, int n, params string[] lines) =>
