@@ -17,9 +17,9 @@ namespace Tests
         public ClassTests()
         {
             Directory.CreateDirectory(Path.Combine(DataDir, "download"));
-            foreach (var f in new[] { "book.ab", "word.ab", "a1p01.ab" })
-                File.Copy(Path.Combine(ExampleDownload, f), Path.Combine(DataDir, "download", f), true);
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}]}");
+            foreach (var f in Directory.GetFiles(ExampleDownload))
+                File.Copy(f, Path.Combine(DataDir, "download", Path.GetFileName(f)), true);
+            Write("tks/v1/interactive_classes/stu01.json", File.ReadAllText(Path.Combine(ExampleDownload, "../tks/v1/interactive_classes/stu01.json")));
             Write("tks/v1/update_interactive_classes.json", "{\"code\":200}");
             Write("tks/v1/tk_pc.json", "{\"code\":200}");
             Load("App");
@@ -31,6 +31,7 @@ namespace Tests
         {
             Director.inType = Director.InType.Book;
             ExplainManage.inExplain = false;
+            TKCardManager.Instance.SetData(null);
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
             base.Dispose();
         }
@@ -60,9 +61,20 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_ClassOpensOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
+        public void C1_UnitChoiceOpensTheClassOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
         {
-            StartClass();
+            // 课程卡检查通过后的状态（服务器替身从不给出有效的卡）
+            TKCardManager.Instance.SetData(new System.Collections.Generic.List<LoginData.DataObj.CardObj> { new LoginData.DataObj.CardObj { id = "TKDICT", timeleft = "3600",
+                endtime = ((DateTimeOffset)DateTime.Now.AddYears(1)).ToUnixTimeSeconds().ToString() } });
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
+            Do("click Canvas/AppMain/mainGroup/BottonBar/classBtnRect/Button");
+            Do("click Canvas/BookVideoPanel/A1/DownLoad/Down");
+            Assert.True(FrameLoop.StepUntil(() => !Shown("Canvas/BookVideoPanel/A1/DownLoad"), 30));
+            Do("click Canvas/BookVideoPanel/DownBar/Down/OkButton");
+            Do("click Canvas/BookVideoPanel/A1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/Types/A/1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/ClearBlocker/NoButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Explain", 20));
 
             Assert.Equal("Explain", Scene);
             Assert.Equal("TL", Page);
@@ -95,13 +107,31 @@ namespace Tests
         }
 
         [Fact]
+        public void C1_WordGamePagesWithoutABranchBeforeNowLoadTheirGames()
+        {
+            StartClass("1");
+            foreach (var (type, scene) in new[] { ("GAMEW4", "WhatsMissing3"), ("GAMEW5", "Fishing"), ("GAMEW10", "WhackAMole2") })
+            {
+                ExplainManage.explainDataObj.explainobjlist.Add(new ExplainItem { page = type, type = type, content = "apple|apple.png|apple.mp3", P = "" });
+                ExplainManage.NextExplain(type);
+                FrameLoop.Step();
+                Assert.Equal(scene, Scene);
+            }
+        }
+
+        [Fact]
         public void C2_TheVideoPagePlaysItsVideoAndMovesOnWhenItEnds()
         {
             StartClass("1");
 
             Assert.True(Shown("Canvas/VideoPanel_Explain"));
             Assert.Equal("a1p01_hello", Player.Host.FindPath("Canvas/Video").GetComponent<UnityEngine.Video.VideoPlayer>().clip.name);
-            FrameLoop.Step(20);
+            FrameLoop.Step(5);
+            var video = Player.Host.FindPath("Canvas/Video").GetComponent<UnityEngine.Video.VideoPlayer>();
+            Player.Host.FindPath("Canvas/Video/videoTimeSlider").GetComponent<UnityEngine.UI.Slider>().value = 0.5f;
+            Do("drag Canvas/Video/videoTimeSlider Canvas/Video/videoTimeSlider");
+            Assert.True(video.isPlaying);
+            Assert.InRange(video.time, 1.5, 1.7);
             Assert.Equal("1", Page);
             Assert.True(FrameLoop.StepUntil(() => Page == "2", 20));
             Assert.True(Shown("Canvas/TopicPanel_Explain"));
@@ -177,11 +207,11 @@ namespace Tests
             Do("click Canvas/TLPanel_Explain/NextButton");
 
             Assert.Equal("8", Page);
-            Do("click Canvas/FindWordAlphabet_Explain/text 0.5");
-            Do("click Canvas/FindWordAlphabet_Explain/text 1.5");
-            Do("click Canvas/FindWordAlphabet_Explain/text 3.5");
+            Do("click Canvas/FindWordAlphabet_Explain/text 0.5 0");
+            Do("click Canvas/FindWordAlphabet_Explain/text 1.5 0");
+            Do("click Canvas/FindWordAlphabet_Explain/text 3.5 0");
             Assert.False(Shown("Canvas/FindWordAlphabet_Explain/nextButton"));
-            Do("click Canvas/FindWordAlphabet_Explain/text 5.5");
+            Do("click Canvas/FindWordAlphabet_Explain/text 5.5 0");
             Assert.Contains("<link=\"5\"><color=#CC5520>a</color></link>", TextAt("Canvas/FindWordAlphabet_Explain/text"));
             Do("click Canvas/FindWordAlphabet_Explain/nextButton");
             FrameLoop.Step(2);
