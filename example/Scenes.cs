@@ -748,8 +748,9 @@ namespace Player
             {
                 Canvas = new[] { "TalnoRex.LoginManager", "TalnoRex.ADVerManager", "RegisterManager:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
-                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
-                Children = TkGlobal.Concat(new[] {
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController" },
+                // 录音器 GlobalRecordMark 在保留下来的 GlobalControl 对象上：登录时起动（GlobalControl.GameStart），之后各场景都用它
+                Children = TkGlobal.Concat(new[] { "GlobalControl=UnityEngine.AudioSource,TalnoRex.GlobalRecordMark",
                     "LoginManager/Begin_Video=UnityEngine.Video.VideoPlayer", "LoginManager/Rabat!", "LoginManager/BeginBar!", "LoginManager/LoginBar",
                     "LoginManager/LoginBar/Account=Image,InputField", "LoginManager/LoginBar/Account/Hint_account=Text",
                     "LoginManager/LoginBar/PassWordObj", "LoginManager/LoginBar/PassWordObj/PassWord=Image,InputField",
@@ -782,7 +783,7 @@ namespace Player
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
                     "TalnoRex.TKGameData", "TKCardShow:page" },
                 Roots = new[] { "TalnoRex.GlobalControl" },
-                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController" },
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Fields = new[] { "TaskList/TaskCard._AllItem=null" },
                 Children = TkGlobal.Concat(new[] {
