@@ -374,16 +374,7 @@ namespace Tests
         /// <summary>麦克风录到的声音：响的正弦波（评分高）。</summary>
         private void Speak()
         {
-            var path = Path.Combine(Root, "loud.wav");
-            const int rate = 16000, n = rate * 10;
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-                w.Write("data".ToCharArray()); w.Write(n * 2);
-                for (int i = 0; i < n; i++) w.Write((short)(Math.Sin(i * 0.3) * 30000));
-            }
-            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", path);
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "loud.wav"), 10, 0.3 * 16000 / (2 * Math.PI), 30000));
         }
 
         [Fact]

@@ -43,17 +43,7 @@ namespace Tests
         protected void Speak(bool loud)
         {
             var path = Path.Combine(Root, loud ? "loud.wav" : "silence.wav");
-            if (!File.Exists(path))
-            {
-                int rate = 16000, n = rate * 30;
-                using (var w = new BinaryWriter(File.Create(path)))
-                {
-                    w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)1);
-                    w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16); w.Write("data".ToCharArray()); w.Write(n * 2);
-                    for (int i = 0; i < n; i++) w.Write(loud ? (short)(Math.Sin(i * 2 * Math.PI * 220 / rate) * 20000) : (short)0);
-                }
-            }
-            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", path);
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", File.Exists(path) ? path : Wav(path, 30, amplitude: loud ? 20000 : 0));
         }
 
         /// <summary>选好单元后的状态（教材页选书、下载书包、进 Prepare），然后像 Prepare 的开始按钮那样由 Director 开始这些游戏。</summary>

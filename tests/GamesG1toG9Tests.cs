@@ -91,19 +91,8 @@ namespace Tests
         protected void Silent(bool silent) =>
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", silent ? null : Path.Combine(Root, "voice.wav"));
 
-        /// <summary>一段 3 秒的 16 位 PCM 单声道正弦音：麦克风替身从它录音，评分不为 0。</summary>
-        static string Wav(string path)
-        {
-            int rate = 16000, n = rate * 3;
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-                w.Write("data".ToCharArray()); w.Write(n * 2);
-                for (int i = 0; i < n; i++) w.Write((short)(12000 * Math.Sin(2 * Math.PI * 220 * i / rate)));
-            }
-            return path;
-        }
+        /// <summary>一段 3 秒的正弦音：麦克风替身从它录音，评分不为 0。</summary>
+        static string Wav(string path) => Wav(path, 3, amplitude: 12000);
 
         public override void Dispose()
         {

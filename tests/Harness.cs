@@ -30,6 +30,20 @@ namespace Tests
 
         protected static void Load(string scene) => Player.Host.Load(scene);
 
+        /// <summary>麦克风替身录音用的 WAV（16 位 PCM 单声道，16 kHz）：seconds 秒 hz 赫兹的正弦音，振幅 amplitude（0 为静音），每秒减轻 fade。</summary>
+        internal static string Wav(string path, double seconds, double hz = 220, double amplitude = 20000, double fade = 0)
+        {
+            int rate = 16000, n = (int)(rate * seconds);
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
+                w.Write("data".ToCharArray()); w.Write(n * 2);
+                for (int i = 0; i < n; i++) w.Write((short)((amplitude - fade * i / rate) * Math.Sin(2 * Math.PI * hz * i / rate)));
+            }
+            return path;
+        }
+
         /// <summary>像用户在播放器里那样发一条命令。</summary>
         protected static void Do(string command) => Assert.Null(Player.Host.Run(command));
 

@@ -63,18 +63,7 @@ namespace Tests
         }
 
         /// <summary>一段 220 Hz 的“说话声”（3 秒）；fade 时越说越轻（后面的音得分低）。</summary>
-        internal static string Wav(string path, bool fade = false)
-        {
-            const int rate = 16000, n = rate * 3;
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray());
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-                w.Write("data".ToCharArray()); w.Write(n * 2);
-                for (int i = 0; i < n; i++) w.Write((short)((fade ? 8000 - 3000.0 * i / rate : 8000) * Math.Sin(2 * Math.PI * 220 * i / rate)));
-            }
-            return path;
-        }
+        internal static string Wav(string path, bool fade = false) => Wav(path, 3, amplitude: 8000, fade: fade ? 3000 : 0);
 
         private static Dropdown Rooms => Player.Host.FindPath(Bar + "MainBar/ClassList/RoomList").GetComponent<Dropdown>();
 

@@ -197,19 +197,7 @@ namespace Tests
         }
 
         /// <summary>一个有声的 WAV：440 Hz 的正弦音，长 seconds 秒。</summary>
-        private string Tone(float seconds)
-        {
-            var path = Path.Combine(Root, "tone.wav");
-            int rate = 16000, n = (int)(rate * seconds);
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF".ToCharArray()); w.Write(36 + n * 2); w.Write("WAVEfmt ".ToCharArray()); w.Write(16);
-                w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-                w.Write("data".ToCharArray()); w.Write(n * 2);
-                for (int i = 0; i < n; i++) w.Write((short)(Math.Sin(2 * Math.PI * 440 * i / rate) * 20000));
-            }
-            return path;
-        }
+        private string Tone(float seconds) => Wav(Path.Combine(Root, "tone.wav"), seconds, 440);
 
         [Fact]
         public void AUnitRunsFromPrepareThroughAGameToTheReportAndTheUploadReachesTheServer()
