@@ -423,8 +423,8 @@ namespace Player
             // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
             ["Dialogue"] = new SceneDef
             {
-                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl" },
-                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame" },
+                Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl", "InterchangeDialogue:page" },
+                Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "DialogueGame", "AudioControl" },
                 Children = new[] { "Canvas/BG", "DialogueGame/nextButton=Image,Button!",
                     // 角色互换：对话条目模板（左边别人的话，右边自己的话和单句评分）
                     "InterChangeModuleCtrl/Dialogues=InterChangeModule_DialogueCtrl", "InterChangeModule_DialogueCtrl/dialogueItemPrefab=InterChangeModule_ItemCtrl",
@@ -439,8 +439,12 @@ namespace Player
                     "DialogueControl/PauseButton=Image,Button", "DialogueControl/pauseMenu!", "DialogueControl/pauseMenu/ContinueButton=Image,Button", "DialogueControl/pauseMenu/QuitButton=Image,Button",
                     "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
                     "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
-                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button" },
-                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
+                    "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button",
+                    // G24：角色互换的第一种形式（InterchangeDialogue）：它自己的按钮打开它，逐句出现、播放或录音（右边是自己的话）
+                    "Dialogue/InterchangeButton=Image,Button", "VoiceModule/ScorePieReplay", "VoiceModule/ScorePieModel", "InterchangeDialogue/tip=Text",
+                    "InterchangeDialogue/dialoguePrefab1/message/name=Text", "InterchangeDialogue/dialoguePrefab1/message/content=Text", "InterchangeDialogue/imagePrefab",
+                    "InterchangeDialogue/dialoguePrefab2/message/name=Text", "InterchangeDialogue/dialoguePrefab2/message/content=Text", "InterchangeDialogue/dialoguePrefab2/ScoreGroup=SentenceScore" },
+                Clicks = new[] { "Dialogue/SwapButton=Dialogue.OnClickBtn", "Dialogue/InterchangeButton=show:InterchangeDialogue", "VoiceModule/recordButton=DialogueGame.OnRecordButtonClicked", "VoiceModule/stopButton=VoiceModule.onStopButtonClicked",
                     "VoiceModule/modelButton=DialogueGame.OnModelButtonClicked", "VoiceModule/replayButton=DialogueGame.OnReplayButtonClicked",
                     "DialogueControl/PauseButton=DialogueControl.OnClickPauseBtn", "DialogueControl/pauseMenu/ContinueButton=DialogueControl.OnContinueBtn",
                     "DialogueControl/pauseMenu/QuitButton=DialogueControl.OnQuitBtn", "DialogueScoreControl/BackButton=DialogueScoreControl.OnClickBackButton",

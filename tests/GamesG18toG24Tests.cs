@@ -232,6 +232,25 @@ namespace Tests
             Do("click Canvas/DialogueControl/ScorePanel/BackButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 20));
         }
+
+        [Fact]
+        public void FirstFormRoleSwapRecordsEachOwnLineThenShowsTheScorePanel()
+        {
+            // G24：InterchangeDialogue 读本次学习的对话（Data.runData.dialogueDict）；先扮演 Tom（第 1、3 句，读对），提示换角色后扮演 Amy（第 2 句，不出声）
+            Data.courseObj = new StudentData.BookObj { courseid = "SCHOOL" };   // 教材页选了课程（ExerPanel → Data.LoadCourse）
+            StartGames("Dialogue");
+            Speak(true);
+            Do("click Canvas/Dialogue/InterchangeButton");
+            var swap = UnityEngine.Object.FindObjectOfType<InterchangeDialogue>();
+            var score = UnityEngine.Object.FindObjectOfType<DialogueScoreControl>(true);
+            Assert.True(FrameLoop.StepUntil(() => swap.tip.activeSelf, 1000));
+            Assert.Equal("I like apples.", Chivox.SentText);
+            Speak(false);
+            Assert.True(FrameLoop.StepUntil(() => score.gameObject.activeSelf, 1000));
+            Assert.False(swap.gameObject.activeSelf);
+            Assert.Equal(new List<int> { 100, 0, 100 }, score.wordGrade);
+            Assert.Equal("Hi, Tom.", Chivox.SentText);
+        }
     }
 }
 

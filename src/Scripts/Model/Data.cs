@@ -268,6 +268,7 @@ public class Data
                 Debug.Log("dialouge id-->" + dialogue);
                 runTaskData.elementList.Add(FindElement(dialogue, ElementType.Dialogue));
                 runTaskData.dialogueElementList.Add(FindElement(dialogue, ElementType.Dialogue));
+                runData.dialogueDict.Add(dialogue, FindDialogue(dialogue));
             }
         }
         runTaskDataList.Add(runTaskData);

@@ -32,12 +32,12 @@ public class InterchangeDialogue : MonoBehaviour
         voiceModule.transform.Find("ScorePieModel").gameObject.SetActive(false);
         voiceModule.SetActive(false);
         //数据key，id
-        foreach (string key in Data.gameData.dialoguedict.Keys)
+        foreach (string key in Data.runData.dialogueDict.Keys)
         {
             id = key;
             break;
         }
-        dialogueObj = Data.gameData.dialoguedict[id];
+        dialogueObj = Data.runData.dialogueDict[id];
         speakerNum = dialogueObj.speakers.Count;
         //角色人数
 
@@ -188,7 +188,8 @@ public class InterchangeDialogue : MonoBehaviour
         //显示录音面板
         voiceModule.SetActive(true);
         DialogueGame.scoreGroupPanel = itemObj.transform.Find("ScoreGroup");
-        dialogueGame.OnRecordButtonClicked();
+        DialogueGame.recoredTime = Tools.GetRecordTime(dialogueObj.lines[orderIndex].line);
+        dialogueGame.RecordInScorePanel(id + "S" + (orderIndex + 1).ToString("00"), dialogueObj.lines[orderIndex].line);
 
     }
 }
