@@ -479,7 +479,7 @@ namespace Player
                     return Teacher.Run(words.Length > 1 ? line.Trim().Substring(8) : "");
                 case "scene":
                     // scene NAME：宿主载入一个没有代码载入的场景（Unity 里是编辑器打开它，或构建里的首个场景）
-                    if (words.Length > 1) { SceneManager.LoadScene(words[1]); FrameLoop.Step(); return null; }
+                    if (words.Length > 1) { Load(words[1]); return null; }
                     return "scene " + SceneManager.GetActiveScene().name;
                 case "show":
                     return string.Join("\n", Screen());
