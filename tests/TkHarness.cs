@@ -68,6 +68,7 @@ namespace Tests
             TKData.IsPhonics = false;
             GameResultCtrl.IsHistory = false;
             LoginManager.IsLogin = false;
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
             base.Dispose();
         }
 

@@ -16,11 +16,35 @@ namespace Tests
 
         private static bool InAGame => Director.WordGames.Concat(Director.SentenceGames).Contains(Scene);
 
-        /// <summary>学习的最后一个游戏结束：转到结果页（GameResult 场景，GameResultCtrl.Start 经 DisData 走到 AdInit）。</summary>
-        private static GameResultCtrl ResultPage()
+        /// <summary>服务器上的设置：游戏只选转盘（单词）和棋盘（句子）。</summary>
+        private void SelectTurntableAndCheckerboard() =>
+            Write("tks/v1/setting/stu01.json", "{\"code\":200,\"data\":{\"level\":\"TK English_A1\",\"eye_tips\":20,\"study_part\":\"01\",\"custom_task\":\"1_3\",\"first_study\":\"0\",\"game_select\":[" +
+                string.Join(",", Director.WordGames.Concat(Director.SentenceGames).Select(g => "{\"game\":\"" + g + "\",\"select\":" + (g == "Turntable" || g == "Checterboard" ? "true" : "false") + "}")) + "]}}");
+
+        /// <summary>学习开始后有声音地玩这两个游戏（转盘每个单词转一次），直到结果页（GameResult 场景，GameResultCtrl.Start 经 DisData 走到 AdInit）；一路没有异常。</summary>
+        private GameResultCtrl PlayToTheResult(int words)
         {
-            TKSceneManager.Get.LoadGameResult();
-            Assert.True(FrameLoop.StepUntil(() => Scene == "GameResult" && GameResultCtrl.Instance != null, 10));
+            var thrown = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Exception || message.Contains("Exception:")) thrown.Add(message); };
+            Application.logMessageReceived += log;
+            System.Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "voice.wav"), 3, amplitude: 12000));
+            Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
+            while (Scene != "GameResult")
+            {
+                var turntable = Scene == "Turntable";
+                Do("frames 100");
+                for (int i = 0; i < (turntable ? words : 1); i++)
+                {
+                    Do("click CoreEngine/turntable");
+                    Do("frames 300");
+                    Do(turntable ? "click CoreEngine/voiceModule/recordButton" : "click Canvas/VoiceModule/recordButton");
+                    Do("frames 100");
+                }
+                Do(turntable ? "click CoreEngine/NextPanel/nextButton" : "click CoreEngine/nextButton");
+                Do("frames 30");
+            }
+            Application.logMessageReceived -= log;
+            Assert.Empty(thrown);
             return GameResultCtrl.Instance;
         }
 
@@ -37,27 +61,28 @@ namespace Tests
         }
 
         [Fact]
-        public void MainScreenShowsTheReviewAndTheReviewRunsAndUploadsItsScores()
+        public void MainScreenShowsTheReviewAndTheReviewPlaysItsGamesToTheResultAndUploadsItsScores()
         {
+            SelectTurntableAndCheckerboard();
             LogInToMain();
             Assert.Equal("Tom", TextAt("Canvas/MainManager/UserName"));
             Assert.True(Player.Host.FindPath("Canvas/TaskBtnBar/ReviewBtn").GetComponent<Button>().interactable);
 
             Do("click Canvas/ReviewBar/StartBtn");
-            Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
+            var page = PlayToTheResult(1);
             Assert.True(File.Exists(Path.Combine(Constants.AndriodBookPath, "tk_a1.ab")));
-            Assert.Equal(TKState.Review, TKData.State);
-
-            // 游戏记下的分数（游戏里经 TKData.SetRunData），结果页保存复习
-            TKData.Instance.SetRunData(StudyData.StudyState.word, "apple", 90);
-            TKData.Instance.SetRunData(StudyData.StudyState.sentence, "s1", 70);
-            var page = ResultPage();
             Assert.StartsWith("每日复习", page.titleText.text);
+            var items = page.GetComponentsInChildren<GameResult_ItemCtrl>().Select(i => i.GetContent() + " " + (int)i.GetScore()).ToList();
+            var apple = (int)TKData.Instance.RunData_Words["apple"];
+            var s1 = (int)TKData.Instance.RunData_Sens["s1"];
+            Assert.Equal(new[] { "apple " + apple, "I like apples. " + s1 }, items);
             var posted = Posted("/tks/v1/review");
-            Assert.Contains("\\\"word\\\":\\\"apple\\\"", posted);
-            Assert.Contains("\\\"score\\\":90", posted);
-            Assert.Contains("\\\"score\\\":70", posted);
+            Assert.Contains("\\\"word\\\":\\\"apple\\\",\\\"textbook\\\":\\\"TK English\\\",\\\"level\\\":\\\"A1\\\",\\\"unit\\\":\\\"1\\\",\\\"score\\\":" + apple + "}", posted);
+            Assert.Contains("\\\"word\\\":\\\"s1\\\",\\\"textbook\\\":\\\"TK English\\\",\\\"level\\\":\\\"A1\\\",\\\"unit\\\":\\\"1\\\",\\\"score\\\":" + s1 + "}", posted);
+            Assert.True(apple > 40 && s1 > 50);
             Assert.False(TKData.Instance.HasReview);
+            Do("click CoreEngine/FinishButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android", 20));
         }
 
         [Fact]
@@ -83,28 +108,33 @@ namespace Tests
         }
 
         [Fact]
-        public void ATodaysTaskWithACardRunsToItsResultAndUploadsIt()
+        public void ATodaysTaskWithACardPlaysItsGamesToTheResultUploadsTheScoresAndFinishesOnTheMainScreen()
         {
+            SelectTurntableAndCheckerboard();
             LogInToMain();
             GiveCard("TKAI-A1");
             StartTodaysTask();
-            Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
+            var page = PlayToTheResult(2);
             var asked = Posted("/tks/v1/words_data");
             Assert.Contains("\"word_list\":\"cat_dog_s2\"", asked);
             Assert.Contains("Hello.", asked);
 
-            TKData.Instance.SetRunData(StudyData.StudyState.word, "cat", 80);
-            TKData.Instance.SetRunData(StudyData.StudyState.word, "dog", 60);
-            TKData.Instance.SetRunData(StudyData.StudyState.sentence, "s2", 100);
-            var page = ResultPage();
-
             Assert.StartsWith("TK English A1 2 ", page.titleText.text);
+            Assert.Equal(3, page.GetComponentsInChildren<GameResult_ItemCtrl>().Length);
+            var scores = TKData.Instance.RunData_Words.Concat(TKData.Instance.RunData_Sens).ToDictionary(kv => kv.Key, kv => (int)kv.Value);
+            Assert.Equal(new[] { "cat", "dog", "s2" }, scores.Keys.OrderBy(k => k));
+            Assert.All(scores.Values, v => Assert.True(v > 20));
             var task = Posted("/tks/v1/task_data");
-            Assert.Contains("\\\"word\\\":\\\"cat\\\",\\\"score\\\":80", task);
-            Assert.Contains("\\\"sentcence\\\":\\\"s2\\\",\\\"score\\\":100", task);
-            Assert.Contains("\\\"is_study\\\":1", Posted("/tks/v1/set_today_task"));
-            Assert.Contains("\\\"score\\\":80", Posted("/tks/v1/set_today_task"));
-            Assert.Contains(TKData.Instance.GetPlan("TK English_A1").had_learn, p => p.unit == "2" && p.score == 80);
+            Assert.Contains("\\\"word\\\":\\\"cat\\\",\\\"score\\\":" + scores["cat"] + "}", task);
+            Assert.Contains("\\\"word\\\":\\\"dog\\\",\\\"score\\\":" + scores["dog"] + "}", task);
+            Assert.Contains("\\\"sentcence\\\":\\\"s2\\\",\\\"score\\\":" + scores["s2"] + "}", task);
+            var average = (int)((TKData.Instance.RunData_Words.Values.Sum() + TKData.Instance.RunData_Sens.Values.Sum()) / 3);
+            Assert.Contains("\\\"is_study\\\":1,\\\"score\\\":" + average, Posted("/tks/v1/set_today_task"));
+            Assert.Contains(TKData.Instance.GetPlan("TK English_A1").had_learn, p => p.unit == "2" && p.score == average);
+
+            Do("click CoreEngine/FinishButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android", 20));
+            Assert.Contains("TKAI-A1", Posted("/tks/v1/use_time"));
         }
 
         [Fact]

@@ -651,6 +651,10 @@ public class Tools
 		{
 			return LoadPWordSprite(Data.runData.NowTask.GetID(pWord));
 		}
+		if (TKData.State == TKState.Review)
+		{
+			return LoadReviewWordSprite(pWord);
+		}
 		Sprite sp = null;
 		if (Data.BookID.Contains("TKP"))
 		{
@@ -741,6 +745,10 @@ public class Tools
 		if (TKData.IsPhonics)
 		{
 			return LoadPAudio(id, audioType == "word");
+		}
+		if (TKData.State == TKState.Review)
+		{
+			return LoadReviewAudio(id, audioType == "word");
 		}
 		AudioClip clip;
 		if (Data.BookID.Contains("TKP"))

@@ -1476,6 +1476,10 @@ public class Data
 
     public static StudentData.ScoreObj UpdateStudentData(string id, float score, int contType = 0)//对应wordsscore和sentencescore
     {
+        if (TKData.State != TKState.Init)
+        {
+            TKData.Instance.SetRunData(contType == 0 ? StudyData.StudyState.word : StudyData.StudyState.sentence, id, score);
+        }
 
         StudentData.ScoreObj tScoreObj = GetScoreObj(id, contType);
 

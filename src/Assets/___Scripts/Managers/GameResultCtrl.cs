@@ -893,7 +893,7 @@ public class GameResultCtrl : GameModule
     /// </summary>
     public void OnFinishButtonClicked()
     {
-        if (IsHistory)
+        if (IsHistory || TKData.State != TKState.Init)
         {
             TKData.IsPhonics = false;
             IsHistory = false;

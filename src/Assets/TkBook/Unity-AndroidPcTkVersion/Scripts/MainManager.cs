@@ -288,6 +288,8 @@ public class MainManager : MonoBehaviour
     {
         OnLoad(true);
         TKData.Instance.RunDataInit();
+        Data.BookID = "";
+        TKData_Sent.Get.BookData = new TKSendData(Director.inType);
         AssetbundleManager.LoadWordBundle();
         yield return new WaitForSeconds(0.5f);
         Data.LoadReviewData();
@@ -377,6 +379,8 @@ public class MainManager : MonoBehaviour
     /// <returns></returns>
     IEnumerator LoadStudyData(TaskData data) {
         TKData.Instance.RunDataInit();
+        Data.BookID = data.Tag;
+        TKData_Sent.Get.BookData = new TKSendData(Director.inType);
         AssetbundleManager.LoadWordBundle();
         yield return new WaitForSeconds(0.5f);
         AssetbundleManager.LoadAndriodBook(data.AbName);
