@@ -412,6 +412,7 @@ namespace Player
                         var hit = Covering(go);
                         var data = new PointerEventData(EventSystem.current) { pointerPress = hit, position = Input.mousePosition };
                         ExecuteEvents.ExecuteHierarchy(hit, data, ExecuteEvents.pointerClickHandler);
+                        Input.Press(KeyCode.Mouse0);   // 点击时按着鼠标键，如 Unity 里它也算 Input.anyKey
                         FrameLoop.Step();
                         return null;
                     }
@@ -465,6 +466,7 @@ namespace Player
                             ExecuteEvents.ExecuteHierarchy(to, data, ExecuteEvents.dropHandler);
                         }
                         ExecuteEvents.ExecuteHierarchy(from, data, ExecuteEvents.endDragHandler);
+                        Input.Press(KeyCode.Mouse0);
                         FrameLoop.Step();
                         return null;
                     }

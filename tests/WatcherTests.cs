@@ -64,6 +64,22 @@ namespace Tests
         }
 
         [Fact]
+        public void APupilWhoOnlyClicksStaysLoggedIn()
+        {
+            Load("App");
+            LogIn();
+            Assert.True(FrameLoop.StepUntil(() => LoginTools.isLogin, 20));
+            for (int i = 0; i < 3; i++)
+            {
+                Do("frames 1000");
+                Do("click Canvas/LoadingPanel");   // 任何点击都算操作
+            }
+            Do("frames 1000");
+            Assert.False(GlobalDetection.Get.OverBar.activeSelf);
+            Assert.False(Application.HasQuit);
+        }
+
+        [Fact]
         public void IdleWarningCanBeDismissedAndOtherwiseLogsOut()
         {
             Load("App");
