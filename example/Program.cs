@@ -287,6 +287,9 @@ namespace Player
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract) return null;
+                // 检视面板里按钮字段连的是已有的按钮：场景里没有这个名字的对象时，是主人自己的那个（如列表项的 button）
+                var self = type == typeof(Button) && owner.GetComponentsInChildren<Transform>(true).All(t => t.name != name) ? owner.GetComponent<Button>() : null;
+                if (self != null) return self;
                 var go = Child(owner, name);
                 var c = go.GetComponent(type) ?? go.AddComponent(type);
                 if (type.Assembly == app && depth < 3) Fill(c, own, def, depth + 1);

@@ -200,7 +200,7 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => DialogueGame.IsShow, 200));
             Assert.Equal("0", lines[0].scoreGroup.GetComponent<SentenceScore>().scoreText.text);
             // 点第二句：播放它，再录音（读对）
-            lines[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Do("click Canvas/Dialogue/dialoguePrefab(Clone)#2");
             Assert.True(FrameLoop.StepUntil(() => dialogue.voiceModule.parent == lines[1].transform, 30));
             Speak(true);
             Record(dialogue);

@@ -113,7 +113,7 @@ namespace Tests
             Assert.Equal(Words, items.Select(i => i.GetContent()));
 
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(5));
-            items[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Do("click CoreEngine/bookPrepare/TKAWords/TkAWordImagePrefab(Clone)");
             Assert.True(FrameLoop.StepUntil(() => items[0].isLearned, 100));
             var voiced = items[0].scoreImage.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text;
             Assert.Matches("<color=green>(8[6-9]|9[0-9]|100)</color>", voiced);
