@@ -54,16 +54,28 @@ namespace Player
         }
 
         /// <summary>预制体：Resources 替身按布局文件（Resources 下 路径.prefab）搭好子对象后，填上各组件的序列化字段；
-        /// 布局文件里 "字段=[]" 一行表示该列表字段在预制体里是空的（运行时才加项），不填。</summary>
+        /// 布局文件里 "字段=[]" 一行表示该字段在预制体里是空的（列表运行时才加项，引用由代码创建），不填；
+        /// "子/路径=类名.方法" 一行是按钮在预制体里连到的方法（同场景表的 Clicks）。</summary>
         private static void BuildPrefab(string path, GameObject root)
         {
             var file = new[] { Resources.Folder, Resources.BuiltFolder }.Select(d => System.IO.Path.Combine(d, path + ".prefab")).FirstOrDefault(System.IO.File.Exists);
             var own = root.GetComponentsInChildren<Component>(true).Where(c => c.GetType().Assembly == app).ToList();
-            var empty = file == null ? new List<string>() : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
-            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            var lines = file == null ? new string[0] : System.IO.File.ReadAllLines(file).Select(l => l.Trim()).ToArray();
+            var empty = lines.Where(l => l.EndsWith("=[]")).Select(l => l.Substring(0, l.Length - 3)).ToList();
             foreach (var c in own)
                 foreach (var f in empty.Select(n => c.GetType().GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)).Where(f => f != null))
-                    ((IList)f.GetValue(c))?.Clear();
+                    kept.Add((c, f));
+            foreach (var c in own.ToList()) Fill(c, own, new SceneDef(), 0);
+            foreach (var p in lines.Select(l => l.Split('=')).Where(p => p.Length == 2 && p[1].Split('.').Length == 2))
+            {
+                var call = p[1].Split('.');
+                var handler = own.FirstOrDefault(c => c.GetType().Name == call[0]);
+                var t = root.transform.Find(p[0]);
+                if (handler == null || t == null) continue;
+                var wire = t.gameObject.AddComponent<ClickWire>();
+                wire.Target = handler;
+                wire.Method = call[1];
+            }
         }
 
         /// <summary>载入场景并走一帧（Start 在这一帧里调用）。</summary>

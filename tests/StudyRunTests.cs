@@ -137,6 +137,32 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePausePanelRestartsTheRunGoesBackToPrepareOrUploadsAndGoesHome()
+        {
+            Director.TKAWordGames.Clear(); Director.TKAWordGames.Add("WordMemory");
+            Director.TKASentenceGames.Clear();
+            OpenUnit("TKA11");
+            Do("click CoreEngine/BeginGameBtn");
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GameScorePanelCtrl>().ipaPane);   // 点了音标才由 CreateIpaPanel 创建
+            var run = Data.runData;
+            Do("click Canvas/ScorePanel(Clone)/Image/RefrushButton");
+            Assert.NotSame(run, Data.runData);
+            Assert.Equal(1f, Time.timeScale);
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Do("click Canvas/ScorePanel(Clone)/Image/ExitButton");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "Prepare", 20));
+            Do("click CoreEngine/BeginGameBtn");
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Do("click Canvas/ScorePanel(Clone)/Image/HomeButton");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 50));
+            Assert.Contains("TKA11", Posted("/tks/v1/tk_pc"));
+        }
+
+        [Fact]
         public void ADialoguesScoresAreWrittenAsAPdf()
         {
             OpenUnit("TKA11");
