@@ -113,7 +113,7 @@ namespace Tests
             Assert.Equal(Words, items.Select(i => i.GetContent()));
 
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Tone(5));
-            items[0].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Do("click CoreEngine/bookPrepare/TKAWords/TkAWordImagePrefab(Clone)");
             Assert.True(FrameLoop.StepUntil(() => items[0].isLearned, 100));
             var voiced = items[0].scoreImage.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text;
             Assert.Matches("<color=green>(8[6-9]|9[0-9]|100)</color>", voiced);
@@ -134,6 +134,32 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 50));
             Assert.Contains("TKA11", Posted("/tks/v1/practice_time"));
             Assert.Null(Data.bookPracticeTime);
+        }
+
+        [Fact]
+        public void ThePausePanelRestartsTheRunGoesBackToPrepareOrUploadsAndGoesHome()
+        {
+            Director.TKAWordGames.Clear(); Director.TKAWordGames.Add("WordMemory");
+            Director.TKASentenceGames.Clear();
+            OpenUnit("TKA11");
+            Do("click CoreEngine/BeginGameBtn");
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Assert.Null(UnityEngine.Object.FindObjectOfType<GameScorePanelCtrl>().ipaPane);   // 点了音标才由 CreateIpaPanel 创建
+            var run = Data.runData;
+            Do("click Canvas/ScorePanel(Clone)/Image/RefrushButton");
+            Assert.NotSame(run, Data.runData);
+            Assert.Equal(1f, Time.timeScale);
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Do("click Canvas/ScorePanel(Clone)/Image/ExitButton");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "Prepare", 20));
+            Do("click CoreEngine/BeginGameBtn");
+            Do("frames 30");
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Do("click Canvas/ScorePanel(Clone)/Image/HomeButton");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "App", 50));
+            Assert.Contains("TKA11", Posted("/tks/v1/tk_pc"));
         }
 
         [Fact]
