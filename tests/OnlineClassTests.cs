@@ -156,10 +156,17 @@ namespace Tests
         }
 
         [Fact]
-        public void PictureChoiceRoundSendsTheChoiceAndShowsRightAndWrong()
+        public void PictureChoiceRoundAfterThePronunciationRoundShowsOnlyItsPanelAndSendsTheChoice()
         {
-            JoinClassAndStart(1);
+            JoinClassAndStart(0);
+            TeacherRpc("GetRoomData", RoomData(1, 1));   // 第二轮：图片选择
+            TeacherRpc("GetRoomData", RoomData(2, 1));
+            Do("click " + Bar + "MainBar/GamesBtnList1");
+            Assert.True(FrameLoop.StepUntil(() => heard.Count(h => h == "EnterRoom(2)") == 2, 30));
+            TeacherRpc("GetRoomData", RoomData(3, 1));
             const string Game = Bar + "GameBar/Games1/";
+            Assert.True(Player.Host.FindPath(Bar + "GameBar/Games1").activeInHierarchy);
+            Assert.False(Player.Host.FindPath(Bar + "GameBar/Games0").activeSelf);   // 上一轮的发音面板已关上
 
             TeacherRpc("GetSelectData", "{\"RightWord\":{\"id\":1,\"word\":\"apple\",\"right\":true,\"iconId\":0},\"CoverWord\":{\"id\":0,\"word\":\"pear\",\"right\":false,\"iconId\":1}}");
             Assert.Equal("pear", Player.Host.FindPath(Game + "Selects0/Frame/Icon").GetComponent<Image>().sprite.name);

@@ -464,7 +464,7 @@ namespace TalnoRex
         public void OutGame()
         {
             Debug.Log("关闭游戏");
-            Games[_roomData.GameId].SetActive(false);
+            Games.ForEach(game => game.SetActive(false));   // _roomData 已是新一轮的数据：上一轮的游戏面板也关上
         }
 
         public void OverGame(string score, string rank)
