@@ -33,7 +33,8 @@ namespace Tests
             Assert.True(Shown(Page + "A1/DownLoad/Down"));
             Do("click " + Page + "A1/DownLoad/Down");
             Assert.True(FrameLoop.StepUntil(() => !Shown(Page + "A1/DownLoad"), 30));
-            Assert.Equal("100%", TextAt(Page + "DownBar/Down/Text"));
+            Assert.Equal("100%", TextAt(Page + "DownBar/Down/Text"));   // 三个单元：不是 3 × 33%
+            Assert.Equal(1f, Player.Host.FindPath(Page + "DownBar/Down/Bar/Fill").GetComponent<UnityEngine.UI.Image>().fillAmount, 3);
             Assert.True(File.Exists(Path.Combine(Constants.SavePath, "a1p01.ab")) && File.Exists(Path.Combine(Constants.SavePath, "a1p02.ab")));
             Assert.Equal("2", Data.FindVersion("a1p02").version);
             Do("click " + Page + "DownBar/Down/OkButton");

@@ -8,7 +8,7 @@ namespace Tests
 {
     public abstract class SchoolPagesHarness : ServerHarness
     {
-        protected static readonly string[] Bundles = { "a1p01", "a1p02", "b1p01", "school_tka1_0", "school_a_0" };
+        protected static readonly string[] Bundles = { "a1p01", "a1p02", "a1p03", "b1p01", "school_tka1_0", "school_a_0" };
 
         protected SchoolPagesHarness()
         {

@@ -36,8 +36,8 @@ public class ClassDownLoad
                     //下载数量文本进度条等的显示
 
                         Debug.Log("完成1个，还有"+(_WhereLength-i-1)+"个");
-                        allsc = image.fillAmount;
-                        allint += 100 / _WhereLength;
+                        allsc = (i + 1f) / _WhereLength;
+                        allint = (i + 1) * 100 / _WhereLength;
                         image.fillAmount = allsc;
                         schedule.text = allint + "%";
                         break;
