@@ -1,5 +1,6 @@
 // 小游戏 G10-G17：从 Director 用一个单元的数据开始游戏（如 Prepare 那样），玩到结束，看星星、分数与下一个场景。
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,21 +13,25 @@ namespace Tests
     public class GamesG10toG17Tests : ServerHarness
     {
         private static readonly string[] Words = { "apple", "bag", "cat", "dog", "egg", "fish" };
+        private readonly List<List<string>> wordGameLists = Director.WordGameLists.ToList(), sentenceGameLists = Director.SentenceGameLists.ToList();
 
         public GamesG10toG17Tests()
         {
             Write("download/SSound_Version.json", "{\"version\":\"2\"}");
             Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"}]}");
+            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"},{\"name\":\"school_a1_0\",\"version\":\"1\"}]}");
             Zip("download/word.ab", Words.Select(w => (w + ".mp3", "audio")).ToArray());
             Zip("download/school_tk1_0.ab", Words.Select(w => (w + ".png", "image")).Concat(new[] { ("S1.mp3", "audio"), ("S2.mp3", "audio") }).ToArray());
+            File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(DataDir, "download", "school_a1_0.ab"));   // 教材页上的书 A1：同一单元
             Zip("download/book.ab",
-                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TK1\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TK1\",\"name\":\"TK English 1\"}]}"),
+                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TK1\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TK1\",\"name\":\"TK English 1\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select(w => "{\"word\":\"" + w + "\",\"IPA\":\"" + w + "\"}")) + "]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"I see a cat\"},{\"id\":\"S2\",\"sentence\":\"I have a bag\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
-                ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
+                ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"),
+                ("SCHOOL_A1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
             Director.runGames.Clear();
+            Data.BookID = null;   // 新开的程序：还没选过书
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
@@ -63,6 +68,9 @@ namespace Tests
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
+            TKCardManager.Instance.SetData(null);
+            Director.WordGameLists.Clear(); Director.WordGameLists.AddRange(wordGameLists);
+            Director.SentenceGameLists.Clear(); Director.SentenceGameLists.AddRange(sentenceGameLists);
             base.Dispose();
         }
 
@@ -78,9 +86,20 @@ namespace Tests
         }
 
         [Fact]
-        public void FishingPicksTheFishWithTheWordThenRecordsIt()
+        public void FishingPicksTheFishWithTheWordThenRecordsItAndTheResultCountsAllFiveWords()
         {
-            Play("Fishing");
+            // 教材页上打开书 A1（课程卡检查通过后：先下载，再打开），Prepare 的开始按钮：游戏组里只留钓鱼
+            SchoolPagesHarness.CardsPassed("TKTUTAI");
+            Director.WordGameLists.Clear(); Director.WordGameLists.Add(new List<string> { "Fishing" });
+            Director.SentenceGameLists.Clear();
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
+            Do("click Canvas/ExerPanel/A1Panls/A1");
+            Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("Canvas/PageManager/DownloadImage/button").activeInHierarchy, 30));
+            Do("click Canvas/PageManager/DownloadImage/button");
+            Do("click Canvas/ExerPanel/A1Panls/A1");
+            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "Prepare", 20));
+            Do("click CoreEngine/BeginGameBtn");
+            Assert.Equal("Fishing", SceneManager.GetActiveScene().name);
             var game = UnityEngine.Object.FindObjectOfType<FishingGameCtrl>();
             for (int round = 0; round < 5; round++)
             {
@@ -107,6 +126,8 @@ namespace Tests
             Assert.True(Data.student._starCount > 0);
             Do("click " + PathOf(game.nextButton.transform));
             Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "GameResult", 100));
+            FrameLoop.Step();
+            Assert.Equal("5/5", TextAt("CoreEngine/counts/words/wordCountText"));   // 最后一个词的分数也记下了
         }
         [Fact]
         public void WhatsMissing3HidesAPictureAndTheMissingWordIsSaid()

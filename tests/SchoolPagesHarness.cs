@@ -52,7 +52,7 @@ namespace Tests
         }
 
         /// <summary>课程卡检查通过后的状态：这些卡有效期到明年（服务器替身从不给出有效的卡）。</summary>
-        protected static void CardsPassed(params string[] ids)
+        internal static void CardsPassed(params string[] ids)
         {
             var cards = new List<LoginData.DataObj.CardObj>();
             foreach (var id in ids)

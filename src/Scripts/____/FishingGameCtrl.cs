@@ -179,6 +179,7 @@ public class FishingGameCtrl : GameModule
     protected override void NextElement(int num)
     {
         base.NextElement(num);
+        element = elementDatas[elementIndex];
         starGroupCtrl.gameObject.SetActive(false);
 
         starGroupCtrl.Init();
