@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -21,7 +22,7 @@ namespace Tests
             foreach (var w in Words) wordAudio.Add((w + ".mp3", "audio"));
             Zip("download/word.ab", wordAudio.ToArray());
             Zip("download/book.ab",
-                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"}]}"),
+                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"},{\"word\":\"banana\",\"IPA\":\"b ax n aa n ax\"},{\"word\":\"cat\",\"IPA\":\"k ae t\"},{\"word\":\"dog\",\"IPA\":\"d oh g\"},{\"word\":\"egg\",\"IPA\":\"e g\"}]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"},{\"id\":\"TKP11S01\",\"sentence\":\"The cat has a hat.\"},{\"id\":\"TKP11S02\",\"sentence\":\"A rat sat.\"}]}"),
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"TKA11D0101\",\"speakers\":[\"Tom\",\"Amy\"],\"lines\":[{\"s\":0,\"line\":\"Hello, Amy.\"},{\"s\":1,\"line\":\"Hi, Tom.\"},{\"s\":0,\"line\":\"I like apples.\"}]}]}"),
@@ -49,9 +50,7 @@ namespace Tests
         /// <summary>选好单元后的状态（教材页选书、下载书包、进 Prepare），然后像 Prepare 的开始按钮那样由 Director 开始这些游戏。</summary>
         protected void StartGames(params string[] games)
         {
-            using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(Constants.SavePath, "school_tka11_0.ab")), System.IO.Compression.ZipArchiveMode.Create))
-                foreach (var id in new[] { "TKA11S01", "TKA11S02", "TKA11D0101", "TKA11D0102", "TKA11D0103" })
-                    using (var s = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) s.Write("audio");
+            PutUnitBundle();
             // 教材页上点这本书时 ExerPanel.onCourseButtonClicked 做的：开始学这本书，载入单词包与书包、单元数据，进 Prepare
             Data.BookID = Unit;
             Data.StartStudyBook();
@@ -67,6 +66,14 @@ namespace Tests
             Assert.True(Data.CreateRunData());
             Director.NextElement();
             FrameLoop.Step();
+        }
+
+        /// <summary>单元包已下载到保存文件夹。</summary>
+        protected static void PutUnitBundle()
+        {
+            using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(Constants.SavePath, "school_tka11_0.ab")), System.IO.Compression.ZipArchiveMode.Create))
+                foreach (var id in new[] { "TKA11S01", "TKA11S02", "TKA11D0101", "TKA11D0102", "TKA11D0103" })
+                    using (var s = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) s.Write("audio");
         }
 
         protected static T Game<T>() where T : Component => GameObject.Find(Constants.objGameController).GetComponent<T>();
@@ -233,13 +240,37 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 20));
         }
 
-        [Fact]
-        public void FirstFormRoleSwapRecordsEachOwnLineThenShowsTheScorePanel()
+        private static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+
+        // 教材页上点单元 TKA11（场景表里还没有它的按钮：调用按钮所连的 ExerPanel.onCourseButtonClicked），进 Prepare
+        private static void OpenUnitOnTheBookPage()
         {
-            // G24：InterchangeDialogue 读本次学习的对话（Data.runData.dialogueDict）；先扮演 Tom（第 1、3 句，读对），提示换角色后扮演 Amy（第 2 句，不出声）
-            Data.courseObj = new StudentData.BookObj { courseid = "SCHOOL" };   // 教材页选了课程（ExerPanel → Data.LoadCourse）
-            StartGames("Dialogue");
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
+            Player.Host.FindPath("Canvas/ExerPanel").GetComponent<ExerPanel>().onCourseButtonClicked(Unit);
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Prepare", 50));
+        }
+
+        [Fact]
+        public void FirstFormRoleSwapFromPrepareRecordsEachLineUnderItsDialogueIdThenShowsTheScorePanel()
+        {
+            // 学生在 Prepare 读过一个词（有了这本书的记录），回到教材页：课程对象（Data.LoadCourse）找得到了
+            PutUnitBundle();
+            foreach (var answer in new[] { "practice_time", "ipa_scores", "word_sentence" })
+                Write("tks/v1/" + answer + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             Speak(true);
+            OpenUnitOnTheBookPage();
+            var word = UnityEngine.Object.FindObjectsOfType<PrepareItemCtrl>().First(i => i.gameObject.activeInHierarchy && i.name.StartsWith("TkAWordImagePrefab"));
+            word.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.True(FrameLoop.StepUntil(() => word.isLearned, 100));
+            Do("click CoreEngine/backButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "App", 50));
+            OpenUnitOnTheBookPage();
+            Do("click CoreEngine/dialogueButton");
+            Do("click CoreEngine/BeginGameBtn");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Dialogue", 20));
+            var practice = UnityEngine.Object.FindObjectOfType<Dialogue>().GetComponentsInChildren<DialogueContent>()[0];
+
+            // G24：先扮演 Tom（第 1、3 句，读对），提示换角色后扮演 Amy（第 2 句，不出声）
             Do("click Canvas/Dialogue/InterchangeButton");
             var swap = UnityEngine.Object.FindObjectOfType<InterchangeDialogue>();
             var score = UnityEngine.Object.FindObjectOfType<DialogueScoreControl>(true);
@@ -250,6 +281,10 @@ namespace Tests
             Assert.False(swap.gameObject.activeSelf);
             Assert.Equal(new List<int> { 100, 0, 100 }, score.wordGrade);
             Assert.Equal("Hi, Tom.", Chivox.SentText);
+            Assert.Equal("", practice.scoreGroup.GetComponent<SentenceScore>().scoreText.text);   // 第一句的分数落在角色互换里，不在练习列表上
+            // 每句一次，用 G18 的句子 id 上传
+            var ids = System.Text.RegularExpressions.Regex.Matches(Posted("/tks/v1/word_sentence"), "TKA11D01[0-9A-Z]*").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value);
+            Assert.Equal(new[] { "TKA11D0101", "TKA11D0102", "TKA11D0103" }, ids.OrderBy(id => id));
         }
     }
 }

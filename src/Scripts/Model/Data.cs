@@ -801,7 +801,7 @@ public class Data
             Debug.Log("[student is null]");
             return null;
         }
-        return student.Book(pCourseId);
+        return student.book.Where(obj => obj.courseid == pCourseId).FirstOrDefault();
     }
 
     public static void StartNewWordGameData(int pUnitIndex)

@@ -40,6 +40,8 @@ public class InterchangeDialogue : MonoBehaviour
         dialogueObj = Data.runData.dialogueDict[id];
         speakerNum = dialogueObj.speakers.Count;
         //角色人数
+        foreach (DialogueContent content in Dialogue.Instance.GetComponentsInChildren<DialogueContent>())
+            content.CancelInvoke();   // 练习列表第一句的自动播放不在角色互换下面跑（它会把录音的分数引到练习列表上）
 
         StartCoroutine(Wait());
     }
@@ -189,7 +191,7 @@ public class InterchangeDialogue : MonoBehaviour
         voiceModule.SetActive(true);
         DialogueGame.scoreGroupPanel = itemObj.transform.Find("ScoreGroup");
         DialogueGame.recoredTime = Tools.GetRecordTime(dialogueObj.lines[orderIndex].line);
-        dialogueGame.RecordInScorePanel(id + "S" + (orderIndex + 1).ToString("00"), dialogueObj.lines[orderIndex].line);
+        dialogueGame.RecordInScorePanel(id.Substring(0, 8) + (int.Parse(id.Substring(8)) + orderIndex).ToString("00"), dialogueObj.lines[orderIndex].line);
 
     }
 }
