@@ -8,7 +8,7 @@ namespace Tests
 {
     public abstract class SchoolPagesHarness : ServerHarness
     {
-        protected static readonly string[] Bundles = { "a1p01", "a1p02", "b1p01", "school_tka1_0", "school_a_0" };
+        protected static readonly string[] Bundles = { "a1p01", "a1p02", "a1p03", "b1p01", "school_tka1_0", "school_a_0" };
 
         protected SchoolPagesHarness()
         {
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         /// <summary>课程卡检查通过后的状态：这些卡有效期到明年（服务器替身从不给出有效的卡）。</summary>
-        protected static void CardsPassed(params string[] ids)
+        internal static void CardsPassed(params string[] ids)
         {
             var cards = new List<LoginData.DataObj.CardObj>();
             foreach (var id in ids)
