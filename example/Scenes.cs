@@ -122,7 +122,7 @@ namespace Player
                     "BookVideoSelectUnitPanel/ClearBlocker/YesButton=Image,Button", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=Image,Button",
                     // A9, A10 课本：版本、课本块（块名即课本号）
                     "ExerPanel/versionText=Text", "ExerPanel/VersionButton=Image,Button", "ExerPanel/deleteButton=Image,Button", "ExerPanel/OkButton=Image,Button",
-                    "ExerPanel/TKAPanls/TKA1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKAPanls/TKA2=Image,Button,ExerPanelBookCtrl",
+                    "ExerPanel/TKAPanls/TKA11=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKAPanls/TKA12=Image,Button,ExerPanelBookCtrl",
                     "ExerPanel/A1Panls/A1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKPPanls/TKP1=Image,Button,ExerPanelBookCtrl",
                     "VersionPanel/versionSV=ScrollRect,LoopListView2", "VersionPanel/versionSV/SimpleListItem=Image,Button,SimpleListItem!", "VersionPanel/versionSV/SimpleListItem/titleText=Text",
                     // A11 单元列表、单元成绩、徽章
@@ -181,7 +181,7 @@ namespace Player
                     "BookVideoSelectUnitPanel/OkButton=BookVideoSelectUnitPanel.onOkButtonClicked",
                     "BookVideoSelectUnitPanel/ClearBlocker/YesButton=BookVideoSelectUnitPanel.onYesButtonClicked", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=BookVideoSelectUnitPanel.onNoButtonClicked",
                     "ExerPanel/VersionButton=ExerPanel.onVersionButtonClicked", "ExerPanel/deleteButton=ExerPanel.onDeleteButtonClicked", "ExerPanel/OkButton=ExerPanel.onOkButtonClicked",
-                    "ExerPanel/TKAPanls/TKA1=ExerPanel.onCourseButtonClicked(TKA1)", "ExerPanel/TKAPanls/TKA2=ExerPanel.onCourseButtonClicked(TKA2)",
+                    "ExerPanel/TKAPanls/TKA11=ExerPanel.onCourseButtonClicked(TKA11)", "ExerPanel/TKAPanls/TKA12=ExerPanel.onCourseButtonClicked(TKA12)",
                     "ExerPanel/A1Panls/A1=ExerPanel.onCourseButtonClicked(A1)", "ExerPanel/TKPPanls/TKP1=ExerPanel.onCourseButtonClicked(TKP1)",
                     "VersionPanel/versionSV/SimpleListItem=SimpleListItem.onButtonClicked",
                     "CoursePanel/classListItems0=CoursePanel.onButtonClicked(0)", "CoursePanel/classListItems1=CoursePanel.onButtonClicked(1)", "CoursePanel/classListItems2=CoursePanel.onButtonClicked(2)",

@@ -8,7 +8,7 @@ namespace Tests
 {
     public abstract class SchoolPagesHarness : ServerHarness
     {
-        protected static readonly string[] Bundles = { "a1p01", "a1p02", "b1p01", "school_tka1_0", "school_a_0" };
+        protected static readonly string[] Bundles = { "a1p01", "a1p02", "b1p01", "school_tka11_0", "school_a_0" };
 
         protected SchoolPagesHarness()
         {
@@ -24,6 +24,7 @@ namespace Tests
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"}],\"ipalist\":[{\"ipacode\":\"ae\",\"description\":\"open front vowel, as in apple\"}]}"),
                 ("MasterSentenceList.json", "{}"), ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TKA1_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"dialogueids\":[]}}"),
+                ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_TKA2_0.json", "{\"book\":{\"words\":[\"dog\"],\"sentences\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_TKA_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_A_0.json", "{\"book\":{\"words\":[\"apple\",\"ant\",\"arm\",\"art\",\"axe\",\"act\",\"add\",\"age\",\"aim\",\"air\",\"ask\",\"ate\"]}}"),

@@ -108,12 +108,11 @@ namespace Tests
             Assert.False(Shown("Canvas/SettingsPanel/SavePane/Hint"));
 
             CardsPassed("TKADVAI-1");
-            Data.BookID = "TKA1";   // 上次选的课本：教材页打开 TKA 书架
-            Do("click " + Bar + "bookBtnRect/Button");
-            Do("click Canvas/ExerPanel/TKAPanls/TKA1");
-            Assert.True(FrameLoop.StepUntil(() => File.Exists(Path.Combine(folder, "school_tka1_0.ab")), 30));
+            OpenTkaShelf();
+            Do("click Canvas/ExerPanel/TKAPanls/TKA11");
+            Assert.True(FrameLoop.StepUntil(() => File.Exists(Path.Combine(folder, "school_tka11_0.ab")), 30));
             Assert.Equal("100%", TextAt("Canvas/PageManager/DownloadImage/text"));
-            Assert.Equal("2", Data.FindVersion("school_tka1_0").version);
+            Assert.Equal("2", Data.FindVersion("school_tka11_0").version);
         }
 
         [Fact]
@@ -167,11 +166,9 @@ namespace Tests
         [Fact]
         public void BookTileLockedWithoutACardOpensNothing()
         {
-            Do("click " + Bar + "bookBtnRect/Button");
-            Data.BookID = "TKA1";
-            Player.Host.FindPath("Canvas/PageManager").GetComponent<PageManager>().exerPanel.GetComponent<ExerPanel>().SetChosenVersion("TKA");
-            Assert.True(Shown("Canvas/ExerPanel/TKAPanls/TKA1/DownLoadImage(Clone)/ClockButton"));
-            Do("click Canvas/ExerPanel/TKAPanls/TKA1");
+            OpenTkaShelf();
+            Assert.True(Shown("Canvas/ExerPanel/TKAPanls/TKA11/DownLoadImage(Clone)/ClockButton"));
+            Do("click Canvas/ExerPanel/TKAPanls/TKA11");
             FrameLoop.Step(10);
             Assert.Equal("App", Scene);
             Assert.False(Shown("Canvas/PageManager/DownloadImage"));
@@ -181,16 +178,26 @@ namespace Tests
         public void BookTileDownloadsThenOpensTheBookAndDeletesIt()
         {
             CardsPassed("TKADVAI-1");
-            Data.BookID = "TKA1";
-            Do("click " + Bar + "bookBtnRect/Button");
-            const string tile = "Canvas/ExerPanel/TKAPanls/TKA1";
+            OpenTkaShelf();
+            const string tile = "Canvas/ExerPanel/TKAPanls/TKA11";
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
             Do("click " + tile);
             Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/PageManager/DownloadImage/button"), 30));
-            var file = Path.Combine(Constants.SavePath, "school_tka1_0.ab");
+            var file = Path.Combine(Constants.SavePath, "school_tka11_0.ab");
             Assert.True(File.Exists(file));
             Assert.False(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
             Do("click Canvas/PageManager/DownloadImage/button");
+
+            Do("click " + tile);
+            FrameLoop.Step(10);
+            Assert.Equal("Prepare", Scene);
+            Assert.Equal("TKA11", Data.BookID);
+            Assert.Equal(Director.InType.Book, Director.inType);
+            Assert.Equal(new[] { "apple", "cat" }, Data.bookWordData.book.words);
+            Assert.Equal("TKA B1 U1", TextAt("Canvas/BG/GameTopBar(Clone)/titleText"));   // 块名即单元号：第 1 册第 1 单元
+            Do("click CoreEngine/backButton");
+            FrameLoop.Step(10);
+            Assert.Equal("App", Scene);
 
             Do("click Canvas/ExerPanel/deleteButton");
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DeleteButton"));
@@ -198,16 +205,14 @@ namespace Tests
             Assert.False(File.Exists(file));
             Do("click Canvas/ExerPanel/OkButton");
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
+        }
 
-            Do("click " + tile);
-            Assert.True(FrameLoop.StepUntil(() => File.Exists(file), 30));
-            Do("click Canvas/PageManager/DownloadImage/button");
-            Do("click " + tile);
-            FrameLoop.Step(10);
-            Assert.Equal("Prepare", Scene);
-            Assert.Equal("TKA1", Data.BookID);
-            Assert.Equal(Director.InType.Book, Director.inType);
-            Assert.Equal(new[] { "apple", "cat" }, Data.bookWordData.book.words);
+        /// <summary>教材页，版本选择里选第一个版本（TK English A）：TKA 的单元块。</summary>
+        private void OpenTkaShelf()
+        {
+            Do("click " + Bar + "bookBtnRect/Button");
+            Do("click Canvas/ExerPanel/VersionButton");
+            Do("click Canvas/VersionPanel/versionSV/SimpleListItem(Clone)");
         }
 
         private static void ExecuteClick(GameObject go) =>
