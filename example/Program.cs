@@ -27,7 +27,11 @@ namespace Player
             var toggle = GetComponent<Toggle>();
             var dropdown = GetComponent<Dropdown>();
             if (toggle != null)
-                toggle.onValueChanged.AddListener(on => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null).Invoke(Target, new object[] { on }));
+                toggle.onValueChanged.AddListener(on =>   // 带一个 bool 的方法（动态参数），或不带参数的方法
+                {
+                    var m = Target.GetType().GetMethod(Method, Any, null, new[] { typeof(bool) }, null);
+                    if (m != null) m.Invoke(Target, new object[] { on }); else Target.GetType().GetMethod(Method, Any, null, Type.EmptyTypes, null).Invoke(Target, null);
+                });
             else if (dropdown != null)
                 dropdown.onValueChanged.AddListener(i => Target.GetType().GetMethod(Method, Any, null, new[] { typeof(int) }, null).Invoke(Target, new object[] { i }));
             else
@@ -145,7 +149,8 @@ namespace Player
                     var pc = target?.GetComponents<Component>().FirstOrDefault(x => x.GetType().GetProperty(field)?.CanWrite == true);
                     var pi = pc?.GetType().GetProperty(field);
                     var nums = parts[1].Split(',');   // Vector2 写作 x,y（如 RectTransform.sizeDelta=1200,700）
-                    pi?.SetValue(pc, typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType)
+                    pi?.SetValue(pc, parts[1].StartsWith("@") ? PathIn(parts[1].Substring(1), canvas, own).GetComponent(pi.PropertyType)   // 场景里的对象（如 Toggle.group）
+                        : typeof(UnityEngine.Object).IsAssignableFrom(pi.PropertyType) ? Resources.Placeholder(parts[1], pi.PropertyType)
                         : pi.PropertyType == typeof(Vector2) ? new Vector2(float.Parse(nums[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(nums[1], System.Globalization.CultureInfo.InvariantCulture))
                         : Convert.ChangeType(parts[1], pi.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;

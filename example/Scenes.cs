@@ -159,7 +159,8 @@ namespace Player
                     "BookVideoSelectUnitPanel.deleteButton=@BookVideoSelectUnitPanel/DeleteButton",
                     "BookVideoSelectUnitPanel/Types/A.unitTfList=@BookVideoSelectUnitPanel/Types/A/1,@BookVideoSelectUnitPanel/Types/A/2", "BookVideoSelectUnitPanel/Types/B.unitTfList=@BookVideoSelectUnitPanel/Types/B/1",
                     "BookVideoPanel/A1/DownLoad/Clock/Text.text=Locked", "BookVideoPanel/B1/DownLoad/Clock/Text.text=Locked",
-                    "IPAPanel/cameraRawParent/cameraRaw.cameraRawParent=@IPAPanel/cameraRawParent", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text.text=No camera",
+                    "IPAPanel/cameraRawParent/cameraRaw.cameraRawParent=@IPAPanel/cameraRawParent", "IPAPanel/cameraRawParent/cameraRaw.WebcamButton=@IPAPanel/WebcamButton",
+                    "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text.text=No camera",
                     "DictionaryPanel/A.InType=Dictionary", "DictionaryPanel/B.InType=Dictionary",
                     "UnitPanel/Badge1.powerbadgesNum=1", "UnitPanel/Badge1.score=90", "UnitPanel/Badge35.powerbadgesNum=35",
                     "ShowJigsawPanel.booksImages=@ShowJigsawPanel/bookImage/Unit1,@ShowJigsawPanel/bookImage/Unit2",
@@ -684,7 +685,8 @@ namespace Player
                     "AIChat/fourSelector=AC.Conversation",
                     "AIChat/voiceModuleFull=VoiceModuleFull", "VoiceModuleFull/wordText=Text", "VoiceModuleFull/wordScoreText=Text", "VoiceModuleFull/wordSpokenText=Text",
                     "VoiceModuleFull/IpaScroll=ScrollRect", "VoiceModuleFull/IpaScroll/Viewport/content=ContentSizeFitter", "VoiceModuleFull/iPAPanel!",
-                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
+                    "VoiceModuleFull/iPAPanel/Label=Text", "VoiceModuleFull/iPAPanel/Bar=BarChart", "VoiceModuleFull/_waitCover=WaitCoverCtrl!",
+                    "VoiceModuleFull/_waitCover/WaitText", "VoiceModuleFull/_waitCover/ConfirmDialog!", "VoiceModuleFull/RecordPie=PieChart", "VoiceModuleFull/RecordPie/recordButton=Image,Button", "VoiceModuleFull/RecordPie/stopButton=Image,Button!" }
                     .Concat(new[] { "ChatBubbleLeft", "ChatBubbleRight", "ChatBubbleMiddle" }.SelectMany(b => new[] {
                         "AIChat/mLoopListView/" + b + "=FenraRa.AIChatItem!", "AIChat/mLoopListView/" + b + "/Head=Image", "AIChat/mLoopListView/" + b + "/Name=Text", "AIChat/mLoopListView/" + b + "/Message=Text",
                         "AIChat/mLoopListView/" + b + "/Picture=Image", "AIChat/mLoopListView/" + b + "/Video=UnityEngine.Video.VideoPlayer", "AIChat/mLoopListView/" + b + "/Score=Text", "AIChat/mLoopListView/" + b + "/Score/Ipa=Text" }))
@@ -786,10 +788,11 @@ namespace Player
                 Canvas = new[] { "TalnoRex.MainManager", "TaskBtnBar", "TalnoRex.TaskBarManager", "TalnoRex.TaskList", "TalnoRex.ReviewBar:page", "TalnoRex.TodayTaskBar:page",
                     "TalnoRex.WorkBar:page", "TalnoRex.TKFreeBar", "TalnoRex.TKHistoryData:page", "TalnoRex.LevelBarManager:page", "TalnoRex.TkSettingManager",
                     "TalnoRex.TKGameData", "TKCardShow:page" },
-                Roots = new[] { "TalnoRex.GlobalControl" },
+                Roots = new[] { "TalnoRex.GlobalControl", "UnityEngine.Camera" },
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController" },
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
-                Fields = new[] { "TaskList/TaskCard._AllItem=null" },
+                Fields = new[] { "TaskList/TaskCard._AllItem=null", "LevelBarManager/_Group/TK English_A1/Toggle.group=@LevelBarManager/_Group",
+                    "LevelBarManager/_Group/TK English_A2/Toggle.group=@LevelBarManager/_Group" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
                     "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
@@ -813,6 +816,7 @@ namespace Player
                     "TKFreeBar/DownBar/LoadBar!", "TKFreeBar/DownBar/LoadBar/Plan=Image", "TKFreeBar/OverBar!", "TKFreeBar/OverBar/OverHint=Text", "TKFreeBar/OverBar/OkBtn=Image,Button",
                     "TKHistoryData/CloseBtn=Image,Button", "TKHistoryData/List/card=Image,Button!", "TKHistoryData/List/card/Text=Text",
                     "LevelBarManager/_View=ScrollRect", "LevelBarManager/_Group=ToggleGroup", "LevelBarManager/_Group/TK English_A1", "LevelBarManager/_Group/TK English_A1/Toggle=Toggle",
+                    "LevelBarManager/_Group/TK English_A2", "LevelBarManager/_Group/TK English_A2/Toggle=Toggle",
                     "LevelBarManager/_Selecter=RectTransform!", "LevelBarManager/_LeftBtn!", "LevelBarManager/_RightBtn!", "LevelBarManager/QuitBtn=Image,Button",
                     "TkSettingManager/selfBar!", "TkSettingManager/selfBar/HeadIcon=RawImage", "TkSettingManager/selfBar/UserName=Text", "TkSettingManager/selfBar/Account=Text",
                     "TkSettingManager/selfBar/PhoneNumber=Text", "TkSettingManager/selfBar/OverTime=Text", "TkSettingManager/selfBar/OverTime/Due!", "TkSettingManager/selfBar/OverTime/Due/Text=Text",
@@ -848,6 +852,7 @@ namespace Player
                     "TKFreeBar/DownBar/NoBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/OverBar",
                     "TKFreeBar/OverBar/OkBtn=TKFreeBar.DownOver",
                     "TKHistoryData/CloseBtn=hide:TKHistoryData", "LevelBarManager/QuitBtn=LevelBarManager.OnQuitClick",
+                    "LevelBarManager/_Group/TK English_A1/Toggle=LevelBarManager.OnChange", "LevelBarManager/_Group/TK English_A2/Toggle=LevelBarManager.OnChange",
                     "TkSettingManager/selfBar/QuitBtn=TkSettingManager.QuitOnClick", "TkSettingManager/selfBar/CdkBtn=TkSettingManager.OpenCDK",
                     "TkSettingManager/selfBar/CardsBtn=show:TKCardShow", "TkSettingManager/selfBar/LogoutBtn=TkSettingManager.Logout",
                     "TkSettingManager/selfBar/CloseAccountBtn=TkSettingManager.CloseAccount", "TkSettingManager/selfBar/SettingBtn=TkSettingManager.OpenSelfSetting",

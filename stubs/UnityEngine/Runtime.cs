@@ -175,7 +175,8 @@ namespace UnityEngine
         public static void CancelQuit() { cancelled = true; }
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { var op = new AsyncOperation(); op.Complete(); return op; }
-        public static bool HasUserAuthorization(UserAuthorization mode) => mode == UserAuthorization.WebCam ? WebCamTexture.devices.Length > 0 : true;
+        /// <summary>桌面平台不询问用户：总是已授权（Unity 只在 WebGL、iOS、Android 上询问），有没有摄像头另看 WebCamTexture.devices。</summary>
+        public static bool HasUserAuthorization(UserAuthorization mode) => true;
         internal static void ResetQuit() { HasQuit = false; wantsToQuit = null; quitting = null; cancelled = quittingNow = false; }
     }
 
