@@ -106,9 +106,9 @@ namespace StubServer
         static StubResponse SendSms(StubRequest r, RunningServer server)
         {
             if (r.Field("safekey") == null || r.Field("timestamp") == null) return Error(11, "safekey or timestamp missing");
-            var user = FindUser(server.DataDir, "phone", r.Field("phone"));
-            if (user == null) return Error(2, "unknown phone");
-            string phone = ((string)user["phone"]).Trim(), file = SmsFile(server.DataDir, phone);
+            string phone = r.Field("phone")?.Trim();   // an SMS service sends to any phone (a new one registers with the code)
+            if (string.IsNullOrEmpty(phone)) return Error(2, "phone needed");
+            string file = SmsFile(server.DataDir, phone);
             lock (smsGate)
             {
                 if (File.Exists(file) && (DateTime.UtcNow - File.GetLastWriteTimeUtc(file)).TotalSeconds < SmsResendSeconds)
