@@ -1,4 +1,4 @@
-// 课堂模式（C1-C17）：example-data 里的一节课（A1 第 1 单元），像单元选择那样开课（从头，或从保存的进度页接着上），
+// 课堂模式（C1-C17）：example-data 里的一节课（A1 第 1 单元），在课堂页上选单元开课（课程卡检查通过后）（从头，或从保存的进度页接着上），
 // 一页一页、一个游戏一个游戏地走，看金币、倒计时和上传到服务器替身的课堂进度。
 using System;
 using System.IO;
@@ -19,7 +19,6 @@ namespace Tests
             Directory.CreateDirectory(Path.Combine(DataDir, "download"));
             foreach (var f in Directory.GetFiles(ExampleDownload))
                 File.Copy(f, Path.Combine(DataDir, "download", Path.GetFileName(f)), true);
-            Write("tks/v1/interactive_classes/stu01.json", File.ReadAllText(Path.Combine(ExampleDownload, "../tks/v1/interactive_classes/stu01.json")));
             Write("tks/v1/update_interactive_classes.json", "{\"code\":200}");
             Write("tks/v1/tk_pc.json", "{\"code\":200}");
             Load("App");
@@ -31,21 +30,26 @@ namespace Tests
         {
             Director.inType = Director.InType.Book;
             ExplainManage.inExplain = false;
-            TKCardManager.Instance.SetData(null);
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
             base.Dispose();
         }
 
-        /// <summary>单元选择（BookVideoSelectUnitPanel 的 onButtonClick）做的事：载入单元的包，建课堂，开课（page 为保存的进度页）。</summary>
-        private void StartClass(string page = "")
+        /// <summary>课程卡检查通过后，课堂页上下载书 A1 的单元，选 A1 第 1 单元：page 为空则从头开始（NoButton），
+        /// 否则从服务器上保存的进度页 page 接着上（YesButton，已得的金币为 0）。</summary>
+        private void StartClass(string page)
         {
-            Data.BookID = "A1";
-            File.Copy(Path.Combine(DataDir, "download", "a1p01.ab"), Path.Combine(Constants.SavePath, "a1p01.ab"), true);
-            new_Engine.AssetbundleManager.LoadWordBundle();
-            new_Engine.AssetbundleManager.LoadBookBundle(Tools.ToLower("A1P01"));
-            Director.inType = Director.InType.Class;
-            Data.CreateInteractiveClass("A1", "1");
-            ExplainManage.Init(page);
+            Write("tks/v1/interactive_classes/stu01.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"classes\":[{\"classID\":\"A1_1\",\"bookID\":\"A1\",\"unitID\":\"1\"," +
+                "\"starMax\":10,\"starCount\":0,\"isEnd\":false,\"schedule\":\"" + page + "\",\"schedulePer\":0.3}]}}");
+            CardsPassed("TKDICT");
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
+            Do("click Canvas/AppMain/mainGroup/BottonBar/classBtnRect/Button");
+            Do("click Canvas/BookVideoPanel/A1/DownLoad/Down");
+            Assert.True(FrameLoop.StepUntil(() => !Shown("Canvas/BookVideoPanel/A1/DownLoad"), 30));
+            Do("click Canvas/BookVideoPanel/DownBar/Down/OkButton");
+            Do("click Canvas/BookVideoPanel/A1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/Types/A/1");
+            Do("click Canvas/BookVideoPanel/SelectUnitPanel/ClearBlocker/" + (page == "" ? "NoButton" : "YesButton"));
+            Assert.True(FrameLoop.StepUntil(() => ExplainManage.inExplain, 20));
             FrameLoop.Step(2);
         }
 
@@ -63,19 +67,7 @@ namespace Tests
         [Fact]
         public void C1_UnitChoiceOpensTheClassOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
         {
-            // 课程卡检查通过后的状态（服务器替身从不给出有效的卡）
-            TKCardManager.Instance.SetData(new System.Collections.Generic.List<LoginData.DataObj.CardObj> { new LoginData.DataObj.CardObj { id = "TKDICT", timeleft = "3600",
-                endtime = ((DateTimeOffset)DateTime.Now.AddYears(1)).ToUnixTimeSeconds().ToString() } });
-            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
-            Do("click Canvas/AppMain/mainGroup/BottonBar/classBtnRect/Button");
-            Do("click Canvas/BookVideoPanel/A1/DownLoad/Down");
-            Assert.True(FrameLoop.StepUntil(() => !Shown("Canvas/BookVideoPanel/A1/DownLoad"), 30));
-            Do("click Canvas/BookVideoPanel/DownBar/Down/OkButton");
-            Do("click Canvas/BookVideoPanel/A1");
-            Do("click Canvas/BookVideoPanel/SelectUnitPanel/Types/A/1");
-            Do("click Canvas/BookVideoPanel/SelectUnitPanel/ClearBlocker/NoButton");
-            Assert.True(FrameLoop.StepUntil(() => Scene == "Explain", 20));
-
+            StartClass("");
             Assert.Equal("Explain", Scene);
             Assert.Equal("TL", Page);
             Assert.Equal("A1P01", Player.Host.FindPath("Canvas/TLPanel_Explain/image").GetComponent<UnityEngine.UI.Image>().sprite.name);

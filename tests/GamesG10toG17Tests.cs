@@ -1,4 +1,4 @@
-// 小游戏 G10-G17：从 Director 用一个单元的数据开始游戏（如 Prepare 那样），玩到结束，看星星、分数与下一个场景。
+// 小游戏 G10-G17：教材页打开书 A1（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，玩到结束，看星星、分数与下一个场景。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,39 +21,27 @@ namespace Tests
             Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
             Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"},{\"name\":\"school_a1_0\",\"version\":\"1\"}]}");
             Zip("download/word.ab", Words.Select(w => (w + ".mp3", "audio")).ToArray());
-            Zip("download/school_tk1_0.ab", Words.Select(w => (w + ".png", "image")).Concat(new[] { ("S1.mp3", "audio"), ("S2.mp3", "audio") }).ToArray());
-            File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(DataDir, "download", "school_a1_0.ab"));   // 教材页上的书 A1：同一单元
+            Zip("download/school_a1_0.ab", Words.Select(w => (w + ".png", "image")).Concat(new[] { ("S1.mp3", "audio"), ("S2.mp3", "audio") }).ToArray());
             Zip("download/book.ab",
                 ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TK1\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TK1\",\"name\":\"TK English 1\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select(w => "{\"word\":\"" + w + "\",\"IPA\":\"" + w + "\"}")) + "]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"I see a cat\"},{\"id\":\"S2\",\"sentence\":\"I have a bag\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
-                ("SCHOOL_TK1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"),
                 ("SCHOOL_A1_0.json", "{\"book\":{\"words\":[\"" + string.Join("\",\"", Words) + "\"],\"sentences\":[\"S1\",\"S2\"]}}"));
-            Director.runGames.Clear();
-            Data.BookID = null;   // 新开的程序：还没选过书
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
         }
 
-        /// <summary>像 Prepare 那样：载入单元，建这次学习的数据，Director 载入游戏场景。</summary>
-        private void Play(string game, Action before = null)
+        /// <summary>教材页打开书 A1，Prepare 的开始按钮：Director 的单词游戏组里只留这个游戏（times 组），句子组清空。
+        /// before 在这次学习的数据建好后、游戏场景开始前运行。</summary>
+        private void Play(string game, Action before = null, int times = 1)
         {
-            File.Copy(Path.Combine(DataDir, "download", "school_tk1_0.ab"), Path.Combine(Constants.SavePath, "school_tk1_0.ab"), true);
-            Data.BookID = "TK1";
-            Data.StartStudyBook();
-            Director.inType = Director.InType.Book;
-            TKData_Sent.Get.BookData = new TKSendData(Director.inType);
-            AssetbundleManager.LoadWordBundle();
-            AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_TK1_0"));
-            Data.LoadBookData("SCHOOL_TK1_0");
-            Assert.True(Data.CreateRunData());
-            Director.element = Data.runTaskData.wordElementList[0];
-            before?.Invoke();
-            Director.runGames.Add(game);
-            Director.NextElement();
-            FrameLoop.Step();
+            OpenUnit("A1");
+            Director.WordGameLists.Clear(); Director.WordGameLists.AddRange(Enumerable.Repeat(new List<string> { game }, times));
+            Director.SentenceGameLists.Clear();
+            if (before == null) Do("click CoreEngine/BeginGameBtn");
+            else { Player.Host.FindPath("CoreEngine").GetComponent<PrepareCtrl>().OnRunGameClick(); before(); FrameLoop.Step(); }
             Assert.Equal(game, SceneManager.GetActiveScene().name);
         }
 
@@ -68,13 +56,15 @@ namespace Tests
         public override void Dispose()
         {
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
-            TKCardManager.Instance.SetData(null);
             Director.WordGameLists.Clear(); Director.WordGameLists.AddRange(wordGameLists);
             Director.SentenceGameLists.Clear(); Director.SentenceGameLists.AddRange(sentenceGameLists);
             base.Dispose();
         }
 
         private static string PathOf(Component c) => Player.Host.Path(c.transform);
+
+        /// <summary>游戏自己选的题目元素（GameModule.element）。</summary>
+        private static ElementData ElementOf(GameModule game) => (ElementData)typeof(GameModule).GetField("element", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game);
 
         /// <summary>点录音按钮，等评分回来（游戏的 Callback 跑完）。</summary>
         private void Record(bool loud, string button = "Canvas/VoiceModule/recordButton")
@@ -88,18 +78,7 @@ namespace Tests
         [Fact]
         public void FishingPicksTheFishWithTheWordThenRecordsItAndTheResultCountsAllFiveWords()
         {
-            // 教材页上打开书 A1（课程卡检查通过后：先下载，再打开），Prepare 的开始按钮：游戏组里只留钓鱼
-            SchoolPagesHarness.CardsPassed("TKTUTAI");
-            Director.WordGameLists.Clear(); Director.WordGameLists.Add(new List<string> { "Fishing" });
-            Director.SentenceGameLists.Clear();
-            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
-            Do("click Canvas/ExerPanel/A1Panls/A1");
-            Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("Canvas/PageManager/DownloadImage/button").activeInHierarchy, 30));
-            Do("click Canvas/PageManager/DownloadImage/button");
-            Do("click Canvas/ExerPanel/A1Panls/A1");
-            Assert.True(FrameLoop.StepUntil(() => SceneManager.GetActiveScene().name == "Prepare", 20));
-            Do("click CoreEngine/BeginGameBtn");
-            Assert.Equal("Fishing", SceneManager.GetActiveScene().name);
+            Play("Fishing");
             var game = UnityEngine.Object.FindObjectOfType<FishingGameCtrl>();
             for (int round = 0; round < 5; round++)
             {
@@ -198,18 +177,17 @@ namespace Tests
         [Fact]
         public void MemoryShowsTwoPicturesThenTheyAreSaidAsASentence()
         {
-            Director.runGames.Add("MemoryGame");
-            Play("MemoryGame");
+            Play("MemoryGame", times: 2);
             for (int run = 0; run < 2; run++)
             {
                 var game = UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>();
                 Assert.True(FrameLoop.StepUntil(() => MemoryImageGroupCtrl.isEnableRecord, 200));
-                Assert.Contains(Director.element.id, game.sentence.Split(' '));
+                Assert.Contains(ElementOf(game).id, game.sentence.Split(' '));
                 var before = Data.runTaskData.runScore;
                 Speak(run == 1);
                 Do("click " + PathOf(game.recordButton.transform));
                 Assert.True(FrameLoop.StepUntil(() => game.nextButton.activeInHierarchy, 200));
-                Assert.Equal(run == 0 ? 0 : Director.element.score, Data.runTaskData.runScore - before);
+                Assert.Equal(run == 0 ? 0 : ElementOf(game).score, Data.runTaskData.runScore - before);
                 Assert.Equal(run == 0, Data.student._starCount == 0);
                 Do("click " + PathOf(game.nextButton.transform));
                 var ok = FrameLoop.StepUntil(() => !ReferenceEquals(UnityEngine.Object.FindObjectOfType<MemoryGameCtrl>(), game), 100);
@@ -222,17 +200,18 @@ namespace Tests
         {
             Play("Balloon", () => Data.runData.wordList.AddRange(new[] { "bag", "cat", "dog" }));
             var game = UnityEngine.Object.FindObjectOfType<Balloon>();
+            var word = ElementOf(game).id;
             Assert.True(FrameLoop.StepUntil(() => game.balloons.Count(b => b.gameObject.activeSelf) == 3, 50));
             var shown = game.balloons.Where(b => b.gameObject.activeSelf).ToList();
-            Assert.Contains(shown, b => b.wordText.text == Director.element.id);
+            Assert.Contains(shown, b => b.wordText.text == word);
             FrameLoop.Step(5);
-            Do("click " + PathOf(shown.First(b => b.word != Director.element.id)));
+            Do("click " + PathOf(shown.First(b => b.word != word)));
             Assert.True(FrameLoop.StepUntil(() => game.IsPaused, 50));
             var panel = UnityEngine.Object.FindObjectOfType<GameScorePanelCtrl>();
             Assert.Equal("0", panel.scoreInputField.text);
             Do("click " + PathOf(panel.closeButton));
             Assert.False(game.IsPaused);
-            Do("click " + PathOf(shown.Single(b => b.word == Director.element.id)));
+            Do("click " + PathOf(shown.Single(b => b.word == word)));
             Assert.True(FrameLoop.StepUntil(() => game.IsPaused && panel.gameObject.activeSelf, 50));
         }
         [Theory]

@@ -1,4 +1,4 @@
-// 小游戏 G18-G24：登录、下载后选 TKA 的一个单元（TKA11），像 Prepare 那样由 Director 开始游戏，用户点按、录音（麦克风取 UNITY_MIC_WAV：响亮的录音得高分，静音 0 分）直到结束。
+// 小游戏 G18-G24：登录，教材页打开 TKA 的单元 TKA11（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，用户点按、录音（麦克风取 UNITY_MIC_WAV：响亮的录音得高分，静音 0 分）直到结束。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,12 +12,15 @@ namespace Tests
     {
         protected const string Unit = "TKA11";
         protected static readonly string[] Words = { "apple", "banana", "cat", "dog", "egg" };
+        private readonly List<string> tkaWordGames = Director.TKAWordGames.ToList(), tkaSentenceGames = Director.TKASentenceGames.ToList();
 
         protected GameRunHarness()
         {
             Write("download/SSound_Version.json", "{\"version\":\"2\"}");
             Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"}]}");
+            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"3\"},{\"name\":\"book\",\"version\":\"3\"},{\"name\":\"school_tka11_0\",\"version\":\"1\"}]}");
+            // 单元包（教材页的单元块下载到保存文件夹）：句子与对话的音频
+            Zip("download/school_tka11_0.ab", new[] { "TKA11S01", "TKA11S02", "TKA11D0101", "TKA11D0102", "TKA11D0103" }.Select(id => (id + ".mp3", "audio")).ToArray());
             var wordAudio = new List<(string, string)>();
             foreach (var w in Words) wordAudio.Add((w + ".mp3", "audio"));
             Zip("download/word.ab", wordAudio.ToArray());
@@ -33,6 +36,8 @@ namespace Tests
             Write("login/stu01.json", "{\"account\":\"stu01\",\"username\":\"Tom\",\"phone\":\"13800000001\",\"avatar\":\"avatar/stu01.png\",\"authsoft\":\"3\"," +
                                       "\"card\":[{\"id\":\"TKAIYUN\",\"endtime\":\"1893456000\",\"timeleft\":\"360000\"}]}");
             Write("avatar/stu01.png", "png");
+            // 学生数据里这门课的记录（如 Data.GetScoreObj 所建）：教材页打开时 Data.LoadCourse 找到它
+            Write("tks/v1/student_data/stu01.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"account\":\"stu01\",\"book\":[{\"courseid\":\"SCHOOL\",\"chosenbook\":\"TKA11\",\"words\":[],\"sentences\":[]}]}}");
             Data.masterDialogues = null; // Data.Init 只在第一次读对话清单（缓存在静态字段里）：从本测试的书包读
             TalnoRex.TKData.IsPhonics = false; // 学校版：不是 TK 自然拼读课
             Load("App");
@@ -47,33 +52,22 @@ namespace Tests
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", File.Exists(path) ? path : Wav(path, 30, amplitude: loud ? 20000 : 0));
         }
 
-        /// <summary>选好单元后的状态（教材页选书、下载书包、进 Prepare），然后像 Prepare 的开始按钮那样由 Director 开始这些游戏。</summary>
-        protected void StartGames(params string[] games)
+        /// <summary>教材页打开单元 TKA11（课程卡检查通过后），进 Prepare；有 game 时再点开始按钮（Director.StartRun）：
+        /// TKA 的游戏表只留这个游戏，"Dialogue" 则先点对话页。</summary>
+        protected void StartGames(string game = null)
         {
-            PutUnitBundle();
-            // 教材页上点这本书时 ExerPanel.onCourseButtonClicked 做的：开始学这本书，载入单词包与书包、单元数据，进 Prepare
-            Data.BookID = Unit;
-            Data.StartStudyBook();
-            Director.inType = Director.InType.Book;
-            TKData_Sent.Get.BookData = new TKSendData(Director.inType);
-            new_Engine.AssetbundleManager.LoadWordBundle();
-            new_Engine.AssetbundleManager.LoadBookBundle("school_tka11_0");
-            Tools.SelectBook(Unit);
-            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Prepare", 50));
-            if (games.Length == 0) { FrameLoop.Step(); return; }
-            Director.runGames.Clear();
-            Director.runGames.AddRange(games);
-            Assert.True(Data.CreateRunData());
-            Director.NextElement();
-            FrameLoop.Step();
+            OpenUnit(Unit);
+            if (game == null) return;
+            if (game == "Dialogue") Do("click CoreEngine/dialogueButton");
+            else { Director.TKAWordGames.Clear(); Director.TKAWordGames.Add(game); Director.TKASentenceGames.Clear(); }
+            Do("click CoreEngine/BeginGameBtn");
         }
 
-        /// <summary>单元包已下载到保存文件夹。</summary>
-        protected static void PutUnitBundle()
+        public override void Dispose()
         {
-            using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(Constants.SavePath, "school_tka11_0.ab")), System.IO.Compression.ZipArchiveMode.Create))
-                foreach (var id in new[] { "TKA11S01", "TKA11S02", "TKA11D0101", "TKA11D0102", "TKA11D0103" })
-                    using (var s = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) s.Write("audio");
+            Director.TKAWordGames.Clear(); Director.TKAWordGames.AddRange(tkaWordGames);
+            Director.TKASentenceGames.Clear(); Director.TKASentenceGames.AddRange(tkaSentenceGames);
+            base.Dispose();
         }
 
         protected static T Game<T>() where T : Component => GameObject.Find(Constants.objGameController).GetComponent<T>();
@@ -242,31 +236,12 @@ namespace Tests
 
         private static string Scene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
-        // 教材页上点单元 TKA11（场景表里还没有它的按钮：调用按钮所连的 ExerPanel.onCourseButtonClicked），进 Prepare
-        private static void OpenUnitOnTheBookPage()
-        {
-            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
-            Player.Host.FindPath("Canvas/ExerPanel").GetComponent<ExerPanel>().onCourseButtonClicked(Unit);
-            Assert.True(FrameLoop.StepUntil(() => Scene == "Prepare", 50));
-        }
-
         [Fact]
         public void FirstFormRoleSwapFromPrepareRecordsEachLineUnderItsDialogueIdThenShowsTheScorePanel()
         {
-            // 学生在 Prepare 读过一个词（有了这本书的记录），回到教材页：课程对象（Data.LoadCourse）找得到了
-            PutUnitBundle();
-            foreach (var answer in new[] { "practice_time", "ipa_scores", "word_sentence" })
-                Write("tks/v1/" + answer + ".json", "{\"errorinfo\":{\"errorid\":1}}");
+            // Prepare：点对话页，再点开始（学生数据里有这门课的记录：Data.LoadCourse 找到课程对象）
             Speak(true);
-            OpenUnitOnTheBookPage();
-            var word = UnityEngine.Object.FindObjectsOfType<PrepareItemCtrl>().First(i => i.gameObject.activeInHierarchy && i.name.StartsWith("TkAWordImagePrefab"));
-            word.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.True(FrameLoop.StepUntil(() => word.isLearned, 100));
-            Do("click CoreEngine/backButton");
-            Assert.True(FrameLoop.StepUntil(() => Scene == "App", 50));
-            OpenUnitOnTheBookPage();
-            Do("click CoreEngine/dialogueButton");
-            Do("click CoreEngine/BeginGameBtn");
+            StartGames("Dialogue");
             Assert.True(FrameLoop.StepUntil(() => Scene == "Dialogue", 20));
             var practice = UnityEngine.Object.FindObjectOfType<Dialogue>().GetComponentsInChildren<DialogueContent>()[0];
 

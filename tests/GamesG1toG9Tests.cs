@@ -1,4 +1,4 @@
-// 小游戏 G1-G9：登录、加载一个单元（book.ab 里），如 Prepare 那样经 Director.StartRun 开始，按场景表载入游戏场景，玩到星星、分数和下一场景。
+// 小游戏 G1-G9：登录，教材页打开一个单元（课程卡检查通过后），Prepare 的开始按钮经 Director.StartRun 载入游戏场景，玩到星星、分数和下一场景。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,43 +20,33 @@ namespace Tests
         {
             Write("download/SSound_Version.json", "{\"version\":\"1\"}");
             Zip("download/SSound.zip", ("eval/", ""));
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}]}");
+            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"},{\"name\":\"school_tka11_0\",\"version\":\"1\"},{\"name\":\"school_a1_0\",\"version\":\"1\"}]}");
             Zip("download/word.ab", Words.Select(w => (w + ".mp3", w)).ToArray());
             var unit = "{\"book\":{\"words\":[" + string.Join(",", Words.Select(w => "\"" + w + "\"")) + "],\"sentences\":[\"S1\",\"S2\"],\"paragraphids\":[],\"dialogueids\":[]}}";
             Zip("download/book.ab",
-                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English\"}]}"),
+                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select((w, i) => "{\"word\":\"" + w + "\",\"IPA\":\"" + Ipas[i] + "\"}")) + "]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"S1\",\"sentence\":\"The monkey likes a banana.\"},{\"id\":\"S2\",\"sentence\":\"My rabbit eats an orange carrot.\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
-                ("TKA11.json", unit), ("TK11.json", unit));
+                ("SCHOOL_TKA11_0.json", unit), ("SCHOOL_A1_0.json", unit));
+            // 单元包（教材页的单元块下载到保存文件夹）：单词图片与句子音频
+            foreach (var bundle in new[] { "school_tka11_0", "school_a1_0" })
+                Zip("download/" + bundle + ".ab", Words.Select(w => w + ".png").Concat(new[] { "S1.mp3", "S2.mp3" }).Select(n => (n, n)).ToArray());
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "voice.wav")));
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
         }
 
-        /// <summary>如课本页与单元页所做：选课本、载入单元；再如 Prepare 的开始按钮：Director.StartRun，游戏表只留这一个游戏。</summary>
+        /// <summary>教材页打开单元（TKA11，或不是 TKA 的 A1），Prepare 的开始按钮：Director.StartRun，游戏表只留这一个游戏。</summary>
         protected void StartGame(string book, string game)
         {
-            Data.BookID = book;
-            Data.StartStudyBook();
-            Director.inType = Director.InType.Book;
-            TKData_Sent.Get.BookData = new TKSendData(Director.inType);
-            Data.LoadBookData(book);
-            // 课本包（书页下载到课本文件夹的 tka11.ab 之类）：单词图片与句子音频
-            var bundle = Path.Combine(Constants.SavePath, book.ToLower() + ".ab");
-            using (var zip = new System.IO.Compression.ZipArchive(File.Create(bundle), System.IO.Compression.ZipArchiveMode.Create))
-                foreach (var name in Words.Select(w => w + ".png").Concat(new[] { "S1.mp3", "S2.mp3" }))
-                    using (var w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(name);
-            new_Engine.AssetbundleManager.LoadWordBundle();
-            new_Engine.AssetbundleManager.LoadBookBundle(book.ToLower());
-            Director.isHaveDialogue = false;
+            OpenUnit(book);
             Director.TKAWordGames = new List<string> { game };
             Director.TKASentenceGames = new List<string>();
             Director.WordGameLists = new List<List<string>> { new List<string> { game } };
             Director.SentenceGameLists = new List<List<string>>();
-            Director.StartRun();
-            FrameLoop.Step();
+            Do("click CoreEngine/BeginGameBtn");
             Assert.Equal(game, SceneManager.GetActiveScene().name);
         }
 
@@ -197,7 +187,7 @@ namespace Tests
         [Fact]
         public void HittingTheMoleOfTheWordThenSayingItEndsInStarsAndAMissRepeatsTheWord()
         {
-            StartGame("TK11", "WhackAMole");
+            StartGame("A1", "WhackAMole");
             var game = Game<WhackAMole>();
             var shown = game.moles.Take(5).ToList();
             for (int i = 0; i < 5; i++)
@@ -230,7 +220,7 @@ namespace Tests
         [Fact]
         public void SpinningToAWordAndSayingItEndsInStarsAndSilenceAsksToTryAgain()
         {
-            StartGame("TK11", "Turntable2");
+            StartGame("A1", "Turntable2");
             var game = Game<TurntableGameCtrl>();
             Assert.True(FrameLoop.StepUntil(() => game.itemTransforms.Count(t => t.gameObject.activeSelf) == 6, 100));
             for (int i = 0; i < 5; i++)
@@ -293,7 +283,7 @@ namespace Tests
         [InlineData("WhatsMissing2")]
         public void SayingTheCoveredPictureEndsInStarsAndSilenceShowsTheWordAfterTwoTries(string scene)
         {
-            StartGame("TK11", scene);
+            StartGame("A1", scene);
             var record = Player.Host.FindPath("CoreEngine/recordPanelCtrl").GetComponent<RecordPanelCtrl>();
             for (int i = 0; i < 5; i++)
             {

@@ -1,6 +1,4 @@
 // 学校版各页面的测试公共部分：服务器替身里放课本、单元包、课堂记录、贴纸存档，登录后停在课堂模式页。
-using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -46,19 +44,9 @@ namespace Tests
                 Write("tks/v1/" + p + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             TKCardManager.Instance.SetData(null);
             Data.currentUnit = -1;
-            Data.BookID = null;
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 60));
-        }
-
-        /// <summary>课程卡检查通过后的状态：这些卡有效期到明年（服务器替身从不给出有效的卡）。</summary>
-        internal static void CardsPassed(params string[] ids)
-        {
-            var cards = new List<LoginData.DataObj.CardObj>();
-            foreach (var id in ids)
-                cards.Add(new LoginData.DataObj.CardObj { id = id, timeleft = "3600", endtime = ((DateTimeOffset)DateTime.Now.AddYears(1)).ToUnixTimeSeconds().ToString() });
-            TKCardManager.Instance.SetData(cards);
         }
 
         protected static bool Shown(string path) => Player.Host.FindPath(path)?.activeInHierarchy ?? false;
@@ -67,7 +55,6 @@ namespace Tests
 
         public override void Dispose()
         {
-            TKCardManager.Instance.SetData(null);
             Data.currentUnit = -1;
             Data.BookID = null;
             new_Engine.AssetbundleManager.WordBundle = null;

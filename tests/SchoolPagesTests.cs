@@ -108,7 +108,7 @@ namespace Tests
             Assert.False(Shown("Canvas/SettingsPanel/SavePane/Hint"));
 
             CardsPassed("TKADVAI-1");
-            OpenTkaShelf();
+            BookPage("TKA11");
             Do("click Canvas/ExerPanel/TKAPanls/TKA11");
             Assert.True(FrameLoop.StepUntil(() => File.Exists(Path.Combine(folder, "school_tka11_0.ab")), 30));
             Assert.Equal("100%", TextAt("Canvas/PageManager/DownloadImage/text"));
@@ -166,7 +166,7 @@ namespace Tests
         [Fact]
         public void BookTileLockedWithoutACardOpensNothing()
         {
-            OpenTkaShelf();
+            BookPage("TKA11");
             Assert.True(Shown("Canvas/ExerPanel/TKAPanls/TKA11/DownLoadImage(Clone)/ClockButton"));
             Do("click Canvas/ExerPanel/TKAPanls/TKA11");
             FrameLoop.Step(10);
@@ -178,8 +178,7 @@ namespace Tests
         public void BookTileDownloadsThenOpensTheBookAndDeletesIt()
         {
             CardsPassed("TKADVAI-1");
-            OpenTkaShelf();
-            const string tile = "Canvas/ExerPanel/TKAPanls/TKA11";
+            var tile = BookPage("TKA11");
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
             Do("click " + tile);
             Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/PageManager/DownloadImage/button"), 30));
@@ -205,14 +204,6 @@ namespace Tests
             Assert.False(File.Exists(file));
             Do("click Canvas/ExerPanel/OkButton");
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
-        }
-
-        /// <summary>教材页，版本选择里选第一个版本（TK English A）：TKA 的单元块。</summary>
-        private void OpenTkaShelf()
-        {
-            Do("click " + Bar + "bookBtnRect/Button");
-            Do("click Canvas/ExerPanel/VersionButton");
-            Do("click Canvas/VersionPanel/versionSV/SimpleListItem(Clone)");
         }
 
         private static void ExecuteClick(GameObject go) =>

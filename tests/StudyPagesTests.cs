@@ -10,11 +10,8 @@ namespace Tests
         [Fact]
         public void UnitListShowsTheUnitReportAndStartsTheChosenUnit()
         {
-            // 自己导入进来的（未经登录工具登录）又选过单元：回到课程页
-            Data.LoadCourse("SCHOOL");
-            Data.courseObj = new StudentData.BookObj { courseid = "SCHOOL", chosenbook = "TKA", sentences = new System.Collections.Generic.List<StudentData.ScoreObj>(),
-                words = new System.Collections.Generic.List<StudentData.ScoreObj> { new StudentData.ScoreObj { id = "apple", score = 90 } } };
-            Data.bookObj = Data.courseObj;
+            // 教材页打开时 Data.LoadCourse 找到学生数据里这门课（SCHOOL）的记录；自己导入进来的（未经登录工具登录）又选过单元：回到课程页
+            Do("click Canvas/AppMain/mainGroup/BottonBar/bookBtnRect/Button");
             Data.currentUnit = 0;
             LoginTools.isLogin = false;
             Load("App");
@@ -48,13 +45,7 @@ namespace Tests
         [Fact]
         public void LetterOpensItsLevelMapAndTheFirstLevelStartsAStudyRun()
         {
-            CardsPassed("TKDICT");
-            Do("click Canvas/AppMain/mainGroup/BottonBar/wordBtnRect/Button");
-            Do("click Canvas/DictionaryPanel/A");   // 还没下载：先下载
-            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/PageManager/DownloadImage/button"), 30));
-            Do("click Canvas/PageManager/DownloadImage/button");
-            Do("click Canvas/DictionaryPanel/A");
-            Assert.True(FrameLoop.StepUntil(() => Scene == "DictionaryMap", 20));
+            OpenLetter("A");   // 还没下载：先下载，再打开
             FrameLoop.Step();
 
             Assert.Equal("GALDARA dictionary A", TextAt("Canvas/DicMapCtrl/titleText"));
@@ -73,11 +64,7 @@ namespace Tests
         [Fact]
         public void DictionaryMapBackReportsThePracticeTime()
         {
-            CardsPassed("TKDICT");
-            Data.BookID = "A";
-            Data.StartStudyDic();
-            Data.LoadBookData("SCHOOL_A_0");
-            Load("DictionaryMap");
+            OpenLetter("A");
             FrameLoop.Step(10);
             Do("click Canvas/DicMapCtrl/BackButton");
             Assert.True(FrameLoop.StepUntil(() => Scene == "App", 20));

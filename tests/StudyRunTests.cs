@@ -19,16 +19,17 @@ namespace Tests
         {
             Write("download/SSound_Version.json", "{\"version\":\"1\"}");
             Zip("download/SSound.zip", ("eval/", ""));
-            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}]}");
+            Write("download/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"},{\"name\":\"school_tka11_0\",\"version\":\"1\"},{\"name\":\"school_a_0\",\"version\":\"1\"}]}");
             Zip("download/word.ab", ("words.txt", "apple"));
             Zip("download/book.ab",
-                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"}]}"),
+                ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[" + string.Join(",", Words.Select(w => "{\"word\":\"" + w + "\",\"IPA\":\"" + w + "\"}")) + "]}"),
                 ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"}]}"),
                 ("MasterDialogueList.json", "{}"), ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\"],\"sentences\":[\"TKA11S01\"],\"paragraphids\":[],\"dialogueids\":[]}}"),
                 ("SCHOOL_A_0.json", "{\"book\":{\"words\":[\"apple\",\"cat\"],\"sentences\":[],\"paragraphids\":[],\"dialogueids\":[]}}"));
             Zip("download/school_tka11_0.ab", ("apple.txt", "apple"));
+            Zip("download/school_a_0.ab", ("apple.txt", "apple"));
             foreach (var answer in new[] { "practice_time", "ipa_scores", "ipa_record", "word_sentence" })
                 Write("tks/v1/" + answer + ".json", "{\"errorinfo\":{\"errorid\":1}}");
             Write("tks/v1/tk_pc.json", "{\"code\":200,\"info\":\"success\"}");
@@ -44,21 +45,6 @@ namespace Tests
             Director.TKAWordGames.Clear(); Director.TKAWordGames.AddRange(tkaWordGames);
             Director.TKASentenceGames.Clear(); Director.TKASentenceGames.AddRange(tkaSentenceGames);
             base.Dispose();
-        }
-
-        /// <summary>单元列表上选一个单元，如 ExerPanel.onCourseButtonClicked 做的那样（单元包已下载）。</summary>
-        private void OpenUnit(string bookId)
-        {
-            File.Copy(Path.Combine(DataDir, "download", "school_tka11_0.ab"), Path.Combine(Constants.SavePath, "school_tka11_0.ab"), true);
-            Data.BookID = bookId;
-            Data.StartStudyBook();
-            Director.inType = Director.InType.Book;
-            TKData_Sent.Get.BookData = new TKSendData(Director.inType);
-            TKData_Sent.Get.BookData.Setdata("bookID", Data.BookID);
-            new_Engine.AssetbundleManager.LoadWordBundle();
-            new_Engine.AssetbundleManager.LoadBookBundle(Tools.ToLower("SCHOOL_" + bookId + "_0"));
-            Tools.SelectBook(bookId);
-            FrameLoop.Step();
         }
 
         [Fact]
@@ -83,19 +69,10 @@ namespace Tests
         [Fact]
         public void ADictionaryLevelPlaysTwoWordGamesFromDifferentGroups()
         {
-            // 字典页选字母 A、地图上选一关（DictionaryPanel.OnClickButton、DicMapLevelItemCtrl 所做）
-            File.Copy(Path.Combine(DataDir, "download", "school_tka11_0.ab"), Path.Combine(Constants.SavePath, "school_a_0.ab"), true);
-            Data.BookID = "A";
-            Data.StartStudyDic();
-            Director.inType = Director.InType.Dictionary;
-            TKData_Sent.Get.DictData = new TKSendData(Director.inType);
-            new_Engine.AssetbundleManager.LoadWordBundle();
-            new_Engine.AssetbundleManager.LoadBookBundle("school_a_0");
-            Data.LoadBookData("SCHOOL_A_0");
-            Data.dictionaryWordData = new BookWordData { book = new BookWordData.UnitWordStruct { words = new List<string> { "apple", "cat" } } };
-            SceneManager.LoadScene("Prepare");
+            // 词典页选字母 A，关卡图上选第一关（两个词只有一关：图上最后一个球）
+            OpenLetter("A");
+            Do("click Canvas/DicMapCtrl/Level5");
             FrameLoop.Step();
-
             var items = UnityEngine.Object.FindObjectsOfType<PrepareItemCtrl>().Where(i => i.gameObject.activeInHierarchy).Select(i => i.GetContent());
             Assert.Equal(new[] { "apple", "cat" }, items);
             Do("click CoreEngine/BeginGameBtn");

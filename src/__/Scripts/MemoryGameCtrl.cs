@@ -71,6 +71,7 @@ public class MemoryGameCtrl : GameModule
     public override void LoadQuestion()
     {
         base.LoadQuestion();
+        element = SetRunElementList(ElementType.Word, 1)[0];
 
         List<string> words_unit = new List<string>();
 

@@ -46,6 +46,7 @@ public class Balloon : GameModule
     public override void LoadQuestion()
     {
         base.LoadQuestion();
+        element = SetRunElementList(ElementType.Word, 1)[0];
         wordCard.LoadWord(element.id);
         nextButton.gameObject.SetActive(false);
         wordList = CreateRandomWord(3, Data.runData.wordList);
