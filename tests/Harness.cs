@@ -24,6 +24,7 @@ namespace Tests
             GlobalDetection.isLogin = false;
             LoadingPanel.isLoad = true;
             Constants.IsYun = false;
+            Director.inType = Director.InType.Book;   // 新开的程序：没有页面设过（学校登录页设的 Class 不留下，否则游戏的下一步按钮不动）
             new_Engine.AssetbundleManager.WordBundle = null;   // 新开的程序：单词包还没载入（前一个测试的不留下）
             Singleton<FenraRa.AiEngineManager>.Instance.DeleteEngin();   // 上一个测试没等完的评测不带进来
         }

@@ -16,9 +16,9 @@ namespace Tests
 
         private static bool InAGame => Director.WordGames.Concat(Director.SentenceGames).Contains(Scene);
 
-        /// <summary>服务器上的设置：游戏只选转盘（单词）和棋盘（句子）。</summary>
-        private void SelectTurntableAndCheckerboard() =>
-            Write("tks/v1/setting/stu01.json", "{\"code\":200,\"data\":{\"level\":\"TK English_A1\",\"eye_tips\":20,\"study_part\":\"01\",\"custom_task\":\"1_3\",\"first_study\":\"0\",\"game_select\":[" +
+        /// <summary>服务器上的设置：游戏只选转盘（单词）和棋盘（句子）；studyPart 以 1 开头时学习先预习。</summary>
+        private void SelectTurntableAndCheckerboard(string studyPart = "01") =>
+            Write("tks/v1/setting/stu01.json", "{\"code\":200,\"data\":{\"level\":\"TK English_A1\",\"eye_tips\":20,\"study_part\":\"" + studyPart + "\",\"custom_task\":\"1_3\",\"first_study\":\"0\",\"game_select\":[" +
                 string.Join(",", Director.WordGames.Concat(Director.SentenceGames).Select(g => "{\"game\":\"" + g + "\",\"select\":" + (g == "Turntable" || g == "Checterboard" ? "true" : "false") + "}")) + "]}}");
 
         /// <summary>学习开始后有声音地玩这两个游戏（转盘每个单词转一次），直到结果页（GameResult 场景，GameResultCtrl.Start 经 DisData 走到 AdInit）；一路没有异常。</summary>
@@ -29,8 +29,9 @@ namespace Tests
             Application.logMessageReceived += log;
             System.Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "voice.wav"), 3, amplitude: 12000));
             Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
-            while (Scene != "GameResult")
+            for (int round = 0; Scene != "GameResult"; round++)
             {
+                Assert.True(round < 10, Scene + " does not end");   // 不前进的游戏让测试失败，而不是一直转下去
                 var turntable = Scene == "Turntable";
                 Do("frames 100");
                 for (int i = 0; i < (turntable ? words : 1); i++)
@@ -161,9 +162,10 @@ namespace Tests
         }
 
         [Fact]
-        public void FreeStudyLocksALevelWithoutACardAndWithOneDownloadsItsBookAndStudiesAUnit()
+        public void FreeStudyLocksALevelWithoutACardAndWithOneDownloadsItsBookAndStudiesAUnitFromItsPrepare()
         {
             const string Unit1 = "Canvas/TKFreeBar/Bars0/TK English/A/1";
+            SelectTurntableAndCheckerboard("11");
             LogInToMain();
             Do("click Canvas/ReviewBar/CloseBtn");
             Do("click Canvas/TodayTaskBar/CloseBtn");
@@ -191,8 +193,12 @@ namespace Tests
             Assert.Equal("TK English", TextAt("Canvas/TKFreeBar/Unit/Name"));
             Assert.Equal("2", TextAt("Canvas/TKFreeBar/Unit/List/TK English_A1_2/Words/Num"));
             Do("click Canvas/TKFreeBar/Unit/List/TK English_A1_3/Btn");
-            Assert.True(FrameLoop.StepUntil(() => InAGame, 50));
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Prepare", 50));
+            Assert.Equal("egg", TextAt("CoreEngine/bookPrepare/TKWords/TkWordImagePrefab(Clone)/contentText"));
+            Do("click CoreEngine/BeginGameBtn");
+            Assert.Equal("Turntable", Scene);   // 这个单元的游戏（设置里选的），不是学校课本的
             Assert.Equal(TKState.Free, TKData.State);
+            Assert.StartsWith("TK English A1 3 ", PlayToTheResult(1).titleText.text);
         }
 
         [Fact]

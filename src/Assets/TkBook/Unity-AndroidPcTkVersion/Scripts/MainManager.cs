@@ -380,6 +380,7 @@ public class MainManager : MonoBehaviour
     IEnumerator LoadStudyData(TaskData data) {
         TKData.Instance.RunDataInit();
         Data.BookID = data.Tag;
+        Data.StartStudyBook();
         TKData_Sent.Get.BookData = new TKSendData(Director.inType);
         AssetbundleManager.LoadWordBundle();
         yield return new WaitForSeconds(0.5f);
@@ -387,6 +388,7 @@ public class MainManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         Data.runData = new RunData();
         Data.runData.NowTask = data;
+        Data.LoadBookData(data);
         yield return new WaitForSeconds(0.5f);
         data.StartTime = Tools.GetTimeStamp(true);
 

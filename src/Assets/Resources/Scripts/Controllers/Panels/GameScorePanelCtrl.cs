@@ -132,6 +132,14 @@ public class GameScorePanelCtrl : MonoBehaviour
 
         GlobalDetection.IsPauseTimer(false);
 
+        if (TKData.State != TKState.Init)
+        {
+            TKData.IsPhonics = false;
+            TKSceneManager.Get.LoadTalnoRexMain();
+            Destroy(gameObject);
+            return;
+        }
+
         gameBase.UpWebData(() =>
         {
             Data.FinishStudy();
@@ -148,6 +156,10 @@ public class GameScorePanelCtrl : MonoBehaviour
         if (TKData.State == TKState.Review)
         {
             Director.StartReviewRun();
+        }
+        else if (TKData.State != TKState.Init)
+        {
+            Director.StartGameRun();
         }
         else
         {

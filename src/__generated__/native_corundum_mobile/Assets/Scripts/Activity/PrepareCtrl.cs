@@ -219,6 +219,8 @@ public class PrepareCtrl : GameModule
         dictionaryWordImagePrefab.gameObject.SetActive(false);
         dialogueImagePrefab.gameObject.SetActive(false);
         bookWordData = Data.bookWordData.book;
+        if (TKData.State != TKState.Init)
+            NowData = Data.runData.NowTask;
 
         // 根据需要预览界面
         switch (Director.inType)
@@ -250,7 +252,10 @@ public class PrepareCtrl : GameModule
                 }
 
                 bookWordImagePrefab.gameObject.SetActive(false);
-                IniBook();
+                if (NowData != null)
+                    InitADBook();
+                else
+                    IniBook();
                 break;
             case Director.InType.Dictionary:
                 dictionaryPrepare.SetActive(true);
@@ -684,7 +689,11 @@ public class PrepareCtrl : GameModule
         {
             case Director.InType.Book:
                 TKData_Sent.Get.BookData.Setdata("startTime", Tools.GetTimeStamp(true));
-                if (dialoguePanel.activeSelf)
+                if (NowData != null)
+                {
+                    Director.StartGameRun();
+                }
+                else if (dialoguePanel.activeSelf)
                 {
                     Director.isHaveDialogue = true;
                     Director.StartRun();
