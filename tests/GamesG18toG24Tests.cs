@@ -39,7 +39,6 @@ namespace Tests
             // 学生数据里这门课的记录（如 Data.GetScoreObj 所建）：教材页打开时 Data.LoadCourse 找到它
             Write("tks/v1/student_data/stu01.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"account\":\"stu01\",\"book\":[{\"courseid\":\"SCHOOL\",\"chosenbook\":\"TKA11\",\"words\":[],\"sentences\":[]}]}}");
             Data.masterDialogues = null; // Data.Init 只在第一次读对话清单（缓存在静态字段里）：从本测试的书包读
-            TalnoRex.TKData.IsPhonics = false; // 学校版：不是 TK 自然拼读课
             Load("App");
             LogIn();
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));

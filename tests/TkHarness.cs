@@ -19,8 +19,6 @@ namespace Tests
             // 应用新启动：这些单例和缓存只在进程里活一次
             typeof(TKData).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Activator.CreateInstance(typeof(TKData), true));
             foreach (var f in new[] { "_sever", "_local" }) typeof(AbVerData).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            TKData.State = TKState.Init;
-            TKData.IsPhonics = false;
             LoginManager.IsLogin = false;
             GlobalControl._account = null;
             GameResultCtrl.IsHistory = false;
