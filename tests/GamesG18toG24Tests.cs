@@ -336,7 +336,6 @@ namespace Tests
 
         public override void Dispose()
         {
-            TalnoRex.TKData.IsPhonics = false;
             ResetBookTool();
             base.Dispose();
         }

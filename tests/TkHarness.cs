@@ -57,13 +57,11 @@ namespace Tests
             Director.WordGames.Clear(); Director.WordGames.AddRange(wordGames);
             Director.SentenceGames.Clear(); Director.SentenceGames.AddRange(sentenceGames);
             Application.version = version;
-            // 下一个测试像新启动的应用：没有评测引擎、载入的包、课本表，结果页按学校版（TKData.State == Init）走
+            // 下一个测试像新启动的应用：没有评测引擎、载入的包、课本表（TK 状态由 Harness 重置）
             FenraRa.AiEngineManager.Instance.DeleteEngin();
             new_Engine.AssetbundleManager.InitReviewBook();
             new_Engine.AssetbundleManager.WordBundle = new_Engine.AssetbundleManager.PBookBundle = new_Engine.AssetbundleManager.BookBundle = new_Engine.AssetbundleManager.BookListBundle = null;
             foreach (var f in typeof(BookTool).GetFields(BindingFlags.NonPublic | BindingFlags.Static)) f.SetValue(null, null);
-            TKData.State = TKState.Init;
-            TKData.IsPhonics = false;
             GameResultCtrl.IsHistory = false;
             LoginManager.IsLogin = false;
             Environment.SetEnvironmentVariable("UNITY_MIC_WAV", null);
