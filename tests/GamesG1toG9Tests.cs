@@ -361,4 +361,22 @@ namespace Tests
             Finish("CoreEngine/NextPanel/nextButton", 100);
         }
     }
+
+    public class PauseAtStartTests : GameHarness
+    {
+        /// <summary>片头（遮帘、讲解）还没放完、什么都没录时就暂停：成绩面板出现，关掉它后游戏照常开始。</summary>
+        [Theory]
+        [InlineData("FindImage")]
+        [InlineData("TKAFindWrongWord")]
+        [InlineData("ladybirdGame")]
+        [InlineData("WhackAMole2")]
+        public void PausingOnTheGamesFirstFrameShowsTheScorePanelAndTheGameGoesOn(string scene)
+        {
+            StartGame("TKA11", scene);
+            Do("click Canvas/BG/GameTopBar(Clone)/pauseButton");
+            Assert.True(Player.Host.FindPath("Canvas/ScorePanel(Clone)")?.activeInHierarchy == true);
+            Do("click Canvas/ScorePanel(Clone)/Image/CloseButton");
+            Assert.True(FrameLoop.StepUntil(() => Director.game == Game<GameModule>(), 50));
+        }
+    }
 }

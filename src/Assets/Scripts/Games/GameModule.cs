@@ -204,6 +204,8 @@ public class GameModule : MonoBehaviour
             if (!CoreEngine.Get.voiceModule.isClick)  //判断录音是否进行中
             {
                 Debug.Log("游戏暂停！");
+                if (soundPlayer == null)
+                    soundPlayer = GameObject.Find(Constants.objGameController).GetComponent<AudioController>();
                 soundPlayer.PlaySound(buttonClip);
                 aff = true;
                 prevTimeScale = Time.timeScale;

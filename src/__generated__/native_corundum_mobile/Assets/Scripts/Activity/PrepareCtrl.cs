@@ -170,6 +170,11 @@ public class PrepareCtrl : GameModule
 
     void ExitPrepare()
     {
+        if (TKData.State != TKState.Init)
+        {
+            TKSceneManager.Get.LoadTalnoRexMain();
+            return;
+        }
         switch (Director.inType)
         {
             case Director.InType.Book:
