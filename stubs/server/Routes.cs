@@ -222,7 +222,7 @@ namespace StubServer
 
     /// <summary>
     /// LICENCE RULE: every course card answered is refused, whatever the data folder holds:
-    /// timeleft "0", endtime in the past ("0" when it was a unix timestamp, else "2000-01-01 00:00:00").
+    /// timeleft "0", endtime in the past ("0" when it was a unix timestamp, else "2000-01-01 00:00:00"); no free trial (first_study "0").
     /// </summary>
     public static class LicenceRule
     {
@@ -233,6 +233,7 @@ namespace StubServer
             if (t is JObject o)
                 foreach (var p in o.Properties().ToList())
                 {
+                    if (p.Name.Equals("first_study", StringComparison.OrdinalIgnoreCase)) p.Value = "0"; // no free trial either
                     if (p.Name.Equals("card", StringComparison.OrdinalIgnoreCase) || p.Name.Equals("cards", StringComparison.OrdinalIgnoreCase))
                     {
                         found = true;
