@@ -24,6 +24,17 @@ namespace StubServer
             ["/tks/v1/register"] = "register",         // safekey, timestamp, phone, code, name, engname, password
         };
 
+        /// <summary>What the app saves comes back: a post to `post` with the field `field` changes the account's answer of `read`
+        /// (read/ACCOUNT.json; a new account's starts from the shared read.json) the way `keep` says.</summary>
+        static readonly (string post, string field, string read, Action<JObject, StubRequest> keep)[] Saves =
+        {
+            ("/tks/v1/setting", "setting", "/tks/v1/setting", (a, r) => Merge(a, Parse(r.Field("setting")))), // data: the posted values
+            ("/tks/v1/set_today_task", "task", "/tks/v1/today_task", (a, r) => Merge(a, Parse(r.Field("task")))), // data: the posted task list
+            ("/tks/v1/save_paster_data", "data", "/tks/v1/paster_data", (a, r) => Merge(a, Parse(r.Field("data")))), // data: the posted stickers
+            ("/tks/v1/update_interactive_classes", "classID", "/tks/v1/interactive_classes", KeepClass), // data.classes: the posted class
+            ("/tks/v1/task_data", "task", "/tks/v1/history", (a, r) => Merge(a, new JArray(HistoryEntry(r)), MergeArrayHandling.Concat)), // data: + the study
+        };
+
         const int SmsResendSeconds = 120;
         static readonly object smsGate = new object();
 
@@ -32,7 +43,7 @@ namespace StubServer
             string data = server.DataDir;
             switch (KindOf(r.Path, data))
             {
-                case null: return ServeFile(r, data);
+                case null: if (r.HasBody) Keep(r, server); return ServeFile(r, data);
                 case "login": return Login(r, data, needPassword: true);
                 case "speedy_login": return Login(r, data, needPassword: false);
                 case "login_sms": return LoginSms(r, data);
@@ -161,6 +172,49 @@ namespace StubServer
             return Error(1, "success");
         }
 
+        // ---- saves ----
+
+        static readonly object savesGate = new object();
+
+        static void Keep(StubRequest r, RunningServer server)
+        {
+            string who = r.Field("account");
+            foreach (var s in Saves.Where(s => string.Equals(s.post, r.Path, StringComparison.OrdinalIgnoreCase) && r.Field(s.field) != null && who != null && PostLog.SafeName(who) == who))
+                lock (savesGate)
+                    try
+                    {
+                        string own = Path.Combine(server.DataDir, s.read.Trim('/'), who + ".json"), shared = Path.Combine(server.DataDir, s.read.Trim('/') + ".json");
+                        var answer = (JObject)ReadJson(File.Exists(own) ? own : shared);
+                        s.keep(answer, r);
+                        Directory.CreateDirectory(Path.GetDirectoryName(own));
+                        File.WriteAllText(own, answer.ToString(Formatting.None));
+                    }
+                    catch (Exception e) { server.Log("not kept (" + s.read + " of '" + who + "'): " + e.Message); }
+        }
+
+        static void Merge(JObject answer, JToken data, MergeArrayHandling arrays = MergeArrayHandling.Replace) =>
+            answer.Merge(new JObject { ["data"] = data }, new JsonMergeSettings { MergeArrayHandling = arrays });
+
+        /// <summary>The posted class (WebData.UpdateInteractiveClasses) in the place of the one with its classID.</summary>
+        static void KeepClass(JObject answer, StubRequest r)
+        {
+            var c = new JObject();
+            foreach (string k in new[] { "classID", "bookID", "unitID", "beginTime", "endTime", "schedule" }) c[k] = r.Fields[k];
+            foreach (string k in new[] { "starMax", "starCount", "isEnd", "schedulePer" }) c[k] = Parse(r.Fields[k]); // int, bool, float, as read
+            var classes = (JArray)answer["data"]["classes"];
+            var old = classes.FirstOrDefault(o => (string)o["classID"] == (string)c["classID"]);
+            if (old != null) old.Replace(c); else classes.Add(c);
+        }
+
+        /// <summary>The posted study (TaskUpData) in the names of a history entry (HisDataItem).</summary>
+        static JObject HistoryEntry(StubRequest r)
+        {
+            var t = (JObject)Parse(r.Field("task"));
+            return new JObject { ["account"] = r.Field("account"), ["textbook"] = t["book"], ["level"] = t["level"], ["unit"] = t["unit"], ["score"] = t["score"],
+                                 ["word_score"] = t["word"], ["sentence_score"] = t["sentcence"], ["start_time"] = t["start_time"], ["end_time"] = t["end_time"],
+                                 ["dia_score"] = t["dialogue"], ["essay_score"] = t["essay"] };
+        }
+
         // ---- files ----
 
         static readonly string[] Hidden = { "users.json", "routes.json", "sms" };
@@ -198,6 +252,8 @@ namespace StubServer
             using (var reader = new JsonTextReader(new StreamReader(file, Encoding.UTF8)) { DateParseHandling = DateParseHandling.None })
                 return JToken.ReadFrom(reader);
         }
+
+        static JToken Parse(string json) => JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None });
 
         static StubResponse NotFound() => StubResponse.Json(new JObject { ["code"] = 404, ["msg"] = "not found" }, 404);
 
