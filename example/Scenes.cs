@@ -792,7 +792,7 @@ namespace Player
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController" },
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Fields = new[] { "TaskList/TaskCard._AllItem=null", "LevelBarManager/_Group/TK English_A1/Toggle.group=@LevelBarManager/_Group",
-                    "LevelBarManager/_Group/TK English_A2/Toggle.group=@LevelBarManager/_Group" },
+                    "LevelBarManager/_Group/TK English_A2/Toggle.group=@LevelBarManager/_Group", "TKFreeBar/Bars1.Books=@TKFreeBar/Bars1/TK Phonics" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
                     "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
@@ -807,6 +807,8 @@ namespace Player
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
                     "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
                     "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar/TK English=Image,Button", "TKFreeBar/BtnBar/TK Phonics=Image,Button", "TKFreeBar/Bars1=TalnoRex.TKFreeBook!", "TKFreeBar/Bars1/TK Phonics=RectTransform",
+                    "TKFreeBar/Bars1/TK Phonics/1=Image,Button", "TKFreeBar/Bars1/TK Phonics/1/Lock=Image,Button!", "TKFreeBar/Bars1/TK Phonics/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -848,7 +850,8 @@ namespace Player
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
                     "WorkBar/BeginBtn=WorkBar.BeginStudy", "WorkBar/RestBtn=WorkBar.BeginStudy", "WorkBar/HosBtn=WorkBar.OpenHistory", "WorkBar/CloseBtn=WorkBar.Close",
-                    "TKFreeBar/BtnBar/QuitBtn=TKFreeBar.QuitFree", "TKUnitBar/QuitBtn=TKUnitBar.OnQuit", "TKFreeBar/DownBar/YesBtn=TKFreeBar.StartDown",
+                    "TKFreeBar/BtnBar/QuitBtn=TKFreeBar.QuitFree", "TKFreeBar/BtnBar/TK English=TKFreeBar.OpenBar(0)", "TKFreeBar/BtnBar/TK Phonics=TKFreeBar.OpenBar(1)",
+                    "TKUnitBar/QuitBtn=TKUnitBar.OnQuit", "TKFreeBar/DownBar/YesBtn=TKFreeBar.StartDown",
                     "TKFreeBar/DownBar/NoBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/OverBar",
                     "TKFreeBar/OverBar/OkBtn=TKFreeBar.DownOver",
                     "TKHistoryData/CloseBtn=hide:TKHistoryData", "LevelBarManager/QuitBtn=LevelBarManager.OnQuitClick",
