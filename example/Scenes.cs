@@ -33,10 +33,11 @@ namespace Player
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
             "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
         static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        // TK 学习的单词游戏（下面三种）没有自己的录音器 GlobalRecordMark：TK 登录时起动、随 GlobalControl 保留的那个一直是 GlobalRecordMark.Get（自然拼读的段落朗读用它）
         // 打地鼠：五个地鼠洞（Mole 带按钮），题词卡；录音键的点击由游戏在运行时连上
         static SceneDef WhackAMole() => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WhackAMole" },
             Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
                 "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/Text=Text", "WhackAMole/wordCard/ipaText=Text" })
                 .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
@@ -45,7 +46,7 @@ namespace Player
         // 转盘：六个格子（图片与 Text），点转盘转到一个单词
         static SceneDef Turntable() => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TurntableGameCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TurntableGameCtrl" },
             Children = Voice.Concat(Stars("TurntableGameCtrl", "starGroupCtrl")).Concat(new[] {
                 "TurntableGameCtrl/NextPanel!", "TurntableGameCtrl/NextPanel/nextButton=Image,Button", "TurntableGameCtrl/recordPanelCtrl=RecordPanelCtrl", "TurntableGameCtrl/turntable=Image,Button",
                 "TurntableGameCtrl/recordText=Text" })
@@ -55,7 +56,7 @@ namespace Player
         // 少了什么：四张图片落下，一张被盖住（第 2 版由 maskImage 挡住），说出少了的单词
         static SceneDef WhatsMissing(string game, string group) => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", game },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", game },
             Children = Voice.Concat(Stars(game, "starGroupCtr")).Concat(new[] {
                 game + "/NextPanel/nextButton=Image,Button", game + "/recordPanelCtrl=RecordPanelCtrl", game + "/recordPanelCtrl/sentText=Text", game + "/imageGroupCtrl=" + group })
                 .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { game + "/imageGroupCtrl/imageList" + i + "=WhatsMissItemImageCtrl",
@@ -489,10 +490,10 @@ namespace Player
             },
 
             // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
-            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            // 场景里没有 CoreEngine 组件，也没有自己的录音器：用 TK 登录时起动、随 GlobalControl 保留下来的 GlobalRecordMark，评分由它自己解析后交给 PGameManager.Callback
             ["PhonicsPGame"] = new SceneDef
             {
-                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "PGameManager" },
                 Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
                     "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
                     "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
