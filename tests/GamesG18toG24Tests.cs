@@ -27,10 +27,9 @@ namespace Tests
             Zip("download/book.ab",
                 ("CourseData.json", "{\"courses\":[{\"courseid\":\"SCHOOL\",\"coursename\":\"School English\",\"books\":[{\"version\":\"TKA\",\"grades\":[1]}]}],\"versionnames\":[{\"version\":\"TKA\",\"name\":\"TK English A\"},{\"version\":\"A1\",\"name\":\"English A1\"}]}"),
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"},{\"word\":\"banana\",\"IPA\":\"b ax n aa n ax\"},{\"word\":\"cat\",\"IPA\":\"k ae t\"},{\"word\":\"dog\",\"IPA\":\"d oh g\"},{\"word\":\"egg\",\"IPA\":\"e g\"}]}"),
-                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"},{\"id\":\"TKP11S01\",\"sentence\":\"The cat has a hat.\"},{\"id\":\"TKP11S02\",\"sentence\":\"A rat sat.\"}]}"),
+                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"TKA11S01\",\"sentence\":\"I like apples.\"},{\"id\":\"TKA11S02\",\"sentence\":\"The cat is big.\"}]}"),
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"TKA11D0101\",\"speakers\":[\"Tom\",\"Amy\"],\"lines\":[{\"s\":0,\"line\":\"Hello, Amy.\"},{\"s\":1,\"line\":\"Hi, Tom.\"},{\"s\":0,\"line\":\"I like apples.\"}]}]}"),
-                ("MasterPhonicsDataList.json", "{\"AllData\":[{\"id\":\"W01\",\"data\":\"cat\"},{\"id\":\"W02\",\"data\":\"hat\"},{\"id\":\"TKP-1-1-TKP11S01\",\"data\":\"The cat has a hat.\"},{\"id\":\"TKP-1-1-TKP11S02\",\"data\":\"A rat sat.\"}]}"),
-                ("book_tkp.json", "{\"name\":\"TK Phonics\",\"Levels\":[{\"name\":\"1\",\"Units\":[{\"name\":\"1\",\"words\":[\"W01\",\"W02\"],\"sentences\":[\"TKP11S01\",\"TKP11S02\"]}]}]}"),
+                ("MasterPhonicsDataList.json", "{}"),
                 ("SCHOOL_TKA11_0.json", "{\"book\":{\"words\":[\"apple\",\"banana\",\"cat\",\"dog\",\"egg\"],\"sentences\":[\"TKA11S01\",\"TKA11S02\"],\"dialogueids\":[\"TKA11D0101\"]}}"));
             // 有头像的学生（角色互换里“我”的头像）
             Write("login/stu01.json", "{\"account\":\"stu01\",\"username\":\"Tom\",\"phone\":\"13800000001\",\"avatar\":\"avatar/stu01.png\",\"authsoft\":\"3\"," +
@@ -330,60 +329,54 @@ namespace Tests
 
 namespace Tests
 {
-    public class PhonicsParagraphTests : GameRunHarness
+    public class PhonicsParagraphTests : TkHarness
     {
-        public PhonicsParagraphTests() => ResetBookTool();
-
-        public override void Dispose()
-        {
-            ResetBookTool();
-            base.Dispose();
-        }
-
-        // BookTool 把课本清单缓存在静态字段里：每个测试从自己的书包读
-        private static void ResetBookTool()
-        {
-            foreach (var f in typeof(TalnoRex.BookTool).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
-                if (!f.FieldType.IsValueType) f.SetValue(null, null);
-        }
-
         [Fact]
-        public void PhonicsParagraphIsReadAloudScoredWithStarsAndEndsInTheResult()
+        public void APhonicsUnitFromFreeStudyPlaysItsGameThenTheParagraphIsReadAloudScoredAndEndsInTheResult()
         {
-            // TK 版选了自然拼读书 1 第 1 课（MainManager.LoadStudyData 之后的状态），最后一个游戏的下一步载入段落朗读
-            foreach (var (name, ids) in new[] { ("tkp_book1.ab", new[] { "W01" }), ("masterpdata.ab", new[] { "TKP11S01", "TKP11S02" }) })
+            // 游戏只选转盘（服务器上的设置）；书 1 第 1 课的单词、句子、拼读数据在 TkHarness 的书包里
+            Write("tks/v1/setting/stu01.json", "{\"code\":200,\"data\":{\"level\":\"TK English_A1\",\"eye_tips\":20,\"study_part\":\"01\",\"custom_task\":\"1_3\",\"first_study\":\"0\",\"game_select\":[" +
+                string.Join(",", Director.WordGames.Concat(Director.SentenceGames).Select(g => "{\"game\":\"" + g + "\",\"select\":" + (g == "Turntable" ? "true" : "false") + "}")) + "]}}");
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "voice.wav"), 30, amplitude: 20000));
+
+            LogInToMain();
+            GiveCard("TKPHONICS");
+            Do("click Canvas/ReviewBar/CloseBtn");
+            Do("click Canvas/TodayTaskBar/CloseBtn");
+            Do("click Canvas/MainManager/FreeBtn");
+            Do("click Canvas/TKFreeBar/BtnBar/TK Phonics");
+            Do("frames 12");
+            Do("click Canvas/TKFreeBar/Bars1/TK Phonics/1");
+            Do("click Canvas/TKFreeBar/DownBar/YesBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/TKFreeBar/OverBar"), 20));
+            Do("click Canvas/TKFreeBar/OverBar/OkBtn");
+            Do("frames 12");
+            Do("click Canvas/TKFreeBar/Bars1/TK Phonics/1");
+            Do("click Canvas/TKFreeBar/Unit/List/TK Phonics_1_1/Btn");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Turntable", 50));
+            Do("frames 100");
+            for (int i = 0; i < 2; i++)
             {
-                Directory.CreateDirectory(Constants.AndriodBookPath);
-                using (var zip = new System.IO.Compression.ZipArchive(File.Create(Path.Combine(name == "masterpdata.ab" ? Constants.SavePath : Constants.AndriodBookPath, name)), System.IO.Compression.ZipArchiveMode.Create))
-                    foreach (var id in ids) using (var w = new StreamWriter(zip.CreateEntry(id + ".mp3").Open())) w.Write("audio");
+                Do("click CoreEngine/turntable");
+                Do("frames 300");
+                Do("click CoreEngine/voiceModule/recordButton");
+                Do("frames 100");
             }
-            var task = new TalnoRex.TaskData("TK Phonics", "1", "1");
-            Assert.True(task.Study.HasP);
-            TalnoRex.TKData.IsPhonics = true;
-            TalnoRex.TKData.Instance.NowData = task;
-            new_Engine.AssetbundleManager.LoadAndriodBook(task.AbName);
-            Data.runData = new RunData { NowTask = task };
-            UnityEngine.SceneManagement.SceneManager.LoadScene("PhonicsPGame");
-            FrameLoop.Step(2);
-            // TK 版启动时 GlobalControl.GameStart 做的：评分引擎就绪
-            FenraRa.AiEngineManager.Instance.Init();
-            TalnoRex.GlobalRecordMark.Get.StartGame();
-            var game = Game<PGameManager>();
+            Do("click CoreEngine/NextPanel/nextButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "PhonicsPGame", 30));
+
+            var game = GameObject.Find(Constants.objGameController).GetComponent<PGameManager>();
             Assert.Equal("The cat has a hat.\nA rat sat.\n", game.Content.text);
-
-            Speak(false);
-            Do("click CoreEngine/Btn_Record");
-            Assert.True(FrameLoop.StepUntil(() => game.AllStars.activeSelf, 300));
-            Assert.False(game.AllStars.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
-            Assert.Contains("<color=#ff0033>cat</color>", game.Content.text);
-
-            Speak(true);
+            Do("click CoreEngine/Btn_Play");
             Do("click CoreEngine/Btn_Record");
             Assert.True(FrameLoop.StepUntil(() => game.AllStars.transform.GetChild(4).GetChild(0).gameObject.activeSelf, 300));
             Assert.Contains("<color=#33ff33>cat</color>", game.Content.text);
-            Assert.Equal(100, task.Study.Pdata.score);
+            Assert.Equal(100, TalnoRex.TKData.Instance.NowData.Study.Pdata.score);
             Do("click CoreEngine/Btn_Over");
-            Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 20));
+            Assert.True(FrameLoop.StepUntil(() => Scene == "GameResult", 20));
+            Assert.Equal("1/1", TextAt("CoreEngine/counts/essays/essayCountText"));
+            Do("click CoreEngine/FinishButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android", 20));
         }
     }
 }

@@ -39,16 +39,19 @@ namespace Tests
             Write("tks/v1/revoke_user.json", "{\"errorinfo\":{\"errorid\":1}}");
             Write("tks/v1/use_time.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"timesleft\":\"0\"}}");
             Write("download/android/VersionData.json", "{\"versions\":[{\"name\":\"word\",\"version\":\"1\"},{\"name\":\"book\",\"version\":\"1\"}," +
-                                                       "{\"name\":\"masterpdata\",\"version\":\"1\"},{\"name\":\"tk_a1\",\"version\":\"1\"}]}");
+                                                       "{\"name\":\"masterpdata\",\"version\":\"1\"},{\"name\":\"tk_a1\",\"version\":\"1\"},{\"name\":\"tkp_book1\",\"version\":\"1\"}]}");
             Zip("download/android/book.ab", ("CourseData.json", "{\"courses\":[],\"versionnames\":[]}"),
                 ("MasterWordList.json", "{\"wordlist\":[{\"word\":\"apple\",\"IPA\":\"ae p l\"},{\"word\":\"cat\",\"IPA\":\"k ae t\"}]}"),
-                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"s1\",\"sentence\":\"I like apples.\"},{\"id\":\"s2\",\"sentence\":\"The cat is big.\"}]}"),
+                ("MasterSentenceList.json", "{\"sentenceslist\":[{\"id\":\"s1\",\"sentence\":\"I like apples.\"},{\"id\":\"s2\",\"sentence\":\"The cat is big.\"},{\"id\":\"TKP11S01\",\"sentence\":\"The cat has a hat.\"},{\"id\":\"TKP11S02\",\"sentence\":\"A rat sat.\"}]}"),
                 ("MasterDialogueList.json", "{\"dialoguelist\":[{\"id\":\"d1\",\"speakers\":[\"A\",\"B\"],\"lines\":[{\"s\":0,\"line\":\"Hello.\"},{\"s\":1,\"line\":\"Hi.\"}]}]}"),
-                ("MasterPhonicsDataList.json", "{}"),
+                // 自然拼读书 1 第 1 课：单词是拼读数据的编号，句子的文字在句子表里（GetSents 读的地方）、在拼读数据里是 TKP-级别-单元-编号
+                ("MasterPhonicsDataList.json", "{\"AllData\":[{\"id\":\"W01\",\"data\":\"cat\"},{\"id\":\"W02\",\"data\":\"hat\"},{\"id\":\"TKP-1-1-TKP11S01\",\"data\":\"The cat has a hat.\"},{\"id\":\"TKP-1-1-TKP11S02\",\"data\":\"A rat sat.\"}]}"),
+                ("book_tkp.json", "{\"name\":\"TK Phonics\",\"Levels\":[{\"name\":\"1\",\"Units\":[{\"name\":\"1\",\"words\":[\"W01\",\"W02\"],\"sentences\":[\"TKP11S01\",\"TKP11S02\"],\"dialogues\":[]}]}]}"),
                 ("book_tk.json", "{\"name\":\"TK English\",\"Levels\":[{\"name\":\"A1\",\"Units\":[{\"name\":\"1\",\"words\":[\"apple\"],\"sentences\":[\"s1\"],\"dialogues\":[]}," +
                                  "{\"name\":\"2\",\"words\":[\"cat\",\"dog\"],\"sentences\":[\"s2\"],\"dialogues\":[\"d1\"]},{\"name\":\"3\",\"words\":[\"egg\"],\"sentences\":[],\"dialogues\":[]}]}]}"));
             Zip("download/android/word.ab", ("model.txt", "words"));
-            Zip("download/android/masterpdata.ab", ("MasterPhonicsDataList.json", "{}"));
+            Zip("download/android/masterpdata.ab", ("W01.png", "cat"), ("W02.png", "hat"), ("TKP11S01.mp3", "audio"), ("TKP11S02.mp3", "audio"));
+            Zip("download/android/tkp_book1.ab", ("readme.txt", "TK Phonics 1"));
             Zip("download/android/tk_a1.ab", ("readme.txt", "TK English A1"));
         }
 
