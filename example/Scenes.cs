@@ -33,10 +33,11 @@ namespace Player
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
             "CoreEngine/voiceModule/_waitCover/WaitText", "CoreEngine/voiceModule/_waitCover/ConfirmDialog" };
         static readonly string[] VoiceClicks = { "CoreEngine/voiceModule/recordButton=VoiceModule.onRecordButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" };
+        // TK 学习的单词游戏（下面三种）没有自己的录音器 GlobalRecordMark：TK 登录时起动、随 GlobalControl 保留的那个一直是 GlobalRecordMark.Get（自然拼读的段落朗读用它）
         // 打地鼠：五个地鼠洞（Mole 带按钮），题词卡；录音键的点击由游戏在运行时连上
         static SceneDef WhackAMole() => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "WhackAMole" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WhackAMole" },
             Children = Voice.Concat(Stars("WhackAMole", "starGroupCtrl")).Concat(new[] {
                 "WhackAMole/NextPanel/nextButton=Image,Button", "WhackAMole/recordPanelCtrl=RecordPanelCtrl", "WhackAMole/wordCard=WordCard", "WhackAMole/wordCard/Text=Text", "WhackAMole/wordCard/ipaText=Text" })
                 .Concat(Enumerable.Range(0, 6).Select(i => "WhackAMole/moles" + i + "=Mole,Image,Button")).ToArray(),
@@ -45,7 +46,7 @@ namespace Player
         // 转盘：六个格子（图片与 Text），点转盘转到一个单词
         static SceneDef Turntable() => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "TurntableGameCtrl" },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TurntableGameCtrl" },
             Children = Voice.Concat(Stars("TurntableGameCtrl", "starGroupCtrl")).Concat(new[] {
                 "TurntableGameCtrl/NextPanel!", "TurntableGameCtrl/NextPanel/nextButton=Image,Button", "TurntableGameCtrl/recordPanelCtrl=RecordPanelCtrl", "TurntableGameCtrl/turntable=Image,Button",
                 "TurntableGameCtrl/recordText=Text" })
@@ -55,7 +56,7 @@ namespace Player
         // 少了什么：四张图片落下，一张被盖住（第 2 版由 maskImage 挡住），说出少了的单词
         static SceneDef WhatsMissing(string game, string group) => new SceneDef
         {
-            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", game },
+            Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", game },
             Children = Voice.Concat(Stars(game, "starGroupCtr")).Concat(new[] {
                 game + "/NextPanel/nextButton=Image,Button", game + "/recordPanelCtrl=RecordPanelCtrl", game + "/recordPanelCtrl/sentText=Text", game + "/imageGroupCtrl=" + group })
                 .Concat(Enumerable.Range(0, 4).SelectMany(i => new[] { game + "/imageGroupCtrl/imageList" + i + "=WhatsMissItemImageCtrl",
@@ -489,10 +490,10 @@ namespace Player
             },
 
             // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
-            // 场景里没有 CoreEngine 组件：评分由 GlobalRecordMark 自己解析后交给 PGameManager.Callback（有 CoreEngine 时它把结果转给 CoreEngine）
+            // 场景里没有 CoreEngine 组件，也没有自己的录音器：用 TK 登录时起动、随 GlobalControl 保留下来的 GlobalRecordMark，评分由它自己解析后交给 PGameManager.Callback
             ["PhonicsPGame"] = new SceneDef
             {
-                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "PGameManager" },
+                Controller = new[] { "UnityEngine.AudioSource", "AudioController", "PGameManager" },
                 Children = new[] { "Canvas/BG", "PGameManager/Content=Text", "PGameManager/AllStars/s0/on!", "PGameManager/AllStars/s1/on!", "PGameManager/AllStars/s2/on!", "PGameManager/AllStars/s3/on!", "PGameManager/AllStars/s4/on!", "PGameManager/F/Star_F", "PGameManager/A/Star_A", "PGameManager/I/Star_I",
                     "PGameManager/Btn_Play=Image,Button", "PGameManager/Btn_Play/Plan=Image!", "PGameManager/Btn_Record=Image,Button", "PGameManager/Btn_Playback=Image,Button",
                     "PGameManager/Btn_Playback/Plan=Image!", "PGameManager/Plan_record=Image!", "PGameManager/Btn_Stop=Image,Button", "PGameManager/Btn_Over=Image,Button" }
@@ -792,7 +793,7 @@ namespace Player
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController" },
                 Alias = new Dictionary<string, string> { ["HisBar"] = "TKHistoryData", ["Books"] = "TK English" },
                 Fields = new[] { "TaskList/TaskCard._AllItem=null", "LevelBarManager/_Group/TK English_A1/Toggle.group=@LevelBarManager/_Group",
-                    "LevelBarManager/_Group/TK English_A2/Toggle.group=@LevelBarManager/_Group" },
+                    "LevelBarManager/_Group/TK English_A2/Toggle.group=@LevelBarManager/_Group", "TKFreeBar/Bars1.Books=@TKFreeBar/Bars1/TK Phonics" },
                 Children = TkGlobal.Concat(new[] {
                     "MainManager/HeadIcon=RawImage", "MainManager/UserName=Text", "MainManager/NoTask!", "MainManager/LoadBar!",
                     "MainManager/SetBtn=Image,Button", "MainManager/GameBtn=Image,Button", "MainManager/FreeBtn=Image,Button", "MainManager/HisBtn=Image,Button", "MainManager/LevelBtn=Image,Button", "MainManager/OLBtn=Image,Button",
@@ -807,6 +808,8 @@ namespace Player
                     "WorkBar/RestBtn=Image,Button", "WorkBar/CloseBtn=Image,Button",
                     "TKFreeBar/BtnBar!", "TKFreeBar/BtnBar/QuitBtn=Image,Button", "TKFreeBar/Bars0=TalnoRex.TKFreeBook!", "TKFreeBook/TK English=RectTransform", "TKFreeBook/TK English/A",
                     "TKFreeBook/TK English/A/Title", "TKFreeBook/TK English/A/1=Image,Button", "TKFreeBook/TK English/A/1/Lock=Image,Button!", "TKFreeBook/TK English/A/1/Lock/Icon=Image",
+                    "TKFreeBar/BtnBar/TK English=Image,Button", "TKFreeBar/BtnBar/TK Phonics=Image,Button", "TKFreeBar/Bars1=TalnoRex.TKFreeBook!", "TKFreeBar/Bars1/TK Phonics=RectTransform",
+                    "TKFreeBar/Bars1/TK Phonics/1=Image,Button", "TKFreeBar/Bars1/TK Phonics/1/Lock=Image,Button!", "TKFreeBar/Bars1/TK Phonics/1/Lock/Icon=Image",
                     "TKFreeBar/Unit=TalnoRex.TKUnitBar!", "TKUnitBar/Name=Text", "TKUnitBar/QuitBtn=Image,Button", "TKUnitBar/List/Card!", "TKUnitBar/List/Card/Btn=Image,Button",
                     "TKUnitBar/List/Card/Btn/Head=Image" })
                     .Concat(TkScenes.Stars("TKUnitBar/List/Card/Stars"))
@@ -848,7 +851,8 @@ namespace Player
                     "ReviewBar/StartBtn=ReviewBar.StartStudy", "ReviewBar/SetBtn=ReviewBar.OpenSetting", "ReviewBar/CloseBtn=ReviewBar.Close",
                     "TodayTaskBar/SetBtn=TodayTaskBar.SetTingClick", "TodayTaskBar/CloseBtn=TodayTaskBar.Close", "TodayItem=TodayItem.OnClick",
                     "WorkBar/BeginBtn=WorkBar.BeginStudy", "WorkBar/RestBtn=WorkBar.BeginStudy", "WorkBar/HosBtn=WorkBar.OpenHistory", "WorkBar/CloseBtn=WorkBar.Close",
-                    "TKFreeBar/BtnBar/QuitBtn=TKFreeBar.QuitFree", "TKUnitBar/QuitBtn=TKUnitBar.OnQuit", "TKFreeBar/DownBar/YesBtn=TKFreeBar.StartDown",
+                    "TKFreeBar/BtnBar/QuitBtn=TKFreeBar.QuitFree", "TKFreeBar/BtnBar/TK English=TKFreeBar.OpenBar(0)", "TKFreeBar/BtnBar/TK Phonics=TKFreeBar.OpenBar(1)",
+                    "TKUnitBar/QuitBtn=TKUnitBar.OnQuit", "TKFreeBar/DownBar/YesBtn=TKFreeBar.StartDown",
                     "TKFreeBar/DownBar/NoBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/DownBar", "TKFreeBar/OverBar/OkBtn=hide:TKFreeBar/OverBar",
                     "TKFreeBar/OverBar/OkBtn=TKFreeBar.DownOver",
                     "TKHistoryData/CloseBtn=hide:TKHistoryData", "LevelBarManager/QuitBtn=LevelBarManager.OnQuitClick",
