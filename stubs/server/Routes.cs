@@ -178,8 +178,9 @@ namespace StubServer
 
         static void Keep(StubRequest r, RunningServer server)
         {
-            string who = r.Field("account");
-            foreach (var s in Saves.Where(s => string.Equals(s.post, r.Path, StringComparison.OrdinalIgnoreCase) && r.Field(s.field) != null && who != null && PostLog.SafeName(who) == who))
+            string who = AccountOf(r);   // the same account file that its read is answered from
+            if (who == null) return;
+            foreach (var s in Saves.Where(s => string.Equals(s.post, r.Path, StringComparison.OrdinalIgnoreCase) && r.Field(s.field) != null))
                 lock (savesGate)
                     try
                     {
@@ -227,8 +228,8 @@ namespace StubServer
             if (bad) return NotFound();
             string rel = Path.Combine(seg);
             var candidates = new List<string>();
-            string who = r.Field("account") ?? r.Field("userName") ?? r.Field("phone");
-            if (who != null && PostLog.SafeName(who) == who && who.Trim('.') != "") candidates.Add(Path.Combine(rel, who + ".json"));
+            string who = AccountOf(r);
+            if (who != null) candidates.Add(Path.Combine(rel, who + ".json"));
             candidates.Add(rel + ".json");
             candidates.Add(rel);
             if (seg[0] == "posted") candidates.Add(rel + ".jsonl");
@@ -247,13 +248,16 @@ namespace StubServer
         }
 
         /// <summary>Reads a JSON file keeping date-like strings as they are written.</summary>
-        static JToken ReadJson(string file)
-        {
-            using (var reader = new JsonTextReader(new StreamReader(file, Encoding.UTF8)) { DateParseHandling = DateParseHandling.None })
-                return JToken.ReadFrom(reader);
-        }
+        static JToken ReadJson(string file) => Parse(File.ReadAllText(file, Encoding.UTF8));
 
         static JToken Parse(string json) => JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None });
+
+        /// <summary>The account that a request names (field account, else userName, else phone) when it is safe as a file name, else null.</summary>
+        static string AccountOf(StubRequest r)
+        {
+            string who = r.Field("account") ?? r.Field("userName") ?? r.Field("phone");
+            return who != null && PostLog.SafeName(who) == who && who.Trim('.') != "" ? who : null;
+        }
 
         static StubResponse NotFound() => StubResponse.Json(new JObject { ["code"] = 404, ["msg"] = "not found" }, 404);
 
