@@ -343,16 +343,7 @@ namespace Tests
             GiveCard("TKPHONICS");
             Do("click Canvas/ReviewBar/CloseBtn");
             Do("click Canvas/TodayTaskBar/CloseBtn");
-            Do("click Canvas/MainManager/FreeBtn");
-            Do("click Canvas/TKFreeBar/BtnBar/TK Phonics");
-            Do("frames 12");
-            Do("click Canvas/TKFreeBar/Bars1/TK Phonics/1");
-            Do("click Canvas/TKFreeBar/DownBar/YesBtn");
-            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/TKFreeBar/OverBar"), 20));
-            Do("click Canvas/TKFreeBar/OverBar/OkBtn");
-            Do("frames 12");
-            Do("click Canvas/TKFreeBar/Bars1/TK Phonics/1");
-            Do("click Canvas/TKFreeBar/Unit/List/TK Phonics_1_1/Btn");
+            StudyFreeUnit("TK Phonics", "Canvas/TKFreeBar/Bars1/TK Phonics/1", "TK Phonics_1_1");
             Assert.True(FrameLoop.StepUntil(() => Scene == "Turntable", 50));
             Do("frames 100");
             for (int i = 0; i < 2; i++)

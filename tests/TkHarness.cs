@@ -86,6 +86,21 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android" && Shown("Canvas/ReviewBar"), 100));
         }
 
+        /// <summary>自由学习：打开这本书的页（tab），第一次先下载这一级（level）的课本，再打开它的单元表，点单元（unit）开始学习。</summary>
+        protected static void StudyFreeUnit(string tab, string level, string unit)
+        {
+            Do("click Canvas/MainManager/FreeBtn");
+            Do("click Canvas/TKFreeBar/BtnBar/" + tab);
+            Do("frames 12");
+            Do("click " + level);
+            Do("click Canvas/TKFreeBar/DownBar/YesBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/TKFreeBar/OverBar"), 20));
+            Do("click Canvas/TKFreeBar/OverBar/OkBtn");
+            Do("frames 12");
+            Do("click " + level);
+            Do("click Canvas/TKFreeBar/Unit/List/" + unit + "/Btn");
+        }
+
         /// <summary>卡片检查通过后的状态：登录得到的课程卡里有这一级且未到期（服务器替身从不给出这样的卡）。</summary>
         protected static void GiveCard(string id)
         {

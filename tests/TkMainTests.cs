@@ -141,21 +141,12 @@ namespace Tests
         [Fact]
         public void PreparesBackButtonInATkStudyReturnsToTheMainScreen()
         {
-            const string Unit1 = "Canvas/TKFreeBar/Bars0/TK English/A/1";
             SelectTurntableAndCheckerboard("11");
             LogInToMain();
             GiveCard("TKAI-A1");
             Do("click Canvas/ReviewBar/CloseBtn");
             Do("click Canvas/TodayTaskBar/CloseBtn");
-            Do("click Canvas/MainManager/FreeBtn");
-            Do("frames 12");
-            Do("click " + Unit1);
-            Do("click Canvas/TKFreeBar/DownBar/YesBtn");
-            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/TKFreeBar/OverBar"), 20));
-            Do("click Canvas/TKFreeBar/OverBar/OkBtn");
-            Do("frames 12");
-            Do("click " + Unit1);
-            Do("click Canvas/TKFreeBar/Unit/List/TK English_A1_3/Btn");
+            StudyFreeUnit("TK English", "Canvas/TKFreeBar/Bars0/TK English/A/1", "TK English_A1_3");
             Assert.True(FrameLoop.StepUntil(() => Scene == "Prepare", 50));
             Do("click CoreEngine/backButton");
             Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android", 50));
