@@ -896,7 +896,7 @@ namespace TalnoRex
                         PhonicsData.DataObj pd = BookTool.GetPData(PID);
                         if (pd.data == item.word)
                         {
-                            PWords.Add(pd.data, pd.id);
+                            PWords[pd.data] = pd.id;
                         }
                     }
 
@@ -907,7 +907,7 @@ namespace TalnoRex
                 ReviewBookData.book.sentences.Add(item.word);
                 if (BookTool.IsTKP(item.textbook))
                 {
-                    PSens.Add(item.word, "TKP-" + item.level + "-" + item.unit + "-" + item.word);
+                    PSens[item.word] = "TKP-" + item.level + "-" + item.unit + "-" + item.word;
                 }
             }
             Debug.Log(Tools.GetTimeStamp());
