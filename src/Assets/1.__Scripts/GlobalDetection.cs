@@ -251,8 +251,6 @@ public class GlobalDetection : MonoBehaviour
                         }
                         
                     }));
-                }, delegate
-                {
                 }));
             }));
         }
@@ -449,8 +447,6 @@ public class GlobalDetection : MonoBehaviour
                     }
 
                 }));
-            }, delegate
-            {
             }));
         }));
     }

@@ -154,9 +154,6 @@ public class SettingsPanel : MonoBehaviour
                             SceneManager.LoadScene(0);
                         }));
                     }));
-                }, () =>
-                {
-                    //失败
                 }));
             }));
         }
