@@ -55,6 +55,7 @@ public class InterchangeDialogue : MonoBehaviour
             if (isFirst == true)
             {
                 Transform itemObj = InstanceDialogueContent(dialogueObj.lines[orderIndex].s);
+                oldDialoguePanel = itemObj;
                 SetDialogueContent(itemObj, orderIndex);
                 if (dialogueObj.lines[orderIndex].s == times)
                 {
