@@ -216,6 +216,14 @@ public class WhackAMole : GameModule
                 img2.SetActive(false);
             }
         }
+        isChange = false;
+        for (int j = 0; j < wordList.Count; j++)
+        {
+            if (wordList[timeList[j]].Trim() == word)
+            {
+                correctMole = moles[moleList[j]];
+            }
+        }
         for (int i = 0; i < wordList.Count; i++)
         {
             Mole mole = moles[moleList[i]];
@@ -280,7 +288,6 @@ public class WhackAMole : GameModule
             }
             yield return new WaitForSeconds(0.5f);
         }
-        isChange = false;
         elementIndex++;
     }
 
