@@ -64,6 +64,13 @@ public class DownloadImage : MonoBehaviour
         Debug.Log(url);
         downloadOperation = new WWW(url);
         yield return downloadOperation;
+        if (!string.IsNullOrEmpty(downloadOperation.error))
+        {
+            Debug.LogError(downloadOperation.error);
+            isDownload = false;
+            button.SetActive(true);
+            yield break;
+        }
         Debug.Log(saveLocalPath + "/" + AssetName);
         // 将下载的资源保存到本地
         FileInfo t = new FileInfo(saveLocalPath + "/" + AssetName);
