@@ -189,8 +189,8 @@ public class GameScorePanelCtrl : MonoBehaviour
             string path = Constants.pathPrefabRes + "IPAPanelMini";
 
             ipaPane = Instantiate<IPAPanel>(Resources.Load<IPAPanel>(path));
+            ipaPane.transform.SetParent(this.transform, false);
             ipaPane.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-            ipaPane.transform.SetParent(this.transform);
         }
     }
 }
