@@ -92,6 +92,8 @@ public class LuckDraw : MonoBehaviour
             return;
         }
         _Kuang.gameObject.SetActive(true);
+        index_2 = 0;
+        kuang_rollTimes = 0;
         _playKuang = true;
     }
 
