@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
@@ -81,7 +82,7 @@ public class ExplainBoard : MonoBehaviour
         else
         {
             ResultData resultdata = JsonMapper.ToObject<ResultData>(postData.text);
-            if (resultdata != null)
+            if (resultdata != null && resultdata.trans_result != null && resultdata.trans_result.Any())
             {
                 Debug.Log(resultdata.trans_result[0].src + ": " + resultdata.trans_result[0].dst);
                 foreach (var result in resultdata.trans_result)
