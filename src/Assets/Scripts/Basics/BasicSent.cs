@@ -474,6 +474,7 @@ public class BasicSent : GameModule
                     () =>
                     {
                     }, false);
+                isRecord = false;
                 return;
             }
             startObj.SetActive(false);
@@ -501,6 +502,10 @@ public class BasicSent : GameModule
                 RecordTools.SetTime(recordSentTime, stopButton.transform.parent.GetComponent<PieChart>(), onStopButtonClicked);
                 Chivox.StartRecord(sentTextNow, recordType, recordSentTime);
             }
+        }
+        else
+        {
+            isRecord = false;
         }
     }
 
