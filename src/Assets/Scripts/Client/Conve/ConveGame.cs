@@ -264,9 +264,9 @@ public class ConveGame : GameModule
             _CardsManager.Enqueue(go);
         }
         _letters1.name = _letterList[0];
-        _letters2.name = _letterList[1];
+        _letters2.name = _letterList.Count > 1 ? _letterList[1] : "";
         _letters1.GetComponent<Text>().text = _letterList[0];
-        _letters2.GetComponent<Text>().text = _letterList[1];
+        _letters2.GetComponent<Text>().text = _letterList.Count > 1 ? _letterList[1] : "";
     }
 
     /// <summary>
