@@ -39,6 +39,8 @@ public class CoreEngine : MonoBehaviour {
     private void Update() {
         RecordTools.Update();
         if (isResult) {
+            isResult = false;
+            try {
             JsonData jResult = JsonMapper.ToObject(Chivox.Result);
             File.WriteAllText(Application.streamingAssetsPath + "/Test.json", Chivox.Result);
             List<String> charaList = new List<string>();
@@ -123,6 +125,7 @@ public class CoreEngine : MonoBehaviour {
                 Debug.Log(coreType);
                 switch (coreType) {
                     case "en.word.score":
+                        _PrcType = Prctype.word;
                         Chivox.WordGrade = int.Parse(jResult["result"]["overall"].ToString());
                         if (wordList.Contains(Chivox.SentText)) {
                             int score = (int)Chivox.WordGrade + 20;
@@ -167,7 +170,7 @@ public class CoreEngine : MonoBehaviour {
                         }
                         break;
                     case "en.sent.score":
-
+                        _PrcType = Prctype.sen;
                         Chivox.Integrity = int.Parse(jResult["result"]["integrity"].ToString());
                         Chivox.Accuracy = int.Parse(jResult["result"]["accuracy"].ToString());
                         Chivox.FluencyOverall = int.Parse(jResult["result"]["fluency"]["overall"].ToString());
@@ -182,7 +185,7 @@ public class CoreEngine : MonoBehaviour {
                         }
                         for (int i = 0; i < str.Length; i++) {
                             WordBankObj.CharaObj charaObj;
-                            if (charalist.Count != 0) {
+                            if (charalist.Count != 0 && i + charalist[0].chara.Length <= str.Length) {
                                 var s = str.ToCharArray(i, charalist[0].chara.Length);
                                 string s1 = string.Join("", s);
                                 if (s1.ToLower().Equals(charalist[0].chara.ToLower())) {
@@ -242,6 +245,12 @@ public class CoreEngine : MonoBehaviour {
                 voiceModule.IsCalculating = false;
             }
             SetPrc();
+            } catch (System.Exception) {
+                if (voiceModule) {
+                    voiceModule.IsCalculating = false;
+                }
+                throw;
+            }
         }
     }
 
