@@ -97,7 +97,7 @@ namespace new_Engine
 				{
 					BookBundle.Unload(true);
 				}
-				string path = SavePath + "/" + pBookName + ".ab";
+				string path = "file://" + SavePath + "/" + pBookName + ".ab";
 				Debug.Log(path);
 				using (WWW www = WWW.LoadFromCacheOrDownload(path, 5))
 				{
@@ -108,6 +108,8 @@ namespace new_Engine
 					if (!string.IsNullOrEmpty(www.error))
 					{
 						Debug.Log("[errer]" + www.error);
+						BookBundle = null;
+						stopCallBak();
 						yield break;
 					}
 					BookBundle = www.assetBundle;
