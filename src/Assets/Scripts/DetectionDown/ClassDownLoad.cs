@@ -47,6 +47,11 @@ public class ClassDownLoad
 
                     yield return 0;
                 }
+                if (request.isNetworkError || request.isHttpError)
+                {
+                    Debug.LogError(request.error);
+                    continue;
+                }
                 FileInfo file = new FileInfo(Constants.SavePath + "/" + tempName);
                 if (!Directory.Exists(Constants.SavePath))
                 {
