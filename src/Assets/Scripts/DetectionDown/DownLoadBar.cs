@@ -94,7 +94,7 @@ public class DownLoadBar : MonoBehaviour
             }
             else
             {
-                if (serverltemObj.version != localltemObj.version)
+                if (serverltemObj != null && serverltemObj.version != localltemObj.version)
                 {
                     type = ClassDownType.updata;
                     _booksload.Add(bookname);

@@ -121,7 +121,7 @@ public class ExerPanelBookCtrl : MonoBehaviour
             {
                 isAB = true;
 
-                if (bookSersion.version != Data.FindServerVersion(bookName).version)
+                if (Data.FindServerVersion(bookName) != null && bookSersion.version != Data.FindServerVersion(bookName).version)
                 {
                     starsBG.SetActive(false);
                     grayImage.SetActive(false);
