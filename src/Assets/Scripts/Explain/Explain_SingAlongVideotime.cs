@@ -41,6 +41,7 @@ public class SingVedioCtrl : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             _VideoPlayer.Pause();
             _Play.gameObject.SetActive(true);
         });
+        _VideoPlayer.loopPointReached -= NextLink;
         _VideoPlayer.loopPointReached += NextLink;
     }
 
