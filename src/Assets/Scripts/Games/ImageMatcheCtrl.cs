@@ -234,7 +234,12 @@ public class ImageMatcheCtrl : GameModule {
             }else{
                 recordCount++;
                 if(recordCount >= 3){
-                    InitOther();
+                    if(wordList.Count <= 0){
+                        isStart = true;
+                        endImageObj.SetActive(true);
+                    }else{
+                        InitOther();
+                    }
                     return;
                 }
                 isStart = false;
