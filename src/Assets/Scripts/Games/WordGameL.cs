@@ -153,7 +153,7 @@ public class WordGameLCtrl : GameModule {
                 wordList.Add(item.Key);
             }
 
-            for(int i = 0; i < wordsIma_Light3.Count; i++){
+            for(int i = 0; i < wordsIma_Light3.Count && i < wordList.Count; i++){
                 string word = wordList[i];
                 wordsIma_Light3[i].   GetComponent<Image>().sprite = Tools.          LoadWordSprite(WordGameSLManager.wordImageDic[word]);
                 buttons_Light3 [i].   GetComponent<Button>().onClick.RemoveAllListeners();
