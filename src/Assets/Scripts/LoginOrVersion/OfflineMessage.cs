@@ -54,6 +54,7 @@ public class OfflineMessage : MonoBehaviour {
             _timestamp = Tools.GetTimeStamp(true);
             _safeKey = Tools.UserMd5(Constants.TKsecretid + _timestamp);
             Debug.Log("检测登陆状态！");
+            form = new WWWForm();
             form.AddField("safekey", _safeKey, System.Text.Encoding.UTF8);
             form.AddField("timestamp", _timestamp, System.Text.Encoding.UTF8);
             form.AddField("account", _account, System.Text.Encoding.UTF8);
