@@ -52,6 +52,7 @@ public class AIRandMove : MonoBehaviour
     public void StartMove()
     {
         Change();
+        timeCounter1 = 0;
         isStartMove = true;
     }
 
