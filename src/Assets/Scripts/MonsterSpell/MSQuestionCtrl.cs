@@ -25,7 +25,7 @@ public class MSQuestionCtrl : MonoBehaviour
         {
             if (wordList.Count == 0)
             {
-                AddWord(words[0]);
+                AddWord(words[index]);
             }
         }
     }
