@@ -37,6 +37,7 @@ public class MonsterCtrl : MonoBehaviour
                 s.Append(rectTransform.DOLocalMoveX(-1680, audioClip.length));
                 break;
         }
+        s.AppendCallback(() => action?.Invoke());
     }
 
     public void Init(List<Transform> transforms)
