@@ -148,7 +148,7 @@ public class WordMoveCtrl : MonoBehaviour, IDragHandler, IBeginDragHandler, IPoi
                 transform.SetParent(sentenceTransform);
                 Sequence s = DOTween.Sequence();
                 s.Append(rectTransform.DOLocalRotate(new Vector3(0, 0, 0), 0.5f));
-                MSGameSentenceCtrl.newWordPosx += GetComponent<RectTransform>().rect.width;
+                MSGameSentenceCtrl.newWordPosx += GetComponent<RectTransform>().rect.width * GetComponent<RectTransform>().lossyScale.x;
                 Debug.Log("进入");
             }
             else
