@@ -54,7 +54,7 @@ public class CameraCtrl : MonoBehaviour
 
     public void SwitchToWebcam()
     {
-        if (frontCam.isPlaying)
+        if (frontCam != null && frontCam.isPlaying)
         {
             gameObject.SetActive(false);
         }
