@@ -87,7 +87,7 @@ public class BookVideoSelectUnitPanel_UnitCtrl : MonoBehaviour
         else
         {
             isAB = true;
-            if (bookSersion.version != Data.FindServerVersion(bookName).version)
+            if (serverBookSersion != null && bookSersion.version != serverBookSersion.version)
             {
                 bgImage.SetActive(true);
                 updateButton.gameObject.SetActive(true);
