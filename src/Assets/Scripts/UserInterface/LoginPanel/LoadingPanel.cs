@@ -117,6 +117,13 @@ public class LoadingPanel : MonoBehaviour
         Debug.Log(tempUrl);
         downloadOperation = new WWW(tempUrl);
         yield return downloadOperation;
+        if (!string.IsNullOrEmpty(downloadOperation.error))
+        {
+            Debug.Log(downloadOperation.error);
+            yield return new WaitForSecondsRealtime(1f);
+            StartCoroutine(DownLoadAssetsWithDependencies2Local(AssetsHost, AssetName, saveLocalPath, stopCallBake));
+            yield break;
+        }
         FileInfo myFile = new FileInfo(saveLocalPath + "/" + AssetName);
         if (!Directory.Exists(saveLocalPath))
         {
