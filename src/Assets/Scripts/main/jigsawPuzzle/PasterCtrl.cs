@@ -111,6 +111,10 @@ public class PasterCtrl : MonoBehaviour, IBeginDragHandler,IDragHandler,IEndDrag
             Debug.Log("[parent]-->" + eventData.pointerCurrentRaycast.gameObject.name);
             transform.SetParent(GameObject.Find("Canvas/House").transform);
         }
+        else
+        {
+            this.ResetParent();
+        }
         transform.GetComponent<Image>().raycastTarget = true;
         isDrag = false;
     }
