@@ -13,6 +13,7 @@ public class GameSentenceQorS : GameModule {
     
     private GameObject[] _PesonState = new GameObject[3];
     private bool _isright = true;
+    private bool _isSelected = false;
 
     private Text _qusionBar;
     private Text _answerBar;
@@ -47,6 +48,7 @@ public class GameSentenceQorS : GameModule {
 
         _qusionBar.text = "";
         _answerBar.text = "";
+        _isSelected = false;
         
         _card1 = GameObject.Find("Card1").transform.GetComponent<Button>();
         _card2 = GameObject.Find("Card2").transform.GetComponent<Button>();
@@ -177,6 +179,11 @@ public class GameSentenceQorS : GameModule {
 
     private void ImageSelect(Button _btn)
     {
+        if (_isSelected)
+        {
+            return;
+        }
+        _isSelected = true;
         GameObject check = _btn.gameObject.transform.GetChild(1).GetChild(0).gameObject;
         check.SetActive(true);
         if (_CheckName == _btn.gameObject.name)
