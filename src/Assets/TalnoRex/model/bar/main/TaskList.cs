@@ -30,6 +30,11 @@ namespace TalnoRex
                 {
                     card.gameObject.SetActive(false);
                 }
+                for (int i = 1; i < Cards.Count; i++)
+                {
+                    Destroy(Cards[i].gameObject);
+                }
+                Cards.RemoveRange(1, Cards.Count - 1);
             }
 
 
