@@ -111,7 +111,9 @@ public class Loading_Android : MonoBehaviour
 				//下载出错
 				Debug.Log ("[url:]" + downLoadUrl);
 				Debug.LogError (downloadOperation.error);
-				stopCallBake();
+				yield return new WaitForSecondsRealtime (1f);
+				downNum--;
+				DownLoad ();
 			}
     }
 		
