@@ -101,7 +101,7 @@ namespace TalnoRex
         {
             bool state = false;
             SettingData data = JsonUtility.FromJson<SettingData>(json);
-            if (data.code == 200)
+            if (data != null && data.code == 200)
             {
                 state = true;
                 SetData = data.data;

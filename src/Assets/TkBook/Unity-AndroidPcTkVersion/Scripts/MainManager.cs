@@ -113,7 +113,10 @@ public class MainManager : MonoBehaviour
             if (TKData.Instance.SetSetting(str))
                 action?.Invoke();
             else
+            {
                 Debug.LogError("读取失败");
+                ADHint.Get.SetHint("网络错误或信息错误,请重试", false, null, "取消", () => LoadSet(action), "重试");
+            }
         }));
     }
 
