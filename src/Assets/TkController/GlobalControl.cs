@@ -407,6 +407,7 @@ namespace TalnoRex
             }
             else
             {
+                action?.Invoke();
                 Debug.Log("[网络错误]" + w.error);
             }
         }
@@ -435,6 +436,7 @@ namespace TalnoRex
             }
             else
             {
+                action?.Invoke();
                 Debug.Log("[网络错误]" + w.error);
             }
         }
