@@ -84,6 +84,9 @@ namespace TalnoRex
         public void CancelRecord()
         {
             _engine.Cancel();
+            if (!IsRecord) return;
+            IsRecord = false;
+            _SetState?.Invoke(IsRecord);
         }
         public void CallBack(string result)
         {
