@@ -400,7 +400,7 @@ public class GameResultCtrl : GameModule
             }
         }
 
-        TimeSpan span = DateTime.FromFileTimeUtc(Data.runTaskData.endTime) - DateTime.FromFileTimeUtc(Data.runTaskData.startTime);
+        TimeSpan span = Data.runTaskData != null ? DateTime.FromFileTimeUtc(Data.runTaskData.endTime) - DateTime.FromFileTimeUtc(Data.runTaskData.startTime) : TimeSpan.Zero;
         if (span.Minutes > 0)
         {
             timeText.text = span.Minutes + ":" + span.Seconds;
@@ -442,10 +442,10 @@ public class GameResultCtrl : GameModule
         {
             foreach (HisWordData word in hdi.word_score)
             {
+                sumScore += word.score;
                 if (word.score >= 60)
                 {
                     wordCount++;
-                    sumScore += word.score;
                     Transform obj = Instantiate(itemPrefab, itemPrefab.parent);
                     obj.gameObject.SetActive(true);
                     obj.GetComponent<GameResult_ItemCtrl>().Init(word.word, index + 1, ElementType.Word, word.score);
@@ -466,10 +466,10 @@ public class GameResultCtrl : GameModule
         {
             foreach (HisSenData sentence in hdi.sentence_score)
             {
+                sumScore += sentence.score;
                 if (sentence.score >= 60)
                 {
                     sentenceCount++;
-                    sumScore += sentence.score;
                     Transform obj = Instantiate(itemPrefab, itemPrefab.parent);
                     obj.gameObject.SetActive(true);
                     try
@@ -594,9 +594,10 @@ public class GameResultCtrl : GameModule
                         Debug.Log("匹配失败");
                         Debug.Log(text);
                         Debug.Log(_sentence[0].chara);
+                        sb.Clear();
                         for (int j = 0; j < list.Count; j += 1)
                         {
-                            text += SetTextClor(list[j].chara, list[j].score, j);
+                            sb.Append(SetTextClor(list[j].chara, list[j].score, j));
                         }
                         break;
                     }
