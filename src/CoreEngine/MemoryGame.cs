@@ -274,7 +274,7 @@ public class MemoryGame : GameModule
     public void OnClick(GameObject btn)
     {
 
-        if (_Isrun)
+        if (_Isrun && _PlayOrder.Count > 0)
         {
             if (btn.name == _PlayOrder.Dequeue().name)
             {
