@@ -97,6 +97,7 @@ public class BasketballGameCtrl : GameModule
             {
 
                 Debug.Log("选择正确");
+                tf.GetComponent<Button>().interactable = false;
                 tf.Find("right").gameObject.SetActive(true);
                 //篮球动画
                 StartCoroutine(DoShoot(tf,() => {
