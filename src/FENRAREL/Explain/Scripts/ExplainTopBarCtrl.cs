@@ -182,10 +182,10 @@ public class ExplainTopBarCtrl : MonoBehaviour
         var _color = graphic.color;
         graphic.color = new Color(_color.r, _color.g, _color.b, 0);
         Sequence sequence = DOTween.Sequence();
-        Tweener tweener1 = rectTransform.DOLocalMoveY(rectTransform.position.y + 35, 0.8F);
+        Tweener tweener1 = rectTransform.DOLocalMoveY(rectTransform.localPosition.y + 35, 0.8F);
         Tweener tweener2 = graphic.DOColor(new Color(_color.r, _color.g, _color.b, 1), 0.8F);
         Tweener tweener3 = graphic.DOColor(new Color(_color.r, _color.g, _color.b, 0), 0.5F);
-        Tweener tweener4 = rectTransform.DOLocalMoveY(rectTransform.position.y, 0.01F);
+        Tweener tweener4 = rectTransform.DOLocalMoveY(rectTransform.localPosition.y, 0.01F);
         sequence.Append(tweener1);
         sequence.Join(tweener2);
         sequence.AppendInterval(1);
