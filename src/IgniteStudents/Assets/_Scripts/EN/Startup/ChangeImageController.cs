@@ -68,6 +68,7 @@ public class ChangeImageController : MonoBehaviour
             changeHeadImagePanel.SetActive(false);
             headImage.gameObject.SetActive(false);
             headImage.sprite = null;
+            if (tex != null) tex.Stop();
         });
 
     }
@@ -96,6 +97,7 @@ public class ChangeImageController : MonoBehaviour
             {
                 deviceName = devices[0].name;
 
+                if (tex != null) tex.Stop();
                 tex = new WebCamTexture(deviceName, maxl, maxl, 12);
                 tex.wrapMode = TextureWrapMode.Repeat;
                 rawImage.texture = tex;
@@ -198,6 +200,7 @@ public class ChangeImageController : MonoBehaviour
         headImagerectTransform = headImage.GetComponent<RectTransform>().sizeDelta;
         headImage.gameObject.SetActive(true);
         rawImage.gameObject.SetActive(false);
+        if (this.tex != null) this.tex.Stop();
 
         userPortrait.gameObject.SetActive(false);
     }
@@ -263,6 +266,7 @@ public class ChangeImageController : MonoBehaviour
         headImage.GetComponent<RectTransform>().sizeDelta = this.mask.GetComponent<RectTransform>().sizeDelta;
         headImagerectTransform = headImage.GetComponent<RectTransform>().sizeDelta;
 
+        if (this.tex != null) this.tex.Stop();
         changeHeadImagePanel.SetActive(false);
     }
 }
