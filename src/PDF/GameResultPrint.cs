@@ -343,6 +343,7 @@ public class GameResultPrint
         data.date = "2022/01/20";
         data.time = "11:03~11:15 A.M.";
         data.unit = "TKA B1 U1";
+        data.path = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.DesktopDirectory), data.name + "_" + data.date.Replace('/', '-') + "_" + data.time.Split('~')[0].Replace(':', '-') + ".pdf");
         data.Scores.Add("Who is he?",88);
         data.Scores.Add("He is my grandfather.", 97);
         data.Scores.Add("What's his name?", 95);
