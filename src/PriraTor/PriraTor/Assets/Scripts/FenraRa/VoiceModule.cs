@@ -31,6 +31,7 @@ public class VoiceModule : MonoBehaviour {
     private List<string> barXipas = new List<string>(); //音标ipa声音
     public GameObject _waitCover;
     public float recordTime = 0f;
+    private float _recordElapsed = 0f;
     protected bool _isRecording = false;
     public bool isClick = false;
     private GameObject nextButton;
@@ -48,13 +49,14 @@ public class VoiceModule : MonoBehaviour {
 
     private void Update() {
         if (_isRecording) {
-            recordTime += Time.deltaTime;
+            _recordElapsed += Time.deltaTime;
         }
     }
 
     private void OnEnable() {
         isClick = false;
         recordTime = 0f;
+        _recordElapsed = 0f;
         _isRecording = false;
         _isCalculating = false;
         GameObject tempGO = GameObject.Find(Constants.objGameController);
@@ -163,6 +165,8 @@ public class VoiceModule : MonoBehaviour {
         try {
             if (_isRecording || isClick) {
                 RecordTools.StopTime();
+                if (_isRecording) recordTime = _recordElapsed;
+                _recordElapsed = 0f;
                 _isRecording = false;
                 isClick = false;
                 recordButton.SetActive(true);
