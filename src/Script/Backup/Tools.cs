@@ -150,7 +150,7 @@ public class Tools
 				if (w.error == null)
 				{
 					//获取本地文件夹上的 Version文件
-					WWW localVersion_WWW = new WWW(Constants.path_SSound_eval + "/SSound_Version.json");
+					WWW localVersion_WWW = new WWW("file://" + Constants.path_SSound_eval + "/SSound_Version.json");
 					yield return localVersion_WWW;
 					if (!w.text.Equals(localVersion_WWW.text))
 					{
@@ -194,7 +194,14 @@ public class Tools
 					File.WriteAllBytes(Constants.path_SSound_eval + "/SSound.zip", resultBytes);    //保存zip文件
 
 					//解压，自动删除压缩包
-					UnzipFile(Constants.path_SSound_eval + "/SSound.zip", Constants.path_SSound_eval);
+					if (!UnzipFile(Constants.path_SSound_eval + "/SSound.zip", Constants.path_SSound_eval))
+					{
+						Debug.Log("先声离线包解压失败");
+						if (Directory.Exists(Constants.path_SSound_eval + "/eval"))
+						{
+							Directory.Delete(Constants.path_SSound_eval + "/eval", true);
+						}
+					}
 					FileInfo zip_ = new FileInfo(Constants.path_SSound_eval + "/SSound.zip");
 					zip_.Delete();
 				}
