@@ -157,7 +157,8 @@ public class DicMapLevelItemCtrl : MonoBehaviour
         {
             foreach (StudentData.ScoreObj so in scoreObjs)
             {
-                score += so.score;
+                if (wordData.Contains(so.id))
+                    score += so.score;
             }
         }
         Debug.Log(index + "<--[score]-->" + score / wordData.Count);
