@@ -939,6 +939,7 @@ public class Data
             studentWordBank = JsonUtility.FromJson<WordBankData>((Resources.Load(loadFrom) as TextAsset).ToString());
             studentWordBank.account = Data.loginData.data.account;
             SaveStudentWordBankData();
+            PlayerPrefs.SetInt("IsOne", 1);
             Debug.Log("Load From Resource:" + loadFrom);
         }
 
