@@ -297,6 +297,13 @@ namespace TalnoRex
                 {
                     WWW data = new WWW(path_SeverVer);
                     while (!data.isDone) { }
+                    if (!string.IsNullOrEmpty(data.error))
+                    {
+                        Debug.LogError("读取服务器版本信息失败：" + data.error);
+                        VersionData empty = new VersionData();
+                        empty.versions = new List<VersionDataObj>();
+                        return empty;
+                    }
                     _sever = JsonUtility.FromJson<VersionData>(data.text);
                 }
                 return _sever;
