@@ -377,7 +377,7 @@ public class STGameCtrl : GameModule
                 Data.runTaskData.ElementData(Chivox.SentText, ElementType.Word).score = Chivox.WordGrade;
                 UpdateGold(true);
 
-                if (recordCount >= 4)
+                if (recordCount >= wordsList.Count)
                 {
                     StartCoroutine(TrainExti());
                 }
