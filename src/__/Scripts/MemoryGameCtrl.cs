@@ -78,7 +78,7 @@ public class MemoryGameCtrl : GameModule
         word = element.id;
 
         //本次测试所学
-        words_unit = words_unit.Count == 0 ? Data.runData.wordList : words_unit;
+        words_unit = words_unit.Count == 0 ? new List<string>(Data.runData.wordList) : words_unit;
 
         foreach (var item in Data.runData.wordList)
         {
