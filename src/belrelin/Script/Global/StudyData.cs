@@ -153,7 +153,7 @@ namespace TalnoRex
 
         public diaData GetDiaData(string id)
         {
-            var tmpdata = Dialogues.Where(obj => obj.id == id).SingleOrDefault();
+            var tmpdata = Dialogues.Where(obj => obj.id == id).FirstOrDefault();
             if (tmpdata==null)
             {
                 UnityEngine.Debug.LogError("不存在的ID：" + id);
