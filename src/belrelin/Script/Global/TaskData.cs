@@ -135,7 +135,7 @@ namespace TalnoRex
         {
             string id = "";
             if (Study.Pwords!=null)
-                id = Study.Pwords.Where(obj => obj.data == word).FirstOrDefault().id;
+                id = Study.Pwords.Where(obj => obj.data == word).FirstOrDefault()?.id ?? "";
             return id;
         }
 
