@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,19 @@ namespace Tests
 
             Assert.True(FrameLoop.StepUntil(() => Application.HasQuit, 20));
             Assert.Contains("\"code\":\"13\"", Posted("/tks/v1/student_state"));
+            Assert.Contains("\"account\":\"stu01\"", Posted("/tks/v1/use_time"));
+        }
+
+        [Fact]
+        public void QuitStillHappensWhenTheLogoutRequestFails()
+        {
+            File.Delete(Path.Combine(DataDir, "tks/v1/logout.json"));   // 服务器的退出接口答 404
+            Load("App");
+            LogIn();
+            Assert.True(FrameLoop.StepUntil(() => LoginTools.isLogin, 20));
+
+            Application.Quit();
+            Assert.True(FrameLoop.StepUntil(() => Application.HasQuit, 20));
             Assert.Contains("\"account\":\"stu01\"", Posted("/tks/v1/use_time"));
         }
 
