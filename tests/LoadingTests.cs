@@ -35,6 +35,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ABundleMissingOnTheServerIsFetchedAgainUntilItComes()
+        {
+            var book = Path.Combine(DataDir, "download", "book.ab");
+            File.Move(book, book + ".later");   // 服务器上暂时没有课本包（404）
+            LogIn();
+            FrameLoop.Step(30);
+            File.Move(book + ".later", book);
+
+            Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
+            Assert.Equal("School English", Data.courseData.courses[0].coursename);
+            Assert.Equal("3", Data.FindVersion("book").version);
+        }
+
+        [Fact]
         public void LoadingKeepsBundlesWhoseVersionIsCurrent()
         {
             LogIn();
