@@ -61,5 +61,23 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
             Assert.Equal("School English", Data.courseData.courses[0].coursename);
         }
+
+        [Fact]
+        public void ANewUsersWordBankIsKeptAtTheNextLogin()
+        {
+            Write("tks/v1/logout.json", "{\"errorinfo\":{\"errorid\":1}}");
+            LogIn();
+            Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
+            var bank = Data.GetStudentDataPath() + Constants.fileStudentWordBankData + ".json";
+            var saved = File.GetLastWriteTimeUtc(bank);
+
+            Do("click Canvas/AppMain/mainGroup/BottonBar/SetButton");
+            Do("click Canvas/SettingsPanel/LogoutButton");
+            Do("click Canvas/ConfirmGroup(Clone)/ConfirmDialog/YesButton");
+            Assert.True(FrameLoop.StepUntil(() => PageManager.Get != null && PageManager.Get.CurrentPage == Constants.AppPage.Login, 30));
+            LogIn();
+            Assert.True(FrameLoop.StepUntil(() => PageManager.Get.CurrentPage == Constants.AppPage.BookVideo, 50));
+            Assert.Equal(saved, File.GetLastWriteTimeUtc(bank));   // 没有被删掉重建
+        }
     }
 }
