@@ -146,5 +146,24 @@ namespace Tests
             LogInToMain();
             Assert.True(File.Exists(Path.Combine(Constants.SavePath, "masterpdata.ab")));
         }
+
+        [Fact]
+        public void LoadingWaitsForABundleMissingOnTheServerAndGoesOnOnceItIsThere()
+        {
+            var ab = Path.Combine(DataDir, "download/android/masterpdata.ab");
+            File.Move(ab, ab + ".later");
+            Load("Login_Android");
+            Do("frames 15");
+            Do("type " + Bar + "Account stu01");
+            Do("type " + Bar + "PassWordObj/PassWord 123456");
+            Do("click " + Bar + "LoginBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/LoginManager/LoadingBar"), 20));
+            Do("frames 30");
+            Assert.Equal("Login_Android", Scene);
+
+            File.Move(ab + ".later", ab);
+            Assert.True(FrameLoop.StepUntil(() => Scene == "Main_Android" && Shown("Canvas/ReviewBar"), 100));
+            Assert.True(File.Exists(Path.Combine(Constants.SavePath, "masterpdata.ab")));
+        }
     }
 }

@@ -87,6 +87,26 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedSettingsReadOffersARetryThatFinishesLoadingTheMainScreen()
+        {
+            var setting = Path.Combine(DataDir, "tks/v1/setting/stu01.json");
+            File.Move(setting, setting + ".off");   // 服务器读设置出错（404）
+            Load("Login_Android");
+            Do("frames 15");
+            Do("type Canvas/LoginManager/LoginBar/Account stu01");
+            Do("type Canvas/LoginManager/LoginBar/PassWordObj/PassWord 123456");
+            Do("click Canvas/LoginManager/LoginBar/LoginBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown(Hint + "_Hint"), 100));
+            Assert.Equal("网络错误或信息错误,请重试", TextAt(Hint + "_Hint"));
+            Assert.False(Shown("Canvas/ReviewBar"));
+
+            File.Move(setting + ".off", setting);
+            Assert.Equal("重试", TextAt(Hint + "_YesBtn/Text"));
+            Do("click " + Hint + "_YesBtn");
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/ReviewBar"), 20));
+        }
+
+        [Fact]
         public void AReviewBookThatCannotBeDownloadedIsGivenUpAfterTenTries()
         {
             File.Delete(Path.Combine(DataDir, "download/android/tk_a1.ab"));
@@ -366,6 +386,19 @@ namespace Tests
             Do("frames 2");
             Assert.StartsWith("Your account has been logged in on another device", TextAt(Hint + "_Hint"));
             Do("click " + Hint + "_YesBtn");
+            Assert.True(Application.HasQuit);
+        }
+
+        [Fact]
+        public void AForcedLogoutQuitsEvenWhenTheLogoutRequestFails()
+        {
+            LogInToMain();
+            File.Delete(Path.Combine(DataDir, "tks/v1/logout.json"));
+            Write("tks/v1/is_login.json", "{\"errorinfo\":{\"errorid\":1},\"data\":{\"login\":false}}");
+            GlobalControl.Get.GetLoginState();
+            Do("frames 2");
+            Do("click " + Hint + "_YesBtn");
+            Assert.Contains("stu01", Posted("/tks/v1/logout"));
             Assert.True(Application.HasQuit);
         }
     }
