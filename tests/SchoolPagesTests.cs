@@ -180,9 +180,18 @@ namespace Tests
             CardsPassed("TKADVAI-1");
             var tile = BookPage("TKA11");
             Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
+            var file = Path.Combine(Constants.SavePath, "school_tka11_0.ab");
+            // 服务器上还没有这一册的包：下载失败，面板可关，块仍是“下载”
+            File.Delete(Path.Combine(DataDir, "download/school_tka11_0.ab"));
             Do("click " + tile);
             Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/PageManager/DownloadImage/button"), 30));
-            var file = Path.Combine(Constants.SavePath, "school_tka11_0.ab");
+            Assert.False(File.Exists(file));
+            Assert.True(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
+            Do("click Canvas/PageManager/DownloadImage/button");
+            Zip("download/school_tka11_0.ab", ("bundle.txt", "school_tka11_0"));
+
+            Do("click " + tile);
+            Assert.True(FrameLoop.StepUntil(() => Shown("Canvas/PageManager/DownloadImage/button"), 30));
             Assert.True(File.Exists(file));
             Assert.False(Shown(tile + "/DownLoadImage(Clone)/DownLoadButton"));
             Do("click Canvas/PageManager/DownloadImage/button");
