@@ -363,6 +363,28 @@ namespace Tests
             Assert.Contains("\"isEnd\":\"1\"", Posted("/tks/v1/tk_pc"));
         }
 
+        [Fact]
+        public void C15_EachPictureSaidThreeTimesInSilenceMovesOnAndTheLastOneStillEndsTheGame()
+        {
+            StartClass("17");   // 麦克风静音：每个词读三次都不及格
+            foreach (var w in new[] { "apple", "ant", "bag", "bus", "cat", "cup" })
+            {
+                Do("click CoreEngine/Left/" + w + "_1");
+                Do("click CoreEngine/Right/" + w + "_2");
+                FrameLoop.Step(25);
+                for (int k = 0; k < 3; k++)
+                {
+                    Do("click CoreEngine/StartButton");
+                    FrameLoop.Step(60);
+                }
+                Assert.Equal(0f, Data.runTaskData.ElementData(w, ElementType.Word).score);
+            }
+            Assert.True(Shown("CoreEngine/endImageObj"));
+            Do("click CoreEngine/endImageObj/ExitButton");
+            Assert.True(FrameLoop.StepUntil(() => Scene == "GameResult", 60));
+            Assert.Contains("\"isEnd\":\"true\"", Posted("/tks/v1/update_interactive_classes"));
+        }
+
         /// <summary>麦克风录到的声音：响的正弦波（评分高）。</summary>
         private void Speak()
         {
