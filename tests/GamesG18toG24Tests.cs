@@ -110,6 +110,16 @@ namespace Tests
             var game = Game<BasicSent>();
             Assert.True(FrameLoop.StepUntil(() => game.sentText.text == "I like apples." || game.sentText.text == "The cat is big.", 100));
             var first = game.sentText.text;
+            // 没有麦克风：点录音只出提示；关掉提示、接上麦克风后再点就录音
+            Environment.SetEnvironmentVariable("UNITY_MIC", "none");
+            try
+            {
+                Do("click CoreEngine/recordButton");
+                Assert.True(FrameLoop.StepUntil(() => Player.Host.FindPath("Canvas/ConfirmGroup(Clone)")?.activeInHierarchy == true, 100));
+            }
+            finally { Environment.SetEnvironmentVariable("UNITY_MIC", null); }
+            Assert.StartsWith("Microphone not detected", TextAt("Canvas/ConfirmGroup(Clone)/ConfirmDialog/DetailsText"));
+            Do("click Canvas/ConfirmGroup(Clone)/ConfirmDialog/YesButton");
             Speak(false);
             Do("click CoreEngine/recordButton");
             Assert.True(FrameLoop.StepUntil(() => game.stopButton.activeSelf, 100));
