@@ -164,8 +164,7 @@ public class Data
 
     public static VersionDataObj FindServerVersion(string pName)
     {
-        VersionDataObj versionObj = serverVersionData.versions.Where(obj => obj.name == pName).SingleOrDefault();
-        return versionObj;
+        return serverVersionData.versions.Where(obj => obj.name == pName).SingleOrDefault();
     }
 
     #endregion
@@ -534,8 +533,7 @@ public class Data
 
     public static string GetIPADescription(string pIpaCode)
     {
-        string description = masterWords.ipalist.Where(obj => obj.ipacode == pIpaCode).SingleOrDefault().description;
-        return description;
+        return masterWords.ipalist.Where(obj => obj.ipacode == pIpaCode).SingleOrDefault().description;
     }
 
     #endregion
@@ -623,8 +621,7 @@ public class Data
 
     public static string GetVersionName(string pVersionId)
     {
-        string tName = courseData.versionnames.Where(obj => obj.version == pVersionId).SingleOrDefault().name;
-        return tName;
+        return courseData.versionnames.Where(obj => obj.version == pVersionId).SingleOrDefault().name;
     }
 
     /// <summary>

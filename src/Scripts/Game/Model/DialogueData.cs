@@ -8,7 +8,6 @@ public class DialogueData
 
     public DialogueObj Dialogue(string pID)
     {
-        var temp = dialoguelist.Where(obj => obj.id == pID).SingleOrDefault();
-        return temp;
+        return dialoguelist.Where(obj => obj.id == pID).SingleOrDefault();
     }
 }

@@ -13,7 +13,6 @@ public class ParagraphData
 	public List<ParagraphObj> paragraphlist;
 	public ParagraphObj Paragraph(string pId)
 	{
-		var temp = paragraphlist.Where(obj => obj.id == pId).SingleOrDefault();
-		return temp;
+		return paragraphlist.Where(obj => obj.id == pId).SingleOrDefault();
 	}
 }

@@ -29,15 +29,13 @@ public class PasterData
         public List<Paster> pasters;
         public Paster FindPaster(string pID)
         {
-            var temp = pasters.Where(p => p.id == pID).SingleOrDefault();
-            return temp;
+            return pasters.Where(p => p.id == pID).SingleOrDefault();
         }
     }
     
     public List<HouseData> houseDatas;
     public HouseData FindHouse(string pID)
     {
-        var temp = houseDatas.Where(p => p.houseID == pID).SingleOrDefault();
-        return temp;
+        return houseDatas.Where(p => p.houseID == pID).SingleOrDefault();
     }
 }

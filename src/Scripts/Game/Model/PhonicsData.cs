@@ -8,13 +8,11 @@ public class PhonicsData
 
     public DataObj GetData(string pid)
     {
-        DataObj temp = AllData.Where(obj => obj.id == pid).SingleOrDefault();
-        return temp;
+        return AllData.Where(obj => obj.id == pid).SingleOrDefault();
     }
     public DataObj GetDataInPC(string id)
     {
-        DataObj temp = AllData.Where(obj => obj.id == id).SingleOrDefault();
-        return temp;
+        return AllData.Where(obj => obj.id == id).SingleOrDefault();
     }
     [System.Serializable]
     public class DataObj

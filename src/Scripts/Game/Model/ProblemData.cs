@@ -40,17 +40,14 @@ public class ProblemData
 
     public FIStruct FindFI(string pID)
     {
-        var temp = FI.Where(obj => obj.id == pID).SingleOrDefault();
-        return temp;
+        return FI.Where(obj => obj.id == pID).SingleOrDefault();
     }
     public LCStruct FindLC(string pID)
     {
-        var temp = LC.Where(obj => obj.id == pID).SingleOrDefault();
-        return temp;
+        return LC.Where(obj => obj.id == pID).SingleOrDefault();
     }
     public MCStruct FindMC(string pID)
     {
-        var temp = MC.Where(obj => obj.id == pID).SingleOrDefault();
-        return temp;
+        return MC.Where(obj => obj.id == pID).SingleOrDefault();
     }
 }

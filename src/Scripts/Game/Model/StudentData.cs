@@ -24,13 +24,11 @@ public class StudentData
         public List<ScoreObj> sentences;
         public ScoreObj WordScore(string id)
         {
-            var temp = words.Where(obj => obj.id == id).SingleOrDefault();
-            return temp;
+            return words.Where(obj => obj.id == id).SingleOrDefault();
         }
         public ScoreObj SentenceScore(string id)
         {
-            var temp = sentences.Where(obj => obj.id == id).SingleOrDefault();
-            return temp;
+            return sentences.Where(obj => obj.id == id).SingleOrDefault();
         }
     }
 
@@ -53,8 +51,7 @@ public class StudentData
         public List<ScoreObj> words;
         public ScoreObj WordScore(string id)
         {
-            var temp = words.Where(obj => obj.id == id).SingleOrDefault();
-            return temp;
+            return words.Where(obj => obj.id == id).SingleOrDefault();
         }
     }
     
@@ -80,17 +77,14 @@ public class StudentData
 
     public IpaScoreObj IpaScore(string pCode)
     {
-        var temp = ipaScores.Where(obj => obj.code == pCode).SingleOrDefault();
-        return temp;
+        return ipaScores.Where(obj => obj.code == pCode).SingleOrDefault();
     }
     public BookObj Book(string id)
     {
-        var temp = book.Where(obj => obj.chosenbook == id).SingleOrDefault();
-        return temp;
+        return book.Where(obj => obj.chosenbook == id).SingleOrDefault();
     }
     public DictionaryObj Dictionary(string id)
     {
-        var temp = dictionary.Where(obj => obj.letter.ToUpper() == id.ToUpper()).SingleOrDefault();
-        return temp;
+        return dictionary.Where(obj => obj.letter.ToUpper() == id.ToUpper()).SingleOrDefault();
     }
 }
