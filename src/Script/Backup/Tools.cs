@@ -831,7 +831,7 @@ public class Tools
 	public static void SetPieChart(PieChart pPieChart, Text pScoreText, float pScore, int pMaxScore)
 	{
 		ChartData1D data = new ChartData1D();
-		var i = (float)decimal.Divide((decimal)pScore, (decimal)pMaxScore) * Constants.pieScoreMax;
+		var i = (float)decimal.Divide((decimal)pScore, pMaxScore) * Constants.pieScoreMax;
 		int chartIndex = 0;
 		if (Mathf.Ceil(i) >= Constants.pieScoreMax)
 		{

@@ -49,7 +49,7 @@ public class DicMapLevelItemCtrl : MonoBehaviour
 
 
         GetComponent<Button>().onClick.AddListener(() => {
-            TKData_Sent.Get.DictData.Setdata("unitID", (i + 1).ToString() + "");
+            TKData_Sent.Get.DictData.Setdata("unitID", (i + 1).ToString());
             if (isDeblock)
             {
 

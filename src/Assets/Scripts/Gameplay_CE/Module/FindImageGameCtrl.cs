@@ -171,7 +171,7 @@ public class FindImageGameCtrl : GameModule
             clickTf = current.transform;
             current.GetComponent<Button>().interactable = false;
             ++findCount;
-            scheduleCtrl.SetSchedule((float)findCount / (float)3);
+            scheduleCtrl.SetSchedule((float)findCount / 3);
             if (findCount == 3)
             {
                 //翻转图片

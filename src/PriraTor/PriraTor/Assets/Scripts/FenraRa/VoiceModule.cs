@@ -72,7 +72,7 @@ public class VoiceModule : MonoBehaviour {
         if (_waitCover == null) {
             GameObject tempCanvas = GameObject.Find("Canvas");
             string pathWaitCoverPrefab = Constants.pathPrefabRes + "WaitCover";
-            _waitCover = Instantiate(Resources.Load<GameObject>(pathWaitCoverPrefab)) as GameObject;
+            _waitCover = Instantiate(Resources.Load<GameObject>(pathWaitCoverPrefab));
             _waitCover.transform.SetParent(tempCanvas.transform, false);
             _waitCover.transform.SetAsLastSibling();
             _waitCover.SetActive(false);
