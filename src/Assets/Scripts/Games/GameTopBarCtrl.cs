@@ -85,11 +85,11 @@ using UnityEngine.UI;
                     scheduleImages[i].GetComponent<Image>().sprite = schduleType3;
                     if(i< scoreList.Count)
                     {
-                        if (scoreList[i] >= 86)
+                        if (scoreList[i] >= Constants.scoreHigh)
                         {
                             scheduleImages[i].GetComponent<Image>().sprite = greenSprite;
                         }
-                        else if (scoreList[i] >= 60)
+                        else if (scoreList[i] >= Constants.scoreLow)
                         {
                             scheduleImages[i].GetComponent<Image>().sprite = yellowSprite;
                         }
