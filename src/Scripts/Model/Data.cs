@@ -520,15 +520,12 @@ public class Data
 
     public static WordData.WordObj FindMasterWord(string pWord)
     {
-        WordData.WordObj wordObj = masterWords.wordlist.Where(obj => obj.word == pWord).SingleOrDefault();
-        return wordObj;
+        return masterWords.wordlist.Where(obj => obj.word == pWord).SingleOrDefault();
     }
 
     public static DialogueObj FindDialogue(string id)
     {
-        DialogueObj dialogueObj = new DialogueObj();
-        dialogueObj = masterDialogues.dialoguelist.Where(obj => obj.id == id).SingleOrDefault();
-        return dialogueObj;
+        return masterDialogues.dialoguelist.Where(obj => obj.id == id).SingleOrDefault();
     }
 
     public static string GetIPADescription(string pIpaCode)
