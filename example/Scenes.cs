@@ -27,7 +27,7 @@ namespace Player
 
     public static class Scenes
     {
-        // ---- G1-G9 (issue 8): 游戏场景共有的录音模块（CoreEngine.voiceModule）与星星组 ----
+        // ---- 游戏场景共有的录音模块（CoreEngine.voiceModule）与星星组 ----
         static readonly string[] Voice = { "Canvas/BG", "CoreEngine/voiceModule=VoiceModule,CP.ProChart.PieChart", "CoreEngine/voiceModule/recordButton=Image,Button", "CoreEngine/voiceModule/stopButton=Image,Button!",
             "CoreEngine/voiceModule/scroll=ScrollRect", "CoreEngine/voiceModule/scroll/viewport/content=ContentSizeFitter", "CoreEngine/voiceModule/iPAPanel!",
             "CoreEngine/voiceModule/iPAPanel/label=Text", "CoreEngine/voiceModule/iPAPanel/bar=CP.ProChart.BarChart", "CoreEngine/voiceModule/_waitCover=WaitCoverCtrl!",
@@ -81,7 +81,7 @@ namespace Player
             ["App"] = new SceneDef
             {
                 Canvas = new[] { "new_Engine.AppMain", "PageManager", "LoginPanel:page", "LoadingPanel:page", "OfflineMessage", "UpdateVer:page",
-                    // A: the school app's pages (issue 6)
+                    // The school app's pages
                     "BookVideoPanel:page", "ExerPanel:page", "VersionPanel:page", "CoursePanel:page", "DictionaryPanel:page", "IPAPanel:page",
                     "PrizePanelCtrl:page", "JigsawPanel:page", "ShowJigsawPanel:page", "SettingsPanel:page" },
                 Roots = new[] { "GlobalDetection" },
@@ -100,10 +100,10 @@ namespace Player
                     "LoginPanel/TKLogin/IG_P/GetSmsBtn=Image,Button", "LoginPanel/TKLogin/IG_P/GetSmsBtn/GetSmsTex=TextMeshProUGUI", "LoginPanel/TKLogin/LoginBtn=Image,Button",
                     "LoginPanel/TKYUNLogin/_accountInputText=Text", "LoginPanel/TKYUNLogin/_passwordInputText=Image,InputField", "LoginPanel/TKYUNLogin/loginButtonImage=Image,Button",
                     "UpdateVer/text=Text", "UpdateVer/ignoreButtonObj=Image,Button", "UpdateVer/updateButtonObj=Image,Button",
-                    // A: the school app's pages (issue 6)
+                    // The school app's pages
                     "PageManager/DownloadImage=DownloadImage!", "DownloadImage/image=Image", "DownloadImage/text=TextMeshProUGUI", "DownloadImage/button=Image,Button",
                     "PageManager/LoodBookPanel!",
-                    // A16 课堂模式：书（前四个子对象依次是 GrayStarsImage、GrayImage、Label、DownLoad，DownLoadBar 按序号取）、下载条、选单元
+                    // 课堂模式：书（前四个子对象依次是 GrayStarsImage、GrayImage、Label、DownLoad，DownLoadBar 按序号取）、下载条、选单元
                     "BookVideoPanel/A1=Image,Button", "BookVideoPanel/A1/GrayStarsImage/Image", "BookVideoPanel/A1/GrayImage/Fill=Image", "BookVideoPanel/A1/Label",
                     "BookVideoPanel/A1/DownLoad/BG=Image", "BookVideoPanel/A1/DownLoad/Down=Image,Button", "BookVideoPanel/A1/DownLoad/Updata=Image,Button",
                     "BookVideoPanel/A1/DownLoad/Delete=Image,Button", "BookVideoPanel/A1/DownLoad/Clock=Image", "BookVideoPanel/A1/DownLoad/Clock/Text=Text", "BookVideoPanel/A1=BookVideoBookCtrl,DownLoadBar",
@@ -121,28 +121,28 @@ namespace Player
                     "BookVideoSelectUnitPanel/BackButton=Image,Button", "BookVideoSelectUnitPanel/DeleteButton=Image,Button", "BookVideoSelectUnitPanel/OkButton=Image,Button",
                     "BookVideoSelectUnitPanel/ClearBlocker=Image!", "BookVideoSelectUnitPanel/ClearBlocker/Text=Text",
                     "BookVideoSelectUnitPanel/ClearBlocker/YesButton=Image,Button", "BookVideoSelectUnitPanel/ClearBlocker/NoButton=Image,Button",
-                    // A9, A10 课本：版本、课本块（块名即课本号）
+                    // 课本：版本、课本块（块名即课本号）
                     "ExerPanel/versionText=Text", "ExerPanel/VersionButton=Image,Button", "ExerPanel/deleteButton=Image,Button", "ExerPanel/OkButton=Image,Button",
                     "ExerPanel/TKAPanls/TKA11=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKAPanls/TKA12=Image,Button,ExerPanelBookCtrl",
                     "ExerPanel/A1Panls/A1=Image,Button,ExerPanelBookCtrl", "ExerPanel/TKPPanls/TKP1=Image,Button,ExerPanelBookCtrl",
                     "VersionPanel/versionSV=ScrollRect,LoopListView2", "VersionPanel/versionSV/SimpleListItem=Image,Button,SimpleListItem!", "VersionPanel/versionSV/SimpleListItem/titleText=Text",
-                    // A11 单元列表、单元成绩、徽章
+                    // 单元列表、单元成绩、徽章
                     "CoursePanel/UnitPanel=UnitPanel", "UnitPanel/scorrText=Text", "UnitPanel/Badge1=Image,Button,BadgeCtrl", "UnitPanel/Badge1/Name=Text",
                     "UnitPanel/Badge35=Image,Button,BadgeCtrl", "UnitPanel/Badge35/Name=Text",
-                    // A12 词典：字母块
+                    // 词典：字母块
                     "DictionaryPanel/deleteButton=Image,Button", "DictionaryPanel/OkButton=Image,Button",
                     "DictionaryPanel/A=Image,Button,ExerPanelBookCtrl", "DictionaryPanel/B=Image,Button,ExerPanelBookCtrl",
-                    // A13 音标
+                    // 音标
                     "IPAPanel/ipaTitle=Text", "IPAPanel/explainText=Text", "IPAPanel/titText=Text", "IPAPanel/playButton=Image,Button", "IPAPanel/loopButton=Image,Button",
                     "IPAPanel/WebcamButton=Image,Button", "IPAPanel/QuitButton=Image,Button", "IPAPanel/ipaVideo=RawImage,UnitVideo", "IPAPanel/ipaVideo/player=VideoPlayer",
                     "IPAPanel/cameraRawParent=Image!", "IPAPanel/cameraRawParent/cameraRaw=RawImage,CameraCtrl", "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage=Image!",
                     "IPAPanel/cameraRawParent/cameraRaw/cameraMaskImage/Text=Text", "IPAPanel/cameraRawParent/cameraRaw/dropdown=TMP_Dropdown",
-                    // A14, A15 奖励：贴纸、拼图
+                    // 奖励：贴纸、拼图
                     "PrizePanelCtrl/StickersButton=Image,Button", "PrizePanelCtrl/PuzzlesButton=Image,Button", "PrizePanelCtrl/EggsButton=Image,Button",
                     "JigsawPanel/TKA1=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA1/Image=Image", "JigsawPanel/TKA2=Image,Button,JigsawPanelBookCtrl", "JigsawPanel/TKA2/Image=Image",
                     "JigsawPanel/ProgressButton=Image,Button",
                     "ShowJigsawPanel/bookImage=Image", "ShowJigsawPanel/bookImage/Unit1=Image,Button", "ShowJigsawPanel/bookImage/Unit2=Image,Button", "ShowJigsawPanel/BackButton=Image,Button",
-                    // A7 设置（六个标签页：资料、时长、版本、显示、更新、保存位置）
+                    // 设置（六个标签页：资料、时长、版本、显示、更新、保存位置）
                     "SettingsPanel/nameText=Text", "SettingsPanel/accountText=Text", "SettingsPanel/versionText=Text", "SettingsPanel/userTimeText=Text", "SettingsPanel/timeText=Text",
                     "SettingsPanel/rawImage=RawImage", "SettingsPanel/Profile", "SettingsPanel/Times", "SettingsPanel/Display=MainSeting", "SettingsPanel/Display/FullBtn=Image,Button", "SettingsPanel/Display/WinBtn=Image,Button",
                     "SettingsPanel/Sub4", "SettingsPanel/Update",
@@ -175,7 +175,7 @@ namespace Player
                     "BottonBar/wordBtnRect/Button=BottonBar.onDictionaryButtonClicked", "BottonBar/ipaBtnRect/Button=BottonBar.onIPAButtonClicked",
                     "BottonBar/prizeBtnRect/Button=BottonBar.OnPrizeButtonClicked", "BottonBar/SetButton=BottonBar.onSetButtonClicked",
                     "UpdateVer/updateButtonObj=UpdateVer.UpdateButton", "UpdateVer/ignoreButtonObj=UpdateVer.IgnorButton", "GlobalDetection/OverBar/ConBtn=GlobalDetection.Continue",
-                    // A: the school app's pages (issue 6)
+                    // The school app's pages
                     "DownloadImage/button=DownloadImage.onOkButteonClicked",
                     "BookVideoPanel/DeleteButton=BookVideoPanel.DeleteBtnClick", "BookVideoPanel/OkButton=BookVideoPanel.DeleteBtnOKClick",
                     "BookVideoPanel/DownBar/Down/OkButton=BookVideoPanel.DeleteBtnOKClick", "BookVideoPanel/DownBar/Updata/OkButton=BookVideoPanel.DeleteBtnOKClick",
@@ -204,8 +204,8 @@ namespace Player
                 Alias = new Dictionary<string, string> { ["settingPanel"] = "SettingsPanel", ["PrizePanel"] = "PrizePanelCtrl" },
             },
 
-            // ---- A: the school app's scenes (issue 6) ----
-            // A12 词典关卡图：六个关卡球（每关 10 个词），返回键
+            // ---- The school app's scenes ----
+            // 词典关卡图：六个关卡球（每关 10 个词），返回键
             ["DictionaryMap"] = new SceneDef
             {
                 Canvas = new[] { "DicMapCtrl" },
@@ -216,7 +216,7 @@ namespace Player
                 Fields = new[] { "DicMapCtrl.dicMapLevelItemCtrls=@DicMapCtrl/Level0,@DicMapCtrl/Level1,@DicMapCtrl/Level2,@DicMapCtrl/Level3,@DicMapCtrl/Level4,@DicMapCtrl/Level5", "DicMapCtrl.showDicMapLevelItems=null" },
                 Clicks = new[] { "DicMapCtrl/BackButton=DicMapCtrl.OnClickBackButton" },
             },
-            // A14 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺
+            // 香闺贴纸：香闺图、贴纸托盘、转盘、切换香闺
             ["MyHouse"] = new SceneDef
             {
                 Canvas = new[] { "MyHouseCtrl" },
@@ -246,7 +246,7 @@ namespace Player
                     "SelectHouseCtrl/Group0/House2=MyHouseCtrl.OnSelectHouseButtonClicked(2)", "SelectHouseCtrl/Group1/House3=MyHouseCtrl.OnSelectHouseButtonClicked(3)",
                     "SelectHouseCtrl/Group1/House4=MyHouseCtrl.OnSelectHouseButtonClicked(4)", "SelectHouseCtrl/Group1/House5=MyHouseCtrl.OnSelectHouseButtonClicked(5)" },
             },
-            // A15 拼图：摄像机、拼图块模板（拼图块在 tilePool 下生成）、步数
+            // 拼图：摄像机、拼图块模板（拼图块在 tilePool 下生成）、步数
             ["JigsawPuzzle"] = new SceneDef
             {
                 Canvas = new[] { "JigsawPuzzleCtrl" },
@@ -258,7 +258,7 @@ namespace Player
                 Clicks = new[] { "JigsawPuzzleCtrl/BackButton=JigsawPuzzleCtrl.OnBackButtonClicked" },
             },
 
-            // ---- B: the study run's scenes (issue 7) ----
+            // ---- The study run's scenes ----
             // 录音模块（VoiceModule）在各场景里的子对象：音标条的滚动区、评测等待遮罩、录音/停止/回放按钮
             ["Prepare"] = new SceneDef
             {
@@ -291,7 +291,7 @@ namespace Player
             },
 
 
-            // ---- G1-G9 (issue 8) ----
+            // ---- The study run's picture and word games, and the TKA sentence games (voice module on CoreEngine) ----
             // 游戏控制器挂在 CoreEngine 对象上（GameTopBarCtrl.Init 与 CoreEngine 的评分回调在那里找 GameModule）。
             ["WordPicSelect"] = new SceneDef
             {
@@ -367,7 +367,7 @@ namespace Player
                 Clicks = new[] { "TKAFindWrongWordGameCtrl/NextPanel/nextButton=TKAFindWrongWordGameCtrl.onNextButtonClicked", "CoreEngine/voiceModule/stopButton=VoiceModule.onStopButtonClicked" },
             },
 
-            // ---- G10-G17 (issue 8) ----
+            // ---- The study run's word and sentence games with the voice module under Canvas ----
             ["WhatsMissing3"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule", "WhatsMissImageGroupCtrl3", "StarGroupCtrl", "RecordPanelCtrl", "PurdahCtrl" },
@@ -421,8 +421,8 @@ namespace Player
                 Clicks = new[] { "FishingGameCtrl/nextButton=FishingGameCtrl.onNextButtonClicked" },
             },
 
-            // ---- G18-G24 (issue 8) ----
-            // G18：对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
+            // ---- Dialogue, read-aloud, card-flip and lucky-draw games ----
+            // 对话练习（TKA 单元的对话，Director.StartRun 在 Prepare 的对话页时只放这一个）：逐句听、录音、评分；角色互换轮流扮演每个角色；结束显示评分面板
             ["Dialogue"] = new SceneDef
             {
                 Canvas = new[] { "Dialogue", "InterChangeModuleCtrl:page", "DialogueControl", "InterchangeDialogue:page" },
@@ -442,7 +442,7 @@ namespace Player
                     "DialogueControl/ScorePanel=DialogueScoreControl!", "DialogueScoreControl/scoreIte=Image,Button!", "DialogueScoreControl/scoreIte/ScoreText=Text",
                     "DialogueScoreControl/scoreIte/ScoreImage=Image", "DialogueScoreControl/scoreIte/Button=Image,Button", "DialogueScoreControl/scoreIte/SentText=Text",
                     "DialogueScoreControl/BackButton=Image,Button", "DialogueScoreControl/ReplayButton=Image,Button", "DialogueScoreControl/PdfButton=Image,Button",
-                    // G24：角色互换的第一种形式（InterchangeDialogue）：它自己的按钮打开它，逐句出现、播放或录音（右边是自己的话）
+                    // 角色互换的第一种形式（InterchangeDialogue）：它自己的按钮打开它，逐句出现、播放或录音（右边是自己的话）
                     "Dialogue/InterchangeButton=Image,Button", "VoiceModule/ScorePieReplay", "VoiceModule/ScorePieModel", "InterchangeDialogue/tip=Text",
                     "InterchangeDialogue/dialoguePrefab1/message/name=Text", "InterchangeDialogue/dialoguePrefab1/message/content=Text", "InterchangeDialogue/imagePrefab",
                     "InterchangeDialogue/dialoguePrefab2/message/name=Text", "InterchangeDialogue/dialoguePrefab2/message/content=Text", "InterchangeDialogue/dialoguePrefab2/ScoreGroup=SentenceScore" },
@@ -457,7 +457,7 @@ namespace Player
                 Alias = new Dictionary<string, string> { ["interChangePanel"] = "InterChangeModuleCtrl", ["scorePanel"] = "DialogueScoreControl" },
             },
 
-            // G19：读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
+            // 读单词（TKA 单词游戏）：放单词音频后自动录音，评分给星星，下一个单词
             ["BasicWord"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicWord" },
@@ -474,7 +474,7 @@ namespace Player
                     "VoiceModule/replayButton=VoiceModule.onReplayButtonClicked" },
             },
 
-            // G20：读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
+            // 读句子（TKA 句子游戏 "TKASent"）：放句子音频后录音，低分先练最差的词，再整句重读；85 分以上可下一句
             ["TKASent"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "BasicSent" },
@@ -490,7 +490,7 @@ namespace Player
                 Fields = new[] { "CoreEngine.confirmDialog=null" },
             },
 
-            // G21：自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
+            // 自然拼读段落朗读（TK 版自然拼读书的一课，最后一个游戏之后载入）：显示本课句子，放原音、录整段、按总分与三项给星，上色，结束去 GameResult。
             // 场景里没有 CoreEngine 组件，也没有自己的录音器：用 TK 登录时起动、随 GlobalControl 保留下来的 GlobalRecordMark，评分由它自己解析后交给 PGameManager.Callback
             ["PhonicsPGame"] = new SceneDef
             {
@@ -503,7 +503,7 @@ namespace Player
                     "PGameManager/Btn_Playback=PGameManager.PlayBack", "PGameManager/Btn_Over=PGameManager.OverGame" },
             },
 
-            // G22：翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
+            // 翻牌配对（Director 的列表里没有它，按类名作场景名）：4 个单词各一张字卡一张图卡，翻开两张相同的单词留下，全部配对后下一步
             ["Touchcardmatch"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "TalnoRex.GlobalRecordMark", "Touchcardmatch" },
@@ -515,7 +515,7 @@ namespace Player
                 Clicks = new[] { "Touchcardmatch/nextButton=Touchcardmatch.onNextButtonClicked" },
             },
 
-            // G23：抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
+            // 抽奖转盘（Gashapon.cs 里的 LuckDraw，备用的转盘；按类名作场景名）：输入 0~9 的奖品号，指针转、奖盘转、选框绕 5 圈停在该奖品
             ["LuckDraw"] = new SceneDef
             {
                 Canvas = new[] { "LuckDraw" },
@@ -525,7 +525,7 @@ namespace Player
                 Clicks = new[] { "LuckDraw/ArrowButton=LuckDraw.BtnEvent_0", "LuckDraw/AwardsButton=LuckDraw.BtnEvent_1", "LuckDraw/DrawButton=LuckDraw.BtnEvent_2" },
             },
 
-            // ---- C: class mode (issue 9) ----
+            // ---- Class mode ----
             // 讲解场景：ExplainManage.NextExplain 载入，Explain 显示各类讲解页
             ["Explain"] = new SceneDef
             {
@@ -570,7 +570,7 @@ namespace Player
                     "SingAlongPanel_Explain/TeachBar/Teach.link=Teach" },
             },
 
-            // 课堂游戏 C8 连连看：把图标拖到同名的单词卡上
+            // 课堂游戏「连连看」：把图标拖到同名的单词卡上
             ["Matching"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MatchingGame" },
@@ -580,7 +580,7 @@ namespace Player
                 Fields = new[] { "Canvas/BG/Icons/Icon1.tag=Player", "Canvas/BG/Icons/Icon2.tag=Player", "Canvas/BG/Icons/Icon3.tag=Player" },
             },
 
-            // 课堂游戏 C9 记忆卡片：看卡片依次翻开，再按同样的次序点它们
+            // 课堂游戏「记忆卡片」：看卡片依次翻开，再按同样的次序点它们
             ["MemoryCardGame"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "MemoryGame" },
@@ -589,7 +589,7 @@ namespace Player
                     .Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "=Image,Button")).Concat(Enumerable.Range(1, 8).Select(i => "Canvas/BG/Eight/Card" + i + "/Icon=Image")).ToArray(),
             },
 
-            // 课堂游戏 C10 字母气泡：按单词的字母次序点气泡
+            // 课堂游戏「字母气泡」：按单词的字母次序点气泡
             ["Bubble"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "LetterBubble" },
@@ -597,7 +597,7 @@ namespace Player
                 Fields = new[] { "Canvas/BG/Scope.sizeDelta=1200,700" },
             },
 
-            // 课堂游戏 C11 传送带字母：把落下的单词卡拖到它首字母的狐狸上
+            // 课堂游戏「传送带字母」：把落下的单词卡拖到它首字母的狐狸上
             ["Conve"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "ConveGame" },
@@ -607,7 +607,7 @@ namespace Player
                     "Canvas/BG/CardEnd.anchoredPosition=0,-300", "Canvas/BG/Conves/Belt2.anchoredPosition=0,-300" },
             },
 
-            // 课堂游戏 C12 拼单词：按次序点字母，拼出图片上的单词
+            // 课堂游戏「拼单词」：按次序点字母，拼出图片上的单词
             ["WordSpell"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "WordSpellGame" },
@@ -619,7 +619,7 @@ namespace Player
                 Clicks = new[] { "WordSpellGame/nextButton=WordSpellGame.onNextButtonClicked" },
             },
 
-            // 课堂游戏 C14 投篮：听单词，点写着它的篮筐
+            // 课堂游戏「投篮」：听单词，点写着它的篮筐
             ["BasketballGame"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "BasketballGameCtrl" },
@@ -630,7 +630,7 @@ namespace Player
                 Clicks = new[] { "Canvas/BG/endImageObj/ExitButton=BasketballGameCtrl.OnExitButtonClicked", "Canvas/BG/PlayButton=BasketballGameCtrl.OnPlayButtonClicked" },
             },
 
-            // 课堂游戏 C16 句子问答：听问题和回答，点对应的图片
+            // 课堂游戏「句子问答」：听问题和回答，点对应的图片
             ["SentenceQueandSwer"] = new SceneDef
             {
                 Controller = new[] { "CoreEngine", "UnityEngine.AudioSource", "AudioController", "GameSentenceQorS" },
@@ -640,7 +640,7 @@ namespace Player
                         "Canvas/BG/bg/Cards/Card" + i + "/Front=Image", "Canvas/BG/bg/Cards/Card" + i + "/Front/Mark=Image" })).ToArray(),
             },
 
-            // 课堂游戏 C15 拼图：点左右两半相同的图，拼好后读出这个词
+            // 课堂游戏「拼图」：点左右两半相同的图，拼好后读出这个词
             ["ImageMatche"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule" },
@@ -652,7 +652,7 @@ namespace Player
                 Clicks = new[] { "ImageMatcheCtrl/endImageObj/ExitButton=ImageMatcheCtrl.OnExitButtonClicked", "ImageMatcheCtrl/StartButton=ImageMatcheCtrl.OnStartButtonClicked" },
             },
 
-            // 课堂游戏 C13 单词游戏：先逐个读单词（WordGAMES），再听音选图、读、听自己的录音（WordGAMEL）
+            // 课堂游戏「单词游戏」：先逐个读单词（WordGAMES），再听音选图、读、听自己的录音（WordGAMEL）
             ["WordGAMES"] = new SceneDef
             {
                 Canvas = new[] { "FenraRa.VoiceModule" },
@@ -673,8 +673,8 @@ namespace Player
                 Clicks = new[] { "WordGameLCtrl/light2/RecordButton=WordGameLCtrl.PlayAndRecord", "WordGameLCtrl/light3/ExitButton=WordGameLCtrl.OnExitButtonClicked" },
             },
 
-            // ---- D, F, G30, G31: AI chat, online class, record test (issues 10, 12) ----
-            // D1：AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
+            // ---- AI chat, online class, record test ----
+            // AI 对话复习 "Let's Review"（没有代码按名字载入它，是单独的场景，在一次学习之后载入）；AIChat 在 CoreEngine 对象上
             ["AIChat"] = new SceneDef
             {
                 Roots = new[] { "GameTopBarCtrl=GameTopBar" },
@@ -700,7 +700,7 @@ namespace Player
                 },
             },
 
-            // F1-F3：在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
+            // 在线课堂（TK 版主页 MainManager.OnOLGame 载入）；GlobalControl、GlobalRecordMark、ADHint 从 TK 登录起保留
             ["OnLine_Android"] = new SceneDef
             {
                 Canvas = new[] { "TalnoRex.OLGameManager" },
@@ -727,7 +727,7 @@ namespace Player
             },
 
 
-            // F4：Photon 课堂演示（没有代码载入它，是单独的演示场景）
+            // Photon 课堂演示（没有代码载入它，是单独的演示场景）
             ["PhotonDemo"] = new SceneDef
             {
                 Canvas = new[] { "PhotonDemo" },
@@ -741,7 +741,7 @@ namespace Player
                 },
             },
 
-            // G31 录音测试页与 G30 日志（没有代码载入它）：录音器 GlobalRecordMark 是 TK 登录时起动、保留下来的那个
+            // 录音测试页与日志（没有代码载入它）：录音器 GlobalRecordMark 是 TK 登录时起动、保留下来的那个
             ["RecordTest"] = new SceneDef
             {
                 Canvas = new[] { "RecordTest" },
@@ -751,7 +751,7 @@ namespace Player
                 Fields = new[] { "RecordTest.ReText=Hello, my name is Tom. I like apples." },
             },
 
-            // ---- E: the TK edition (issue 11) ----
+            // ---- The TK edition ----
             ["Login_Android"] = new SceneDef
             {
                 Canvas = new[] { "TalnoRex.LoginManager", "TalnoRex.ADVerManager", "RegisterManager:page" },
@@ -872,7 +872,7 @@ namespace Player
             },
         };
 
-        // ---- G10-G17 (issue 8): what every game scene of a study run holds ----
+        // ---- What every game scene with the voice module under Canvas holds ----
         /// <summary>游戏场景共有的：录音模块（录音、停止按钮，音标条，评测等待框）、星星组、录音面板、BG、下一步按钮（在游戏控制器的对象下）。</summary>
         private static string[] GameShell(string game, params object[] more) => new[] {
                 "VoiceModule/recordButton=Image,Button", "VoiceModule/stopButton=Image,Button!", "VoiceModule/Scroll=ScrollRect", "VoiceModule/Scroll/Viewport/content=ContentSizeFitter",
@@ -917,7 +917,7 @@ namespace Player
             Fields = new[] { "MSGameSentenceCtrl/wordPrefab.sentenceTransform=@MSGameSentenceCtrl", "MSGameSentenceCtrl/wordPrefab.Node=@Canvas/WordsNode" },
         };
 
-        // ---- C: class mode (issue 9): the voice module of a class scene ----
+        // ---- Class mode: the voice module of a class scene ----
         /// <summary>课堂场景里 Canvas 上的录音模块：录音、停止按钮（带饼图），音标条，评测等待框。</summary>
         private static string[] ClassVoice() => new[] {
                 "VoiceModule/RecordPie=PieChart", "VoiceModule/RecordPie/recordButton=Image,Button", "VoiceModule/StopPie=PieChart", "VoiceModule/StopPie/stopButton=Image,Button!",
@@ -928,10 +928,10 @@ namespace Player
         private static string[] Items(string path, int n, params string[] lines) =>
             Enumerable.Range(0, n).SelectMany(i => lines.Select(l => path + i + l)).ToArray();
 
-        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象（issue 7）。</summary>
+        /// <summary>StarGroupCtrl 的五颗星（starslist 的六个子对象）各有一个 Mask 子对象。</summary>
         private static IEnumerable<string> StarChildren(string path) => Enumerable.Range(0, 6).Select(i => path + "/starslist" + i + "/Mask!");
 
-        /// <summary>VoiceModule 在场景里的子对象（issue 7）。</summary>
+        /// <summary>VoiceModule 在场景里的子对象。</summary>
         private static IEnumerable<string> VoiceModuleChildren(string owner) => new[] { "/voiceModule=VoiceModule", "/voiceModule/scroll=ScrollRect", "/voiceModule/scroll/viewport/content=ContentSizeFitter",
             "/voiceModule/iPAPanel!", "/voiceModule/iPAPanel/label=Text", "/voiceModule/iPAPanel/bar=BarChart", "/voiceModule/wordBar=BarChart", "/voiceModule/wordScoreText=Text", "/voiceModule/wordSpokenText=Text",
             "/voiceModule/record/recordButton=Image,Button", "/voiceModule/stop/stopButton=Image,Button!", "/voiceModule/replay/replayButton=Image,Button", "/voiceModule/model/modelButton=Image,Button",
