@@ -1,4 +1,4 @@
-// AI 对话复习（D1）：一次学习留下的弱词进入 "Let's Review"；Adventure Creator 的动作表（Resources/ActionLists/MainSceneWord.asset）带着对话走：
+// AI 对话复习：一次学习留下的弱词进入 "Let's Review"；Adventure Creator 的动作表（Resources/ActionLists/MainSceneWord.asset）带着对话走：
 // 选择题（先错后对）、录音评分、最弱的音标的辅导。
 using System;
 using System.IO;

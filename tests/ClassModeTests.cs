@@ -1,4 +1,4 @@
-// A16 课堂模式：书的锁与下载、选单元、继续或重新开始互动课堂（场景 App）。
+// 课堂模式：书的锁与下载、选单元、继续或重新开始互动课堂（场景 App）。
 using System.IO;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// 小游戏 G10-G17：教材页打开书 A1（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，玩到结束，看星星、分数与下一个场景。
+// 小游戏（钓鱼、少了什么 3、小火车、记忆、气球、棋盘、怪兽拼句、拖词成句）：教材页打开书 A1（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，玩到结束，看星星、分数与下一个场景。
 using System;
 using System.Collections.Generic;
 using System.IO;

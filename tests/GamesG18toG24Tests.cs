@@ -1,4 +1,4 @@
-// 小游戏 G18-G24：登录，教材页打开 TKA 的单元 TKA11（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，用户点按、录音（麦克风取 UNITY_MIC_WAV：响亮的录音得高分，静音 0 分）直到结束。
+// 小游戏（读单词、读句子、对话练习与角色互换、翻牌配对、抽奖转盘、自然拼读段落朗读）：登录，教材页打开 TKA 的单元 TKA11（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，用户点按、录音（麦克风取 UNITY_MIC_WAV：响亮的录音得高分，静音 0 分）直到结束。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -253,7 +253,7 @@ namespace Tests
             Assert.True(FrameLoop.StepUntil(() => Scene == "Dialogue", 20));
             var practice = UnityEngine.Object.FindObjectOfType<Dialogue>().GetComponentsInChildren<DialogueContent>()[0];
 
-            // G24：先扮演 Tom（第 1、3 句，读对），提示换角色后扮演 Amy（第 2 句，不出声）
+            // 角色互换的第一种形式：先扮演 Tom（第 1、3 句，读对），提示换角色后扮演 Amy（第 2 句，不出声）
             Do("click Canvas/Dialogue/InterchangeButton");
             var swap = UnityEngine.Object.FindObjectOfType<InterchangeDialogue>();
             var score = UnityEngine.Object.FindObjectOfType<DialogueScoreControl>(true);
@@ -265,7 +265,7 @@ namespace Tests
             Assert.Equal(new List<int> { 100, 0, 100 }, score.wordGrade);
             Assert.Equal("Hi, Tom.", Chivox.SentText);
             Assert.Equal("", practice.scoreGroup.GetComponent<SentenceScore>().scoreText.text);   // 第一句的分数落在角色互换里，不在练习列表上
-            // 每句一次，用 G18 的句子 id 上传
+            // 每句一次，用对话练习的句子 id 上传
             var ids = System.Text.RegularExpressions.Regex.Matches(Posted("/tks/v1/word_sentence"), "TKA11D01[0-9A-Z]*").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value);
             Assert.Equal(new[] { "TKA11D0101", "TKA11D0102", "TKA11D0103" }, ids.OrderBy(id => id));
         }

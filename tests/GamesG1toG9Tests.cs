@@ -1,4 +1,4 @@
-// 小游戏 G1-G9：登录，教材页打开一个单元（课程卡检查通过后），Prepare 的开始按钮经 Director.StartRun 载入游戏场景，玩到星星、分数和下一场景。
+// 小游戏（看图选词、找图、单词记忆配对、打地鼠、转盘、瓢虫、少了什么 1 与 2、TKA 补全句子与找错词）：登录，教材页打开一个单元（课程卡检查通过后），Prepare 的开始按钮经 Director.StartRun 载入游戏场景，玩到星星、分数和下一场景。
 using System;
 using System.Collections.Generic;
 using System.IO;

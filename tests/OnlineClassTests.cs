@@ -1,4 +1,4 @@
-// 在线课堂（F1-F3）：场景 OnLine_Android 经播放器的场景表载入；老师一端（RPCTool 的主机）由 Photon 替身里的另一个玩家扮演。
+// 在线课堂：场景 OnLine_Android 经播放器的场景表载入；老师一端（RPCTool 的主机）由 Photon 替身里的另一个玩家扮演。
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Photon 课堂演示（F4）：登录、连接、进班级房间，老师发来“加入游戏房间”的消息后换到游戏房间。
+// Photon 课堂演示：登录、连接、进班级房间，老师发来“加入游戏房间”的消息后换到游戏房间。
 using Photon.Pun;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// A14 奖励页、香闺贴纸与转盘、A15 拼图（场景 MyHouse、JigsawPuzzle）。
+// 奖励页、香闺贴纸与转盘、拼图（场景 MyHouse、JigsawPuzzle）。
 using UnityEngine;
 using Xunit;
 

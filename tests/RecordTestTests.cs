@@ -1,4 +1,4 @@
-// 录音测试页（G31）与日志文件（G30）：场景 RecordTest，TK 登录后的录音器；评测成绩写进日志，SaveLog/Logger 写进保存文件夹。
+// 录音测试页与日志文件：场景 RecordTest，TK 登录后的录音器；评测成绩写进日志，SaveLog/Logger 写进保存文件夹。
 using System;
 using System.IO;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// A1 底栏与页面切换、A7 设置、A8 确认框、A9 版本选择、A10 课本块下载删除（学校版，场景 App）。
+// 底栏与页面切换、设置、确认框、版本选择、课本块下载删除（学校版，场景 App）。
 using System.IO;
 using UnityEngine;
 using Xunit;

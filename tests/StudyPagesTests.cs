@@ -1,4 +1,4 @@
-// A11 单元列表与成绩、A12 词典字母与关卡图、A13 音标页与摄像头（学校版，场景 App）。
+// 单元列表与成绩、词典字母与关卡图、音标页与摄像头（学校版，场景 App）。
 using System;
 using UnityEngine;
 using Xunit;

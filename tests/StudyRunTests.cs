@@ -1,4 +1,4 @@
-// 一次学习（B1-B6）：单元预习 Prepare → 游戏 BasicWord（按单词录音评分）→ 成绩页 GameResult → 上传、PDF。
+// 一次学习：单元预习 Prepare → 游戏 BasicWord（按单词录音评分）→ 成绩页 GameResult → 上传、PDF。
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// TK 版的登录页（E1 登录、版本检查，E2 注册，E3 资源下载与数据初始化）。
+// TK 版的登录页（登录、版本检查，注册，资源下载与数据初始化）。
 using System.IO;
 using TalnoRex;
 using UnityEngine;
