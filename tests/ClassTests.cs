@@ -65,7 +65,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_UnitChoiceOpensTheClassOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
+        public void UnitChoiceOpensTheClassOnItsIntroWithTitleCountdownAndGoldThenQuitsWithItsProgressUploaded()
         {
             StartClass("");
             Assert.Equal("Explain", Scene);
@@ -88,7 +88,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_WhenTheCountdownRunsOutTheClassJumpsToItsLastPage()
+        public void WhenTheCountdownRunsOutTheClassJumpsToItsLastPage()
         {
             StartClass("2");
             ExplainManage.explainTime = 1f;
@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C1_WordGamePagesWithoutABranchBeforeNowLoadTheirGames()
+        public void WordGamePagesWithoutABranchBeforeNowLoadTheirGames()
         {
             StartClass("1");
             foreach (var (type, scene) in new[] { ("GAMEW4", "WhatsMissing3"), ("GAMEW5", "Fishing"), ("GAMEW10", "WhackAMole2") })
@@ -112,7 +112,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C2_TheVideoPagePlaysItsVideoAndMovesOnWhenItEnds()
+        public void TheVideoPagePlaysItsVideoAndMovesOnWhenItEnds()
         {
             StartClass("1");
 
@@ -130,7 +130,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C3_AChoiceLeadsToItsPageAndAGameChoiceGivesGoldOnlyForTheRightAnswer()
+        public void AChoiceLeadsToItsPageAndAGameChoiceGivesGoldOnlyForTheRightAnswer()
         {
             StartClass("2");
             Assert.Equal("What is this?", TextAt("Canvas/TopicPanel_Explain/topicOne/Text"));
@@ -151,7 +151,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C4_TheWordAndSentenceSpeakPagesRecordAfterTheirVideoScoreAndGiveTheStarsAsGold()
+        public void TheWordAndSentenceSpeakPagesRecordAfterTheirVideoScoreAndGiveTheStarsAsGold()
         {
             StartClass("4");
             Assert.Equal("apple", TextAt("Canvas/WordSpeakPanel_Explain/contentText"));
@@ -171,7 +171,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C5_TheSingAlongPageTeachesRecordsEachLineForAGoldAndReplaysTheSong()
+        public void TheSingAlongPageTeachesRecordsEachLineForAGoldAndReplaysTheSong()
         {
             StartClass("6");
             FrameLoop.Step(12);
@@ -192,7 +192,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C6_C7_TheCharacterPageShowsItsPictureAndFindTheLetterWaitsForEveryLetter()
+        public void TheCharacterPageShowsItsPictureAndFindTheLetterWaitsForEveryLetter()
         {
             StartClass("7");
             Assert.Equal("tom", Player.Host.FindPath("Canvas/TLPanel_Explain/image").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -211,7 +211,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C8_C9_MatchingAndMemoryCardsEachGiveFiveGold()
+        public void MatchingAndMemoryCardsEachGiveFiveGold()
         {
             StartClass("9");
             Assert.Equal("Matching", Scene);
@@ -238,7 +238,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C10_C11_LetterBubblesAndTheConveyorEachGiveFiveGold()
+        public void LetterBubblesAndTheConveyorEachGiveFiveGold()
         {
             StartClass("11");
             FrameLoop.Step(15);
@@ -263,7 +263,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C12_C14_WordSpellAndBasketballEachGiveFiveGold()
+        public void WordSpellAndBasketballEachGiveFiveGold()
         {
             StartClass("13");
             Assert.Equal("WordSpell", Scene);
@@ -295,7 +295,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C16_TheSentenceQuestionGivesGoldForTheRightPicture()
+        public void TheSentenceQuestionGivesGoldForTheRightPicture()
         {
             StartClass("15");
             FrameLoop.Step(70);
@@ -306,7 +306,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C13_WordGamesSayEachWordThenPickItsPictureAndSayItAgainForGold()
+        public void WordGamesSayEachWordThenPickItsPictureAndSayItAgainForGold()
         {
             Speak();
             StartClass("16");
@@ -336,7 +336,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C15_TheLastGameMatchesAndSaysEachPictureThenEndsTheClassAndUploadsItAsFinished()
+        public void TheLastGameMatchesAndSaysEachPictureThenEndsTheClassAndUploadsItAsFinished()
         {
             Speak();
             StartClass("17");
@@ -364,7 +364,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C15_EachPictureSaidThreeTimesInSilenceMovesOnAndTheLastOneStillEndsTheGame()
+        public void EachPictureSaidThreeTimesInSilenceMovesOnAndTheLastOneStillEndsTheGame()
         {
             StartClass("17");   // 麦克风静音：每个词读三次都不及格
             foreach (var w in new[] { "apple", "ant", "bag", "bus", "cat", "cup" })
@@ -392,7 +392,7 @@ namespace Tests
         }
 
         [Fact]
-        public void C17_TheExamBoardsTranslationRequestReachesTheServerReplacement()
+        public void TheExamBoardsTranslationRequestReachesTheServerReplacement()
         {
             Write("api/trans/vip/translate.json", File.ReadAllText(Path.Combine(ExampleDownload, "../api/trans/vip/translate.json")));
             Data.examConstanData = new ExamConstanData { units = new System.Collections.Generic.List<ProblemType> { new ProblemType {
