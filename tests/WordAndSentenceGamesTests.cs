@@ -10,12 +10,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class GamesG10toG17Tests : ServerHarness
+    public class WordAndSentenceGamesTests : ServerHarness
     {
         private static readonly string[] Words = { "apple", "bag", "cat", "dog", "egg", "fish" };
         private readonly List<List<string>> wordGameLists = Director.WordGameLists.ToList(), sentenceGameLists = Director.SentenceGameLists.ToList();
 
-        public GamesG10toG17Tests()
+        public WordAndSentenceGamesTests()
         {
             Write("download/SSound_Version.json", "{\"version\":\"2\"}");
             Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
