@@ -27,6 +27,7 @@ namespace Tests
             TalnoRex.TKData.State = TalnoRex.TKState.Init;   // TK 主界面设的 Review 不留下（否则学校版的游戏按复习去载图片和声音）
             TalnoRex.TKData.IsPhonics = false;
             Director.inType = Director.InType.Book;   // 新开的程序：没有页面设过（学校登录页设的 Class 不留下，否则游戏的下一步按钮不动）
+            ExplainManage.inExplain = false;   // 新开的程序：不在课堂里（前一个测试开的课堂不留下，否则等开课的测试不等就往下走）
             new_Engine.AssetbundleManager.WordBundle = new_Engine.AssetbundleManager.BookBundle = null;   // 新开的程序：单词包、课本包还没载入（前一个测试的不留下）
             Singleton<FenraRa.AiEngineManager>.Instance.DeleteEngin();   // 上一个测试没等完的评测不带进来
         }
