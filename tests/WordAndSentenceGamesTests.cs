@@ -1,4 +1,4 @@
-// 小游戏 G10-G17：教材页打开书 A1（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，玩到结束，看星星、分数与下一个场景。
+// 小游戏（钓鱼、少了什么 3、小火车、记忆、气球、棋盘、怪兽拼句、拖词成句）：教材页打开书 A1（课程卡检查通过后），Prepare 的开始按钮由 Director 开始游戏，玩到结束，看星星、分数与下一个场景。
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,12 +10,12 @@ using Xunit;
 
 namespace Tests
 {
-    public class GamesG10toG17Tests : ServerHarness
+    public class WordAndSentenceGamesTests : ServerHarness
     {
         private static readonly string[] Words = { "apple", "bag", "cat", "dog", "egg", "fish" };
         private readonly List<List<string>> wordGameLists = Director.WordGameLists.ToList(), sentenceGameLists = Director.SentenceGameLists.ToList();
 
-        public GamesG10toG17Tests()
+        public WordAndSentenceGamesTests()
         {
             Write("download/SSound_Version.json", "{\"version\":\"2\"}");
             Zip("download/SSound.zip", ("eval/", ""), ("eval/model.txt", "offline scoring model"));
