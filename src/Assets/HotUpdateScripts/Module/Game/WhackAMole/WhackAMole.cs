@@ -232,10 +232,6 @@ public class WhackAMole : GameModule
             {
                 soundPlayer.PlaySound(moleShowAudio);
             }
-            if (wordList[timeList[i]].Trim() == word)
-            {
-                correctMole = mole;
-            }
             mole.Init(wordList[timeList[i]]);
             mole.GetComponent<Button>().onClick.RemoveAllListeners();
             if (mole.myWord.Equals(word))
