@@ -121,7 +121,8 @@ public class ExerPanelBookCtrl : MonoBehaviour
             {
                 isAB = true;
 
-                if (Data.FindServerVersion(bookName) != null && bookSersion.version != Data.FindServerVersion(bookName).version)
+                VersionDataObj serverVersion = Data.FindServerVersion(bookName);
+                if (serverVersion != null && bookSersion.version != serverVersion.version)
                 {
                     starsBG.SetActive(false);
                     grayImage.SetActive(false);
