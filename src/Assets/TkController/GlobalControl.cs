@@ -394,9 +394,9 @@ namespace TalnoRex
             form.AddField("account", _account, System.Text.Encoding.UTF8);
             WWW w = new WWW(Constants.TKALogoutURL, form);
             while (!w.isDone) { }
+            action?.Invoke();
             if (string.IsNullOrEmpty(w.error))
             {
-                action?.Invoke();
                 Debug.Log(w.text);
                 JsonData json = JsonMapper.ToObject(w.text);
                 int errorid = int.Parse(json["errorinfo"]["errorid"].ToString());
@@ -407,7 +407,6 @@ namespace TalnoRex
             }
             else
             {
-                action?.Invoke();
                 Debug.Log("[网络错误]" + w.error);
             }
         }
@@ -423,9 +422,9 @@ namespace TalnoRex
             WWW w = new WWW(Constants.TKSpeedyLoginURL, form);
 
             while (!w.isDone) { }
+            action?.Invoke();
             if (string.IsNullOrEmpty(w.error))
             {
-                action?.Invoke();
                 Debug.Log(w.text);
                 JsonData json = JsonMapper.ToObject(w.text);
                 int errorid = int.Parse(json["errorinfo"]["errorid"].ToString());
@@ -436,7 +435,6 @@ namespace TalnoRex
             }
             else
             {
-                action?.Invoke();
                 Debug.Log("[网络错误]" + w.error);
             }
         }
