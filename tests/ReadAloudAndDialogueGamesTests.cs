@@ -151,6 +151,22 @@ namespace Tests
             Do("click CoreEngine/nextButton");
             Assert.True(FrameLoop.StepUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "GameResult", 100));
         }
+
+        [Fact]
+        public void AWeakWordSaidBadlyThreeTimesLetsTheSentenceBeReadAgain()
+        {
+            StartGames("TKASent");
+            var game = Game<BasicSent>();
+            Assert.True(FrameLoop.StepUntil(() => game.sentText.text == "I like apples." || game.sentText.text == "The cat is big.", 100));
+            // 只有第一个词出声：整句低分，先逐个练读得差的词（加粗）
+            Environment.SetEnvironmentVariable("UNITY_MIC_WAV", Wav(Path.Combine(Root, "short.wav"), 0.3));
+            Do("click CoreEngine/recordButton");
+            Assert.True(FrameLoop.StepUntil(() => game.sentText.text.Contains("<B>"), 300));
+            // 这些词一直没读出来：每个词读三次后不再缠着它，之后回到整句重读
+            Speak(false);
+            Assert.True(FrameLoop.StepUntil(() => !game.sentText.text.Contains("<B>"), 3000));
+            Assert.Equal(game.sentText.text.Contains("apples") ? "I like apples." : "The cat is big.", Chivox.SentText);
+        }
     }
 }
 

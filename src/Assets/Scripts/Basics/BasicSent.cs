@@ -46,6 +46,7 @@ public class BasicSent : GameModule
     public List<WordBankData.WordBankObj.CharaObj> wordScoreList;
     public bool isWord;
     private int wordNum;
+    private int wordRecordNum;
     public AudioClip[] audioClips;
     public GameObject greadImage;
 
@@ -325,7 +326,14 @@ public class BasicSent : GameModule
         else
         {
             wordScoreList[wordNum].score = (int)Chivox.WordGrade;
-            wordNum = GetWordNum();
+            //同一个词读了三次还不过关，就去练下一个词
+            wordRecordNum += 1;
+            int num = GetWordNum(wordRecordNum < 3 ? wordNum : wordNum + 1);
+            if (num != wordNum)
+            {
+                wordRecordNum = 0;
+            }
+            wordNum = num;
             if (wordNum >= 0)
             {
                 isWord = true;
@@ -416,10 +424,10 @@ public class BasicSent : GameModule
         
     }
 
-    public int GetWordNum()
+    public int GetWordNum(int start = 0)
     {
         int result = -1;
-        for (int i = 0; i < wordScoreList.Count; i++)
+        for (int i = start; i < wordScoreList.Count; i++)
         {
             if (wordScoreList[i].score >= 0 && wordScoreList[i].score <= Constants.wordScoreLow)
             {
